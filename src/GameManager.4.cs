@@ -1,0 +1,3331 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public partial class GameManager : MonoBehaviour
+{
+
+	//======================================================================
+	//	マップイベント解析
+	//======================================================================
+	private	bool	mapEventTokenAnalysis( List<int> _at ){
+		// Returns true whenever this token began a wait, changed the game state or moved the token
+		// index. It returns false when the token only stored data, so the next token can follow
+		// straight away.
+		bool	res = false;
+
+		// _at[0] is the token id and _at[1..] are its arguments. Which argument columns are read
+		// depends on the id and, for some ids, on stageData.dataVersion.
+		switch( _at[0] ){
+			//----------
+			//	ワープ（場所指定）
+			//----------
+			case	0:
+				// The camera jumps at once. No wait state is set, so the script goes on in the
+				// same pass.
+				setMapXY( _at[1], _at[2] );
+				break;
+			//----------
+			//	移動（場所指定）
+			//----------
+			case	1:
+				// While events are being skipped, a timed camera move becomes an instant warp so
+				// that nothing waits.
+				if( mapEventSkipFlag == true ){
+					//	マップ移動（ワープ）
+					setMapXY( _at[1], _at[2] );
+				}else{
+					//	マップ移動処理
+					setMapMove( _at[1], _at[2], _at[3]/10.0f/GlobalData.Get().gameSpeed );
+					//	状態変更
+					setState( STATE_EVENT_MAP_MOVE_CAMERA );
+					// After the camera move ends, control returns to event map processing.
+					setBackState( STATE_EVENT_MAP );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	移動（対象指定）
+			//----------
+			case	2:
+				// Camera targets unit id. If no such unit exists, nothing moves and no wait
+				// starts, even when not skipping.
+				if( mapEventSkipFlag == true ){
+					//	対象の座標に移動
+					UnitObject	unitObject = getUnitObjectTargetUnitId( _at[1] );
+					if( unitObject != null ){
+						//	マップ移動（ワープ）
+						setMapXY( unitObject.getNowMapChip().posX, unitObject.getNowMapChip().posY );
+					}
+				}else{
+					//	対象の座標に移動
+					UnitObject	unitObject = getUnitObjectTargetUnitId( _at[1] );
+					if( unitObject != null ){
+						//	マップ移動処理
+						setMapMove( unitObject.getNowMapChip().posX, unitObject.getNowMapChip().posY, _at[2]/10.0f/GlobalData.Get().gameSpeed );
+						//	状態変更
+						setState( STATE_EVENT_MAP_MOVE_CAMERA );
+						setBackState( STATE_EVENT_MAP );
+						//	イベントトークンｎ回実行スキップ
+						mapEventOneFlag = true;
+						res = true;
+					}
+				}
+				break;
+			//----------
+			//	移動（対象指定）
+			//----------
+			case	3:
+				// Same as the case above, but the target is looked up by its map unit id instead
+				// of its unit id.
+				if( mapEventSkipFlag == true ){
+					//	対象の座標に移動
+					UnitObject	unitObject = getUnitObjectTargetMapUnitId( _at[1] );
+					if( unitObject != null ){
+						//	マップ移動（ワープ）
+						setMapXY( unitObject.getNowMapChip().posX, unitObject.getNowMapChip().posY );
+					}
+				}else{
+					//	対象の座標に移動
+					UnitObject	unitObject = getUnitObjectTargetMapUnitId( _at[1] );
+					if( unitObject != null ){
+						//	マップ移動処理
+						setMapMove( unitObject.getNowMapChip().posX, unitObject.getNowMapChip().posY, _at[2]/10.0f/GlobalData.Get().gameSpeed );
+						//	状態変更
+						setState( STATE_EVENT_MAP_MOVE_CAMERA );
+						setBackState( STATE_EVENT_MAP );
+						//	イベントトークンｎ回実行スキップ
+						mapEventOneFlag = true;
+						res = true;
+					}
+				}
+				break;
+			//----------
+			//	移動画面座標記憶
+			//----------
+			case	4:
+				// Remembers the current map panel offset so that a later token can bring the
+				// camera back to this view.
+				cameraSavePositionX = panelMap.transform.localPosition.x;
+				cameraSavePositionY = panelMap.transform.localPosition.y;
+				break;
+			//----------
+			//	移動記憶座標に戻る
+			//----------
+			case	5:
+				// During a skip the camera stays where it is; there is no instant return to the
+				// saved position.
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	マップ移動処理
+					setMapMove_2( cameraSavePositionX, cameraSavePositionY, _at[1]/10.0f/GlobalData.Get().gameSpeed );
+					//	状態変更
+					setState( STATE_EVENT_MAP_MOVE_CAMERA );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	スクロール制限
+			//----------
+			case	6:
+				// Sets the scroll limits. Width and height are stored as the map size minus a
+				// right and bottom margin. For example, a map 40 chips wide with margin 2 gives
+				// mapMovePossible_w = 38.
+				GlobalData.Get().mapMovePossible_x = _at[1];
+				GlobalData.Get().mapMovePossible_y = _at[2];
+				GlobalData.Get().mapMovePossible_w = GlobalData.Get().mapChipNumber_w - _at[3];
+				GlobalData.Get().mapMovePossible_h = GlobalData.Get().mapChipNumber_h - _at[4];
+				// Refreshes the sprites drawn outside the allowed area so they match the new
+				// limits.
+				setMapChipAreaOutSprite();
+				break;
+			//----------
+			//	味方初期設置エリア
+			//----------
+			case	7:
+				// Id 0 marks a deployment area set by this token. Token 180 adds areas with
+				// explicit ids.
+				AllyUnitInitPos	aitp = new AllyUnitInitPos();
+				aitp.id = 0;
+				aitp.x = _at[1];
+				aitp.y = _at[2];
+				aitp.w = _at[3];
+				aitp.h = _at[4];
+				allyUnitInitPosList.Add( aitp );
+				break;
+			//----------
+			//	出撃開始（初期配置）
+			//----------
+			case	8:
+				//	ユニット選択終了フラグを有効にする
+				sortieOverFlag = true;
+				//	ステージの出撃履歴を保存
+				UserLegionData.Get().setStageSortie( GlobalData.Get().selectQuestTypeId+1, GlobalData.Get().selectStageId );
+				//	マスター移動かスキップ設定なら出撃ユニット選択を省略して初期配置
+				if( mapEventSkipFlag == true ){
+					// Skipping always ends at sortie, so the deployment and everything after it
+					// play normally.
+					mapEventSkipFlag = false;
+				}
+				// On a continued stage (counter above 1), sortie selection is skipped and growing
+				// units are placed directly into the deployment areas.
+				if( 1 < continueStageCounter ){
+					//	表記設置エリアに初期配置
+					int	count = 0;
+					int	pos = 0;
+					int	apx = 0;
+					int	apy = 0;
+					// no only advances when a unit is placed or skipped. A unit that fails on one
+					// cell retries on the next cell.
+					for( int no=0;no<unitList.Count; ){
+						//	成長するユニットだけ判定
+						if( unitList[no].growFlag == true && unitList[no] != null && unitList[no].getNowMapChip() == null ){
+							if( count < allyUnitInitPosList.Count ){
+								//	表記設置エリアに基づいた配置
+								apx = allyUnitInitPosList[count].x + pos%allyUnitInitPosList[count].w;
+								apy = allyUnitInitPosList[count].y + pos/allyUnitInitPosList[count].w;
+								//	移動可能判定
+								if( map[apx][apy].getUnitObject() == null && map[apx][apy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
+									//	配置
+									unitList[no].setNowMapChip( map[apx][apy] );
+									map[apx][apy].setUnitObject( unitList[no] );
+									unitList[no].setState( UnitObject.STATE_SET_EFFECT );
+									unitList[no].setXY( map[apx][apy].x, map[apx][apy].y );
+									unitList[no].setMap( map );
+									unitList[no].gameObject.SetActive( true );
+									//	アクティブアクションアイコン作成
+									UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( unitList[no], 0 );
+									unitList[no].setUiActiveBattleIcon( uabi );
+									//	次のユニットへ
+									no++;
+								}
+								//	カウンタ増加
+								pos++;
+								//	設置エリア数に達したら次のエリアへ
+								if( allyUnitInitPosList[count].w*allyUnitInitPosList[count].h <= pos ){
+									pos = 0;
+									count++;
+								}
+							}else{
+								//	空いている場所を探して初期配置
+								MapChipObject	mapChipObject = serchSpaceMapChip( apx, apy, unitList[no].getParamMoveType() );
+								if( mapChipObject == null ){
+									// If no free chip is found, placement stops, and the remaining
+									// units stay off the map.
+									break;
+								}
+								//	マップチップに移動
+								apx = mapChipObject.posX;
+								apy = mapChipObject.posY;
+								//	移動可能判定
+								if( map[apx][apy].getUnitObject() == null && map[apx][apy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
+									//	配置
+									unitList[no].setNowMapChip( map[apx][apy] );
+									map[apx][apy].setUnitObject( unitList[no] );
+									unitList[no].setState( UnitObject.STATE_SET_EFFECT );
+									unitList[no].setXY( map[apx][apy].x, map[apx][apy].y );
+									unitList[no].setMap( map );
+									unitList[no].gameObject.SetActive( true );
+									//	アクティブアクションアイコン作成
+									UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( unitList[no], 0 );
+									unitList[no].setUiActiveBattleIcon( uabi );
+									//	次のユニットへ
+									no++;
+								}
+							}
+						}else{
+							no++;
+						}
+					}
+					//	配置待ち演出へ
+					setState( STATE_EVENT_MAP_WAIT_UNIT_SET_EFFECT );
+					setBackState( STATE_EVENT_MAP );
+				}else{
+					// First entry: the sortie limit is sent to the selection UI. Setting the back
+					// state to the current state before switching lets selection return here.
+					sortieNumberMax = _at[1];
+					uiSortieUnitSelect.setSortieNumberMax( sortieNumberMax );
+					//	戦闘準備選択へ
+					setBackState( state );
+					setState( 3 );
+				}
+				//	イベントトークンｎ回実行スキップ
+				mapEventOneFlag = true;
+				res = true;
+				break;
+			//----------
+			//	移動イベント（ターン指定）
+			//----------
+			case	9:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	移動イベントの待ち
+					mapEventWaitState = 0;
+					mapEventWaitTurnNumber = _at[1];
+					res = true;
+				}
+				break;
+			//----------
+			//	移動イベント（待ち時間指定）
+			//----------
+			case	STATE_NEXT_UNIT:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	移動イベントの待ち
+					waitTime = WaitTimeObject.startTime( _at[1]/10.0f/GlobalData.Get().gameSpeed );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	移動イベント（アドベンチャー指定）
+			//----------
+			case	STATE_MOVE_MAP:
+				if( mapEventSkipFlag == true ){
+					// Adventure ids in the script are 1-based and are stored 0-based.
+					mapEventSkipAdvAfter( _at[1]-1 );
+				}else{
+					//	移動イベントの待ち
+					mapEventWaitAdvId = _at[1]-1;
+					// If the adventure has already finished, the wait is cancelled (-1). Otherwise
+					// waitState 2 waits for it. Both paths return true.
+					if( finishAdvIdList != null ){
+						for( int move=0; move<finishAdvIdList.Count; move++ ){
+							if( finishAdvIdList[move] == mapEventWaitAdvId ){
+								mapEventWaitAdvId = -1;
+							}
+						}
+					}
+					if( 0 <= mapEventWaitAdvId ){
+						mapEventWaitState = 2;
+						res = true;
+					}else{
+						mapEventWaitState = -1;
+						res = true;
+					}
+				}
+				break;
+			//----------
+			//	味方ユニットの回復時回復ON
+			//----------
+			case	STATE_UNIT_HEALING:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	演出が終わり次第、戦闘復帰
+					setState( STATE_EVENT_MAP_WAIT_UNIT_SET_EFFECT );
+					setBackState( STATE_EVENT_MAP );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	独自入力待ち
+			//----------
+			case	STATE_INPUT_UNIT:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	プレイヤー入力待ち
+					mapEventWaitState = 1;
+					res = true;
+				}
+				break;
+			//----------
+			//	ユニットが移動を終えるまで待機
+			//----------
+			case	STATE_MOVE_UNIT:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	ユニットの移動待ち
+					mapEventWaitState = 3;
+					res = true;
+				}
+				break;
+			//----------
+			//	リスポーン君
+			//----------
+			case	STATE_MOVE_UNIT_ATTACK:
+				// Respawn area. The first respawn happens on firstTurn, and rebornCounter starts
+				// at zero. An id of -1 means no unit has been spawned from it yet.
+				RebornEnemyData	red = new RebornEnemyData();
+				red.x = _at[1];
+				red.y = _at[2];
+				red.w = _at[3];
+				red.h = _at[4];
+				red.groupId = _at[5];
+				red.firstTurn = _at[6];
+				red.rebornTurn = _at[7];
+				red.loop = _at[8];
+				red.rebornCounter = 0;
+				red.nextReborn = red.firstTurn;
+				red.id = -1;
+				rebornEnemyList.Add( red );
+				break;
+			//----------
+			//	指定ユニットを基準に攻撃指示
+			//----------
+			case	STATE_COMMAND_ATTACK:
+				// Argument order differs from the token: _at[5] is passed first, followed by the
+				// area.
+				setAiWaitReleaseArea( _at[5], _at[1], _at[2], _at[3], _at[4] );
+				break;
+			//----------
+			//	作戦を解除し行動順サーチ
+			//----------
+			case	STATE_COMMAND_ACTION_ORDER:
+				aiWaitRelease( _at[1] );
+				break;
+			//----------
+			//	作戦を変更
+			//----------
+			case	STATE_COMMAND_ORDER_CHANGE:
+				UnitObject	cec = getMapUnitIdObject( _at[1] );
+				if( cec != null ){
+					cec.readStageDataAi( _at[2] );
+				}
+				break;
+
+			//----------
+			//	ユニット追加
+			//----------
+			case	STATE_ITEM_LIST:
+				//	ユニットデータ作成
+				UnitObject	ulol = loadStageDataUnitObject( _at[3], _at[1], _at[2] );
+				// New units are marked as waiting to appear, and mapEventNewUnit tells later
+				// processing that an appearance is pending.
+				ulol.setAppearWaitFlag( true );
+				mapEventNewUnit = true;
+				// The appear effect only plays outside a skip. 1 and 2 select the two effect
+				// styles, and any other value means no effect.
+				if( mapEventSkipFlag == false ){
+					//	演出
+					if( _at[5] == 1 ){
+						ulol.setState( UnitObject.STATE_SET_EFFECT );
+					}else if( _at[5] == 2 ){
+						ulol.setState( UnitObject.STATE_SET_EFFECT_2 );
+					}
+				}
+				//	マップユニットID登録
+				ulol.setMapUnitId( _at[4] );
+				unitList.Add( ulol );
+				//	スキル＆略式パラメータ更新
+				updataUnitSkillParam( false );
+				break;
+			//----------
+			//	ユニット追加
+			//----------
+			case	STATE_ITEM_USE_CONFIRM:
+				bool	ssos = true;
+				// Newer stage data can use _at[9] = 1 to skip units the player already owns. Older
+				// data always adds the unit.
+				if( STATE_ITEM_CHANGE <= stageData.dataVersion ){
+					//	所持済みユニットなら登録しない
+					if( _at[9] == 1 ){
+						if( UserLegionData.Get().checkUnitId( _at[3] ) == true ){
+							ssos = false;
+						}
+					}
+				}
+				UnitObject	uobj = null;
+				if( ssos == true ){
+					//	属性判定
+					int	atrId = 0;
+					bool	autoF = true;
+					// Attribute 0 is an ally and is player controlled. 1 is an enemy, 2 is a
+					// friend, and any other value is treated as other. Everything except the ally
+					// runs on AI.
+					if( _at[6] == 0 ){
+						atrId = UnitObject.ATTRIBUTE_ALLY;
+						autoF = false;
+					}else if( _at[6] == 1 ){
+						atrId = UnitObject.ATTRIBUTE_ENEMY;
+					}else if( _at[6] == 2 ){
+						atrId = UnitObject.ATTRIBUTE_FRIEND;
+					}else{
+						atrId = UnitObject.ATTRIBUTE_OTHER;
+					}
+					//	ユニットデータ読み込み
+					UnitData	unitData = UserLegionData.Get().getUnitData( _at[3] );
+					// With no owned data, or owned data flagged by CheckChangeItemUnit, fresh data
+					// is built from the unit id. Otherwise the owned data is reused, with its
+					// sortie type set by side.
+					if( unitData == null || unitData.CheckChangeItemUnit() == true ){
+						unitData = new UnitData();
+						unitData.createUnitData( _at[3] );
+					}else{
+						if( atrId == UnitObject.ATTRIBUTE_ALLY || atrId == UnitObject.ATTRIBUTE_FRIEND ){
+							unitData.setSortieType( 1 );
+						}else{
+							unitData.setSortieType( 2 );
+						}
+					}
+					unitData.enemyAiId = _at[7];
+					// A preloaded object stored under this key is reused; otherwise a new object
+					// is created on the given chip.
+					if( loadUnitList.ContainsKey( "M"+(mapEventTokenIndex-1) ) == true ){
+						uobj = loadUnitList[ "M"+(mapEventTokenIndex-1) ];
+					}else{
+						uobj = UnitObject.CreateObject( mapLayerPanel[7].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
+					}
+					// Init calls run in this order whether the object was reused or newly created,
+					// so a reused object is fully reset.
+					uobj.InitAttribute( atrId );
+					uobj.InitSet( unitData, 1 );
+					uobj.InitObject();
+					uobj.InitData();
+					uobj.initMapChip( map, map[_at[1]][_at[2]] );
+					uobj.gameObject.SetActive( true );
+					//	攻撃可能範囲判定
+					uobj.updateAttackRange();
+					//	AIオート設定
+					uobj.autoFlag = autoF;
+					// Only ally units grow and count as party members.
+					if( atrId == UnitObject.ATTRIBUTE_ALLY ){
+						uobj.growFlag = true;
+						uobj.fellowFlag = true;
+					}
+					if( mapEventSkipFlag == false ){
+						//	演出
+						if( _at[5] == 1 ){
+							uobj.setState( UnitObject.STATE_SET_EFFECT );
+						}else if( _at[5] == 2 ){
+							uobj.setState( UnitObject.STATE_SET_EFFECT_2 );
+						}
+					}
+					//	マップユニットID登録
+					uobj.setMapUnitId( _at[4] );
+					//	パートナーの経験値分配
+					uobj.payExp = _at[8];
+					//	アクションアイコン生成
+					UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( uobj, 0 );
+					uobj.setUiActiveBattleIcon( uabi );
+					//	出撃待機ユニット
+					uobj.setAppearWaitFlag( true );
+					mapEventNewUnit = true;
+					//	ユニットリストに登録
+					unitList.Add( uobj );
+					//	家チェック
+					setHouseObject( uobj );
+				}
+				//	スキル＆略式パラメータ更新
+				updataUnitSkillParam( false );
+				break;
+			//----------
+			//	ユニットを変更対象選択に配置
+			//----------
+			case	STATE_ITEM_CHANGE_SELECT_UNIT:
+				UnitObject	origin = null;
+				// Spawns with probability _at[5]. The group may produce no unit id (negative), in
+				// which case nothing is created.
+				if( Util.successCheck( _at[5] ) == true ){
+					int	unitId = getStageGroupUnitId( _at[6] );
+					if( 0 <= unitId ){
+						// The spawn cell is picked at random inside the area
+						// _at[1],_at[2],_at[3],_at[4].
+						Vector2	imtp = getUnitRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+						origin = createStageDataUnitObject( unitId, (int)imtp.x, (int)imtp.y );
+						origin.setAppearWaitFlag( true );
+						mapEventNewUnit = true;
+						if( mapEventSkipFlag == false ){
+							//	演出
+							if( _at[8] == 1 ){
+								origin.setState( UnitObject.STATE_SET_EFFECT );
+							}else if( _at[8] == 2 ){
+								origin.setState( UnitObject.STATE_SET_EFFECT_2 );
+							}
+						}
+						//	マップユニットID登録
+						origin.setMapUnitId( _at[7] );
+						//	ユニットリストに登録
+						unitList.Add( origin );
+						//	スキル＆略式パラメータ更新
+						updataUnitSkillParam( false );
+					}
+				}
+				break;
+			//----------
+			//	ユニットを変更
+			//----------
+			case	STATE_ITEM_CHANGE:
+				if( mapEventSkipFlag == true ){
+					mapEventTargetUnitObject = getMapUnitIdObject( _at[3] );
+					if( mapEventTargetUnitObject != null ){
+						// During a skip with _at[6] = 1, the unit is treated as having retreated.
+						// It is removed from rescue lose conditions and destroyed instead of being
+						// moved.
+						if( _at[6] == 1 ){
+							//	救出条件削除
+							if( loseConditionsTarget != null && 0 < loseConditionsTarget.Count ){
+								// Loops backwards so that RemoveAt does not shift entries that
+								// have not been checked yet.
+								for( int i=loseConditionsTarget.Count-1; 0<=i; i-- ){
+									if( mapEventTargetUnitObject.getMapUnitId() == loseConditionsTarget[i] ){
+										//	対象のユニットが撤退したので終了
+										loseConditionsTarget.RemoveAt( i );
+									}
+								}
+							}
+							unitList.Remove( mapEventTargetUnitObject );
+							mapEventTargetUnitObject.destroyAll();
+						}else{
+							//	マップ移動（ワープ）
+							mapEventTargetUnitObject.deleteUnitObject();
+							MapChipObject	lsmc2 = map[_at[1]][_at[2]];
+							mapEventTargetUnitObject.setXY( lsmc2.x, lsmc2.y );
+							mapEventTargetUnitObject.setNowMapChip( lsmc2 );
+							mapEventTargetUnitObject.setUnitObject( true );
+						}
+					}
+				}else{
+					mapEventTargetUnitObject = getMapUnitIdObject( _at[3] );
+					if( mapEventTargetUnitObject != null ){
+						//	移動経路表示の初期化
+						for( int ei=0; ei<map.Count; ei++ ){
+							for( int ej=0; ej<map[ei].Count; ej++ ){
+								map[ei][ej].clearRouteObject();
+							}
+						}
+						//	全マップチップに対して経路計算
+						mapEventTargetUnitObject.getNowMapChip().getRouteObject(0).search( mapEventTargetUnitObject, 999, 0, 0, mapEventTargetUnitObject.attribute, true );
+						
+						//	移動先マップ座標
+						int	lpmx = _at[1];
+						int	lpmy = _at[2];
+						bool	lsmf = false;
+						// Destinations outside the map are recorded as an off-screen target. The
+						// unit is then clamped to the nearest edge, for example x=-3 becomes 0 and
+						// x=width+2 becomes width-1.
+						if( lpmx < 0 || lpmy < 0 || map.Count <= lpmx || map[0].Count <= lpmy ){
+							//	マップ外
+							mapEventTargetUnitObject.addMapOffScreenPosition( lpmx, lpmy );
+							//	存在可能な位置に置く
+							if( lpmx < 0 ){
+								lpmx = 0;
+							}else if( map.Count <= lpmx ){
+								lpmx = map.Count-1;
+							}
+							if( lpmy < 0 ){
+								lpmy = 0;
+							}else if( map[0].Count <= lpmy ){
+								lpmy = map[0].Count-1;
+							}
+							//	マップ移動（ワープ）
+							mapChipMove( mapEventTargetUnitObject, lpmx, lpmy );
+							//	ＨＰゲージ再配置
+							mapEventTargetUnitObject.deleteMoveEndMapChip();
+						}else{
+							//	移動可能判定
+							if( map[lpmx][lpmy].getUnitObject() != null || map[lpmx][lpmy].getRouteObject(0).movePower <= 0 ){
+								//	移動先を絞り込み
+								MapChipObject	mapChipObject = serchSpaceMapChip( lpmx, lpmy, mapEventTargetUnitObject.getParamMoveType() );
+								if( mapChipObject != null ){
+									//	マップ移動
+									lsmf = mapChipMove( mapEventTargetUnitObject, mapChipObject.posX, mapChipObject.posY );
+									//	マップチップに移動
+									lpmx = mapChipObject.posX;
+									lpmy = mapChipObject.posY;
+								}
+							}else{
+								//	マップ移動
+								lsmf = mapChipMove( mapEventTargetUnitObject, lpmx, lpmy );
+							}
+						}
+						//	移動モーション
+						mapEventTargetUnitObject.setMoveSpeed( _at[4] );
+						mapEventTargetUnitObject.setState( UnitObject.STATE_WALK );
+						// _at[5] = 0 pans the camera to the destination and waits. 2 waits while
+						// the camera follows the unit. Any other value starts no wait and marks
+						// the move to run later.
+						if( _at[5] == 0 ){
+							//	カメラ誘導
+							MapChipObject	lmce = mapEventTargetUnitObject.getMapChipMoveEnd();
+							if( lmce != null ){
+								setMapMove( lmce.posX, lmce.posY, 2f );
+							}
+							//	カメラ誘導完了待ち
+							setState( STATE_EVENT_MAP_WAIT_UNIT_MOVE );
+							setBackState( STATE_EVENT_MAP );
+							//	イベントトークンｎ回実行スキップ
+							mapEventOneFlag = true;
+							res = true;
+						}else if( _at[5] == 2 ){
+							//	カメラは対象を追いかける
+							//	カメラ誘導完了待ち
+							setState( STATE_EVENT_MAP_WAIT_UNIT_MOVE );
+							setBackState( STATE_EVENT_MAP );
+							//	イベントトークンｎ回実行スキップ
+							mapEventOneFlag = true;
+							res = true;
+						}else{
+							//	出撃後移動
+							mapEventTargetUnitObject.moveAfterExecFlag = true;
+						}
+						// Older data has no retreat-after-move column, so 0 is used.
+						if( STATE_ITEM_CHANGE_SELECT_UNIT <= stageData.dataVersion ){
+							mapEventTargetUnitObject.moveAfterTettai = _at[6];
+						}else{
+							mapEventTargetUnitObject.moveAfterTettai = 0;
+						}
+					}
+				}
+				break;
+			//----------
+			//	AIの思考停止演出
+			//----------
+			case	STATE_ENEMY_AI_WAIT:
+				if( mapEventSkipFlag == true ){
+				}else{
+					UnitObject	effectUnit = getMapUnitIdObject( _at[1] );
+					if( effectUnit != null ){
+						// 0 plays the heal effect. 1 plays the poison effect with the damage
+						// cleared first, so it is shown without damage. Other values do nothing.
+						if( _at[2] == 0 ){
+							effectUnit.setState( UnitObject.STATE_HEAL_EFFECT );
+						}else if( _at[2] == 1 ){
+							effectUnit.poisonDamage = 0;
+							effectUnit.setState( UnitObject.STATE_POISON_EFFECT_2 );
+						}
+					}
+				}
+				break;
+			//----------
+			//	敵ユニット：退却
+			//----------
+			case	STATE_ENEMY_AI_MOVE:
+				if( mapEventSkipFlag == true ){
+					//	全滅に対象が居たら終了判定
+					//	勝利条件と敗退条件に含まれているなら条件を削除
+					UnitObject	retreatUnit = getMapUnitIdObject( _at[1] );
+					// In a skip the unit is taken off the list at once and the dead-unit handling
+					// runs. Units flagged deadAfterFlag are only hidden, not destroyed.
+					if( retreatUnit != null ){
+						unitList.Remove( retreatUnit );
+						mapEventSkipDeadUnit( retreatUnit );
+						if( retreatUnit.deadAfterFlag == true ){
+							retreatUnit.gameObject.SetActive( false );
+						}else{
+							retreatUnit.destroyAll();
+						}
+					}
+				}else{
+					//	撃破対象を判定
+					deadUnit = getMapUnitIdObject( _at[1] );
+					if( deadUnit != null ){
+						//	撃破演出待ち
+						setState( STATE_UNIT_DEAD_EVENT );
+						//	イベントトークンｎ回実行スキップ
+						mapEventOneFlag = true;
+						res = true;
+					}
+				}
+				break;
+			//----------
+			//	ユニットパラメータ変更
+			//----------
+			case	STATE_ENEMY_AI_MOVE_2:
+				UnitObject	hpUnit = getMapUnitIdObject( _at[1] );
+				if( hpUnit != null ){
+					hpUnit.setUnitHp( _at[2] );
+				}
+				break;
+			//----------
+			//	敵ユニット：AIの攻撃
+			//----------
+			case	STATE_ENEMY_AI_ATTACK:
+				if( mapEventSkipFlag == true ){
+					mapEventSkipAdvAfter( _at[1]-1 );
+				}else{
+					// Starts the adventure with a 0-based id and comes back to event map
+					// processing after loading.
+					advId = _at[1]-1;
+					setBackState( STATE_EVENT_MAP );
+					setState( STATE_EVENT_ADV_LOAD );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	敵ユニット：AIの回復
+			//----------
+			case	STATE_ENEMY_AI_HEAL:
+				// A unit id of 9999 or more, or a negative one, applies the talk event to every
+				// unit.
+				if( _at[1] >= 9999 || _at[1] < 0 ){
+					//	全体
+					int	nid = _at[4]-1;
+					// On a successful _at[3] chance roll, event _at[4] is used; otherwise _at[5]
+					// is used. Both are 1-based.
+					if( Util.successCheck( _at[3] ) == false ){
+						nid = _at[5]-1;
+					}
+					for( int i=0; i<unitList.Count; i++ ){
+						unitList[i].setTalkEvent( _at[1], _at[2], nid );
+					}
+				}else{
+					UnitObject	unit = getUnitObjectTargetUnitId( _at[1] );
+					if( unit != null ){
+						int	nid = _at[4]-1;
+						if( Util.successCheck( _at[3] ) == false ){
+							nid = _at[5]-1;
+						}
+						unit.setTalkEvent( _at[1], _at[2], nid );
+					}
+				}
+				break;
+			//----------
+			//	宝箱を開ける
+			//----------
+			case	STATE_ENEMY_AI_CHEST_OPEN:
+				UnitObject	persuasionUnit = getMapUnitIdObject( _at[1] );
+				// Type 2 units are excluded. The newest layout picks the rate from _at[3] for
+				// owned units and _at[2] for others. Older layouts shift the columns or have no
+				// third value.
+				if( persuasionUnit != null && persuasionUnit.dataType != 2 ){
+					if( STATE_ENEMY_AI_ATTACK <= stageData.dataVersion ){
+						if( UserLegionData.Get().checkUnitId( persuasionUnit.getParamUnitId() ) == true ){
+							persuasionUnit.setPersuasionEventParcent( _at[3], _at[4], _at[5] );
+						}else{
+							persuasionUnit.setPersuasionEventParcent( _at[2], _at[4], _at[5] );
+						}
+					}else if( STATE_ITEM_LIST <= stageData.dataVersion ){
+						persuasionUnit.setPersuasionEventParcent( _at[2], _at[3], _at[4] );
+					}else{
+						persuasionUnit.setPersuasionEventParcent( _at[2], _at[3], 0 );
+					}
+				}
+				break;
+			//----------
+			//	味方ユニット情報
+			//----------
+			case	STATE_UNIT_INFO:
+				//	戦闘開始時の位置を記録
+				EventMapChipData	emcd = new EventMapChipData();
+				emcd.x = _at[1];
+				emcd.y = _at[2];
+				emcd.w = _at[3];
+				emcd.h = _at[4];
+				emcd.mapChipCallAdvEventId = _at[5]-1;
+				eventMapChipDataList.Add( emcd );
+				//	設置エリアにIDを登録
+				for( int oni=0; oni<_at[3]; oni++ ){
+					for( int onj=0; onj<_at[4]; onj++ ){
+						// No bounds check is made. The area x..x+w-1, y..y+h-1 must lie inside the
+						// map.
+						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
+						iem.setMapChipCallAdvEventId( _at[5]-1 );
+						eventMapChipList.Add( iem );
+					}
+				}
+				break;
+			//----------
+			//	味方ユニット情報
+			//----------
+			case	STATE_UNIT_INFO_BACK:
+				//	戦闘開始時の位置を記録
+				EventMapChipData	emcd_2 = new EventMapChipData();
+				emcd_2.x = _at[1];
+				emcd_2.y = _at[2];
+				emcd_2.w = _at[3];
+				emcd_2.h = _at[4];
+				emcd_2.mapChipAdvEventId = _at[5]-1;
+				emcd_2.mapChipAdvUnitId = _at[6];
+				eventMapChipDataList.Add( emcd_2 );
+				//	設置エリアにIDを登録
+				for( int oni=0; oni<_at[3]; oni++ ){
+					for( int onj=0; onj<_at[4]; onj++ ){
+						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
+						iem.mapChipAdvEventId = _at[5]-1;
+						iem.mapChipAdvUnitId = _at[6];
+						eventMapChipList.Add( iem );
+					}
+				}
+				break;
+			//----------
+			//	武器選択演出
+			//----------
+			case	STATE_UNIT_EQUIP_WEAPON_INFO:
+				UnitObject	deadAdvUnit = getMapUnitIdObject( _at[1] );
+				if( deadAdvUnit != null ){
+					//	死亡演出のアドベンチャーID
+					deadAdvUnit.deadAdvId = _at[2]-1;
+				}
+				break;
+			//----------
+			//	アイテム追加（武器・防具）
+			//----------
+			case	STATE_UNIT_WEAPON_SELECT:
+				// The item is drawn from treasure table _at[2] now, when the token runs, not when
+				// the adventure fires.
+				int	tmws = treasureManager.lotItem( _at[2] );
+				addAdvEventData( _at[1]-1, 2, tmws );
+				break;
+			//----------
+			//	アイテム追加（カウンター）
+			//----------
+			case	STATE_UNIT_COUNTER_SELECT:
+				addAdvEventData( _at[1]-1, 3, _at[2] );
+				break;
+			//----------
+			//	アイテム追加（杖）
+			//----------
+			case	STATE_UNIT_CANE_SELECT:
+				addAdvEventData( _at[1]-1, 0, _at[2] );
+				break;
+			//----------
+			//	アイテム追加（攻撃アイテム）
+			//----------
+			case	STATE_UNIT_ATTACK_SELECT:
+				// This token's item id is in column 3, not column 2.
+				addAdvEventData( _at[1]-1, 1, _at[3] );
+				break;
+			//----------
+			//	回復スポット
+			//----------
+			case	STATE_UNIT_HEAL_SELECT:
+				if( STATE_COMMAND_ACTION_ORDER <= stageData.dataVersion ){
+					//	確率判定
+					if( Util.successCheck( _at[5] ) == true ){
+						//	何も無いチップを探す
+						List<Vector2>	spos = new List<Vector2>();
+						// Candidates are chips that hold an existing placeholder object (type
+						// STATE_BATTLE) or are empty and walkable for normal movement.
+						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
+							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
+								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == STATE_BATTLE ){
+									Vector2	mtp = new Vector2( aix, aiy );
+									spos.Add( mtp );
+								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
+									Vector2	mtp = new Vector2( aix, aiy );
+									spos.Add( mtp );
+								}
+							}
+						}
+						//	抽選
+						int	sposl = -1;
+						// If there are no candidates, nothing is spawned.
+						if( 0 < spos.Count ){
+							sposl = GlobalData.Get().getRandom( 0, spos.Count );
+						}
+						if( 0 <= sposl ){
+							//	オブジェクト種類決定
+							int	snaoo = 3;
+							// Chest types 0 and 2 use object type 3, and all others use 4.
+							if( _at[7] == 0 || _at[7] == 2 ){
+								snaoo = 3;
+							}else{
+								snaoo = 4;
+							}
+							//	処理
+							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
+							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[7].gameObject, snaoo, mapChipObject.x, mapChipObject.y, map );
+							//	マップオブジェクトID
+							newObject.mapObjectId = _at[8];
+							//	マップオブジェクトデータ設定
+							newObject.setMapChipObject( mapChipObject );
+							newObject.setMapObject();
+							//	宝箱の設定
+							int	itemId = -1;
+							//	ランダム抽選から指定に変更
+							if( 0 <= _at[6] ){
+								itemId = treasureManager.lotItem( _at[6] );
+								mapChipObject.setChestId( itemId );
+							}
+							mapChipObject.setChestType( _at[7] );
+							// Type 2 and above, or a chest without an item, is shown already open.
+							if( 2 <= newObject.chestType || itemId < 0 ){
+								newObject.openChest( false );
+							}
+							mapObjectList.Add( newObject );
+						}
+					}
+				}
+				break;
+			//----------
+			//	NPC（襲撃者）
+			//----------
+			case	STATE_NPC_BATTLE_WAIT:
+				if( STATE_COMMAND_ACTION_ORDER <= stageData.dataVersion ){
+					//	確率判定
+					if( Util.successCheck( _at[5] ) == true ){
+						//	何も無いチップを探す
+						List<Vector2>	spos = new List<Vector2>();
+						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
+							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
+								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == STATE_BATTLE ){
+									Vector2	mtp = new Vector2( aix, aiy );
+									spos.Add( mtp );
+								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
+									Vector2	mtp = new Vector2( aix, aiy );
+									spos.Add( mtp );
+								}
+							}
+						}
+						//	抽選
+						int	sposl = -1;
+						if( 0 < spos.Count ){
+							sposl = GlobalData.Get().getRandom( 0, spos.Count );
+						}
+						if( 0 <= sposl ){
+							//	処理
+							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
+							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[7].gameObject, 5, mapChipObject.x, mapChipObject.y, map );
+							//	マップオブジェクトID
+							newObject.mapObjectId = _at[7];
+							//	マップオブジェクトデータ設定
+							newObject.setMapChipObject( mapChipObject );
+							newObject.setMapObject();
+							//	宝箱の設定
+							//	ランダム抽選から指定に変更
+							if( 0 <= _at[6] ){
+								int	itemId = treasureManager.lotItem( _at[6] );
+								mapChipObject.setTreasureId( itemId );
+							}
+							mapObjectList.Add( newObject );
+						}
+					}
+				}
+				break;
+			//----------
+			//	戦闘セットアップ
+			//----------
+			case	STATE_BATTLE_LOADING:
+				//	対象マップオブジェクトを参照
+				int	bluo = 0;
+				// 0 and 1 select object types 7 and 8, and any other value selects the
+				// battle-parameter variant.
+				if( _at[3] == 0 ){
+					bluo = 7;
+				}else if( _at[3] == 1 ){
+					bluo = 8;
+				}else{
+					//	戦闘パラメータ追加型
+					bluo = STATE_ENEMY_AI_HEAL;
+				}
+				MapChipObject	lmc = map[_at[1]][_at[2]];
+				MapObject	lchom = MapObject.CreateObject( mapLayerPanel[7].gameObject, bluo, lmc.x, lmc.y, "MAP_01", -1, 0, map );
+				lchom.setMapChipObject( lmc );
+				lchom.setMapObject();
+				mapObjectList.Add( lchom );
+				break;
+			//----------
+			//	戦闘開始
+			//----------
+			case	STATE_BATTLE_START_WINDOW:
+				MapChipObject	lsmc = map[_at[1]][_at[2]];
+				MapObject	lsm;
+				// Types 7 and 8 need the sprite-set overload; all others use the plain creator.
+				if( _at[4] == 7 || _at[4] == 8 ){
+					lsm = MapObject.CreateObject( mapLayerPanel[7].gameObject, _at[4], lsmc.x, lsmc.y, "MAP_01", -1, 0, map );
+				}else{
+					lsm = MapObject.CreateObject( mapLayerPanel[7].gameObject, _at[4], lsmc.x, lsmc.y, map );
+				}
+				lsm.setMapChipObject( lsmc );
+				lsm.setMapObject();
+				lsm.setMapObjectId( _at[3] );
+				mapObjectList.Add( lsm );
+				setHouseObject( lsm );
+				break;
+			//----------
+			//	戦闘開始（マップオブジェクト削除）
+			//----------
+			case	STATE_BATTLE_START:
+				//	削除
+				MapObject	crnm_2 = getMapObjectMapId( _at[1] );
+				if( crnm_2 != null ){
+					mapObjectList.Remove( crnm_2 );
+					crnm_2.delete();
+				}
+				break;
+			//----------
+			//	戦闘開始
+			//----------
+			case	STATE_BATTLE:
+				// Waits until units have left the battle stage, then returns to the event map.
+				if( mapEventSkipFlag == true ){
+				}else{
+					setBackState( STATE_EVENT_MAP );
+					//	ユニット戦闘ステージ終了待ちに設定
+					setState( STATE_EVENT_MAP_WAIT_UNIT_RETREAT );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	戦闘終了（対象指定）
+			//----------
+			case	STATE_BATTLE_RESULT:
+				UnitObject	crn = getMapUnitIdObject( _at[1] );
+				// Dead units are ignored. A living unit is first removed from rescue lose
+				// conditions, so its exit cannot trigger a loss.
+				if( crn != null && crn.checkDead() == false ){
+					//	救出条件削除
+					if( loseConditionsTarget != null && 0 < loseConditionsTarget.Count ){
+						for( int i=loseConditionsTarget.Count-1; 0<=i; i-- ){
+							if( crn.getMapUnitId() == loseConditionsTarget[i] ){
+								//	対象のユニットが撤退したので終了
+								loseConditionsTarget.RemoveAt( i );
+							}
+						}
+					}
+					if( mapEventSkipFlag == true ){
+						unitList.Remove( crn );
+						crn.destroyAll();
+					}else{
+						//	退却演出
+						if( STATE_BATTLE_START <= stageData.dataVersion ){
+							if( _at[2] == 0 ){
+								unitList.Remove( crn );
+								crn.destroyAll();
+							}else if( _at[2] == 1 ){
+								crn.setState( UnitObject.STATE_RETREAT );
+							}else{
+								crn.setState( UnitObject.STATE_RETREAT_2 );
+							}
+						}else{
+							crn.setState( UnitObject.STATE_RETREAT );
+						}
+					}
+				}
+				break;
+			//----------
+			//	戦闘終了（ユーザーユニット孤立）
+			//----------
+			case	STATE_BATTLE_RESULT_EXP_LEARNING:
+				if( mapEventSkipFlag == true ){
+					// Iterates from the end because units are removed from unitList inside the
+					// loop.
+					for( int i=unitList.Count-1; 0<=i; i-- ){
+						if( unitList[i].attributeColorId == UnitObject.ATTRIBUTE_ALLY && unitList[i].checkDead() == false ){
+							UnitObject	cra = unitList[i];
+							unitList.Remove( cra );
+							cra.destroyAll();
+						}
+					}
+				}else{
+					for( int i=unitList.Count-1; 0<=i; i-- ){
+						if( unitList[i].attributeColorId == UnitObject.ATTRIBUTE_ALLY && unitList[i].checkDead() == false ){
+							if( STATE_BATTLE_START <= stageData.dataVersion ){
+								//	退却演出
+								if( _at[1] == 0 ){
+									UnitObject	crac = unitList[i];
+									unitList.Remove( crac );
+									crac.destroyAll();
+								}else if( _at[1] == 1 ){
+									unitList[i].setState( UnitObject.STATE_RETREAT );
+								}else{
+									unitList[i].setState( UnitObject.STATE_RETREAT_2 );
+								}
+							}else{
+								unitList[i].setState( UnitObject.STATE_RETREAT );
+							}
+						}
+					}
+				}
+				break;
+			//----------
+			//	戦闘終了（ドール死亡）
+			//----------
+			case	STATE_BATTLE_DEAD:
+				for( int i=unitList.Count-1; 0<=i; i-- ){
+					// Only living friend units that are not objects retreat. Each is removed from
+					// rescue lose conditions before it leaves.
+					if( unitList[i].attributeColorId == UnitObject.ATTRIBUTE_FRIEND && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
+						//	救出条件削除
+						if( loseConditionsTarget != null && 0 < loseConditionsTarget.Count ){
+							for( int j=loseConditionsTarget.Count-1; 0<=j; j-- ){
+								if( unitList[i].getMapUnitId() == loseConditionsTarget[j] ){
+									//	対象のユニットが撤退したので終了
+									loseConditionsTarget.RemoveAt( j );
+								}
+							}
+						}
+						//	退却演出
+						if( mapEventSkipFlag == true ){
+							UnitObject	cra = unitList[i];
+							unitList.Remove( cra );
+							cra.destroyAll();
+						}else{
+							if( STATE_BATTLE_START <= stageData.dataVersion ){
+								if( _at[1] == 0 ){
+									UnitObject	crac = unitList[i];
+									unitList.Remove( crac );
+									crac.destroyAll();
+								}else if( _at[1] == 1 ){
+									unitList[i].setState( UnitObject.STATE_RETREAT );
+								}else{
+									unitList[i].setState( UnitObject.STATE_RETREAT_2 );
+								}
+							}else{
+								unitList[i].setState( UnitObject.STATE_RETREAT );
+							}
+						}
+					}
+				}
+				break;
+			//----------
+			//	戦闘終了（敵孤立）
+			//----------
+			case	STATE_BATTLE_RESULT_2:
+				if( mapEventSkipFlag == true ){
+					for( int i=unitList.Count-1; 0<=i; i-- ){
+						if( unitList[i].attribute == UnitObject.ATTRIBUTE_ENEMY && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
+							UnitObject	cra = unitList[i];
+							unitList.Remove( cra );
+							cra.destroyAll();
+						}
+					}
+				}else{
+					for( int i=unitList.Count-1; 0<=i; i-- ){
+						if( unitList[i].attribute == UnitObject.ATTRIBUTE_ENEMY && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
+							//	退却演出
+							if( STATE_BATTLE_START <= stageData.dataVersion ){
+								if( _at[1] == 0 ){
+									UnitObject	crac = unitList[i];
+									unitList.Remove( crac );
+									crac.destroyAll();
+								}else if( _at[1] == 1 ){
+									unitList[i].setState( UnitObject.STATE_RETREAT );
+								}else{
+									unitList[i].setState( UnitObject.STATE_RETREAT_2 );
+								}
+							}else{
+								unitList[i].setState( UnitObject.STATE_RETREAT );
+							}
+						}
+					}
+				}
+				break;
+			//----------
+			//	戦闘終了
+			//----------
+			case	STATE_BATTLE_END:
+				break;
+			//----------
+			//	ステージクリア条件表示
+			//----------
+			case	STATE_BATTLE_KEGA:
+				if( mapEventSkipFlag == true ){
+				}else{
+					setBackState( STATE_EVENT_MAP );
+					setState( STATE_STAGE_CLEAR_CONDITION );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	勝敗条件の初期化
+			//----------
+			case	STATE_BATTLE_KEGA_2:
+				clearWinLoseCondition();
+				break;
+			//----------
+			//	勝利条件（撃破対象）
+			//----------
+			case	STATE_UNIT_END:
+				// Win and lose lists are created on first use. clearWinLoseCondition may leave
+				// them null.
+				if( winConditionsTarget == null ){
+					winConditionsTarget = new List<int>();
+				}
+				winConditionsTarget.Add( _at[1] );
+				break;
+			//----------
+			//	勝利条件（到達エリア）
+			//----------
+			case	STATE_UNIT_END_CHECK:
+				if( winConditionsArrive == null ){
+					winConditionsArrive = new List<ConditionsArriveData>();
+				}
+				ConditionsArriveData	ctad;
+				ctad.x = _at[1];
+				ctad.y = _at[2];
+				ctad.w = _at[3];
+				ctad.h = _at[4];
+				ctad.id = _at[5];
+				winConditionsArrive.Add( ctad );
+				break;
+			//----------
+			//	勝利条件（段階判定）
+			//----------
+			case	STATE_UNIT_DEAD:
+				// Step-based win: type from _at[1], with no target unit (-1), and the step starts
+				// as not yet reached.
+				winConditionStep = true;
+				winStepFlag = false;
+				winStepType = _at[1];
+				winStepTargetUnitMapId = -1;
+				break;
+			//----------
+			//	敗北条件（死亡対象）
+			//----------
+			case	STATE_UNIT_GET_UP:
+				if( loseConditionsTarget == null ){
+					loseConditionsTarget = new List<int>();
+				}
+				loseConditionsTarget.Add( _at[1] );
+				break;
+			//----------
+			//	敗北条件（到達エリア）
+			//----------
+			case	STATE_UNIT_ITEM_EFFECT:
+				if( loseConditionsArrive == null ){
+					loseConditionsArrive = new List<ConditionsArriveData>();
+				}
+				ConditionsArriveData	ctad_2;
+				ctad_2.x = _at[1];
+				ctad_2.y = _at[2];
+				ctad_2.w = _at[3];
+				ctad_2.h = _at[4];
+				ctad_2.id = _at[5];
+				loseConditionsArrive.Add( ctad_2 );
+				break;
+			//----------
+			//	敗北条件（ターン）
+			//----------
+			case	STATE_UNIT_OPEN_CHEST:
+				loseConditionsTurn = _at[1];
+				break;
+			//----------
+			//	ステージ開始へ
+			//----------
+			case	STATE_UNIT_ITEM_HAND_OVER_MESSAGE:
+				if( mapEventSkipFlag == true ){
+				}else{
+					setState( STATE_STAGE_START );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	ステージクリアへ
+			//----------
+			case	STATE_UNIT_ITEM_HAND_OVER_MESSAGE_2:
+				if( mapEventSkipFlag == true ){
+					mapEventSkipFlag = false;
+				}
+				// Stage clear always runs, even while skipping, so the skip flag is cleared first.
+				setState( STATE_STAGE_CLEAR );
+				//	イベントトークンｎ回実行スキップ
+				mapEventOneFlag = true;
+				res = true;
+				break;
+			//----------
+			//	イベント戦闘
+			//----------
+			case	STATE_UNIT_ITEM_HAND_OVER_WINDOW:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	戦闘終了処理へ
+					eventBattleAllyUnitId = _at[1];
+					eventBattleEnemyUnitId = _at[2];
+					eventBattleAllyDamage = _at[3];
+					eventBattleEnemyDamage = _at[4];
+					eventBattleAllyAttackType = _at[5];
+					eventBattleEnemyAttackType = _at[6];
+					// Newer data reads the skip choice from _at[7], where 0 skips the battle
+					// scene. Older data always skips it.
+					if( STATE_UNIT_END_CHECK <= stageData.dataVersion ){
+						if( _at[7] == 0 ){
+							eventBattleSkipFlag = true;
+						}else{
+							eventBattleSkipFlag = false;
+						}
+					}else{
+						eventBattleSkipFlag = true;
+					}
+					setBackState( STATE_EVENT_MAP );
+					setState( STATE_EVENT_BATTLE_LOADING );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	BGM変更
+			//----------
+			case	STATE_UNIT_ITEM_SEND_STORAGE:
+				soundManager.playBgmField( _at[1], false );
+				break;
+			//----------
+			//	扉
+			//----------
+			case	STATE_DOOR_OPEN:
+				soundManager.pauseBgmField( 0.5f );
+				break;
+			//----------
+			//	戦闘BGM変更（アドベンチャーから戦闘画面へ）
+			//----------
+			case	STATE_DOOR_GO_MOVE:
+				battleBgmSkipOrder = true;
+				break;
+			//----------
+			//	チュートリアル
+			//----------
+			case	STATE_UI_ACTIVE_ICON_WAIT:
+				// Requires newer data and tutorial data keyed "stageDataId-tutorialId". The script
+				// only waits if setTutorial actually opened one.
+				if( STATE_UNIT_HEALING <= stageData.dataVersion && TutorialWindow.checkTutorialData( GlobalData.Get().selectStageDataId+"-"+_at[1] ) == true ){
+					if( setTutorial( _at[1], _at[2] ) == true ){
+						//	イベントトークンｎ回実行スキップ
+						mapEventOneFlag = true;
+						//	イベント終了
+						res = true;
+
+					}
+				}
+				break;
+			//----------
+			//	カットイン入力待ち
+			//----------
+			case	STATE_STAGE_START:
+				if( mapEventSkipFlag == true ){
+					mapEventSkipFlag = false;
+				}
+				// Ends the stage with the current clear state. The finish state -1 and the true
+				// return stop further processing.
+				stageFinish( stageClearState );
+				mapEventFinishState = -1;
+				res = true;
+				break;
+			//----------
+			//	判定条件（ドロップフラグ消化判定）
+			//----------
+			case	STATE_UNIT_ITEM_DROP_CHECK:
+				if( winConditionText == null ){
+					winConditionText = new List<int>();
+				}
+				winConditionText.Add( _at[1] );
+				break;
+			//----------
+			//	ドロップフラグ
+			//----------
+			case	STATE_UNIT_ITEM_DROP:
+				if( loseConditionText == null ){
+					loseConditionText = new List<int>();
+				}
+				loseConditionText.Add( _at[1] );
+				break;
+			//----------
+			//	鬼占拠のシーン移動
+			//----------
+			case	STATE_DOOR_BACK_MOVE:
+				break;
+			//----------
+			//	勝利条件（ターン）
+			//----------
+			case	STATE_UNIT_DEAD_EVENT:
+				winConditionsTurn = _at[1];
+				break;
+			//----------
+			//	黒画面からのフェードイン
+			//----------
+			case	STATE_STAGE_CLEAR:
+				duringFadeFlag = false;
+				if( mapEventSkipFlag == true ){
+					fade.gameObject.SetActive( false );
+				}else{
+					fade.Init();
+					fade.alpha_in = 1;
+					// The fade length is in tenths of a second and, unlike the moves, is not
+					// scaled by game speed.
+					fade.time = _at[2]/10.0f;
+					fade.fadeOut( _at[1] );
+					//	フェード終了待ち
+					setState( STATE_EVENT_MAP_WAIT_SCREEN_FADE_IN );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	黒画面へのフェードアウト
+			//----------
+			case	STATE_STAGE_CLEAR_REWARD_GET:
+				// The flag is set before the fade starts so other code sees the screen as going
+				// dark, even during a skip.
+				duringFadeFlag = true;
+				if( mapEventSkipFlag == true ){
+					fade.gameObject.SetActive( false );
+				}else{
+					uiActWindow.setActiveText( false );
+					fade.Init();
+					fade.alpha_in = 1;
+					fade.time = _at[2]/10.0f;
+					fade.fadeIn( _at[1] );
+					//	フェード終了待ち
+					setState( STATE_EVENT_MAP_WAIT_SCREEN_FADE_OUT );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	禁止ユニット
+			//----------
+			case	STATE_STAGE_CLEAR_TURN:
+				uiSortiePrepareWindow.setSortieBanUnitId( _at[1] );
+				break;
+			//----------
+			//	強制ユニット
+			//----------
+			case	STATE_STAGE_CLEAR_CHECK:
+				uiSortiePrepareWindow.setSortieForceUnitId( _at[1] );
+				break;
+			//----------
+			//	素材連結
+			//----------
+			case	STATE_STAGE_CLEAR_REWARD_CONNECT:
+				// The three lists stay in step: id, a zeroed progress counter and the required
+				// count share each index.
+				winConditionItemId.Add( _at[1] );
+				winConditionItemCounter.Add( 0 );
+				winConditionItemMax.Add( _at[2] );
+				break;
+			//----------
+			//	対象の名前変更
+			//----------
+			case	STATE_STAGE_CLEAR_REWARD_LOAD:
+				UnitObject	crrl = getMapUnitIdObject( _at[1] );
+				if( crrl != null && crrl.checkDead() == false ){
+					// The new name is taken from the stage string table at index _at[2], and the
+					// index is passed along too.
+					crrl.setParamName( stageData.strList[_at[2]], _at[2] );
+				}
+				break;
+			//----------
+			//	対象の名前変更解除
+			//----------
+			case	STATE_STAGE_CLEAR_REWARD_WINDOW:
+				UnitObject	crrw = getMapUnitIdObject( _at[1] );
+				if( crrw != null && crrw.checkDead() == false ){
+					crrw.setParamName();
+				}
+				break;
+			//----------
+			//	昇級制度イベント
+			//----------
+			case	STATE_USER_RANK_UP:
+				UnitObject	uru = getMapUnitIdObject( _at[3] );
+				if( uru != null ){
+					//	仮登録
+					uru.deleteUnitObject();
+					uru.setNowMapChip( null );
+					// A position off the map is kept in pixel units (y negated). The unit is
+					// attached to a chip only when the coordinates are inside the map.
+					uru.setXY( _at[1]*DefineData.MAP_CHIP_SIZE, -_at[2]*DefineData.MAP_CHIP_SIZE );
+					//	マップに存在するなら座標修正
+					if( 0 <= _at[1] && _at[1] < map.Count && 0 <= _at[2] && _at[2] < map[0].Count ){
+						MapChipObject	ursmc = map[_at[1]][_at[2]];
+						uru.setXY( ursmc.x, ursmc.y );
+						uru.setNowMapChip( ursmc );
+						uru.setUnitObject( true );
+					}
+				}
+				break;
+			//----------
+			//	昇級制度イベント
+			//----------
+			case	STATE_USER_RANK_UP_2:
+				if( mapEventSkipFlag == true ){
+					//	即時
+					mapEventTargetUnitObject = getMapUnitIdObject( _at[3] );
+					if( mapEventTargetUnitObject != null ){
+						mapEventTargetUnitObject.deleteUnitObject();
+						if( 0 <= _at[1] && _at[1] < map.Count && 0 <= _at[2] && _at[2] < map[0].Count ){
+							MapChipObject	ursmc = map[_at[1]][_at[2]];
+							mapEventTargetUnitObject.setXY( ursmc.x, ursmc.y );
+							mapEventTargetUnitObject.setNowMapChip( ursmc );
+							mapEventTargetUnitObject.setUnitObject( true );
+						}
+					}
+				}else{
+					//	移動イベント
+					mapEventTargetUnitObject = getMapUnitIdObject( _at[3] );
+					if( mapEventTargetUnitObject != null ){
+						mapEventTargetUnitObject.deleteUnitObject();
+						mapEventTargetUnitObject.setMoveSpeed( _at[4] );
+						// The move runs outside the route search, so no reachability check is
+						// made. Camera modes 0 and 2 wait, and other values continue at once.
+						mapEventTargetUnitObject.setMovePositionAbsolutely_2( _at[1], _at[2] );
+						//	移動モーション
+						if( _at[5] == 0 ){
+							//	カメラ誘導
+							setMapMove( _at[1], _at[2], 2f );
+							//	カメラ誘導完了待ち
+							setState( STATE_EVENT_MAP_WAIT_UNIT_MOVE );
+							setBackState( STATE_EVENT_MAP );
+							//	イベントトークンｎ回実行スキップ
+							mapEventOneFlag = true;
+							res = true;
+						}else if( _at[5] == 2 ){
+							//	カメラは対象を追いかける
+							//	カメラ誘導完了待ち
+							setState( STATE_EVENT_MAP_WAIT_UNIT_MOVE );
+							setBackState( STATE_EVENT_MAP );
+							//	イベントトークンｎ回実行スキップ
+							mapEventOneFlag = true;
+							res = true;
+						}
+					}
+				}
+				break;
+			//----------
+			//	効果音再生
+			//----------
+			case	STATE_GAMEOVER:
+				if( mapEventSkipFlag == true ){
+				}else{
+					if( GlobalData.Get().soundManager != null ){
+						GlobalData.Get().soundManager.playSe( _at[1], 0.0f, 0.0f, 1.0f, 0.0f, 0 );
+					}
+				}
+				break;
+			//----------
+			//	重要シーン（発言後にゲームオーバー無視）
+			//----------
+			case	STATE_GAMEOVER_2:
+				break;
+			//----------
+			//	コンティ（データ確保）
+			//----------
+			case	STATE_GAMEOVER_WINDOW:
+				break;
+			//----------
+			//	連結ステージクリアへ
+			//----------
+			case	STATE_EVENT_ADV_LOAD:
+				setState( STATE_CONNECT_STAGE_CLEAR_2 );
+				// A next-stage id that is already set is kept. Only the first token sets it.
+				if( continueStageNextStageId == null ){
+					continueStageNextStageId = GlobalData.Get().stageData.strList[_at[1]];
+				}
+				//	イベントトークンｎ回実行スキップ
+				mapEventOneFlag = true;
+				res = true;
+				break;
+			//----------
+			//	戦闘画面のウィンドウを閉じる
+			//----------
+			case	STATE_EVENT_ADV_START:
+				uiActiveBattleWindow.close();
+				uiActWindow.close();
+				break;
+			//----------
+			//	メッセージ表示
+			//----------
+			case	STATE_EVENT_ADV:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	名前と発言を取得
+					int	row = 1;
+					int	serch = 0;
+					string	strn = GlobalData.Get().stageData.strList[_at[1]];
+					//	文章の長さを取得
+					while( true ){
+						serch = strn.IndexOf( "\n", serch+1 );
+						if( serch < 0 ){
+							break;
+						}
+						row++;
+						if( 10 < row ){
+							break;
+						}
+					}
+					//	イベント開始
+					messageWindow = MessageWindow.CreateObject( GlobalData.Get().uiPanel.gameObject, strn, MessageWindow.getHeight( row ), false );
+					messageWindow.setY( _at[2] );
+					//	メッセージの終了待ち
+					setState( STATE_WAIT_MESSAGE );
+					setBackState( STATE_EVENT_MAP );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	指定ユニットのHPゲージとアクションアイコンを消す
+			//----------
+			case	STATE_EVENT_ADV_END:
+				UnitObject	crruo = getMapUnitIdObject( _at[1] );
+				if( crruo != null ){
+					//	HPゲージを消す
+					crruo.setHpGaugeDraw( false );
+					//	アクションアイコン削除
+					uiActiveBattleWindow.deleteIcon( crruo.getUiActiveBattleIcon() );
+					crruo.deleteUiActiveBattleIcon();
+				}
+				break;
+			//----------
+			//	敗北条件を加える
+			//----------
+			case	STATE_EVENT_ADV_END_2:
+				if( loseConditionsTarget_2 == null ){
+					loseConditionsTarget_2 = new List<int>();
+				}
+				loseConditionsTarget_2.Add( _at[1] );
+				break;
+			//----------
+			//	トリガー系イベント実行
+			//----------
+			case	STATE_EVENT_MAP:
+				//	トリガーイベントｎ回実行スキップ
+				triggerEventId = _at[1];
+				// The loop only goes on while triggerEventId stays non-negative, so each
+				// exeTriggerEvent call has to return true or change triggerEventId.
+				while( 0 <= triggerEventId ){
+					bool	ter = exeTriggerEvent( triggerEventId );
+					if( ter == true ){
+						setBackState( STATE_EVENT_MAP );
+						// If another trigger is still pending, the trigger state becomes the
+						// return point. This back state overrides the event map set just before.
+						if( 0 <= triggerEventId ){
+							//	トリガーイベント呼び出し時の戻り場所に指定
+							setBackState( STATE_TRIGGER_EVENT );
+						}
+						if( mapEventSkipFlag == true ){
+						}else{
+							//	トリガー継続するので終了
+							//	イベントトークンｎ回実行スキップ
+							mapEventOneFlag = true;
+							res = true;
+						}
+						break;
+					}
+				}
+				break;
+			//----------
+			//	マップチップにトリガーイベント登録
+			//----------
+			case	STATE_EVENT_MAP_MOVE_CAMERA:
+				EventMapChipData	emcd_TriggerEvent = new EventMapChipData();
+				emcd_TriggerEvent.x = _at[1];
+				emcd_TriggerEvent.y = _at[2];
+				emcd_TriggerEvent.w = _at[3];
+				emcd_TriggerEvent.h = _at[4];
+				emcd_TriggerEvent.mapChipTriggerEventUnitId_1 = _at[5];
+				emcd_TriggerEvent.mapChipTriggerEventId_1 = _at[6];
+				eventMapChipDataList.Add( emcd_TriggerEvent );
+				//	設置エリアにIDを登録
+				for( int oni=0; oni<_at[3]; oni++ ){
+					for( int onj=0; onj<_at[4]; onj++ ){
+						// No bounds check is made. The whole w by h area must lie inside the map.
+						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
+						iem.mapChipTriggerEventId_1 = _at[6];
+						iem.mapChipTriggerEventUnitId_1 = _at[5];
+						eventMapChipList.Add( iem );
+					}
+				}
+				break;
+			//----------
+			//	マップチップにトリガーイベント登録（２）
+			//----------
+			case	STATE_EVENT_MAP_STAGE_START:
+				EventMapChipData	emcd_TriggerEvent_2 = new EventMapChipData();
+				emcd_TriggerEvent_2.x = _at[1];
+				emcd_TriggerEvent_2.y = _at[2];
+				emcd_TriggerEvent_2.w = _at[3];
+				emcd_TriggerEvent_2.h = _at[4];
+				emcd_TriggerEvent_2.mapChipTriggerEventUnitId_2 = _at[5];
+				emcd_TriggerEvent_2.mapChipTriggerEventId_2 = _at[6];
+				eventMapChipDataList.Add( emcd_TriggerEvent_2 );
+				//	設置エリアにIDを登録
+				for( int oni=0; oni<_at[3]; oni++ ){
+					for( int onj=0; onj<_at[4]; onj++ ){
+						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
+						iem.mapChipTriggerEventId_2 = _at[6];
+						iem.mapChipTriggerEventUnitId_2 = _at[5];
+						eventMapChipList.Add( iem );
+					}
+				}
+				break;
+			//----------
+			//	ユニット死亡後のイベント
+			//----------
+			case	STATE_EVENT_MAP_WAIT_UNIT_SET_EFFECT:
+				if( deadTriggerEventList == null ){
+					deadTriggerEventList = new List<triggerUnitEventData>();
+				}
+				triggerUnitEventData	tued = default( triggerUnitEventData );
+				tued.state = 0;
+				tued.unitId = _at[1];
+				tued.eventId = _at[2];
+				deadTriggerEventList.Add( tued );
+				break;
+			//----------
+			//	ユニットの移動終了後のアドベンチャー
+			//----------
+			case	STATE_EVENT_MAP_WAIT_UNIT_MOVE:
+				addAdvEventData( _at[1]-1, 4, _at[2] );
+				break;
+			//----------
+			//	指定ターン後のトリガーイベント
+			//----------
+			case	STATE_EVENT_MAP_WAIT_UNIT_EFFECT:
+				// The wait is relative, so _at[1] = 2 on turn 5 fires at turn 7.
+				addTriggerEventWaitTurn( turn+_at[1], _at[2] );
+				break;
+			//----------
+			//	調べる時のトリガーイベント
+			//----------
+			case	STATE_EVENT_MAP_WAIT_UNIT_RETREAT:
+				// Newer data has an extra column. Older data passes 0 in its place.
+				if( STATE_ITEM_LIST <= stageData.dataVersion ){
+					addTriggerEventExamine( _at[1], _at[2], _at[3], _at[4], _at[5], _at[6], _at[7] );
+				}else{
+					addTriggerEventExamine( _at[1], _at[2], _at[3], _at[4], _at[5], 0, _at[6] );
+				}
+				break;
+			//----------
+			//	マップオブジェクトを調べる時のトリガーイベント
+			//----------
+			case	STATE_EVENT_MAP_WAIT_SCREEN_FADE_IN:
+				MapObject	cmo = getMapObjectMapId( _at[1] );
+				if( cmo != null ){
+					if( STATE_ITEM_LIST <= stageData.dataVersion ){
+						addTriggerEventExamine( cmo, _at[2], _at[3], _at[4] );
+					}else{
+						addTriggerEventExamine( cmo, _at[2], 0, _at[3] );
+					}
+				}
+				break;
+			//----------
+			//	宝箱を開けた後のトリガーイベント
+			//----------
+			case	STATE_EVENT_MAP_WAIT_SCREEN_FADE_OUT:
+				if( openChestTriggerEventList == null ){
+					openChestTriggerEventList = new List<triggerUnitEventData>();
+				}
+				triggerUnitEventData	tues = default( triggerUnitEventData );
+				tues.unitId = _at[1];
+				tues.eventId = _at[2];
+				openChestTriggerEventList.Add( tues );
+				break;
+			//----------
+			//	戦闘後のトリガーイベント
+			//----------
+			case	STATE_EVENT_MAP_WAIT_TUTORIAL_MESSAGE:
+				if( battleTriggerEventList == null ){
+					battleTriggerEventList = new List<triggerUnitEventData>();
+				}
+				triggerUnitEventData	tuei = default( triggerUnitEventData );
+				tuei.unitId = _at[1];
+				tuei.eventId = _at[2];
+				// mapId 0 marks an after-battle trigger, and 1 marks one after a map attack
+				// effect.
+				tuei.mapId = 0;
+				battleTriggerEventList.Add( tuei );
+				break;
+			//----------
+			//	マップ攻撃演出の終了後のトリガーイベント
+			//----------
+			case	STATE_EVENT_BATTLE_LOADING:
+				if( battleTriggerEventList == null ){
+					battleTriggerEventList = new List<triggerUnitEventData>();
+				}
+				triggerUnitEventData	teniu = default( triggerUnitEventData );
+				teniu.unitId = _at[1];
+				teniu.eventId = _at[2];
+				teniu.mapId = 1;
+				battleTriggerEventList.Add( teniu );
+				break;
+			//----------
+			//	ユニットポップ
+			//----------
+			case	STATE_EVENT_UNIT_POP_MOVE:
+				// Tokens of this kind store the whole argument list. The key column differs per
+				// token and sometimes by data version.
+				triggerEventList.Add( _at[6], _at );
+				break;
+			//----------
+			//	ユニットポップ終了待ち
+			//----------
+			case	STATE_EVENT_UNIT_POP_WAIT:
+				if( STATE_ITEM_LIST <= stageData.dataVersion ){
+					triggerEventList.Add( _at[7], _at );
+				}else{
+					triggerEventList.Add( _at[5], _at );
+				}
+				break;
+			//----------
+			//	ユニット蘇生
+			//----------
+			case	STATE_EVENT_UNIT_RESURRECTION_MOVE:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	ユニット蘇生終了待ち
+			//----------
+			case	STATE_EVENT_UNIT_RESURRECTION_WAIT:
+				triggerEventList.Add( _at[9], _at );
+				break;
+			//----------
+			//	ユニット蘇生終了待ち
+			//----------
+			case	STATE_EVENT_UNIT_RESURRECTION_WAIT_2:
+				triggerEventList.Add( _at[8], _at );
+				break;
+			//----------
+			//	説得演出窓
+			//----------
+			case	STATE_EVENT_PERSUASION_WINDOW:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	説得演出窓
+			//----------
+			case	STATE_EVENT_PERSUASION_START:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	説得演出窓（成功）
+			//----------
+			case	STATE_EVENT_PERSUASION_SUCCESS:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	説得演出窓（失敗1）
+			//----------
+			case	STATE_EVENT_PERSUASION_FAIL_1:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	説得演出窓（失敗2）
+			//----------
+			case	STATE_EVENT_PERSUASION_FAIL_2:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	説得演出窓（失敗3）
+			//----------
+			case	STATE_EVENT_PERSUASION_FAIL_3:
+				if( STATE_ENEMY_AI_MOVE_2 <= stageData.dataVersion ){
+					triggerEventList.Add( _at[3], _at );
+				}else{
+					triggerEventList.Add( _at[2], _at );
+				}
+				break;
+			//----------
+			//	説得演出窓（失敗4）
+			//----------
+			case	STATE_EVENT_PERSUASION_FAIL_4:
+				triggerEventList.Add( _at[4], _at );
+				break;
+			//----------
+			//	説得演出窓（去る）
+			//----------
+			case	STATE_EVENT_PERSUASION_LEAVE:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	説得演出窓（対象照準）
+			//----------
+			case	STATE_EVENT_PERSUASION_SELECT_TARGET:
+				triggerEventList.Add( _at[4], _at );
+				break;
+			//----------
+			//	マップ設置になりました
+			//----------
+			case	STATE_EVENT_DIALOG_STAGE_CONTINUE_1:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	続行しますか（YES）
+			//----------
+			case	STATE_EVENT_DIALOG_STAGE_CONTINUE_2:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	ステージクリアヒストリーに登録
+			//----------
+			case	STATE_STAGE_CLEAR_CONDITION:
+				triggerEventList.Add( _at[9], _at );
+				break;
+			//----------
+			//	コンティニューポップ
+			//----------
+			case	STATE_CONTIUNE_DIALOG_1:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	コンティニューポップ（YES）
+			//----------
+			case	STATE_CONTIUNE_DIALOG_2:
+				if( STATE_ITEM_USE_CONFIRM <= stageData.dataVersion ){
+					triggerEventList.Add( _at[3], _at );
+				}else{
+					triggerEventList.Add( _at[2], _at );
+				}
+				break;
+			//----------
+			//	コンティニュー演出
+			//----------
+			case	STATE_CONTIUNE_EFFECT:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	トリガーイベント終了待ち
+			//----------
+			case	STATE_GAMEOVER_CONTINUE_DIALOG:
+				// Wait state 4 holds the script until trigger _at[1] finishes.
+				mapEventWaitState = 4;
+				mapEventWaitTriggerEventId = _at[1];
+				res = true;
+				break;
+			//----------
+			//	出撃条件登録
+			//----------
+			case	STATE_GAMEOVER_GIVEUP_DIALOG:
+				if( setSortieConditionList == null ){
+					setSortieConditionList = new List<int>();
+				}
+				setSortieConditionList.Add( _at[1] );
+				break;
+			//----------
+			//	環境音オブジェクト生成
+			//----------
+			case	STATE_CONNECT_STAGE_CLEAR:
+				if( _at[1] == 2 ){
+					if( environSoundObject == null ){
+						environSoundObject = EnvironSoundObject.CreateObject( gameObject, 0 );
+					}
+				}
+				break;
+			//----------
+			//	連結ステージクリア（勝利条件判定を有効にする）
+			//----------
+			case	STATE_CONNECT_STAGE_CLEAR_2:
+				winConditionTrigger = true;
+				triggerEventList.Add( _at[1], _at );
+				break;
+			//----------
+			//	連結ステージセーブ
+			//----------
+			case	STATE_CONNECT_STAGE_CLEAR_3:
+				triggerEventList.Add( _at[1], _at );
+				break;
+			//----------
+			//	マップコンティニュー
+			//----------
+			case	STATE_CONNECT_CONTINUE:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	マップ説得（お金を使うかい？）
+			//----------
+			case	STATE_CONNECT_PERSUATION_GOLD_USE:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	気力回復スポット
+			//----------
+			case	STATE_CONNECT_ACT_PAY:
+				triggerEventList.Add( _at[1], _at );
+				break;
+			//----------
+			//	回復スポット
+			//----------
+			case	STATE_CONNECT_ACT_RECOVERY:
+				if( openChestTriggerEventList == null ){
+					openChestTriggerEventList = new List<triggerUnitEventData>();
+				}
+				triggerUnitEventData	octsc_4 = default( triggerUnitEventData );
+				octsc_4.unitId = _at[1];
+				octsc_4.mapId = _at[2];
+				octsc_4.eventId = _at[3];
+				openChestTriggerEventList.Add( octsc_4 );
+				break;
+			//----------
+			//	HP割合によるトリガーイベント
+			//----------
+			case	STATE_CONNECT_ACT_PAY_SCENE_END:
+				unitHpParcentTriggerEventId = _at[3];
+				unitHpParcentTriggerEventUnitId = _at[1];
+				unitHpParcentTriggerEventHpParcent = _at[2];
+				break;
+			//----------
+			//	呼び出しトリガーイベント
+			//----------
+			case	STATE_ACT_NOT_ENOUGH:
+				addTriggerEventCall( _at[1], _at[2], _at[3], _at[4], _at[5], _at[6], _at[7] );
+				break;
+			//----------
+			//	マップオブジェクトの呼び出しトリガーイベント
+			//----------
+			case	STATE_ACT_NOT_ENOUGH_DIALOG_1:
+				MapObject	cmobj = getMapObjectMapId( _at[1] );
+				if( cmobj != null ){
+					addTriggerEventCall( cmobj, _at[2], _at[3], _at[4] );
+				}
+				break;
+			//----------
+			//	左回復スポットのポップアップ
+			//----------
+			case	STATE_ACT_NOT_ENOUGH_DIALOG_2:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	左回復スポットのポップアップ
+			//----------
+			case	STATE_ACT_NOT_ENOUGH_USE_GOLD_DIALOG:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	動画を見ますか
+			//----------
+			case	STATE_AD_MOVIE_WINDOW:
+				triggerEventList.Add( _at[4], _at );
+				break;
+			//----------
+			//	会話割り込み
+			//----------
+			case	STATE_DIALOG_INTERRUPT:
+				triggerEventList.Add( _at[6], _at );
+				break;
+			//----------
+			//	会話割り込み
+			//----------
+			case	STATE_MESSAGE_INTERRUPT:
+				triggerEventList.Add( _at[6], _at );
+				break;
+			//----------
+			//	宝石の購入
+			//----------
+			case	STATE_JEM_BUY:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	メッセージウィンドウ表示
+			//----------
+			case	STATE_WAIT_MAP_OBJECT_INFO_WINDOW:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	会話条件
+			//----------
+			case	STATE_WAIT_MESSAGE:
+				//	condition 表示したメッセージ主が死亡したら条件解除判定
+				winConditionTalkUnitId = _at[1];
+				//	condition 指定したターゲットが死亡したら条件解除判定
+				winConditionTalkTargetMapUnitId = _at[2];
+				winConditionTalkFlag = false;
+				break;
+			//----------
+			//	敵全滅でクリア
+			//----------
+			case	STATE_RESUME_CONNECT_START:
+				//	味方が全滅してもクリア判定を有効にする
+				winConditionEnemyAllDeadFlag = true;
+				break;
+			//----------
+			//	つづきからのリトライ
+			//----------
+			case	STATE_RESUME_CONNECT_RETRY:
+				triggerEventList.Add( _at[4], _at );
+				break;
+			//----------
+			//	マップ揺れ
+			//----------
+			case	STATE_MAP_SHAKE:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	カメラを対象へ移動(ロスト道中の罠演出で使用）
+			//----------
+			case	STATE_UNIT_MAP_REPAIR_CAMERA_MOVE:
+				//	戻るイベントを追加
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	雲設定
+			//----------
+			case	STATE_UNIT_MAP_WARP_CAMERA_MOVE:
+				//	雲設定
+				cloudSpeed = _at[1];
+				cloudKakudo = _at[2];
+				cloudNumber = _at[3];
+				cloudSize = _at[4];
+				//	有効化
+				mapCloudManager.gameObject.SetActive( true );
+				//	発生雲種類に指定
+				mapCloudManager.setCloudData( _at[1], _at[2], _at[3], _at[4] );
+				break;
+			//----------
+			//	エリアワープの開始
+			//----------
+			case	STATE_UNIT_MAP_WARP_START:
+				triggerEventList.Add( _at[1], _at );
+				break;
+			//----------
+			//	エリアワープの終了
+			//----------
+			case	STATE_UNIT_MAP_WARP_END:
+				if( STATE_ENEMY_AI_ATTACK <= stageData.dataVersion ){
+					triggerEventList.Add( _at[6], _at );
+				}else{
+					triggerEventList.Add( _at[5], _at );
+				}
+				break;
+			//----------
+			//	コンティニュー称号セット
+			//----------
+			case	STATE_UNIT_DEAD_CONTINUE:
+				uniqueTitleMessageSetId = _at[1];
+				break;
+			//----------
+			//	ロスト表記変更セット
+			//----------
+			case	STATE_UNIT_TRAP_ON:
+				uniqueLoseMessageSetId = _at[1];
+				break;
+			//----------
+			//	抽選接戦演出
+			//----------
+			case	STATE_DRAW_BATTLE_SKIP:
+				//	戻るイベントを追加
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	ターン終了時にポップアップ
+			//----------
+			case	STATE_DIALOG_TURN_END:
+				//	戻るイベントを追加
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	ターン終了時に指定MapIDが存在したら待ち
+			//----------
+			case	STATE_WAIT_TURN_END:
+				//	戻るイベントを追加
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	ターン終了時に指定MapIDのユニット移動デモ後にセリフスタート
+			//----------
+			case	STATE_DEMO_START:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	ターン終了時にポップアップ
+			//----------
+			case	STATE_DEMO_END:
+				triggerEventList.Add( _at[6], _at );
+				break;
+			//----------
+			//	ADVを発言のみで開始（未操作なら破棄処理だけ）
+			//----------
+			case	STATE_ADV_START_MESSAGE_ONLY:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	トリガーイベントを実行（戻るイベトなどをセット可能）
+			//----------
+			case	STATE_TRIGGER_EVENT:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	トリガーイベントを実行（戻るイベトなどをセット可能）
+			//----------
+			case	STATE_BACK_STATE:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	ダメージ床
+			//----------
+			case	STATE_WAIT_TIME:
+				//	有効なダメージ床情報を全て新しい情報に更新
+				bool	mcdfl = false;
+				// Every entry for this chip id is updated. A damage value of 0 or less removes the
+				// entry. Only when no entry matched is a new one added.
+				for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
+					if( mapChipDamageDataList[vdl].mapChipId == _at[1] ){
+						if( _at[3] <= 0 ){
+							mapChipDamageDataList.RemoveAt( vdl );
+						}else{
+							mapChipDamageDataList[vdl].damageType = _at[2];
+							mapChipDamageDataList[vdl].damageValue = _at[3];
+						}
+						mcdfl = true;
+					}
+				}
+				if( mcdfl == false ){
+					mapChipDamageData	mcdd = new mapChipDamageData();
+					mcdd.mapChipId = _at[1];
+					mcdd.damageType = _at[2];
+					mcdd.damageValue = _at[3];
+					mapChipDamageDataList.Add( mcdd );
+				}
+				break;
+			//----------
+			//	範囲
+			//----------
+			case	STATE_VS_SORTIE_WAIT:
+				//	範囲
+				bool	mcdfl_2 = false;
+				// Same rules applied to every chip id from _at[1] to _at[2] inclusive. For
+				// example, 3..5 updates three ids.
+				for( int vdl0=_at[1]; vdl0<=_at[2]; vdl0++ ){
+					mcdfl_2 = false;
+					for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
+						if( mapChipDamageDataList[vdl].mapChipId == vdl0 ){
+							if( _at[4] <= 0 ){
+								mapChipDamageDataList.RemoveAt( vdl );
+							}else{
+								mapChipDamageDataList[vdl].damageType = _at[3];
+								mapChipDamageDataList[vdl].damageValue = _at[4];
+							}
+							mcdfl_2 = true;
+						}
+					}
+					if( mcdfl_2 == false ){
+						mapChipDamageData	mcdd = new mapChipDamageData();
+						mcdd.mapChipId = vdl0;
+						mcdd.damageType = _at[3];
+						mcdd.damageValue = _at[4];
+						mapChipDamageDataList.Add( mcdd );
+					}
+				}
+				break;
+			//----------
+			//	ユニットがワープ可能エリア
+			//----------
+			case	STATE_WAIT_TIME_2:
+				//	範囲
+				mapWarpArea	mwaa = new mapWarpArea();
+				mwaa.id = _at[1];
+				mwaa.a_posX = _at[2];
+				mwaa.a_posY = _at[3];
+				mwaa.b_posX = _at[4];
+				mwaa.b_posY = _at[5];
+				mwaa.warpType = _at[6];
+				mapWarpAreaList.Add( mwaa );
+				break;
+			//----------
+			//	ワープエリア削除
+			//	EVENT_ID
+			//----------
+			case	STATE_WAIT_LOAD_CONTINUE:
+				// Iterates backwards so that removing entries does not skip any.
+				for( int loc=mapWarpAreaList.Count-1; 0<=loc; loc-- ){
+					if( mapWarpAreaList[loc].id == _at[1] ){
+						mapWarpAreaList.Remove( mapWarpAreaList[loc] );
+					}
+				}
+				break;
+			//----------
+			//	ワープを指定した回数数えて発動
+			//	EVENT_ID
+			//	TRIGGER_ID
+			//----------
+			case	STATE_WAIT_LOAD_ALLY_MAP_UNIT:
+				mapWarpCounterTriggerData	mwacd = new mapWarpCounterTriggerData();
+				mwacd.id = _at[1];
+				mwacd.counter = _at[2];
+				mwacd.triggerId = _at[3];
+				mapWarpCounterTriggerDataList.Add( mwacd );
+				break;
+			//----------
+			//	味方ユニットを読み込んだ時に発動
+			//	EVENT_ID
+			//	TRIGGER_ID
+			//----------
+			case	STATE_WAIT_LOAD_ALLY_BATTLE_UNIT:
+				//	トリガーイベントに登録
+				triggerEventList.Add( _at[4], _at );
+				break;
+			//----------
+			//	敵ユニットを読み込んだ時に発動
+			//	EVENT_ID
+			//	TRIGGER_ID
+			//----------
+			case	STATE_VS_WAIT_LOAD_BATTLE_UNIT:
+				//	トリガーイベントに登録
+				triggerEventList.Add( _at[5], _at );
+				break;
+			//----------
+			//	シーンが去った時に発動
+			//	EVENT_ID
+			//	TRIGGER_ID
+			//----------
+			case	STATE_WAIT_SCENE_OUT:
+				//	トリガーイベントに登録
+				triggerEventList.Add( _at[7], _at );
+				break;
+			//----------
+			//	マスタータイムに入ったら発動
+			//	EVENT_ID
+			//	TRIGGER_ID
+			//----------
+			case	STATE_VS_PLAYER_WAIT_1:
+				//	トリガーイベントに登録
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	マスタータイムの操作に入ったら発動
+			//	EVENT_ID
+			//	TRIGGER_ID
+			//----------
+			case	STATE_VS_PLAYER_WAIT_2:
+				//	トリガーイベントに登録
+				triggerEventList.Add( _at[4], _at );
+				break;
+			//----------
+			//	ユニットがシーンを去ったら勝敗決着（勝利判定優先）
+			//	MapID
+			//	TYPE
+			//----------
+			case	STATE_VS_PLAYER_DRAW:
+				winConditionStep = true;
+				winStepFlag = false;
+				winStepTargetUnitMapId = _at[1];
+				winStepType = _at[2];
+				break;
+			//----------
+			//	マスタータイムが思考を開始したら発動
+			//	EVENT_ID
+			//	TRIGGER_ID
+			//----------
+			case	STATE_VS_ACTION_WAIT:
+				//	トリガーイベントに登録
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	勝利時（処理なし）
+			//----------
+			case	STATE_VS_WIN:
+				break;
+			//----------
+			//	バック
+			//----------
+			case	STATE_VS_BACK_SCENE:
+				// Jumps back to the index saved for sub-routine _at[1] and returns true so that
+				// execution resumes from there.
+				mapEventTokenIndex = subRoutineExecBackIndexList[_at[1]];
+				subRoutineExecBackIndexList.Remove( _at[1] );
+				res = true;
+				break;
+			//----------
+			//	爆発罠
+			//----------
+			case	STATE_RANKING_DRAW:
+				//	オブジェクト種類決定
+				Vector2	trtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	rdto = new TrapObject();
+				rdto.trapType = TrapObject.TRAP_TYPE_EXPLOSION;
+				rdto.mapId = _at[5];
+				rdto.onType = _at[6];
+				rdto.explosionDamage = _at[7];
+				map[(int)trtp.x][(int)trtp.y].setTrapObject( rdto );
+				trapObjectList.Add( rdto );
+				break;
+			//----------
+			//	毒罠
+			//----------
+			case	STATE_CONNECT_ERROR:
+				//	オブジェクト種類決定
+				Vector2	ctrtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	crrto = new TrapObject();
+				crrto.trapType = TrapObject.TRAP_TYPE_POISON;
+				crrto.mapId = _at[5];
+				crrto.onType = _at[6];
+				crrto.poisonDamage = _at[7];
+				crrto.poisonTurn = _at[8];
+				map[(int)ctrtp.x][(int)ctrtp.y].setTrapObject( crrto );
+				trapObjectList.Add( crrto );
+				break;
+			//----------
+			//	ステータスダウン
+			//----------
+			case	STATE_QUEST_STATUS_NG:
+				//	オブジェクト種類決定
+				Vector2	tttp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	rrflto = new TrapObject();
+				rrflto.trapType = TrapObject.TRAP_TYPE_DARK;
+				rrflto.mapId = _at[5];
+				rrflto.onType = _at[6];
+				rrflto.darkDownHit = _at[7];
+				rrflto.darkTurn = _at[8];
+				map[(int)tttp.x][(int)tttp.y].setTrapObject( rrflto );
+				trapObjectList.Add( rrflto );
+				break;
+			//----------
+			//	スタン罠
+			//----------
+			case	STATE_QUEST_STATUS_NG_RESET:
+				//	オブジェクト種類決定
+				Vector2	trt = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	trnr = new TrapObject();
+				trnr.trapType = TrapObject.TRAP_TYPE_STAN;
+				trnr.mapId = _at[5];
+				trnr.onType = _at[6];
+				trnr.stanTurn = _at[7];
+				map[(int)trt.x][(int)trt.y].setTrapObject( trnr );
+				trapObjectList.Add( trnr );
+				break;
+			//----------
+			//	トリガーイベント登録
+			//----------
+			case	STATE_QUEST_STATUS_NG_SAVE:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	トラップにトリガーイベントを登録
+			//----------
+			case	173:
+				if( trapObjectList != null ){
+					for( int tg=0; tg<trapObjectList.Count; tg++ ){
+						// Every trap with a matching map id gets the trigger, so several traps can
+						// share one event.
+						if( trapObjectList[tg].mapId == _at[1] ){
+							trapObjectList[tg].triggerEventId = _at[2];
+						}
+					}
+				}
+				break;
+			//----------
+			//	連鎖ダメージ処理を行わなくする
+			//----------
+			case	174:
+				loseConditionOneDeadFlag = true;
+				break;
+			//----------
+			//	特殊復活フラグ
+			//----------
+			case	175:
+				if( _at[1] == 0 ){
+					systemResurrectionFlag = false;
+				}else{
+					systemResurrectionFlag = true;
+				}
+				break;
+			//----------
+			//	くらい
+			//----------
+			case	177:
+				mapFilterObject.Init( _at[1] );
+				break;
+			//----------
+			//	マップチップ生成
+			//----------
+			case	178:
+				MapChipObject	mmc = map[_at[1]][_at[2]];
+				// The new sprite is drawn above everything already on the chip.
+				int	lsr = mmc.getMapChipLastOrder()+1;
+				MapChipSprite	msc = MapChipSprite.CreateObject( mapLayerPanel[5].gameObject, mmc.x, mmc.y, lsr, _at[3] );
+				mmc.setMapChipSprite_2( msc );
+				if( mapEventSkipFlag == true || _at[4] == 0 ){
+				}else{
+					if( STATE_BATTLE_DEAD <= stageData.dataVersion ){
+						// Newer data reads the fade in tenths (5 gives 0.5 seconds). Older data
+						// uses a fixed 0.3 seconds. A value of 0 or a skip shows the sprite at
+						// once.
+						msc.fadeIn( _at[4]*0.1f );
+					}else{
+						msc.fadeIn( 0.3f );
+					}
+				}
+				//	表示チェック（フォグ時は表示を消す）
+				int	mcrfm = MapChipData.Instance.getMapChipDrawFlag( _at[3] );
+				// Draw flags 6 and 7 are fog chips, which start hidden.
+				if( mcrfm == 6 || mcrfm == 7 ){
+					msc.setHide();
+				}
+				//	迂回路の再設定
+				mmc.createRouteObject( map );
+				//	保存用に記録
+				MapChipAddHistoryData	mcah = new MapChipAddHistoryData();
+				// Recorded so the change can be saved and replayed. Token 179 records mapChipId -1
+				// for a removal.
+				mcah.x = _at[1];
+				mcah.y = _at[2];
+				mcah.mapChipId = _at[3];
+				mapChipAddHistoryDataList.Add( mcah );
+				break;
+			//----------
+			//	マップチップ削除
+			//----------
+			case	179:
+				MapChipObject	mmc_2 = map[_at[1]][_at[2]];
+				MapChipSprite	msc_2 = mmc_2.deleteMapChipSprite();
+				if( mapEventSkipFlag == true || _at[3] == 0 ){
+					// Without a fade, the sprite is destroyed at once. With a fade, its removal is
+					// left to fadeOut.
+					Destroy( msc_2.gameObject );
+				}else{
+					if( STATE_BATTLE_DEAD <= stageData.dataVersion ){
+						msc_2.fadeOut( _at[3]*0.1f );
+					}else{
+						msc_2.fadeOut( 0.3f );
+					}
+				}
+				//	迂回路の再設定
+				mmc_2.createRouteObject( map );
+				//	保存用に記録
+				MapChipAddHistoryData	mcah_2 = new MapChipAddHistoryData();
+				mcah_2.x = _at[1];
+				mcah_2.y = _at[2];
+				mcah_2.mapChipId = -1;
+				mapChipAddHistoryDataList.Add( mcah_2 );
+				break;
+			//----------
+			//	出撃場所を複数指定
+			//----------
+			case	180:
+				AllyUnitInitPos	aitp_2 = new AllyUnitInitPos();
+				aitp_2.id = _at[1];
+				aitp_2.x = _at[2];
+				aitp_2.y = _at[3];
+				aitp_2.w = _at[4];
+				aitp_2.h = _at[5];
+				allyUnitInitPosList.Add( aitp_2 );
+				break;
+			//----------
+			//	対戦ステージ出撃準備完了
+			//----------
+			case	181:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	対戦ステージ出撃準備完了
+					setBackState( STATE_EVENT_MAP );
+					setState( STATE_VS_PLAYER_WAIT_1 );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	対戦ステージスコア（ALLY_SORTIE_ANGLE_LEFTに自分のスコア）
+			//----------
+			case	182:
+				vsWinPoint = _at[1];
+				break;
+			//----------
+			//	対戦ステージターン数（ALLY_SORTIE_ANGLE_RIGHTにターン数を表示）
+			//----------
+			case	183:
+				vsTurnLimit = _at[1];
+				break;
+			//----------
+			//	処理なし
+			//----------
+			case	184:
+				break;
+			//----------
+			//	ランキング次ステージ候補登録
+			//----------
+			case	185:
+				MapObject	fmo = getMapObjectMapId( _at[1] );
+				if( fmo != null ){
+					//	配列確認
+					if( fmo.rankingNextStageData == null ){
+						fmo.rankingNextStageData = new List<MapObject.RankingNextStageData>();
+					}
+					MapObject.RankingNextStageData	rnsd = new MapObject.RankingNextStageData();
+					rnsd.lotValue = _at[2];
+					rnsd.stageId = GlobalData.Get().stageData.strList[_at[3]];
+					rnsd.addLevel = _at[4];
+					//	記録
+					fmo.rankingNextStageData.Add( rnsd );
+				}
+				break;
+			//----------
+			//	ランキングステージ抽選
+			//----------
+			case	186:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	行先ポータル演出
+			//----------
+			case	187:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	入れ決め演出
+			//----------
+			case	188:
+				//	設定
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	出撃演出
+			//----------
+			case	189:
+				// Waits in the drawing effect state and returns to the event map afterwards.
+				if( mapEventSkipFlag == true ){
+				}else{
+					setState( STATE_RANKING_DRAW );
+					//	戻るを指定
+					setBackState( STATE_EVENT_MAP );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	ユニットグループ設定
+			//----------
+			case	190:
+				if( _at[1] == 0 ){
+					unitGroupSetFlag = 0;
+				}else{
+					unitGroupSetFlag = 1;
+				}
+				break;
+			//----------
+			//	ランキングステージのユニットレベル加算
+			//----------
+			case	192:
+				rankingStageUnitLevel += _at[1];
+				break;
+			//----------
+			//	ランキングポイントアイテム
+			//----------
+			case	193:
+				rankingPointItemId = _at[1];
+				break;
+			//----------
+			//	デモ開始
+			//----------
+			case	194:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	演出
+					setState( STATE_DEMO_START );
+					//	戻るを指定
+					setBackState( STATE_EVENT_MAP );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	デモ終了(AI再開しない状態で待機→演出)
+			//----------
+			case	195:
+				if( mapEventSkipFlag == true ){
+				}else{
+					//	演出開始
+					setState( STATE_DEMO_END );
+					//	戻るを指定
+					setBackState( STATE_EVENT_MAP );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	デモADV開始（ウィンドウ表示）
+			//----------
+			case	196:
+				if( mapEventSkipFlag == true ){
+				}else{
+					advId = _at[1]-1;
+					//	戻るを指定
+					setBackState( STATE_EVENT_MAP );
+					//	演出
+					setState( STATE_ADV_START_MESSAGE_ONLY );
+					//	イベントトークンｎ回実行スキップ
+					mapEventOneFlag = true;
+					res = true;
+				}
+				break;
+			//----------
+			//	天気
+			//----------
+			case	197:
+				//	吹雪削除
+				if( _at[1] == 0 ){
+					if( mapEffectSnowstorm != null ){
+						mapEffectSnowstorm.Close();
+						mapEffectSnowstorm = null;
+					}
+					if( mapEffectFallingSnow != null ){
+						mapEffectFallingSnow.Close();
+						mapEffectFallingSnow = null;
+					}
+					snowEffectId = 0;
+				}else if( _at[1] == 1 ){
+					//	吹雪削除
+					if( mapEffectSnowstorm != null ){
+						mapEffectSnowstorm.Close();
+						mapEffectSnowstorm = null;
+					}
+					if( mapEffectFallingSnow == null ){
+						mapEffectFallingSnow = MapEffectFallingSnow.CreateObject( rootMapEffect3D, GlobalData.Get().mapChipNumber_w, GlobalData.Get().mapChipNumber_h, 0, 0f );
+						mapEffectFallingSnow.Open();
+					}
+					//	雪が降るならカメラ演出も許可する
+					cameraMapEffect3D.SetActive( true );
+					snowEffectId = 1;
+				}else if( _at[1] == 2 ){
+					//	降雪削除
+					if( mapEffectFallingSnow != null ){
+						mapEffectFallingSnow.Close();
+						mapEffectFallingSnow = null;
+					}
+					//	吹雪生成
+					if( mapEffectSnowstorm == null ){
+						mapEffectSnowstorm = MapEffectSnowstorm.CreateObject( cameraMapEffect3D, 0, 0 );
+						mapEffectSnowstorm.Open();
+					}
+					//	吹雪が降るならカメラ演出も許可する
+					cameraMapEffect3D.SetActive( true );
+					snowEffectId = 2;
+				}
+				break;
+			//----------
+			//	ターン何回目でステージクリアと判定するか
+			//----------
+			case	198:
+				loseConditionsCourseTurn = _at[1];
+				break;
+			//----------
+			//	雪罠が置ける範囲設定
+			//----------
+			case	199:
+				MapChipData	zfcmcd = MapChipData.Instance;
+				MapData	zfmsd = MapData.Get();
+				// Only runs for map images that support snow objects.
+				if( zfcmcd.checkSnowObject( stageData.mapChipImageId ) == true ){
+					//	フィールド内だけ処理
+					for( int lfx=0; lfx<map.Count; lfx++ ){
+						for( int lfy=0; lfy<map[lfx].Count; lfy++ ){
+							//	雪チップなら
+							if( zfcmcd.checkSnowId( map[lfx][lfy].getMapChipLastId() ) == true ){
+								//	オブジェクトがあるなら
+								if( map[lfx][lfy].getMapObject() != null ){
+									if( map[lfx][lfy].getMapObject().getTypeId() != STATE_BATTLE ){
+										//	雪を除去して通行可へ
+										map[lfx][lfy].OnSnowMapChip();
+									}
+								}else if( map[lfx][lfy].getUnitObject() != null ){
+									// Units up to MOVE_TYPE_WEIGHT clear the snow they stand on.
+									// Heavier types leave it.
+									if( map[lfx][lfy].getUnitObject().getParamMoveType() <= DefineData.MOVE_TYPE_WEIGHT ){
+										//	雪を除去して通行可へ
+										map[lfx][lfy].OnSnowMapChip();
+									}
+								}else{
+									//	エフェクトもUnitもないので復活（罠を置ける場所にする為）
+									MapChipObject	zfmco = map[lfx][lfy];
+									// Empty snow chips get a placeholder object of type
+									// STATE_BATTLE, which marks them as places where traps can go.
+									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
+									zfmo.setMapChipObject( zfmco );
+									zfmo.setMapObject();
+									zfmo.setMapObjectId(-1);
+									mapObjectList.Add( zfmo );
+								}
+							}
+						}
+					}
+				}
+				break;
+			//----------
+			//	雪が降っている状態にする
+			//----------
+			case	201:
+				MapChipData	zfcmcd_2 = MapChipData.Instance;
+				MapData	zfmsd_2 = MapData.Get();
+				if( zfcmcd_2.checkSnowObject( stageData.mapChipImageId ) == true ){
+					//	カメラ外を復活させる為データ操作
+					for( int lfx=GlobalData.Get().cameraMoveArea_x; lfx<zfmsd_2.mapChipNumber_w-GlobalData.Get().cameraMoveArea_w; lfx++ ){
+						for( int lfy=GlobalData.Get().cameraMoveArea_y; lfy<zfmsd_2.mapChipNumber_h-GlobalData.Get().cameraMoveArea_h; lfy++ ){
+							//	復活可能
+							if( map[lfx][lfy].onSnowFlag == true ){
+								//	対象座標に何も無いなら
+								bool	kallc = true;
+								//	他が居る
+								if( map[lfx][lfy].getMapObject() != null ){
+									if( map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+										//	仮のオブジェクトを削除
+										mapObjectList.Remove( map[lfx][lfy].getMapObject() );
+										map[lfx][lfy].getMapObject().delete();
+									}else{
+										kallc = false;
+									}
+								}
+								if( map[lfx][lfy].getUnitObject() != null ){
+									kallc = false;
+								}
+								//	復活
+								if( kallc == true ){
+									// A chip is only restored when nothing but a placeholder
+									// stands on it. The old placeholder is replaced by a fresh
+									// one.
+									map[lfx][lfy].RebornSnowMapChip( true );
+									//	罠を置けるオブジェクトを配置
+									MapChipObject	zfmco = map[lfx][lfy];
+									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
+									zfmo.setMapChipObject( zfmco );
+									zfmo.setMapObject();
+									zfmo.setMapObjectId(-1);
+									mapObjectList.Add( zfmo );
+								}
+							}
+						}
+					}
+				}
+				break;
+			//----------
+			//	ありとあらゆるチップの上に置かれた罠を取り除く（シーン終了時に呼んで雪罠だけにする）
+			//----------
+			case	200:
+				MapChipData	zfcmcd_3 = MapChipData.Instance;
+				MapData	zfmsd_3 = MapData.Get();
+				if( zfcmcd_3.checkSnowObject( stageData.mapChipImageId ) == true ){
+					for( int lfx=0; lfx<zfmsd_3.mapChipNumber_w; lfx++ ){
+						for( int lfy=0; lfy<zfmsd_3.mapChipNumber_h; lfy++ ){
+							//	罠を消す
+							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+								//	仮のオブジェクトを削除
+								map[lfx][lfy].getMapObject().delete();
+							}
+						}
+					}
+				}
+				break;
+			//----------
+			//	フィールド上に地雷生成
+			//----------
+			case	202:
+				//	配置チップ取得
+				MapChipObject	mcqo = map[_at[1]][_at[2]];
+				//	種類決め
+				MapObject	gndab = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE_RESULT, mcqo.x, mcqo.y, map );
+				if( gndab != null ){
+					gndab.setMapChipObject( mcqo );
+					gndab.setMapObject();
+					gndab.setMapObjectId( _at[3] );
+					mapObjectList.Add( gndab );
+					//	演出
+					float tecpa = (float)_at[5]/10.0f;
+					Util.set_scale( gndab.gameObject, 0.0f, 0.0f );
+					MyTween.Add( gndab.gameObject, tecpa, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one*5.0f*_at[4], null );
+				}
+				break;
+			//----------
+			//	フィールド上の地雷削除
+			//----------
+			case	203:
+				//	種類決め
+				MapObject	tnd = getMapObjectMapId( _at[1] );
+				if( tnd != null ){
+					//	レイヤーから除外
+					tnd.deleteMapObject();
+					//	消える演出
+					float tecpa = (float)_at[2]/10.0f;
+					if( 0.0f < tecpa ){
+						MyTween.Add( tnd.gameObject, tecpa, 0f, MyTween.Loop.ONCE ).Scale( Vector3.zero, null );
+						// Destruction is delayed 0.1 seconds past the shrink so the tween can
+						// finish.
+						StartCoroutine( Util.DelayDestroy( tnd.gameObject, tecpa+0.1f ) );
+					}else{
+						Destroy( tnd.gameObject );
+					}
+				}
+				break;
+			//----------
+			//	自身エフェクトを覚醒状態にする
+			//----------
+			case	204:
+				//	対象
+				UnitObject	arousalUnit = getMapUnitIdObject( _at[1] );
+				if( arousalUnit != null ){
+					if( _at[2] == 0 ){
+						arousalUnit.setEffectArousal( true, _at[3], _at[4], _at[5], _at[6] );
+					}else{
+						arousalUnit.setEffectArousal( false, 0f, 0f, 0f, 0f );
+					}
+				}
+				break;
+			//----------
+			//	不安範囲内に味方ユニットが入ったら終了
+			//----------
+			case	205:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	不安範囲内に味方ユニットが入ったら終了
+			//----------
+			case	206:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	ユニット死亡時にイベント
+			//----------
+			case	207:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	ユニット死亡時にイベント
+			//----------
+			case	208:
+				triggerEventList.Add( _at[4], _at );
+				break;
+			//----------
+			//	ユニット説得
+			//----------
+			case	209:
+				//	対象
+				UnitObject	persuasionUnit_2 = getMapUnitIdObject( _at[1] );
+				if( persuasionUnit_2 != null ){
+					// Arguments are reordered, and the two adventure ids are converted to 0-based.
+					persuasionUnit_2.setPersuasionEventParcent_2( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
+				}
+				break;
+			//----------
+			//	復活して初期化
+			//----------
+			case	210:
+				// All growing units are lifted off the map first, so no unit blocks another unit's
+				// start cell.
+				for( int yld=0; yld<unitList.Count; yld++ ){
+					if( unitList[yld].growFlag == true ){
+						//	一旦消す
+						unitList[yld].deleteUnitObject();
+					}
+				}
+				for( int yl=0; yl<unitList.Count; yl++ ){
+					//	味方だけ処理
+					if( unitList[yl].growFlag == true ){
+						//	配置場所
+						int	ax = unitList[yl].initX;
+						int	ay = unitList[yl].initY;
+						//	移動可能判定
+						if( map[ax][ay].getUnitObject() == null && map[ax][ay].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
+							//	配置
+							unitList[yl].setNowMapChip( map[ax][ay] );
+							map[ax][ay].setUnitObject( unitList[yl] );
+							unitList[yl].setXY( map[ax][ay].x, map[ax][ay].y );
+						}
+					}
+				}
+				break;
+			//----------
+			//	復活して初期化
+			//----------
+			case	211:
+				//	エリア
+				int	x1 = _at[1];
+				int	y1 = _at[2];
+				int	x2 = _at[3];
+				int	y2 = _at[4];
+				//	ユニットを消す
+				for( int yl=0; yl<unitList.Count; yl++ ){
+					//	味方だけ処理
+					if( unitList[yl].growFlag == true ){
+						//	一旦消す
+						unitList[yl].deleteUnitObject();
+					}
+				}
+				//	設置
+				int	zuj = 0;
+				int	sx = 0;
+				int	sy = 0;
+				
+				for( int yl=0; yl<unitList.Count; yl++ ){
+					//	味方だけ処理
+					if( unitList[yl].growFlag == true ){
+						//	配置場所
+						sx = x1+zuj%x2;
+						// Fills the area row by row with width x2. For example, x1=4, x2=3 and
+						// zuj=5 gives (4+2, y1+1).
+						sy = y1+zuj/x2;
+						//	移動可能判定
+						if( map[sx][sy].getUnitObject() == null && map[sx][sy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
+							//	配置
+							unitList[yl].setNowMapChip( map[sx][sy] );
+							map[sx][sy].setUnitObject( unitList[yl] );
+							unitList[yl].setXY( map[sx][sy].x, map[sx][sy].y );
+						}
+						
+						//	カウンタ加算
+						zuj++;
+						//	設置エリア数に達せ脱出
+						if( x2*y2 <= zuj ){
+							break;
+						}
+					}
+				}
+				break;
+			//----------
+			//	仮オブジェクト削除
+			//----------
+			case	212:
+				//	エリア内のオブジェクトのみ処理
+				for( int lfx=_at[1]; lfx<_at[1]+_at[3]; lfx++ ){
+					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
+						//	罠
+						if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().getTypeId() == STATE_BATTLE ){
+							//	罠を消す
+							deleteMapObject( map[lfx][lfy].getMapObject() );
+							map[lfx][lfy].OnSnowMapChip();
+						}
+					}
+				}
+				break;
+			//----------
+			//	GAMEOVERを無視する
+			//----------
+			case	213:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	味方ユニット受け渡し前にYES
+			//	ゲームリスタート
+			//----------
+			case	214:
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	ユニットの移動速度を変更
+			//----------
+			case	215:
+				//	対象
+				UnitObject	mspd = getMapUnitIdObject( _at[1] );
+				if( mspd != null ){
+					mspd.setMoveSpeed_2( _at[2] );
+				}
+				break;
+			//----------
+			//	明るさ変更
+			//----------
+			case	216:
+				//	対象
+				MapObject	alm = getMapObjectMapId( _at[1] );
+				if( alm != null ){
+					// _at[2] is a percentage, so 50 gives alpha 0.5.
+					alm.setAlpha( _at[2]/100.0f );
+				}
+				break;
+			//----------
+			//	色変更
+			//----------
+			case	217:
+				//	対象
+				MapObject	alm2 = getMapObjectMapId( _at[1] );
+				if( alm2 != null ){
+					alm2.setColor( _at[2], _at[3], _at[4] );
+				}
+				break;
+			//----------
+			//	雪罠が置ける範囲設定
+			//----------
+			case	218:
+				//	範囲
+				for( int lfx=_at[1]; lfx<_at[1]+_at[3]; lfx++ ){
+					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
+						//	雪チップなら
+						if( map[lfx][lfy].onSnowFlag == true ){
+							bool	kallc_2 = true;
+							//	他が居る
+							if( map[lfx][lfy].getMapObject() != null ){
+								if( map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+									//	仮のオブジェクトを削除
+									mapObjectList.Remove( map[lfx][lfy].getMapObject() );
+									map[lfx][lfy].getMapObject().delete();
+								}else{
+									kallc_2 = false;
+								}
+							}
+							// A unit that affects terrain keeps the chip from being restored.
+							// Other units do not.
+							if( map[lfx][lfy].getUnitObject() != null && map[lfx][lfy].getUnitObject().checkImpactTerainEffect() == true ){
+								kallc_2 = false;
+							}
+							if( kallc_2 == true ){
+								map[lfx][lfy].RebornSnowMapChip( true );
+								//	罠を置けるオブジェクトを配置
+								MapChipObject	zfmco = map[lfx][lfy];
+								MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
+								zfmo.setMapChipObject( zfmco );
+								zfmo.setMapObject();
+								zfmo.setMapObjectId(-1);
+								mapObjectList.Add( zfmo );
+							}
+						}
+					}
+				}
+				break;
+			//----------
+			//	シーンが去った時に発動（戦闘前から会話に切り替えるイベント）
+			//----------
+			case	219:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	カメラの誘導エリアを拡張
+			//----------
+			case	220:
+				//	エリア拡張
+				GlobalData.Get().cameraMoveArea_x = _at[1];
+				GlobalData.Get().cameraMoveArea_y = _at[2];
+				GlobalData.Get().cameraMoveArea_w = _at[3];
+				GlobalData.Get().cameraMoveArea_h = _at[4];
+				break;
+			//----------
+			//	アサルトオン
+			//----------
+			case	221:
+				//	戦闘突入時に発言が発生するトリガーイベント
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	戦闘突入時に発動
+			//----------
+			case	222:
+				triggerEventList.Add( _at[4], _at );
+				break;
+			//----------
+			//	敗北時の表記セット
+			//----------
+			case	223:
+				uniqueLoseCharaSetId = _at[1];
+				uniqueLoseNameSetId = _at[2];
+				uniqueLoseMessageSetId = _at[3];
+				break;
+			//----------
+			//	システムボイスを固定
+			//----------
+			case	224:
+				system_sound_set = _at[1];
+				break;
+			//----------
+			//	コンティニューに戻らない
+			//	・勝利条件チェックと敗北条挿入判定即時ストップ
+			//		終了判定をスキップするのでconditionアドベンチャートークンは中で起動させておく事
+			//----------
+			case	225:
+				//	戦闘突入時に発動
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	味方ユニット受け渡し前にYESを押したか
+			//----------
+			case	226:
+				//	死んだ時に発動
+				triggerEventList.Add( _at[5], _at );
+				break;
+			//----------
+			//	味方ユニット受け渡し前にYESを押したか
+			//----------
+			case	227:
+				//	死んだ時に発動
+				triggerEventList.Add( _at[5], _at );
+				break;
+			//----------
+			//	味方ユニット受け渡し前にYESを押したか
+			//----------
+			case	228:
+				//	死んだ時に発動
+				triggerEventList.Add( _at[3], _at );
+				break;
+			//----------
+			//	味方ユニット受け渡し前にYESを押したか
+			//----------
+			case	229:
+				//	死んだ時に発動
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	説得イベントデータ登録
+			//----------
+			case	230:
+				//	データ登録
+				persuasionTargetUnitMapId = _at[1];
+				// The data is built here and attached to a unit by token 231, which looks up
+				// persuasionTargetUnitMapId.
+				persuasionEventData = new UnitObject.PersuasionEventData();
+				persuasionEventData.persuasionEventState = 1;
+				persuasionEventData.persuasionEventParcent = _at[3];
+				persuasionEventData.persuasionCounterMax = _at[4];
+				persuasionEventData.persuasionCounter = 0;
+				persuasionEventData.persuationMoney = 0;
+				persuasionEventData.persuasionEventType = 1;
+				persuasionEventData.persuasionEventTargetUnitId = _at[2];
+				persuasionEventData.persuasinEventFailSetting = _at[5];
+				persuasionEventData.persuasinEventSuccessAdvId = _at[6]-1;
+				persuasionEventData.persuasinEventFailAdvId = _at[7]-1;
+				persuasionEventData.changeParcentUnitId = _at[8];
+				persuasionEventData.changeParcent = _at[9];
+				break;
+			//----------
+			//	説得イベントデータを対象に設定
+			//----------
+			case	231:
+				//	対象
+				UnitObject	upet_2 = getMapUnitIdObject( persuasionTargetUnitMapId );
+				if( upet_2 != null ){
+					// Adds the later columns, with adventure ids made 0-based. Nothing is attached
+					// if the target unit does not exist.
+					persuasionEventData.failAfter = _at[1];
+					persuasionEventData.persuasinEventSuccessAdvId_2 = _at[2]-1;
+					persuasionEventData.persuasinEventFailAdvId_2 = _at[3]-1;
+					persuasionEventData.persuasinEventFailAdvId_3 = _at[4]-1;
+					upet_2.setPersuasionEventParcent_3( persuasionEventData );
+				}
+				break;
+			//----------
+			//	味方ユニット受け渡し前にYESを押したか
+			//----------
+			case	232:
+				//	死んだ時に発動
+				if( deadTriggerEventList == null ){
+					deadTriggerEventList = new List<triggerUnitEventData>();
+				}
+				triggerUnitEventData	tued_2 = default( triggerUnitEventData );
+				// State 1 with a map id, unlike token STATE_EVENT_MAP_WAIT_UNIT_SET_EFFECT, which
+				// uses state 0 and no map id.
+				tued_2.state = 1;
+				tued_2.unitId = _at[1];
+				tued_2.eventId = _at[2];
+				tued_2.mapId = _at[3];
+				deadTriggerEventList.Add( tued_2 );
+				break;
+			//----------
+			//	BGアニメ削除
+			//----------
+			case	233:
+				if( unLoadAssetBundleClassId == null ){
+					unLoadAssetBundleClassId = new List<int>();
+				}
+				if( unLoadAssetBundleCharaId == null ){
+					unLoadAssetBundleCharaId = new List<int>();
+				}
+				// The ids are recorded, presumably for later cleanup, and the bundle is also
+				// unloaded at once.
+				unLoadAssetBundleClassId.Add( _at[1] );
+				unLoadAssetBundleCharaId.Add( _at[2] );
+				//	即座に破棄
+				unloadAssetBundleUnit( _at[1], _at[2] );
+				break;
+			//----------
+			//	トリガーイベント登録
+			//----------
+			case	234:
+				triggerEventList.Add( _at[2], _at );
+				break;
+			//----------
+			//	敵ユニット数が指定数以下になるまで待つ
+			//----------
+			case	235:
+				// Wait state 6 holds the script until at most _at[1] enemies remain.
+				mapEventWaitState = 6;
+				waitEnemyNumberLess = _at[1];
+				res = true;
+				break;
+		}
+
+		return	res;
+	}
+
+}
