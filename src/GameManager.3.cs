@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GameManager : MonoBehaviour
+public partial class GameManager : MonoBehaviour
 {
 	/// <summary>
 	/// Two-phase state switch: the first if-chain tears down whatever the outgoing state opened,

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-public class GameManager : UnityEngine.MonoBehaviour
+public partial class GameManager : UnityEngine.MonoBehaviour
 {
     //中断時のデータを保存
     private void saveInterruptData(int _type, bool _saveFlag = false){

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns the touch messages NGUI sends to an object into delegates.
+/// </summary>
+public class MyEventListener : MonoBehaviour {
+	public delegate void VoidDelegate( GameObject _go );
+	public VoidDelegate onUp;
+
+	public static MyEventListener Get( GameObject _go ) {
+		MyEventListener listener = _go.GetComponent<MyEventListener>();
+		if( listener == null ) listener = _go.AddComponent<MyEventListener>();
+		return listener;
+	}
+
+	void OnPress( bool _isPressed ) {
+		if( ! _isPressed && onUp != null ) onUp( gameObject );
+	}
+}

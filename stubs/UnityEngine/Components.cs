@@ -1,0 +1,53 @@
+// Stand-in for Unity's engine: the built-in components that draw, collide and look (all drawing is
+// text: a renderer says which sprite it shows and how opaque).
+namespace UnityEngine
+{
+	public class Renderer : Component
+	{
+		[SerializeField] bool enabledValue = true;
+		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
+		public string sortingLayerName = "Default";
+		public int sortingOrder;
+	}
+
+	public class SpriteRenderer : Renderer, IScreenText
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+		public bool flipX, flipY;
+		public string Shows()
+		{
+			if (!enabled) return null;
+			return "sprite=" + (sprite == null ? "-" : sprite.name) + " alpha=" + color.a.ToString("0.##");
+		}
+	}
+
+	public class Collider : Component
+	{
+		[SerializeField] bool enabledValue = true;
+		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 size = Vector3.one;
+		public Vector3 center;
+	}
+	public class Collider2D : Collider { }
+	public class BoxCollider2D : Collider2D
+	{
+		public Vector2 size = Vector2.one;
+		public Vector2 offset;
+	}
+
+	public class Camera : Behaviour
+	{
+		public float orthographicSize = 5f;
+		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
+	}
+
+	public static class Screen
+	{
+		public static int width = 1136;
+		public static int height = 640;
+	}
+}
