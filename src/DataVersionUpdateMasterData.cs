@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// マスターデータ・アセットバンドル・セーブデータの版数
@@ -35,11 +36,11 @@ public class DataVersionUpdateMasterData {
 	/// <summary>
 	/// 中断データに残す版数
 	/// </summary>
-	public JSONObject getInterruptData() {
-		JSONObject json = new JSONObject();
+	public string getInterruptData() {
+		Dictionary<string, int> versions = new Dictionary<string, int>();
 		foreach( ID_PATTERN id in System.Enum.GetValues( typeof( ID_PATTERN ) ) ) {
-			json.AddField( id.ToString(), GetVersion( id ) );
+			versions.Add( id.ToString(), GetVersion( id ) );
 		}
-		return json;
+		return System.Text.Json.JsonSerializer.Serialize( versions );
 	}
 }

@@ -19,4 +19,19 @@ public class GlobalData {
 	}
 
 	public MstDataDevelopTypeDef developMstDataLoadState = MstDataDevelopTypeDef.USE_RESOURCES_DATA;
+
+	// サーバー通信で送る端末情報
+	public string uuid = System.Guid.NewGuid().ToString( "N" );
+	public string app_version = Application.version;
+	// 選択中のクエストとクリア状況
+	public int selectQuestTypeId;
+	public int selectStageId;
+	public int selectStageClearFlag;
+	public int chapter_clear_flag;
+	public int section_clear_flag;
+	public int quest_select_section_clear_flag;
+	// ランクアップ( サーバーの応答 )
+	public int levelUpFlag;
+	public int levelUpBefor;
+	public int levelUpAfter;
 }

@@ -219,6 +219,9 @@ public class UserLegionData {
 	public void logAddDeleteItem( int _delType, int _itemType, int _itemId, bool _unitNoteFlag, Component _unit ) {
 		deleteItemList.Add( createLog( _delType, _itemType, _itemId, _unitNoteFlag ? _unit : null ) );
 	}
+	// 中断データに残すログ
+	public string logSaveGetItemJson() { return JsonSerializer.Serialize( getItemList, jsonOptions ); }
+	public string logSaveDeleteItemJson() { return JsonSerializer.Serialize( deleteItemList, jsonOptions ); }
 	public void logClearGetItem_2() { getItemList.Clear(); }
 	public void logClearDeleteItem_2() { deleteItemList.Clear(); }
 	// 送信済みのログを消して次の番号へ
