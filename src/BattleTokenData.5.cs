@@ -5,7 +5,7 @@ using System.Collections.Generic;
  * バトルトークンデータ
  */
 //======================================================================
-public class BattleTokenData
+public partial class BattleTokenData
 {
 	//---------------------------------------------------------
 	//位置

@@ -612,4 +612,7 @@ public partial class BattleTokenData
             battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 20 , _targetId, _x, _y  - 20, -100,_time,1f));//ハーピー用の身がわりスキル
         }
     }
+    // 攻撃の種類を問わない呼び方（通常版）
+    public static void gunBeam(List<BattleToken> battleToken, int _attackAttribute, int _targetId, int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag) { gunBeam_1(battleToken, _attackAttribute, _targetId, _attackWeaponEffectId, _x, _y, _time, _backFlag); }
+    public static void hitEffect(List<BattleToken> battleToken, int _attackAttribute, int _targetId, int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag) { hitEffect_1(battleToken, _attackAttribute, _targetId, _attackWeaponEffectId, _x, _y, _time, _backFlag); }
 }

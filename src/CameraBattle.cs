@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// 戦闘カメラ: its view is clipped to the band the battle window has opened; the band's height
+/// scales the view vertically against the fully open window.
+/// </summary>
+public class CameraBattle : MonoBehaviour
+{
+	const float CLIP_HEIGHT_MAX = 400f;
+
+	public void clearClipScale()
+	{
+		transform.localScale = Vector3.one;
+	}
+
+	public void setClipHeight_2(float _height)
+	{
+		Vector3 scale = transform.localScale;
+		transform.localScale = new Vector3(scale.x, _height / CLIP_HEIGHT_MAX, scale.z);
+	}
+}
