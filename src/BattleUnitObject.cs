@@ -92,7 +92,7 @@ public class BattleUnitObject : MonoBehaviour
 		animeId = _animeId;
 		animeTime = ANIME_TIME;
 		animePauseFlag = false;
-		chara.sprite = new Sprite("chara_" + charaId + "_" + animeId);
+		chara.sprite = new Sprite { name = "chara_" + charaId + "_" + animeId };
 	}
 
 	public void setAnimePause(bool _flag)

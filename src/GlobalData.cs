@@ -19,4 +19,5 @@ public class GlobalData {
 	}
 
 	public MstDataDevelopTypeDef developMstDataLoadState = MstDataDevelopTypeDef.USE_RESOURCES_DATA;
+	public SoundManager soundManager;
 }

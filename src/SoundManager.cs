@@ -11,7 +11,7 @@ public class SoundManager : MonoBehaviour
 	public enum PAN_PLAYTYPE
 	{
 		ONCE,
-		LOOP,
+		LOOP_BACK,
 	}
 
 	// BGM
