@@ -34,4 +34,5 @@ public class GlobalData {
 	public int levelUpFlag;
 	public int levelUpBefor;
 	public int levelUpAfter;
+	public SoundManager soundManager;
 }
