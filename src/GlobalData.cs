@@ -35,4 +35,6 @@ public class GlobalData {
 	public int levelUpBefor;
 	public int levelUpAfter;
 	public SoundManager soundManager;
+	// ウィンドウを置く画面のパネル
+	public UIPanel uiPanel;
 }
