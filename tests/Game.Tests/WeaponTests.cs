@@ -171,4 +171,21 @@ public class WeaponTests : TestScene
 		Assert.Equal(1000, User.getMoneyHand());
 		Assert.Equal(1, User.getChargeMoneyHand());
 	}
+
+	[Fact]
+	public void AServerRefusalPutsTheSavedUserBack()
+	{
+		// The server knows this user with no gold bar left.
+		server.users["00000099"] = new GameServer.User { id = "00000099", termId = GlobalData.Get().uuid, charge = 0 };
+		manager = WeaponScene.Build();
+		Click("unit_1");
+		Click("item_1");
+		Click("item_1");
+		Click("button_gold");
+		Click("select_yes");
+		Finishes();
+		Assert.Equal(5, User.getStorageItemList().Count(i => i.type == 8));
+		Assert.Null(User.getUnitList()[0].equipItem[0].addSkillList);
+		Assert.Equal(5, User.getChargeMoneyHand());
+	}
 }
