@@ -16,4 +16,11 @@ public class MyEventListener : MonoBehaviour {
 	void OnPress( bool _isPressed ) {
 		if( ! _isPressed && onUp != null ) onUp( gameObject );
 	}
+
+	public delegate void BoolDelegate( GameObject _go, bool _state );
+	public BoolDelegate onHover;
+
+	void OnHover( bool _isOver ) {
+		if( onHover != null ) onHover( gameObject, _isOver );
+	}
 }

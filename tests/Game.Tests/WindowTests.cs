@@ -1,0 +1,175 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The stage screen's windows, opened as GameManager opens them and answered through touches.
+public class WindowTests : TestScene
+{
+	readonly GameObject panel;
+
+	public WindowTests()
+	{
+		panel = new GameObject("ui_panel");
+		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	static GameObject Scene(string prefab)
+	{
+		return (GameObject)Object.Instantiate(Resources.Load("Prefabs/MapUI/" + prefab));
+	}
+
+	static string Label(string path)
+	{
+		return FrameLoop.Find(path).GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void PayJemWindowReportsTheButtonOnceClosed()
+	{
+		SelectPayJemWindow window = SelectPayJemWindow.CreateObject(panel, "復活させますか？", false);
+		FrameLoop.Run(0.3f);
+		Assert.Contains("label_message  label=\"復活させますか？\"", FrameLoop.ScreenText());
+		Transform buy = window.transform.Find("button_buy");
+		FrameLoop.Hover("button_buy", true);
+		FrameLoop.Run(0.5f);
+		Assert.Equal(0.9f, buy.localScale.x, 3);
+		FrameLoop.Click("button_buy");
+		FrameLoop.Click("button_pay");
+		Assert.False(window.checkFinish());
+		FrameLoop.Run(0.3f);
+		Assert.True(window.checkFinish());
+		Assert.Equal(2, window.getSelectButton());
+		Assert.Null(FrameLoop.Find("button_buy"));
+	}
+
+	[Fact]
+	public void CommandWindowStacksTheShownCommandsAndReportsTheOneTouched()
+	{
+		UiUnitCommandWindow window = Scene("unit_command_window").GetComponent<UiUnitCommandWindow>();
+		window.CloseNonAnime();
+		window.setActive(true, true, false, false, false, false, false, false, false, false, false, false, false, false, false, true);
+		FrameLoop.Run(0.3f);
+		Assert.Null(FrameLoop.Find("button_item"));
+		Assert.Equal(80f, FrameLoop.Find("button_wait").transform.localPosition.y);
+		Assert.Equal(160f, FrameLoop.Find("button_examine").transform.localPosition.y);
+		Assert.Equal("調べる", Label("button_examine/label"));
+		FrameLoop.Click("button_wait");
+		Assert.False(window.checkClose());
+		FrameLoop.Run(0.3f);
+		Assert.True(window.checkClose());
+		Assert.Equal(1, window.getSelectButton());
+		window.setActiveActionOrder(true, true, true);
+		Assert.Equal(-1, window.getSelectButton());
+		FrameLoop.Click("button_order_back");
+		FrameLoop.Run(0.3f);
+		Assert.Equal(18, window.getSelectButton());
+	}
+
+	static void Unit(int unitId)
+	{
+		UnitData unit = new UnitData();
+		unit.createUnitData(unitId);
+		UserLegionData.Get().addNewUnitData(unit, true);
+	}
+
+	[Fact]
+	public void SortieKeepsForcedAndBannedUnitsAndStartsOnlyWithItsConditionMet()
+	{
+		foreach (int id in new[] { 1, 2, 3, 4 }) Unit(id);
+		UiSortiePrepareWindow window = Scene("sortie_prepare_window").GetComponent<UiSortiePrepareWindow>();
+		window.GetComponentInChildren<UiSortieUnitSelect>().setSortieNumberMax(2);
+		window.setSortieForceUnitId(1);
+		window.setSortieBanUnitId(3);
+		window.setSortieCondition(4);
+		window.open();
+		FrameLoop.Run(0.3f);
+		foreach (string unit in new[] { "unit_1", "unit_3", "unit_2", "unit_4" }) FrameLoop.Click(unit);
+		Assert.NotNull(FrameLoop.Find("unit_1/check"));
+		Assert.Null(FrameLoop.Find("unit_3/check"));
+		Assert.Null(FrameLoop.Find("unit_4/check"));
+		FrameLoop.Click("button_start");
+		Assert.False(window.checkFinish());
+		Assert.Equal("出撃条件を満たしていません", Label("label_message"));
+		window.setActive(false);
+		Assert.True(window.checkPause());
+		window.setActive(true);
+		FrameLoop.Click("unit_2");
+		FrameLoop.Click("unit_4");
+		FrameLoop.Click("button_start");
+		Assert.True(window.checkFinish());
+		Assert.False(window.checkBackGame());
+		Assert.False(window.checkPause());
+		List<UnitData> units = UserLegionData.Get().getUnitList();
+		Assert.Equal(new[] { true, false, false, true }, units.ConvertAll(u => u.sortieFlag).ToArray());
+	}
+
+	[Fact]
+	public void GemPurchaseAskedOfTheServerStaysUnpaid()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		GameServer.Server server = new GameServer.Server(port);
+		server.Start();
+		ConnectObject.serverUrl = "http://127.0.0.1:" + port + "/";
+		try
+		{
+			JemBuyListWindow window = JemBuyListWindow.CreateObject(panel, null, true);
+			window.SetStart(false);
+			FrameLoop.Click("button_item_2");
+			Assert.Equal("通信中", Label("label_message"));
+			Assert.True(FrameLoop.RunUntil(() => Label("label_message") != "通信中", 10));
+			Assert.Equal("所持　金塊5個", Label("label_charge"));
+			FrameLoop.Click("button_item_2");
+			Assert.Equal("購入処理中", Label("label_message"));
+			Assert.True(FrameLoop.RunUntil(() => Label("label_message") != "購入処理中", 10));
+			Assert.Equal("購入できませんでした", Label("label_message"));
+			Assert.Equal(5, UserLegionData.Get().getChargeMoneyHand());
+			Assert.False(window.isFinished());
+			FrameLoop.Click("button_close");
+			Assert.True(window.isFinished());
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void EventFadeDarkensToItsAlphaAndStaysDarkUntilFadedOut()
+	{
+		FadeObject fade = Scene("../UI/fade").GetComponent<FadeObject>();
+		UISprite sprite = fade.GetComponent<UISprite>();
+		fade.Init();
+		fade.alpha_in = 1;
+		fade.time = 0.5f;
+		fade.fadeIn(0);
+		FrameLoop.Run(0.2f);
+		Assert.False(fade.checkFinish());
+		FrameLoop.Run(0.4f);
+		Assert.True(fade.checkFinish());
+		Assert.True(fade.checkFadeIn());
+		fade.resetAlhpa();
+		Assert.Equal(1f, sprite.alpha);
+		fade.fadeOut();
+		FrameLoop.Run(0.4f);
+		Assert.Equal(0f, sprite.alpha);
+		Assert.False(fade.checkFadeIn());
+	}
+
+	[Fact]
+	public void StageClearBannerHidesItselfAfterShowing()
+	{
+		StageClearWindow window = Scene("stage_clear_window").GetComponent<StageClearWindow>();
+		window.gameObject.SetActive(false);
+		window.setActive(1);
+		FrameLoop.Run(1f);
+		Assert.Equal("STAGE CLEAR", Label("label_text"));
+		FrameLoop.Run(1.2f);
+		Assert.False(window.gameObject.activeSelf);
+	}
+}
