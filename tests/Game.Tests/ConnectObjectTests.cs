@@ -183,4 +183,19 @@ public class ConnectObjectTests : TestScene
 		Assert.Equal(3, System.Convert.ToInt32(((Dictionary<object, object>)((Dictionary<object, object>)body["box_gift"])["0"])["index"]));
 		Assert.Equal(3, System.Convert.ToInt32(((Dictionary<object, object>)body["game"])["box_unit"]));
 	}
+
+	[Fact]
+	public void GeneralParamsComeBackWhenAskedFor()
+	{
+		GeneralParamData.Get.SetParam(GeneralParamData.ParamKey.FIRST_STAGE_STATE, 1);
+		Send(ConnectObject.CONNECT_ID_EXEC_SAVE);
+		// Another device: nothing kept locally.
+		typeof(GeneralParamData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		FrameLoop.Reset();
+		Assert.Equal(-1, GeneralParamData.Get.GetParam(GeneralParamData.ParamKey.FIRST_STAGE_STATE));
+		ConnectObject.getGeneralParamFlg = true;
+		Send(ConnectObject.CONNECT_ID_GET_MASTER_DATE);
+		Assert.Equal(1, GeneralParamData.Get.GetParam(GeneralParamData.ParamKey.FIRST_STAGE_STATE));
+		Assert.False(ConnectObject.getGeneralParamFlg);
+	}
 }
