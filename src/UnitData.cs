@@ -56,6 +56,10 @@ public class UnitData {
 	public int getConnectParamDefense() { return param[7]; }
 	public int getConnectParamMagicDefense() { return param[8]; }
 	public string getConnectClassChangeData() { return classChangeData; }
+	// クラスチェンジした回数だけ得る経験値が減る( classChangeData はクラスIDの","区切り )
+	public int getClassChangeConvertExp( int _exp ) {
+		return classChangeData.Length == 0 ? _exp : _exp / ( classChangeData.Split( ',' ).Length + 1 );
+	}
 
 	public int getLogWin() { return logWin; }
 	public int getLogLose() { return logLose; }
