@@ -175,8 +175,8 @@ public partial class ConnectObject : MonoBehaviour {
 	public const string CONNECT_KEY_UNIT_ITEM_ADD_SKILL = "_addSkill";
 	#endregion
 
-	// 接続先( 設定 GAME_SERVER_URL、無ければこの端末 )
-	public static string serverUrl = System.Environment.GetEnvironmentVariable( "GAME_SERVER_URL" ) ?? "http://127.0.0.1:8780/";
+	// 接続先( 環境変数 GAME_SERVER_URL、無ければ設定ファイル Resources/ServerSetting )
+	public static string serverUrl = System.Environment.GetEnvironmentVariable( "GAME_SERVER_URL" ) ?? ( (TextAsset)Resources.Load( "ServerSetting" ) ).text.Trim();
 
 	#region 通信前に呼び出し側が設定する値
 	public static bool getGeneralParamFlg;
