@@ -89,6 +89,7 @@ namespace GameServer
 		}
 
 		static int Int(Dictionary<object, object> d, string key) { return d.ContainsKey(key) ? Convert.ToInt32(d[key]) : 0; }
+		static string Str(Dictionary<object, object> d, string key) { return d.ContainsKey(key) ? d[key] as string : null; }
 		static Dictionary<object, object> Map(Dictionary<object, object> d, string key)
 		{
 			return d.ContainsKey(key) ? d[key] as Dictionary<object, object> : null;
@@ -96,8 +97,8 @@ namespace GameServer
 
 		User FindUser(Dictionary<object, object> userBlock)
 		{
-			string termId = userBlock["term_id"] as string;
-			string id = userBlock.ContainsKey("user_id") ? userBlock["user_id"] as string : null;
+			string termId = Str(userBlock, "term_id");
+			string id = Str(userBlock, "user_id");
 			if (string.IsNullOrEmpty(id)) id = users.Values.FirstOrDefault(u => u.termId == termId)?.id;
 			if (string.IsNullOrEmpty(id)) id = (++userCounter).ToString("D8");
 			if (!users.TryGetValue(id, out User user)) users[id] = user = new User { id = id, termId = termId };
@@ -114,19 +115,19 @@ namespace GameServer
 			Dictionary<object, object> game = Map(req, "game");
 			if (game != null)
 			{
-				user.nickname = game["nickname"] as string ?? "";
+				user.nickname = Str(game, "nickname") ?? "";
 				user.gold = Int(game, "gold");
 				user.ticket = Int(game, "ticket");
 				user.verUser++;
 			}
 			if (Map(req, "general_param") != null) foreach (var p in Map(req, "general_param")) user.generalParam[p.Key] = p.Value;
 			if (Int(req, "general_param_get") == 1) res["general_param"] = user.generalParam;
-			User target = req.ContainsKey("target_user_id") && req["target_user_id"] is string t && users.ContainsKey(t) ? users[t] : null;
+			User target = Str(req, "target_user_id") is string t && users.ContainsKey(t) ? users[t] : null;
 
 			switch (connectId)
 			{
 			case STAGE_CLEAR:
-				if (req["quest_result"] as string == "1")
+				if (Str(req, "quest_result") == "1")
 				{
 					int turn = Int(req, "clear_turn");
 					int before = user.level;
@@ -162,7 +163,7 @@ namespace GameServer
 				user.charge--;
 				break;
 			case CHECK_NAME:
-				if (users.Values.Any(u => u != user && u.nickname == req["check_string"] as string)) state = STATE_NG;
+				if (users.Values.Any(u => u != user && u.nickname == Str(req, "check_string"))) state = STATE_NG;
 				break;
 			case FRIEND_LIST: res["list"] = user.friends.ToArray(); break;
 			case FRIEND_REQUEST_LIST: res["list"] = users.Values.Where(u => u.requests.Contains(user.id)).Select(u => u.id).ToArray(); break;
@@ -195,7 +196,7 @@ namespace GameServer
 				res["admovie_token_id"] = user.adToken;
 				break;
 			case AD_MOVIE_END:
-				if (user.adToken == null || user.adToken != req["token_id"] as string) { state = STATE_NG; break; }
+				if (user.adToken == null || user.adToken != Str(req, "token_id")) { state = STATE_NG; break; }
 				user.adToken = null;
 				if (Int(req, "result_status") != 1 || Map(req, "get_item") == null) break;
 				foreach (var item in Map(Map(req, "get_item"), "list").Values.Cast<Dictionary<object, object>>())
