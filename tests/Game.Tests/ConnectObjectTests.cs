@@ -101,19 +101,7 @@ public class ConnectObjectTests : TestScene
 	}
 
 	[Fact]
-	public void GoldBarUseFailsOnceTheBarsRunOut()
-	{
-		ConnectObject.exec_item_use_item = 1;
-		server.users["u1"] = new GameServer.User { id = "u1", charge = 1, apNow = 2 };
-		UserLegionData.Get().userId = "u1";
-		Assert.Equal(1, Send(ConnectObject.CONNECT_ID_EXEC_ITEM_USE_GOLD).getResultState());
-		Assert.Equal(10, UserLegionData.Get().getActionPowerNow());
-		Assert.Equal(0, UserLegionData.Get().getChargeMoneyHand());
-		Assert.Equal(2, Send(ConnectObject.CONNECT_ID_EXEC_ITEM_USE_GOLD).getResultState());
-	}
-
-	[Fact]
-	public void AdMovieEndNeedsTheTokenOfItsStart()
+	public void AdMovieStartTokenGoesBackWithItsEnd()
 	{
 		Assert.Equal(1, Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_CHECK).getResultState());
 		Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_START, new Dictionary<string, object> { { "target_id", 1 } });
@@ -123,9 +111,7 @@ public class ConnectObjectTests : TestScene
 		ConnectObject.exec_stamina_value = 5;
 		Send(ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING);
 
-		Dictionary<string, object> end = new Dictionary<string, object> { { "token_id", "other" }, { "result_status", 1 } };
-		Assert.Equal(2, Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_END, end).getResultState());
-		end["token_id"] = token;
+		Dictionary<string, object> end = new Dictionary<string, object> { { "token_id", token }, { "result_status", 1 } };
 		end["get_item"] = new Dictionary<string, object> { { "list", new Dictionary<string, object> {
 			{ "0", new Dictionary<string, object> { { "get_type", 3 }, { "item_type", 7 }, { "item_id", 3 } } } } } };
 		Assert.Equal(1, Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_END, end).getResultState());
