@@ -189,6 +189,9 @@ namespace GameServer
 				res["admovie"] = user.adCount < AD_MOVIE_MAX
 					? new object[] { new Dictionary<string, object> { { "id", user.adCount + 1 }, { "reward_id", 1 } } }
 					: new object[0];
+				// Watching to the end refills the AP that is missing now.
+				res["admovie_reward"] = new object[] { new Dictionary<string, object> { { "reward_id", 1 }, { "item_type", 7 }, { "item_id", 0 },
+					{ "number_min", 1 }, { "number_max", Math.Max(1, user.apMax - user.apNow) } } };
 				break;
 			case AD_MOVIE_START:
 				if (AD_MOVIE_MAX <= user.adCount) { state = STATE_NG; break; }
