@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// attacks, each chosen by the striker's class and weapon. STATE_BATTLE plays the tokens frame by
 /// frame; the HP gauges follow the hpGauge tokens and end each strike at the HP it leaves.
 /// </summary>
-public partial class BattleManager : MonoBehaviour
+public class BattleManager : MonoBehaviour
 {
 	public const int STATE_NON = 0;
 	public const int STATE_LOADING_ASSETBUNDLE = 1;
@@ -348,6 +348,41 @@ public partial class BattleManager : MonoBehaviour
 		addAttack(3, defenseDouble, defenseSlot, 1);
 	}
 
+	// 中断保存用
+	public JSONObject getInterruptData()
+	{
+		JSONObject data = new JSONObject();
+		data.AddField("attackSlot", attackSlot);
+		data.AddField("defenseSlot", defenseSlot);
+		data.AddField("attributeColor", attributeColor);
+		for (int i = 0; i < 3; i++)
+		{
+			data.AddField("hp" + i, hp[i]);
+			data.AddField("damage" + i + "_1", damage[i, 0]);
+			data.AddField("damage" + i + "_2", damage[i, 1]);
+			data.AddField("drain" + i + "_1", drain[i, 0]);
+			data.AddField("drain" + i + "_2", drain[i, 1]);
+		}
+		for (int i = 0; i < 2; i++)
+		{
+			data.AddField("classId" + i, classId[i]);
+			data.AddField("charaId" + i, charaId[i]);
+			data.AddField("weaponType" + i, weaponType[i]);
+			data.AddField("weaponImageId" + i, weaponImageId[i]);
+			data.AddField("weaponEffect" + i, weaponEffect[i]);
+			data.AddField("bgId" + i, bgId[i]);
+		}
+		for (int i = 0; i < 4; i++)
+		{
+			data.AddField("strikeUnit" + i, strikeUnit[i]);
+			data.AddField("dead" + i, deadFlag[i]);
+			data.AddField("miss" + i, missFlag[i]);
+			data.AddField("critical" + i, criticalFlag[i]);
+			data.AddField("guard" + i, guardFlag[i]);
+			data.AddField("abnormal" + i, abnormalState[i]);
+		}
+		return data;
+	}
 	//*************************************
 
 	void clearData()
