@@ -35,4 +35,5 @@ public class GlobalData {
 	public int levelUpBefor;
 	public int levelUpAfter;
 	public SoundManager soundManager;
+	public StageData stageData;
 }

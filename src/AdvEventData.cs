@@ -1,0 +1,8 @@
+/// <summary>
+/// アドベンチャー終了後のイベント
+/// </summary>
+public class AdvEventData {
+	public int advId;
+	public int eventType;
+	public int eventValue;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// マップを写すカメラ
+/// </summary>
+public class CameraMap : MonoBehaviour {
+}
