@@ -34,4 +34,6 @@ public class GlobalData {
 	public int levelUpFlag;
 	public int levelUpBefor;
 	public int levelUpAfter;
+	public SoundManager soundManager;
+	public StageData stageData;
 }
