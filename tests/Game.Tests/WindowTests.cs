@@ -172,4 +172,77 @@ public class WindowTests : TestScene
 		FrameLoop.Run(1.2f);
 		Assert.False(window.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void PersuasionShowsItsRateAndPriceAndItsLotsHitThatManyInAHundred()
+	{
+		List<List<MapChipObject>> map = MapTests.BuildMap(new StageData());
+		UnitObject ally = MapTests.CreateUnit(map, 1, UnitObject.ATTRIBUTE_ALLY, 1, 1);
+		UnitObject enemy = MapTests.CreateUnit(map, 3, UnitObject.ATTRIBUTE_ENEMY, 2, 1);
+		enemy.setPersuasionEventParcent(30, 3, 500);
+		UiPersuasionWindow window = Scene("persuasion_window").GetComponent<UiPersuasionWindow>();
+		window.close();
+		window.open(ally, enemy, 34, 0);
+		FrameLoop.Run(0.3f);
+		Assert.Equal("成功率 34%", Label("label_percent"));
+		Assert.Equal(500, window.persuationMoney);
+		FrameLoop.Click("button_ok");
+		FrameLoop.Run(0.3f);
+		Assert.True(window.checkClose());
+		Assert.Equal(0, window.getSelectButton());
+		int hits = 0;
+		for (int i = 0; i < 100; i++) if (window.checkPersuasionSuccess()) hits++;
+		Assert.Equal(34, hits);
+		// A round restored from the interrupt data goes on where it stood: from its hit point on,
+		// the next 34 draws hit.
+		window.lotAmount = 10;
+		window.lotAmountHitPoint = 10;
+		for (int i = 0; i < 34; i++) Assert.True(window.checkPersuasionSuccess());
+		Assert.False(window.checkPersuasionSuccess());
+
+		List<List<int>> advData = new List<List<int>>();
+		List<string> advString = new List<string>();
+		window.createPersuasionAdvData(ref advData, ref advString, 4, false);
+		Assert.Equal(AdvDefine.START, advData[0][0]);
+		Assert.Equal(new List<int> { AdvDefine.BG_SET, 4 }, advData[1]);
+		Assert.Equal(AdvDefine.END, advData[advData.Count - 1][0]);
+		foreach (List<int> command in advData) Assert.Equal(1 + AdvDefine.paramNumber[command[0]], command.Count);
+		List<int> answer = advData.FindLast(c => c[0] == AdvDefine.TALK_SET_LETTER);
+		Assert.Equal("断る！", advString[answer[1]]);
+	}
+
+	[Fact]
+	public void TurnOrderIconsMoveBackAsUnitsActAndComeBackAtTheTurnStart()
+	{
+		List<List<MapChipObject>> map = MapTests.BuildMap(new StageData());
+		UnitObject a = MapTests.CreateUnit(map, 1, UnitObject.ATTRIBUTE_ALLY, 1, 1);
+		UnitObject b = MapTests.CreateUnit(map, 2, UnitObject.ATTRIBUTE_ALLY, 2, 1);
+		UnitObject c = MapTests.CreateUnit(map, 3, UnitObject.ATTRIBUTE_ENEMY, 3, 1);
+		UiActiveBattleWindow window = Scene("active_battle_window").GetComponent<UiActiveBattleWindow>();
+		window.close();
+		window.open();
+		Assert.True(window.checkOpen());
+		foreach (UnitObject unit in new[] { a, b }) unit.setUiActiveBattleIcon(window.createIcon(unit, 0));
+		c.setUiActiveBattleIcon(window.createIcon(c, 2));
+		window.setIconState();
+		window.setTurnNumber(3);
+		window.unitActionFinish(a.getUiActiveBattleIcon());
+		Assert.Equal(new[] { b.getUiActiveBattleIcon() }, window.iconList);
+		Assert.Equal(new[] { c.getUiActiveBattleIcon(), a.getUiActiveBattleIcon() }, window.iconListNext);
+		Assert.Equal(120f, a.getUiActiveBattleIcon().transform.localPosition.x);
+		Assert.Equal(0.5f, a.getUiActiveBattleIcon().transform.Find("icon").GetComponent<UISprite>().alpha);
+		window.setActiveIconPosition(b);
+		Assert.Equal(16f, b.getUiActiveBattleIcon().transform.localPosition.y);
+		window.turnEnd();
+		Assert.Empty(window.iconList);
+		window.turnStart();
+		window.setIconState();
+		Assert.Equal(3, window.iconList.Count);
+		Assert.Equal(1f, c.getUiActiveBattleIcon().transform.Find("icon").GetComponent<UISprite>().alpha);
+		window.deleteIcon(c.getUiActiveBattleIcon());
+		FrameLoop.Run(0.3f);
+		Assert.Equal(2, window.iconList.Count);
+		Assert.Contains("label_turn  label=\"TURN 3\"", FrameLoop.ScreenText());
+		Assert.Equal(2, window.transform.Find("icon_list").childCount);
+	}
 }
