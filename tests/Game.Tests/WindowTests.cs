@@ -245,4 +245,42 @@ public class WindowTests : TestScene
 		Assert.Contains("label_turn  label=\"TURN 3\"", FrameLoop.ScreenText());
 		Assert.Equal(2, window.transform.Find("icon_list").childCount);
 	}
+
+	[Fact]
+	public void HandOverSwapsATouchedItemForTheNewOneAndSendsTheRestToStorage()
+	{
+		List<List<MapChipObject>> map = MapTests.BuildMap(new StageData());
+		UnitObject unit = MapTests.CreateUnit(map, 1, UnitObject.ATTRIBUTE_ALLY, 1, 1);
+		UnitObject other = MapTests.CreateUnit(map, 2, UnitObject.ATTRIBUTE_ALLY, 2, 1);
+		List<ItemData> hand = unit.getUnitData().equipItem;
+		hand.Clear();
+		for (int i = 0; i < UnitData.EQUIP_ITEM_MAX; i++) hand.Add(ItemData.CreateData(2, 1, 3, null));
+		UiUnitHandItemWindow window = Scene("hand_item_window").GetComponent<UiUnitHandItemWindow>();
+		window.close();
+		window.sendItemWindow.initItemList();
+		window.sendItemWindow.addItem(1, 2, 20, null);
+		window.openHandOver(unit);
+		FrameLoop.Run(0.3f);
+		Assert.Equal("ファイアロッド ×20", Label("item_1_0/label"));
+		FrameLoop.Click("item_0_2");
+		FrameLoop.Step(0.1f);
+		Assert.Equal("ファイアロッド ×20", Label("item_0_2/label"));
+		FrameLoop.Click("button_use");
+		Assert.True(window.checkFinish());
+		Assert.Equal(2, hand[2].id);
+		Assert.Equal(1, UserLegionData.Get().getTempItemList().Count);
+		Assert.Equal(2, UserLegionData.Get().getTempItemList()[0].type);
+
+		// A hand that is full takes nothing over; the other way round the item goes.
+		other.getUnitData().equipItem.Add(ItemData.CreateData(2, 2, 1, null));
+		window.open(other, unit);
+		FrameLoop.Step(0.1f);
+		FrameLoop.Click("item_0_0");
+		Assert.False(window.getChangeFlag());
+		FrameLoop.Step(0.1f);
+		FrameLoop.Click("item_1_4");
+		Assert.True(window.getChangeFlag());
+		Assert.Equal(2, other.getUnitData().equipItem.Count);
+		Assert.Equal(UnitData.EQUIP_ITEM_MAX - 1, hand.Count);
+	}
 }
