@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// アイテム入手の表示( アイコンと文 )、タップで閉じる
+/// アイテム入手の表示( アイコンと文 )、画面のパネル上に出し、タップで閉じる
 /// </summary>
 public class ItemGetWindow : MonoBehaviour {
 	private bool soundMuteFlag;
@@ -11,7 +11,8 @@ public class ItemGetWindow : MonoBehaviour {
 	/// _height : 枠の高さ
 	/// </summary>
 	public static ItemGetWindow CreateObject( int _itemType, int _itemId, string _text, int _height ) {
-		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/UI/item_get_window" ) );
+		UIPanel panel = GlobalData.Get().uiPanel;
+		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/UI/item_get_window" ), panel != null ? panel.transform : null );
 		ItemGetWindow window = obj.GetComponent<ItemGetWindow>();
 		GameObject bg = obj.transform.Find( "bg" ).gameObject;
 		bg.GetComponent<UISprite>().height = _height;

@@ -27,7 +27,7 @@ public class UiStageClearRewardWindow : MonoBehaviour {
 		transform.Find( "label_title" ).GetComponent<UILabel>().text = _type == 0 ? "節クリア報酬" : "章クリア報酬";
 		string text = string.Empty;
 		for( int i = 0; list != null && i < list.Count; i++ ) {
-			text += ( checkSpecialItem( list[i].type, list[i].id ) ? "★" : "・" ) + "報酬" + list[i].type + "-" + list[i].id + " ×" + list[i].number + "\n";
+			text += ( checkSpecialItem( list[i].type, list[i].id ) ? "★" : "・" ) + UiUnitHandItemWindow.getItemName( list[i].type, list[i].id ) + " ×" + list[i].number + "\n";
 		}
 		transform.Find( "label_reward" ).GetComponent<UILabel>().text = text.TrimEnd( '\n' );
 		gameObject.SetActive( true );

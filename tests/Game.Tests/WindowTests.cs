@@ -283,4 +283,35 @@ public class WindowTests : TestScene
 		Assert.Equal(2, other.getUnitData().equipItem.Count);
 		Assert.Equal(UnitData.EQUIP_ITEM_MAX - 1, hand.Count);
 	}
+
+	[Fact]
+	public void WeaponChoiceEquipsTheTouchedWeaponAndCaneChoiceListsOnlyCanes()
+	{
+		List<List<MapChipObject>> map = MapTests.BuildMap(new StageData());
+		UnitObject unit = MapTests.CreateUnit(map, 1, UnitObject.ATTRIBUTE_ALLY, 1, 1);
+		UnitObject enemy = MapTests.CreateUnit(map, 3, UnitObject.ATTRIBUTE_ENEMY, 2, 1);
+		UnitData data = unit.getUnitData();
+		data.equipItem.Clear();
+		foreach (int id in new[] { 1, 2, 3 }) data.equipItem.Add(ItemData.CreateData(1, id, 10, null));
+		data.equipItem.Add(ItemData.CreateData(2, 1, 3, null));
+		UiWeaponChangeWindow window = Scene("weapon_change_window").GetComponent<UiWeaponChangeWindow>();
+		window.open(unit, enemy, 1, false);
+		FrameLoop.Step(0.1f);
+		Assert.NotNull(FrameLoop.Find("weapon_0"));
+		Assert.Null(FrameLoop.Find("weapon_1"));
+		Assert.Null(FrameLoop.Find("weapon_3"));
+		FrameLoop.Click("weapon_2");
+		FrameLoop.Click("button_ok");
+		FrameLoop.Run(0.3f);
+		Assert.True(window.checkClose());
+		Assert.Equal(0, window.getSelectButton());
+		Assert.Equal(2, data.equipItemIndex);
+
+		UiCaneChangeWindow cane = Scene("cane_change_window").GetComponent<UiCaneChangeWindow>();
+		cane.open(unit, unit, 0, 1);
+		FrameLoop.Step(0.1f);
+		Assert.Equal("アレンの毒を治療( 距離0 )", Label("cane_change_window(Clone)/label_title"));
+		Assert.NotNull(FrameLoop.Find("cane_change_window(Clone)/list/weapon_1"));
+		Assert.Equal(1, cane.transform.Find("list").childCount);
+	}
 }
