@@ -38,4 +38,6 @@ public class GlobalData {
 	public StageData stageData;
 	// ウィンドウを置く画面のパネル
 	public UIPanel uiPanel;
+	// 画面のフェード( シーンが置く )
+	public FadeObject fade;
 }
