@@ -31,7 +31,7 @@ public class UiSortieUnitSelect : MonoBehaviour {
 			GameObject button = (GameObject)Instantiate( prefab, transform );
 			button.name = "unit_" + unitId;
 			Util.set_xy( button, 0f, -80f * i );
-			button.transform.Find( "label" ).GetComponent<UILabel>().text = "ユニット" + unitId + " Lv" + unitList[i].getLevel() + ( banUnitIdList.Contains( unitId ) ? " 出撃不可" : "" );
+			button.transform.Find( "label" ).GetComponent<UILabel>().text = UnitMasterData.Get( unitId ).name + " Lv" + unitList[i].getLevel() + ( banUnitIdList.Contains( unitId ) ? " 出撃不可" : "" );
 			MyEventListener.Get( button ).onUp = onButton;
 			MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
 			if( forceUnitIdList.Contains( unitId ) && ! banUnitIdList.Contains( unitId ) ) selectUnitIdList.Add( unitId );

@@ -89,6 +89,7 @@ public class WindowTests : TestScene
 		foreach (string unit in new[] { "unit_1", "unit_3", "unit_2", "unit_4" }) FrameLoop.Click(unit);
 		Assert.NotNull(FrameLoop.Find("unit_1/check"));
 		Assert.Null(FrameLoop.Find("unit_3/check"));
+		Assert.Equal("兵士 Lv1 出撃不可", Label("unit_3/label"));
 		Assert.Null(FrameLoop.Find("unit_4/check"));
 		FrameLoop.Click("button_start");
 		Assert.False(window.checkFinish());
