@@ -34,4 +34,7 @@ public class GlobalData {
 	public int levelUpFlag;
 	public int levelUpBefor;
 	public int levelUpAfter;
+	public SoundManager soundManager;
+	// ウィンドウを置く画面のパネル
+	public UIPanel uiPanel;
 }
