@@ -185,6 +185,13 @@ public class UserLegionData {
 	public int getTempStrorageHasNum( int _type, int _id ) {
 		return tempItemList.FindAll( i => i.type == _type && i.id == _id ).Count;
 	}
+	// ステージ中に得たアイテム( 武器・道具は最大使用回数、素材は1個 )
+	public void addTempItemData( int _type, int _id ) {
+		int number = 1;
+		if( _type == 1 ) number = WeaponMasterData.Get( _id ).maxUseCounter;
+		else if( _type == 2 ) number = ItemMasterData.Get( _id ).maxUseCounter;
+		tempItemList.Add( ItemData.CreateData( _type, _id, number, null ) );
+	}
 	// ステージ中に得たアイテムを倉庫へ
 	public void addTempItemSave() {
 		storageItemList.AddRange( tempItemList );

@@ -44,4 +44,20 @@ public class UserDataTests : TestScene
 		user.actionPowerTime -= 6000;
 		Assert.Equal(10, user.getActionPowerNow());
 	}
+
+	[Fact]
+	public void ItemsFoundInAStageReachTheStorageWhenSaved()
+	{
+		UserLegionData user = UserLegionData.Get();
+		user.addTempItemData(1, 2);
+		user.addTempItemData(8, 4);
+		Assert.Equal(1, user.getTempStrorageHasNum(1, 2));
+		Assert.Equal(0, user.getBothAllItemCounter(1, 2));
+		user.addTempItemSave();
+		Assert.Empty(user.getTempItemList());
+		Assert.Equal(1, user.getBothAllItemCounter(1, 2));
+		// A weapon comes with its full durability, a material as one piece.
+		Assert.Equal(20, user.getStorageItem(0).number);
+		Assert.Equal(1, user.getStorageItem(1).number);
+	}
 }
