@@ -199,3 +199,23 @@ public class BattleManagerTests : TestScene
 		Assert.Equal(0.8f, gauge(BattleUnitObject.ATTRIBUTE_ALLY_HEAL), 3);
 	}
 }
+
+public class BattleWindowTests : TestScene
+{
+	[Fact]
+	public void WindowOpensAndItsSkipButtonAsksForTheSkip()
+	{
+		BattleWindow window = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Battle/battle_window"))).GetComponent<BattleWindow>();
+		window.setAttributePlate(BattleUnitObject.ATTRIBUTE_ALLY, BattleUnitObject.ATTRIBUTE_ENEMY);
+		window.open(false);
+		Assert.Null(FrameLoop.Find("skip_button"));
+		window.open(true);
+		Assert.False(window.endOpen());
+		Assert.True(FrameLoop.RunUntil(() => window.endOpen(), 1f));
+		Assert.Equal(400f, window.windowHeight());
+		Assert.Contains("sprite=battle_plate_1", FrameLoop.ScreenText());
+		Assert.False(window.checkSkip());
+		FrameLoop.Click("skip_button");
+		Assert.True(window.checkSkip());
+	}
+}

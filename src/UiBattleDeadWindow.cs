@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// 戦闘で倒れたときのウインドウ: a face and a last line, closed by a touch.
+/// </summary>
+public class UiBattleDeadWindow : MonoBehaviour
+{
+	bool finishFlag = true;
+
+	void OnClick()
+	{
+		finishFlag = true;
+		gameObject.SetActive(false);
+	}
+
+	// 倒れたユニットの一言
+	public void open(UnitObject _unit)
+	{
+		open_2(_unit.getParamCharaId(), _unit.getParamName(), _unit.getParamName() + "は倒れた");
+	}
+
+	// 顔（キャラセットID）、名前、セリフ
+	public void open_2(int _charaSetId, string _name, string _text)
+	{
+		gameObject.SetActive(true);
+		transform.Find("face").GetComponent<UISprite>().spriteName = "face_" + _charaSetId;
+		transform.Find("name").GetComponent<UILabel>().text = _name;
+		transform.Find("text").GetComponent<UILabel>().text = _text;
+		finishFlag = false;
+	}
+
+	public void open_2(string _text)
+	{
+		open_2(-1, string.Empty, _text);
+	}
+
+	// 決まったセリフ（_sayId: ゲームオーバーの種類）
+	public void open_2(int _sayId)
+	{
+		open_2(-1, string.Empty, "say_" + _sayId);
+	}
+
+	public bool checkFinish()
+	{
+		return finishFlag;
+	}
+}
