@@ -409,6 +409,16 @@ public class BattleManager : MonoBehaviour
 			strikeUnit[i] = -1;
 		}
 		tokenList.Clear();
+		// 前の戦闘の画面を片付ける
+		destroyEffectAll();
+		if (field != null)
+		{
+			Destroy(field);
+		}
+		for (int i = 0; i < unitList.Length; i++)
+		{
+			unitList[i] = null;
+		}
 	}
 
 	void setFlags(bool[] _flags, bool _flag1, bool _flag2, bool _flag3, bool _flag4)
@@ -572,21 +582,15 @@ public class BattleManager : MonoBehaviour
 
 	void createField()
 	{
-		if (field != null)
-		{
-			Destroy(field);
-		}
-		effectList.Clear();
 		field = new GameObject("battle_field");
 		field.transform.parent = transform;
 		background = new GameObject("battle_bg");
 		background.transform.parent = field.transform;
 		screenFade = new GameObject("screen_fade");
-		screenFade.transform.parent = transform;
+		screenFade.transform.parent = field.transform;
 		screenFade.SetActive(false);
 		for (int i = 0; i < unitList.Length; i++)
 		{
-			unitList[i] = null;
 			if (i == attackSlot || i == defenseSlot)
 			{
 				unitList[i] = BattleUnitObject.CreateObject(field, i, charaId[i == attackSlot ? 0 : 1], hp[i]);
