@@ -335,6 +335,7 @@ public class BattleManager : MonoBehaviour
 	public void dataCommit()
 	{
 		tokenList.Clear();
+		BattleTokenData.setUnitPosition(UNIT_X, 0f, UNIT_X, 0f, UNIT_X, 0f, UNIT_X, 0f);
 		if (healFlag)
 		{
 			strikeUnit[0] = attackSlot;

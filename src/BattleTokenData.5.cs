@@ -19,6 +19,19 @@ public partial class BattleTokenData
     private static float defenseUnitY_2;
     private static BT_Base battleToken;
 
+    // 立ち位置の設定（味方側、敵側。_2はシーン切り替え後）
+    public static void setUnitPosition(float _attackX, float _attackY, float _defenseX, float _defenseY, float _attackX2, float _attackY2, float _defenseX2, float _defenseY2)
+    {
+        attackUnitX = _attackX;
+        attackUnitY = _attackY;
+        defenseUnitX = _defenseX;
+        defenseUnitY = _defenseY;
+        attackUnitX_2 = _attackX2;
+        attackUnitY_2 = _attackY2;
+        defenseUnitX_2 = _defenseX2;
+        defenseUnitY_2 = _defenseY2;
+    }
+
 	//---------------------------------------------------------
 	//各スキルトークン
     //---------------------------------------------------------
