@@ -12,22 +12,22 @@ public class DefineData {
 
 	// バトルのアニメーション
 	public const int ANIME_ID_WAIT = 0;
-	public const int ANIME_ID_DAMAGE = 1;
-	public const int ANIME_ID_DAMAGE2_SMALL2 = 2;
-	public const int ANIME_ID_MAGIC_CASTING = 3;
-	public const int ANIME_ID_MAGIC_CASTING_2 = 4;
-	public const int ANIME_ID_ATTACK_MACHINE_GUN = 5;
-	public const int ANIME_ID_DRAGON_STAND_BY = 6;
-	public const int ANIME_ID_DRAGON_STAND_BY_2 = 7;
-	public const int ANIME_ID_DRAGON_FLY = 8;
-	public const int ANIME_ID_DRAGON_FLY_2 = 9;
-	public const int ANIME_ID_DRAGON_FLY_ATTACK = 10;
-	public const int ANIME_ID_DRAGON_FLY_ATTACK_2 = 11;
+	public const int ANIME_ID_DAMAGE = 8;
+	public const int ANIME_ID_DAMAGE2_SMALL2 = 24;
+	public const int ANIME_ID_MAGIC_CASTING = 25;
+	public const int ANIME_ID_MAGIC_CASTING_2 = 26;
+	public const int ANIME_ID_ATTACK_MACHINE_GUN = 27;
+	public const int ANIME_ID_DRAGON_STAND_BY = 28;
+	public const int ANIME_ID_DRAGON_STAND_BY_2 = 29;
+	public const int ANIME_ID_DRAGON_FLY = 30;
+	public const int ANIME_ID_DRAGON_FLY_2 = 31;
+	public const int ANIME_ID_DRAGON_FLY_ATTACK = 32;
+	public const int ANIME_ID_DRAGON_FLY_ATTACK_2 = 33;
 
 	// バトルのエフェクト
-	public const int EFFECT_SORTING_NUMBER = 100;
-	public const int EFFECT_TYPE_GUARD = 1;
-	public const int EFFECT_TYPE_DRAGON_CHARGE = 2;
+	public const int EFFECT_SORTING_NUMBER = 1000;
+	public const int EFFECT_TYPE_GUARD = 12;
+	public const int EFFECT_TYPE_DRAGON_CHARGE = 92;
 
 	// 武器の属性
 	public const int WEAPON_EFFECT_TYPE_NON = 0;
