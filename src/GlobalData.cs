@@ -19,4 +19,6 @@ public class GlobalData {
 	}
 
 	public MstDataDevelopTypeDef developMstDataLoadState = MstDataDevelopTypeDef.USE_RESOURCES_DATA;
+	// 選択中のステージ( ステージデータ・会話スクリプトの名前 )
+	public string selectStageDataId;
 }
