@@ -19,6 +19,7 @@ public class GlobalData {
 	}
 
 	public MstDataDevelopTypeDef developMstDataLoadState = MstDataDevelopTypeDef.USE_RESOURCES_DATA;
+	public SoundManager soundManager;
 
 	// サーバー通信で送る端末情報
 	public string uuid = System.Guid.NewGuid().ToString( "N" );
