@@ -173,6 +173,22 @@ public class AdvManager : MonoBehaviour {
 			fade.color = new Color( _p[1] / 255f, _p[2] / 255f, _p[3] / 255f, 1f );
 			addFade( fade.gameObject, 0f, _p[4] / 100f );
 			break;
+		case AdvDefine.SOUND_START:
+			// Kind 0 is music, any other a sound effect.
+			if( GlobalData.Get().soundManager != null ) {
+				if( _p[1] == 0 ) GlobalData.Get().soundManager.playBgm( _p[2], true );
+				else GlobalData.Get().soundManager.playSe( _p[2] );
+			}
+			break;
+		case AdvDefine.SOUND_STOP:
+			if( GlobalData.Get().soundManager != null ) GlobalData.Get().soundManager.stopDownBgm( _p[1] / 100f );
+			break;
+		case AdvDefine.SOUND_SET_FIELD:
+			if( GlobalData.Get().soundManager != null ) GlobalData.Get().soundManager.playBgmField( _p[1], _p[2] == 1 );
+			break;
+		case AdvDefine.SOUND_STOP_FIELD:
+			if( GlobalData.Get().soundManager != null ) GlobalData.Get().soundManager.stopBgmField();
+			break;
 		case AdvDefine.BG_SET:
 			bg.sprite2D = Resources.Load<Sprite>( "Adv/Bg/adv_bg_" + _p[1] );
 			bg.transform.localPosition = Vector3.zero;
@@ -215,7 +231,8 @@ public class AdvManager : MonoBehaviour {
 	private static bool checkMessageCommand( int _code ) {
 		return _code == AdvDefine.WAIT_SET || _code == AdvDefine.WAIT_WAIT || _code == AdvDefine.END
 			|| ( AdvDefine.TALK_SET_POS_NAME <= _code && _code <= AdvDefine.TALK_CLEAR ) || _code == AdvDefine.TALK_SET_LETTER_EX
-			|| _code == AdvDefine.MESSAGE_WINDOW_OPEN || _code == AdvDefine.MESSAGE_WINDOW_CLOSE;
+			|| _code == AdvDefine.MESSAGE_WINDOW_OPEN || _code == AdvDefine.MESSAGE_WINDOW_CLOSE
+			|| ( AdvDefine.SOUND_START <= _code && _code <= AdvDefine.SOUND_SET_FIELD ) || _code == AdvDefine.SOUND_STOP_FIELD;
 	}
 
 	private void setChara( int _slot, int _charaId, int _x, int _y, int _dir, int _alpha ) {

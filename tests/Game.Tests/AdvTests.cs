@@ -25,6 +25,7 @@ public class AdvTests : TestScene
 		Assert.Equal(new List<string> { "アレン", "やったか……", "退くぞ！" }, str);
 		Assert.False(AdvManager.readScript("34\n35\n", 1, data, str));
 
+		SoundManager sound = new GameObject("sound_manager").AddComponent<SoundManager>();
 		AdvManager adv = Open(0);
 		Assert.True(adv.checkStart());
 		// The screen fades in first and the talk waits for it.
@@ -37,6 +38,7 @@ public class AdvTests : TestScene
 		Assert.Contains("adv_place  label=\"王都西の森\"", screen);
 		Assert.Contains("adv_bg  sprite=adv_bg_1", screen);
 		Assert.Contains("adv_chara_1  sprite=adv_chara_2", screen);
+		Assert.Equal(SoundManager.BGM_SAD_PIANO, sound.bgmId);
 		// The talk holds on a letter until the touch area is tapped.
 		FrameLoop.Run(2f);
 		Assert.Equal("敵の斥候だ。\n数は多くない", Letter());
@@ -49,11 +51,13 @@ public class AdvTests : TestScene
 		Assert.Equal("油断は禁物よ", Letter());
 		Assert.True(FrameLoop.RunUntil(() => Letter() == "全員、配置につけ！", 2f));
 		Assert.Equal(200f, FrameLoop.Find("adv_chara_1").transform.localPosition.x);
+		Assert.Equal(new System.Collections.Generic.List<int> { SoundManager.SE_EXCLAMATION_MARK }, sound.seList);
 		Assert.False(adv.checkEnd());
 		FrameLoop.Click("adv_touch_area");
 		FrameLoop.Step(1f / 30f);
 		Assert.True(adv.checkEnd());
 		Assert.False(adv.checkSkip());
+		Assert.Equal(-1, sound.bgmId);
 		Assert.Null(FrameLoop.Find("adv_message_window"));
 		// The history holds every letter with its speaker.
 		FrameLoop.Click("adv_history");
