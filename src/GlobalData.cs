@@ -35,6 +35,8 @@ public class GlobalData {
 	public int levelUpFlag;
 	public int levelUpBefor;
 	public int levelUpAfter;
+	// ウィンドウを置く画面のパネル
+	public UIPanel uiPanel;
 	// 選択中のステージ( ステージデータ・会話スクリプトの名前 )
 	public string selectStageDataId;
 }
