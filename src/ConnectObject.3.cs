@@ -292,6 +292,8 @@ public partial class ConnectObject : MonoBehaviour {
 			user.chapterRewardList = getRewardList( _result, "chapter_reward" );
 		}
 		if( _result.ContainsKey( "admovie_token_id" ) ) exec_admovie_token_id = (string)_result["admovie_token_id"];
+		if( _result.ContainsKey( "admovie" ) ) AdMovieData.LoadServerData( (object[])_result["admovie"] );
+		if( _result.ContainsKey( "admovie_reward" ) ) AdMovieRewardData.LoadServerData( (object[])_result["admovie_reward"] );
 		if( _result.ContainsKey( "general_param" ) ) GeneralParamData.Get.SetServerData( (Dictionary<object, object>)_result["general_param"] );
 		// 送ったログは受け付けられた
 		if( resultState == 1 && getItemPostFlag ) user.logPostFinish();

@@ -65,7 +65,8 @@ namespace Zensatra.Ad
 		// A new advert is fetched into the banner.
 		public void Reload() { if (banner != null) banner.GetComponent<UILabel>().text = adType + " #" + (++adCount); }
 
-		public void ReadyMovie() { if (isInitialized) movieReady = true; }
+		// A movie is loaded once the app is registered with AdConfig.Init.
+		public void ReadyMovie() { if (AdConfig.appId != null) movieReady = true; }
 
 		public bool IsReadyMovie() { return movieReady; }
 
