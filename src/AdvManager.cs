@@ -106,6 +106,14 @@ public class AdvManager : MonoBehaviour {
 		}
 	}
 
+	// Parameters after the code: WAIT_SET time; CHARA_SET slot,chara id,x,y,direction (1 faces right)
+	// (CHARA_SET_2 adds alpha 0-100); CHARA_SET_POS slot,x; CHARA_SET_MOVE(_2) slot,x,time; CHARA_SET_DIR
+	// slot,direction; CHARA_SET_ORDER/CHARA_ACTIVE slot; CHARA_SET_ALPHA slot,alpha; CHARA_DELETE slot,time;
+	// CHARA_DELETE_ALL time; TALK_SET_POS_NAME side (0 left),name; TALK_SET_LETTER text; TALK_SET_LETTER_EX
+	// text,size,r,g,b; PLACE_SET_NAME text; SCREEN_FADE_OUT time,colour; SCREEN_FADE_IN time; SCREEN_FLASH
+	// r,g,b,time; SOUND_START kind,id; SOUND_STOP time; SOUND_SET_FIELD id,loop; BG_SET id; BG_SET_POS x;
+	// BG_SET_SCROLL_SPEED speed; BG_FADE_OUT time,alpha; BG_FADE_IN time; IMAGE_SET id,x,y,time; IMAGE_DELETE
+	// id; VIB_ON width; SCREEN_SHAKE(_2) width,height,time.
 	private void execCommand( int _code, List<int> _p ) {
 		switch( _code ) {
 		case AdvDefine.WAIT_SET: waitTime = WaitTimeObject.startTime( _p[1] / 100f ); break;
