@@ -19,7 +19,6 @@ public class GlobalData {
 	}
 
 	public MstDataDevelopTypeDef developMstDataLoadState = MstDataDevelopTypeDef.USE_RESOURCES_DATA;
-	public SoundManager soundManager;
 
 	// サーバー通信で送る端末情報
 	public string uuid = System.Guid.NewGuid().ToString( "N" );
@@ -35,6 +34,7 @@ public class GlobalData {
 	public int levelUpFlag;
 	public int levelUpBefor;
 	public int levelUpAfter;
+	public SoundManager soundManager;
 	// ウィンドウを置く画面のパネル
 	public UIPanel uiPanel;
 	// 選択中のステージ( ステージデータ・会話スクリプトの名前 )
