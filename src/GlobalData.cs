@@ -37,4 +37,6 @@ public class GlobalData {
 	public SoundManager soundManager;
 	// ウィンドウを置く画面のパネル
 	public UIPanel uiPanel;
+	// 選択中のステージ( ステージデータ・会話スクリプトの名前 )
+	public string selectStageDataId;
 }
