@@ -29,6 +29,7 @@ public class MapChipData {
 		public int avoid;		// 地形回避
 		public int defense;		// 地形防御
 		public int repair;		// 1: 武器修理
+		public int heal;		// 1: ターン開始に回復
 		public int battleBgId;	// 戦闘背景
 		public bool water;
 		public bool snow;
@@ -56,6 +57,7 @@ public class MapChipData {
 			data.avoid = int.Parse( values[i++] );
 			data.defense = int.Parse( values[i++] );
 			data.repair = int.Parse( values[i++] );
+			data.heal = int.Parse( values[i++] );
 			data.battleBgId = int.Parse( values[i++] );
 			data.water = values[i++] == "1";
 			data.snow = values[i++] == "1";

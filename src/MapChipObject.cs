@@ -121,6 +121,10 @@ public class MapChipObject : MonoBehaviour {
 		return getData().repair == 1;
 	}
 
+	public bool checkHealing() {
+		return getData().heal == 1;
+	}
+
 	public void OnSnowMapChip() {
 		onSnowFlag = true;
 	}

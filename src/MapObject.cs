@@ -26,6 +26,7 @@ public class MapObject : MonoBehaviour {
 	public int layerId = -1;
 	public int layerNumber;
 	public bool openDoorFlag;
+	public bool moveFlag;		// ユニットが乗れる
 	public List<RankingNextStageData> rankingNextStageData;
 
 	private string spriteSet = string.Empty;
@@ -49,6 +50,7 @@ public class MapObject : MonoBehaviour {
 		component.layerId = _layerId;
 		component.layerNumber = _layerNumber;
 		component.spriteRenderer = obj.GetComponent<SpriteRenderer>();
+		component.moveFlag = _typeId != TYPE_DOOR && ! component.checkChest();
 		component.setSprite();
 		return component;
 	}
@@ -120,10 +122,12 @@ public class MapObject : MonoBehaviour {
 
 	public void openDoor( bool _animation ) {
 		setOpen( true, _animation );
+		moveFlag = true;
 	}
 
 	public void closeDoor( bool _animation ) {
 		setOpen( false, _animation );
+		moveFlag = false;
 	}
 
 	public void openChest( bool _animation ) {

@@ -14,6 +14,7 @@ public class RouteObject {
 
 	public MapChipObject befor;
 	public int movePower;
+	public int moveNumber;		// 出発マスからの歩数
 	private bool attackRange;
 	private bool healRange;
 
@@ -42,6 +43,7 @@ public class RouteObject {
 	public void clear() {
 		befor = null;
 		movePower = 0;
+		moveNumber = 0;
 		attackRange = false;
 		healRange = false;
 	}
@@ -81,6 +83,7 @@ public class RouteObject {
 		int moveType = _unit.getParamMoveType();
 		befor = mapChip;
 		movePower = _move + 1;
+		moveNumber = 0;
 		List<MapChipObject> open = new List<MapChipObject>();
 		open.Add( mapChip );
 		while( 0 < open.Count ) {
@@ -97,6 +100,7 @@ public class RouteObject {
 				if( route.befor != null && nextPower <= route.movePower ) continue;
 				route.befor = chip;
 				route.movePower = nextPower;
+				route.moveNumber = chip.getRouteObject( 0 ).moveNumber + 1;
 				open.Add( nextChip );
 			}
 		}

@@ -186,6 +186,7 @@ public class UnitObject : MonoBehaviour {
 	private List<PersuasionEventData> persuasionEventList = new List<PersuasionEventData>();
 	private List<TalkEventData> talkEventList = new List<TalkEventData>();
 	private List<int> shortEffectList = new List<int>();
+	private List<SkillMasterData.Data> skillList;
 
 	private UiActiveBattleIcon uiActiveBattleIcon;
 	private BattleUnitHpGauge hpGauge;
@@ -222,6 +223,7 @@ public class UnitObject : MonoBehaviour {
 		dataType = _dataType;
 		masterData = UnitMasterData.Get( _unitData.getClassId() );
 		paramName = masterData.name;
+		skillList = null;
 	}
 
 	public void InitObject() {
@@ -367,11 +369,17 @@ public class UnitObject : MonoBehaviour {
 		return ExpTableMasterData.Instance.getLevelMax() <= unitData.level;
 	}
 
+	// パラメータを上げるスキル（HP,力,魔力,技,速さ,運,魅力,守備,魔防 の順、魅力は無し）
+	private static readonly int[] SELF_UP_SKILL_TYPE = {
+		SkillTypeDefine.SKILL_TYPE_SELF_UP_HP, SkillTypeDefine.SKILL_TYPE_SELF_UP_POWER, SkillTypeDefine.SKILL_TYPE_SELF_UP_MAGIC,
+		SkillTypeDefine.SKILL_TYPE_SELF_UP_TECHNIQUE, SkillTypeDefine.SKILL_TYPE_SELF_UP_SPEED, SkillTypeDefine.SKILL_TYPE_SELF_UP_LUCK, -1,
+		SkillTypeDefine.SKILL_TYPE_SELF_UP_DEFENSE, SkillTypeDefine.SKILL_TYPE_SELF_UP_MAGIC_DEFENSE };
+
 	/// <summary>
-	/// パラメータ（兵種のレベル値＋育成値）
+	/// パラメータ（兵種のレベル値＋育成値＋スキル）
 	/// </summary>
 	private int getParam( int _index ) {
-		return masterData.getParam( _index, unitData.level ) + unitData.param[_index];
+		return masterData.getParam( _index, unitData.level ) + unitData.param[_index] + getSkillParamTotal( SELF_UP_SKILL_TYPE[_index] );
 	}
 
 	public int getParamHpMax() {
@@ -790,29 +798,146 @@ public class UnitObject : MonoBehaviour {
 	//	スキル
 	//======================================================================
 	/// <summary>
-	/// 持っているスキル（兵種と、手持ちの付与スキル）
+	/// 持っているスキルを数え直す（兵種と、手持ちの付与スキル）
 	/// </summary>
-	private List<SkillMasterData.Data> getSkillList() {
-		List<SkillMasterData.Data> list = new List<SkillMasterData.Data>();
-		foreach( int id in masterData.skillIdList ) list.Add( SkillMasterData.Get( id ) );
+	public void updataSkillIdList( bool _flag ) {
+		skillList = new List<SkillMasterData.Data>();
+		foreach( int id in masterData.skillIdList ) skillList.Add( SkillMasterData.Get( id ) );
 		foreach( ItemData item in unitData.equipItem ) {
 			if( item.addSkillList == null ) continue;
-			foreach( ItemData.AddSkillData skill in item.addSkillList ) list.Add( SkillMasterData.Get( skill.id ) );
+			foreach( ItemData.AddSkillData skill in item.addSkillList ) skillList.Add( SkillMasterData.Get( skill.id ) );
 		}
-		return list;
+	}
+
+	private List<SkillMasterData.Data> getSkillList() {
+		if( skillList == null ) updataSkillIdList( true );
+		return skillList;
+	}
+
+	private static int getSkillParam( SkillMasterData.Data _skill, int _index ) {
+		return _index < _skill.param.Count ? _skill.param[_index] : 0;
 	}
 
 	/// <summary>
-	/// その種類のスキル（無ければ type が SKILL_TYPE_NON）
+	/// その種類のスキル（無ければ id 0、type SKILL_TYPE_NON）
 	/// </summary>
 	public SkillMasterData.Data checkSkill( int _type ) {
 		foreach( SkillMasterData.Data skill in getSkillList() ) {
 			if( skill.type == _type ) return skill;
 		}
+		return getNonSkill();
+	}
+
+	private static SkillMasterData.Data getNonSkill() {
 		SkillMasterData.Data non = new SkillMasterData.Data();
 		non.type = SkillTypeDefine.SKILL_TYPE_NON;
 		non.param = new List<int>();
 		return non;
+	}
+
+	private int getSkillParamTotal( int _type ) {
+		int total = 0;
+		foreach( SkillMasterData.Data skill in getSkillList() ) {
+			if( skill.type == _type ) total += getSkillParam( skill, 0 );
+		}
+		return total;
+	}
+
+	/// <summary>
+	/// 経験値アップ（%）
+	/// </summary>
+	public int getParamGetExpValue() {
+		return getSkillParamTotal( SkillTypeDefine.SKILL_TYPE_UP_EXP );
+	}
+
+	/// <summary>
+	/// ターン開始のダメージ
+	/// </summary>
+	public int checkSkillTurnDamage() {
+		return getSkillParamTotal( SkillTypeDefine.SKILL_TYPE_TURN_DAMAGE );
+	}
+
+	/// <summary>
+	/// ターン開始の自己回復（最大HPの%）
+	/// </summary>
+	public int checkSkillSelfHeal() {
+		return getParamHpMax() * getSkillParamTotal( SkillTypeDefine.SKILL_TYPE_SELF_HEAL ) / 100;
+	}
+
+	/// <summary>
+	/// 隣に味方が居ない時の自己回復（最大HPの%）
+	/// </summary>
+	public int checkSkillSelfHeal_2() {
+		foreach( UnitObject unit in getAdjacentUnitList( -1 ) ) {
+			if( ! RouteObject.checkEnemy( unit.attribute, attribute ) ) return 0;
+		}
+		return getParamHpMax() * getSkillParamTotal( SkillTypeDefine.SKILL_TYPE_AREA_NON_ALLY_SELF_HEAL ) / 100;
+	}
+
+	public bool checkSkillAreaAllyHeal() {
+		return checkSkill( SkillTypeDefine.SKILL_TYPE_AREA_ALLY_HEAL ).type == SkillTypeDefine.SKILL_TYPE_AREA_ALLY_HEAL;
+	}
+
+	/// <summary>
+	/// 隣の傷ついた味方を回復（最大HPの%）。一人でも回復すれば true
+	/// </summary>
+	public bool exeSkillAreaAllyHeal() {
+		int parcent = getSkillParamTotal( SkillTypeDefine.SKILL_TYPE_AREA_ALLY_HEAL );
+		bool healFlag = false;
+		foreach( UnitObject unit in getAdjacentUnitList( -1 ) ) {
+			if( RouteObject.checkEnemy( unit.attribute, attribute ) || unit.getParamHpMax() <= unit.hpNow ) continue;
+			unit.healing( unit.getParamHpMax() * parcent / 100 );
+			unit.setState( STATE_HEAL_EFFECT );
+			healFlag = true;
+		}
+		return healFlag;
+	}
+
+	/// <summary>
+	/// 連続攻撃（確率のものは _random の時に判定）。無ければ id 0
+	/// </summary>
+	public SkillMasterData.Data checkSkillDoubleAttack( bool _random ) {
+		SkillMasterData.Data skill = checkSkill( SkillTypeDefine.SKILL_TYPE_DOUBLE_ATTACK );
+		if( skill.id != 0 ) return skill;
+		skill = checkSkill( SkillTypeDefine.SKILL_TYPE_RANDOM_DOUBLE_ATTACK );
+		if( skill.id != 0 && _random && Util.successCheck( getSkillParam( skill, 0 ) ) ) return skill;
+		return getNonSkill();
+	}
+
+	public bool checkSkillPreventDoubleAttack() {
+		return checkSkill( SkillTypeDefine.SKILL_TYPE_PREVENT_DOUBLE_ATTACK ).id != 0;
+	}
+
+	/// <summary>
+	/// 先制攻撃（反撃で先に攻撃、または HP が % 以下で先制）。無ければ id 0
+	/// </summary>
+	public SkillMasterData.Data checkSkillFirstAttack() {
+		SkillMasterData.Data skill = checkSkill( SkillTypeDefine.SKILL_TYPE_COUNTER_FIRST_ATTACK );
+		if( skill.id != 0 ) return skill;
+		skill = checkSkill( SkillTypeDefine.SKILL_TYPE_HP_UNDER_SELF_FIRST_ATTACK );
+		if( skill.id != 0 && getParamHpNowPercent() <= getSkillParam( skill, 0 ) ) return skill;
+		return getNonSkill();
+	}
+
+	/// <summary>
+	/// アイテムを落とす・拾うスキル（無ければ type SKILL_TYPE_NON）
+	/// </summary>
+	public SkillMasterData.Data checkSkillItemDropTrigger( int _type ) {
+		return checkSkill( _type );
+	}
+
+	/// <summary>
+	/// 状態異常（薬で治せる）
+	/// </summary>
+	public bool checkMedical() {
+		return poisonFlag || stanFlag || darkFlag || sleepFlag;
+	}
+
+	/// <summary>
+	/// 乗ったマスの地形に影響する（雪を踏み固める）
+	/// </summary>
+	public bool checkImpactTerainEffect() {
+		return getParamMoveType() <= DefineData.MOVE_TYPE_WEIGHT;
 	}
 
 	//======================================================================
