@@ -36,4 +36,6 @@ public class GlobalData {
 	public int levelUpAfter;
 	public SoundManager soundManager;
 	public StageData stageData;
+	// ウィンドウを置く画面のパネル
+	public UIPanel uiPanel;
 }
