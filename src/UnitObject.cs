@@ -386,8 +386,32 @@ public class UnitObject : MonoBehaviour {
 		return getParam( 0 );
 	}
 
+	public int getParamPower() {
+		return getParam( 1 );
+	}
+
+	public int getParamMagic() {
+		return getParam( 2 );
+	}
+
+	public int getParamTechnique() {
+		return getParam( 3 );
+	}
+
 	public int getParamSpeed() {
 		return getParam( 4 );
+	}
+
+	public int getParamLuck() {
+		return getParam( 5 );
+	}
+
+	public int getParamDefense() {
+		return getParam( 7 );
+	}
+
+	public int getParamMagicDefense() {
+		return getParam( 8 );
 	}
 
 	public int getParamCharm() {

@@ -5,6 +5,13 @@ using Xunit;
 // The bundled stage "1" (src/Resources/StageData/1.txt) built into a grid of chips as the stage scene does.
 public class MapTests : TestScene
 {
+	public override void Dispose()
+	{
+		// Units read the skill table: the next test loads it afresh.
+		typeof(SkillMasterData).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
 	internal static List<List<MapChipObject>> BuildMap(StageData stage)
 	{
 		stage.Load("1");

@@ -4,6 +4,13 @@ using Xunit;
 
 public class UnitTests : TestScene
 {
+	public override void Dispose()
+	{
+		// Units read the skill table: the next test loads it afresh.
+		typeof(SkillMasterData).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
 	[Fact]
 	public void ExpTableLevelsUpAndGrowsParameters()
 	{
