@@ -35,6 +35,7 @@ public class GlobalData {
 	public int levelUpBefor;
 	public int levelUpAfter;
 	public SoundManager soundManager;
+	public StageData stageData;
 	// ウィンドウを置く画面のパネル
 	public UIPanel uiPanel;
 	// 選択中のステージ( ステージデータ・会話スクリプトの名前 )
