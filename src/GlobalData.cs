@@ -40,4 +40,6 @@ public class GlobalData {
 	public UIPanel uiPanel;
 	// 画面のフェード( シーンが置く )
 	public FadeObject fade;
+	// 選択中のステージ( ステージデータ・会話スクリプトの名前 )
+	public string selectStageDataId;
 }
