@@ -16,6 +16,13 @@ public class WindowTests : TestScene
 		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
+	public override void Dispose()
+	{
+		// Units read the skill table: the next test loads it afresh.
+		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
 	static GameObject Scene(string prefab)
 	{
 		return (GameObject)Object.Instantiate(Resources.Load("Prefabs/MapUI/" + prefab));
@@ -116,6 +123,7 @@ public class WindowTests : TestScene
 		free.Stop();
 		GameServer.Server server = new GameServer.Server(port);
 		server.Start();
+		string url = ConnectObject.serverUrl;
 		ConnectObject.serverUrl = "http://127.0.0.1:" + port + "/";
 		try
 		{
@@ -137,6 +145,7 @@ public class WindowTests : TestScene
 		finally
 		{
 			server.Stop();
+			ConnectObject.serverUrl = url;
 		}
 	}
 
@@ -204,12 +213,19 @@ public class WindowTests : TestScene
 		List<List<int>> advData = new List<List<int>>();
 		List<string> advString = new List<string>();
 		window.createPersuasionAdvData(ref advData, ref advString, 4, false);
-		Assert.Equal(AdvDefine.START, advData[0][0]);
-		Assert.Equal(new List<int> { AdvDefine.BG_SET, 4 }, advData[1]);
-		Assert.Equal(AdvDefine.END, advData[advData.Count - 1][0]);
 		foreach (List<int> command in advData) Assert.Equal(1 + AdvDefine.paramNumber[command[0]], command.Count);
-		List<int> answer = advData.FindLast(c => c[0] == AdvDefine.TALK_SET_LETTER);
-		Assert.Equal("断る！", advString[answer[1]]);
+		// The talk plays through the ADV player as GameManager hands it over, to its end by taps.
+		AdvManager adv = new GameObject("adv_manager").AddComponent<AdvManager>();
+		adv.setActive(true, true);
+		adv.startAdvLoad(advData, advString, true);
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("adv_letter") != null, 2));
+		Assert.Equal("兵士、我々の仲間にならないか！", Label("adv_letter"));
+		Assert.Contains("adv_bg  sprite=adv_bg_4", FrameLoop.ScreenText());
+		FrameLoop.Click("adv_touch_area");
+		FrameLoop.Run(0.1f);
+		Assert.Equal("断る！", Label("adv_letter"));
+		FrameLoop.Click("adv_touch_area");
+		Assert.True(FrameLoop.RunUntil(adv.checkEnd, 2));
 	}
 
 	[Fact]
