@@ -175,8 +175,8 @@ public partial class ConnectObject : MonoBehaviour {
 	public const string CONNECT_KEY_UNIT_ITEM_ADD_SKILL = "_addSkill";
 	#endregion
 
-	// 接続先( 設定 GAME_SERVER_URL、無ければこの端末 )
-	public static string serverUrl = System.Environment.GetEnvironmentVariable( "GAME_SERVER_URL" ) ?? "http://127.0.0.1:8780/";
+	// 接続先( 環境変数 GAME_SERVER_URL、無ければ設定ファイル Resources/ServerSetting )
+	public static string serverUrl = System.Environment.GetEnvironmentVariable( "GAME_SERVER_URL" ) ?? ( (TextAsset)Resources.Load( "ServerSetting" ) ).text.Trim();
 
 	#region 通信前に呼び出し側が設定する値
 	public static bool getGeneralParamFlg;
@@ -292,6 +292,8 @@ public partial class ConnectObject : MonoBehaviour {
 			user.chapterRewardList = getRewardList( _result, "chapter_reward" );
 		}
 		if( _result.ContainsKey( "admovie_token_id" ) ) exec_admovie_token_id = (string)_result["admovie_token_id"];
+		if( _result.ContainsKey( "admovie" ) ) AdMovieData.LoadServerData( (object[])_result["admovie"] );
+		if( _result.ContainsKey( "admovie_reward" ) ) AdMovieRewardData.LoadServerData( (object[])_result["admovie_reward"] );
 		if( _result.ContainsKey( "general_param" ) ) GeneralParamData.Get.SetServerData( (Dictionary<object, object>)_result["general_param"] );
 		// 送ったログは受け付けられた
 		if( resultState == 1 && getItemPostFlag ) user.logPostFinish();

@@ -35,6 +35,11 @@ public class GlobalData {
 	public int levelUpBefor;
 	public int levelUpAfter;
 	public SoundManager soundManager;
+	public StageData stageData;
 	// ウィンドウを置く画面のパネル
 	public UIPanel uiPanel;
+	// 画面のフェード( シーンが置く )
+	public FadeObject fade;
+	// 選択中のステージ( ステージデータ・会話スクリプトの名前 )
+	public string selectStageDataId;
 }
