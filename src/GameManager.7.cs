@@ -111,6 +111,11 @@ public partial class GameManager : MonoBehaviour
 		triggerEventFlagList = new List<int>();
 		rankingStageGroupUnitId = new Dictionary<int, int>();
 		backState.Clear();
+		uniqueTitleMessageSetId = -1;
+		uniqueLoseCharaSetId = -1;
+		uniqueLoseNameSetId = -1;
+		uniqueLoseMessageSetId = -1;
+		gameOverSayId = -1;
 		mapEventTokenIndex = 0;
 		mapEventWaitState = -1;
 		mapEventFinishState = -1;
@@ -155,6 +160,15 @@ public partial class GameManager : MonoBehaviour
 			}
 		}
 
+		// Each chip knows its neighbours for the route search.
+		for(int x = 0;x < map.Count;x++)
+		{
+			for(int y = 0;y < map[x].Count;y++)
+			{
+				map[x][y].createRouteObject(map);
+			}
+		}
+
 		for(int i = 0;i < stageData.mapObjectData.Count;i++)
 		{
 			StageData.MapObjectSetData tmpData = stageData.mapObjectData[i];
@@ -175,7 +189,7 @@ public partial class GameManager : MonoBehaviour
 		setMapXY(0, 0);
 		if(soundManager != null)
 		{
-			soundManager.playBgmField(stageData.bgmId);
+			soundManager.playBgmField(stageData.bgmId, true);
 		}
 	}
 
@@ -292,10 +306,11 @@ public partial class GameManager : MonoBehaviour
 			tmpSortieList.Add(tmpUserUnitList[i]);
 		}
 
-		// Units that left the sortie come off the map.
+		// The user's units that left the sortie come off the map (the script's own units, with a
+		// map unit id, stay).
 		for(int i = unitList.Count - 1;0 <= i;i--)
 		{
-			if(unitList[i].growFlag == true && tmpSortieList.Contains(unitList[i].getUnitData()) == false)
+			if(unitList[i].growFlag == true && unitList[i].getMapUnitId() < 0 && tmpSortieList.Contains(unitList[i].getUnitData()) == false)
 			{
 				unitList[i].destroyAll();
 				unitList.RemoveAt(i);

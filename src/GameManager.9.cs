@@ -132,8 +132,9 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One of the stage's lose conditions is met: a unit that must live is down, an enemy on a
-	/// lose area, one ally down (when the stage says so), or no ally left standing.
+	/// One of the stage's lose conditions is met: a unit that must live is down (no HP left, even
+	/// while it waits to be revived), an enemy on a lose area, one ally down (when the stage says
+	/// so), or no ally left standing.
 	/// </summary>
 	private bool checkLoseCondition()
 	{
@@ -142,7 +143,7 @@ public partial class GameManager : MonoBehaviour
 			for(int i = 0;i < loseConditionsTarget.Count;i++)
 			{
 				UnitObject tmpUnit = getMapUnitIdObject(loseConditionsTarget[i]);
-				if(tmpUnit != null && tmpUnit.checkDead() == true)
+				if(tmpUnit != null && tmpUnit.getParamHpNow() <= 0)
 				{
 					return true;
 				}
@@ -154,7 +155,7 @@ public partial class GameManager : MonoBehaviour
 			{
 				for(int j = 0;j < loseConditionsTarget_2.Count;j++)
 				{
-					if(unitList[i].checkDead() == true && unitList[i].checkUnitId(loseConditionsTarget_2[j]) == true)
+					if(unitList[i].getParamHpNow() <= 0 && unitList[i].checkUnitId(loseConditionsTarget_2[j]) == true)
 					{
 						return true;
 					}
@@ -170,7 +171,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			if(unitList[i].growFlag == true)
 			{
-				if(unitList[i].checkDead() == false && unitList[i].checkDrawHpBar() == true)
+				if(unitList[i].checkDead() == false && 0 < unitList[i].getParamHpNow() && unitList[i].checkDrawHpBar() == true)
 				{
 					tmpAliveNumber++;
 				}
@@ -323,43 +324,44 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An area where unit _target (-1 any ally) may examine (調べる) to fire _triggerEventId,
-	/// _counter times (0 without limit).
+	/// An area where an ally may examine (調べる) to fire _triggerEventId, _counter times (0
+	/// without limit); _id names it.
 	/// </summary>
-	private void addTriggerEventExamine(int _x, int _y, int _w, int _h, int _target, int _counter, int _triggerEventId)
+	private void addTriggerEventExamine(int _x, int _y, int _w, int _h, int _id, int _counter, int _triggerEventId)
 	{
-		triggerEventExamineDataList.Add(createTriggerEventArea(_x, _y, _w, _h, _target, _counter, _triggerEventId));
-	}
-
-	private void addTriggerEventExamine(MapObject _mapObject, int _target, int _counter, int _triggerEventId)
-	{
-		MapChipObject tmpMapChip = _mapObject.getMapChipObject();
-		triggerEventExamineDataList.Add(createTriggerEventArea(tmpMapChip.posX, tmpMapChip.posY, 1, 1, _target, _counter, _triggerEventId));
+		triggerEventExamineDataList.Add(createTriggerEventArea(null, _x, _y, _w, _h, _id, _counter, _triggerEventId));
 	}
 
 	/// <summary>
-	/// The call (呼び出し) form of the same area.
+	/// The same next to a map object (the target form).
 	/// </summary>
-	private void addTriggerEventCall(int _x, int _y, int _w, int _h, int _target, int _counter, int _triggerEventId)
+	private void addTriggerEventExamine(MapObject _mapObject, int _id, int _counter, int _triggerEventId)
 	{
-		triggerEventCallDataList.Add(createTriggerEventArea(_x, _y, _w, _h, _target, _counter, _triggerEventId));
+		triggerEventExamineDataList.Add(createTriggerEventArea(_mapObject, 0, 0, 0, 0, _id, _counter, _triggerEventId));
 	}
 
-	private void addTriggerEventCall(MapObject _mapObject, int _target, int _counter, int _triggerEventId)
+	/// <summary>
+	/// The call (呼び出し) form of the same.
+	/// </summary>
+	private void addTriggerEventCall(int _x, int _y, int _w, int _h, int _id, int _counter, int _triggerEventId)
 	{
-		MapChipObject tmpMapChip = _mapObject.getMapChipObject();
-		triggerEventCallDataList.Add(createTriggerEventArea(tmpMapChip.posX, tmpMapChip.posY, 1, 1, _target, _counter, _triggerEventId));
+		triggerEventCallDataList.Add(createTriggerEventArea(null, _x, _y, _w, _h, _id, _counter, _triggerEventId));
 	}
 
-	private TriggerEventExamineData createTriggerEventArea(int _x, int _y, int _w, int _h, int _target, int _counter, int _triggerEventId)
+	private void addTriggerEventCall(MapObject _mapObject, int _id, int _counter, int _triggerEventId)
+	{
+		triggerEventCallDataList.Add(createTriggerEventArea(_mapObject, 0, 0, 0, 0, _id, _counter, _triggerEventId));
+	}
+
+	private TriggerEventExamineData createTriggerEventArea(MapObject _target, int _x, int _y, int _w, int _h, int _id, int _counter, int _triggerEventId)
 	{
 		TriggerEventExamineData tmpData = new TriggerEventExamineData();
-		tmpData.id = _triggerEventId;
+		tmpData.id = _id;
+		tmpData.target = _target;
 		tmpData.x = _x;
 		tmpData.y = _y;
 		tmpData.w = _w;
 		tmpData.h = _h;
-		tmpData.target = _target;
 		tmpData.examineCounter = _counter;
 		tmpData.triggerEventId = _triggerEventId;
 		return tmpData;
@@ -378,13 +380,18 @@ public partial class GameManager : MonoBehaviour
 		return getTriggerEventArea(triggerEventCallDataList, _x, _y);
 	}
 
+	/// <summary>
+	/// The area holds (_x, _y), or the target map object stands next to it.
+	/// </summary>
 	private int getTriggerEventArea(List<TriggerEventExamineData> _list, int _x, int _y)
 	{
 		for(int i = 0;i < _list.Count;i++)
 		{
 			TriggerEventExamineData tmpData = _list[i];
-			if(checkArea(_x, _y, tmpData.x, tmpData.y, tmpData.w, tmpData.h) == true &&
-				(tmpData.target < 0 || tmpData.target == actionUnit.getMapUnitId()))
+			bool tmpHitFlag = (tmpData.target != null) ?
+				Mathf.Abs(tmpData.target.getMapChipObject().posX - _x) + Mathf.Abs(tmpData.target.getMapChipObject().posY - _y) <= 1 :
+				checkArea(_x, _y, tmpData.x, tmpData.y, tmpData.w, tmpData.h);
+			if(tmpHitFlag == true)
 			{
 				return tmpData.triggerEventId;
 			}

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine.Object): the base of everything the scene holds.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -98,6 +99,20 @@ namespace UnityEngine
 			return copy;
 		}
 
+		// Like Unity's serializer, a clone gets its own list or array, holding the clones of the
+		// objects the original's held.
+		static IList CopyList(IList list, Dictionary<object, object> map)
+		{
+			IList copy = list is Array a ? Array.CreateInstance(a.GetType().GetElementType(), a.Length) : (IList)Activator.CreateInstance(list.GetType());
+			for (int i = 0; i < list.Count; i++)
+			{
+				object e = list[i];
+				if (e != null && map.TryGetValue(e, out object mapped)) e = mapped;
+				if (copy is Array) copy[i] = e; else copy.Add(e);
+			}
+			return copy;
+		}
+
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
 		{
 			for (Type type = from.GetType(); type != null && type != typeof(Component); type = type.BaseType)
@@ -108,6 +123,7 @@ namespace UnityEngine
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					object v = f.GetValue(from);
 					if (v != null && map.TryGetValue(v, out object mapped)) v = mapped;
+					else if (v is IList list) v = CopyList(list, map);
 					f.SetValue(to, v);
 				}
 			}

@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The stage scene as the start builds it: the shipped stage loads, its script runs to the sortie,
+// and the first turn begins; driven by touches.
+public class StageTests : TestScene
+{
+	GameManager manager;
+
+	public StageTests()
+	{
+		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		StageScene.SetUser();
+		manager = StageScene.Build("1");
+	}
+
+	public override void Dispose()
+	{
+		// The skill table is a singleton that other tests expect unloaded.
+		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
+	T Field<T>(string name)
+	{
+		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+	}
+
+	T Call<T>(string name)
+	{
+		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new System.Type[0], null).Invoke(manager, null);
+	}
+
+	static void Click(string name)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
+		FrameLoop.Click(name);
+	}
+
+	// The victory conditions, then the sortie of the user's third unit (the script brings the
+	// first two), up to the first unit's turn.
+	void StartFirstTurn()
+	{
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Click("button_start");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
+	}
+
+	[Fact]
+	public void StageLoadsAndTheFastestUnitTakesTheFirstTurnAfterSortie()
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)") != null, 30f));
+		string conditions = FrameLoop.ScreenText();
+		Assert.Contains("・敵を全滅させる", conditions);
+		Assert.Contains("・アレンが倒れる\\n・10ターン経過する", conditions);
+		Assert.NotNull(FrameLoop.Find("map_chip_9_7"));
+		StartFirstTurn();
+		string screen = FrameLoop.ScreenText();
+		Assert.Contains("label_turn  label=\"TURN 1\"", screen);
+		Assert.Contains("unit_info_window(Clone)/label_name  label=\"アレン Lv1\"", screen);
+		// The acting unit stands at the script's (1, 5); its move range lights around it.
+		Assert.Contains("map_chip_1_5/flash  sprite=flash_3", screen);
+		Assert.Contains("map_chip_3_4/flash  sprite=flash_0", screen);
+		// The sortie unit stands on the first chip of the ally start area (1, 1)-(2, 2).
+		UnitObject sortie = Field<List<UnitObject>>("unitList").Find(u => u.growFlag && u.getMapUnitId() < 0);
+		Assert.Equal(3, sortie.getParamUnitId());
+		Assert.Equal(1, sortie.getNowMapChip().posX);
+		Assert.Equal(1, sortie.getNowMapChip().posY);
+	}
+
+	[Fact]
+	public void OptionPausesTheTurnAndResumeComesBack()
+	{
+		StartFirstTurn();
+		FrameLoop.Click("button_option");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("option_window") != null, 5f));
+		Assert.Equal(2, Field<int>("state"));
+		FrameLoop.Click("button_resume");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 5f));
+		Assert.Contains("map_chip_3_4/flash  sprite=flash_0", FrameLoop.ScreenText());
+	}
+
+	[Fact]
+	public void TouchInTheMoveRangeWalksTheUnitThereAndOpensTheCommands()
+	{
+		StartFirstTurn();
+		FrameLoop.Click("map_chip_3_4");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_command_window/button_wait") != null, 10f));
+		Assert.Equal(16, Field<int>("state"));
+		Assert.Equal(manager.mapLayerPanel[8].transform.Find("map_chip_3_4").GetComponent<MapChipObject>().getUnitObject(), Field<UnitObject>("actionUnit"));
+	}
+
+	[Fact]
+	public void WinAndLoseConditionsFollowTheUnitsLeft()
+	{
+		StartFirstTurn();
+		List<UnitObject> units = Field<List<UnitObject>>("unitList");
+		Assert.False(Call<bool>("checkWinCondition"));
+		Assert.False(Call<bool>("checkLoseCondition"));
+		foreach (UnitObject unit in units) if (unit.attribute == UnitObject.ATTRIBUTE_ENEMY) unit.dead();
+		Assert.True(Call<bool>("checkWinCondition"));
+		// The stage's leader (map unit 10) falling loses it.
+		units.Find(u => u.getMapUnitId() == 10).dead();
+		Assert.True(Call<bool>("checkLoseCondition"));
+	}
+
+	[Fact]
+	public void TurnOrderPutsFasterUnitsFirstAndKeepsTiesInPlace()
+	{
+		StartFirstTurn();
+		List<UnitObject> units = Field<List<UnitObject>>("unitList");
+		units.Reverse();
+		List<UnitObject> expected = units.OrderByDescending(u => u.getParamSpeed()).ToList();
+		typeof(GameManager).GetMethod("unitListSort_1", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, null);
+		Assert.Equal(expected, units);
+		Assert.True(units[0].getParamSpeed() > units[units.Count - 1].getParamSpeed());
+	}
+}
