@@ -7,7 +7,7 @@ public class TriggerEventExamineData {
 	public int y;
 	public int w;
 	public int h;
-	public int target;
+	public MapObject target;		// 調べる相手（あれば x,y,w,h の代わりにその今のマス）
 	public int triggerEventId;
 	public int examineCounter;
 }

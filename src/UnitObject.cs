@@ -187,6 +187,10 @@ public class UnitObject : MonoBehaviour {
 	private List<TalkEventData> talkEventList = new List<TalkEventData>();
 	private List<int> shortEffectList = new List<int>();
 	private List<SkillMasterData.Data> skillList;
+	// 戦闘で発動したスキル（何回目の攻撃か → スキル）
+	private Dictionary<int, List<SkillMasterData.Data>> triggerATList = new Dictionary<int, List<SkillMasterData.Data>>();
+	private Dictionary<int, List<SkillMasterData.Data>> triggerDTList = new Dictionary<int, List<SkillMasterData.Data>>();
+	private List<SkillMasterData.Data> triggerHealList = new List<SkillMasterData.Data>();
 
 	private UiActiveBattleIcon uiActiveBattleIcon;
 	private BattleUnitHpGauge hpGauge;
@@ -241,6 +245,7 @@ public class UnitObject : MonoBehaviour {
 		setDark( false, false );
 		setSleep( false );
 		turnInit();
+		updateAttackRange();
 	}
 
 	public void initMapChip( List<List<MapChipObject>> _map, MapChipObject _mapChip ) {
@@ -284,6 +289,9 @@ public class UnitObject : MonoBehaviour {
 		skillAttackTargetUnitObject = null;
 		addHit = 0;
 		clearShortEffectList();
+		triggerATList.Clear();
+		triggerDTList.Clear();
+		triggerHealList.Clear();
 	}
 
 	//======================================================================
@@ -428,6 +436,13 @@ public class UnitObject : MonoBehaviour {
 
 	public void addParamAddHit( int _value ) {
 		addHit += _value;
+	}
+
+	/// <summary>
+	/// この戦闘だけの命中の増減（暗闇を受けた時など）
+	/// </summary>
+	public int getParamAddHit() {
+		return addHit;
 	}
 
 	public int getParamHpNow() {
@@ -809,13 +824,236 @@ public class UnitObject : MonoBehaviour {
 	public void useHandItem( int _index ) {
 		ItemData item = unitData.equipItem[_index];
 		item.number--;
-		if( item.number <= 0 ) unitData.equipItem.RemoveAt( _index );
+		if( item.number > 0 ) return;
+		unitData.equipItem.RemoveAt( _index );
+		if( _index < unitData.equipItemIndex ) unitData.equipItemIndex--;
+		else if( _index == unitData.equipItemIndex ) unitData.equipItemIndex = -1;
 	}
 
 	public void repairAllWeapon() {
 		foreach( ItemData item in unitData.equipItem ) {
 			if( item.type == 1 ) item.number = ItemData.getItemNumberMax( item );
 		}
+	}
+
+	/// <summary>
+	/// 手に入れたアイテムを空いた枠へ（耐久力・使用回数はマスタの最大）
+	/// </summary>
+	public void addHandItem( int _type, int _id ) {
+		if( unitData.getBlankHandItemIndex() < 0 ) return;
+		int number = _type == 1 ? WeaponMasterData.Get( _id ).maxUseCounter : _type == 2 ? ItemMasterData.Get( _id ).maxUseCounter : 1;
+		unitData.equipItem.Add( ItemData.CreateData( _type, _id, number, null ) );
+	}
+
+	//======================================================================
+	//	武器（手持ちの type 1、属性が回復なら回復の杖）
+	//======================================================================
+	private static readonly WeaponMasterData.Data NON_WEAPON = new WeaponMasterData.Data();
+
+	/// <summary>
+	/// 使える武器（武器でない・使い切った枠は null）
+	/// </summary>
+	private WeaponMasterData.Data getHandWeapon( int _index ) {
+		if( _index < 0 || unitData.equipItem.Count <= _index ) return null;
+		ItemData item = unitData.equipItem[_index];
+		return item.type == 1 && 0 < item.number ? WeaponMasterData.Get( item.id ) : null;
+	}
+
+	/// <summary>
+	/// 攻撃（_heal なら回復）に使えて、距離 _min～_max のどこかに届く武器か（_min が負なら距離を問わない）
+	/// </summary>
+	private bool checkWeapon( int _index, int _min, int _max, bool _heal ) {
+		WeaponMasterData.Data weapon = getHandWeapon( _index );
+		return weapon != null && ( weapon.effectId == DefineData.WEAPON_EFFECT_TYPE_HEAL ) == _heal
+			&& ( _min < 0 || weapon.rangeMin <= _max && _min <= weapon.rangeMax );
+	}
+
+	private int getPossibleWeaponNumber( int _min, int _max, bool _heal ) {
+		int number = 0;
+		for( int i = 0; i < unitData.equipItem.Count; i++ ) {
+			if( checkWeapon( i, _min, _max, _heal ) ) number++;
+		}
+		return number;
+	}
+
+	public int getAttackPossibleWeaponNumber( int _min, int _max ) {
+		return getPossibleWeaponNumber( _min, _max, false );
+	}
+
+	public int getHealPossibleWeaponNumber( int _distance ) {
+		return getPossibleWeaponNumber( _distance, _distance, true );
+	}
+
+	/// <summary>
+	/// その距離で戦える（反撃できる）武器を持っているか
+	/// </summary>
+	public bool checkAttackRange( int _distance ) {
+		return 0 < getAttackPossibleWeaponNumber( _distance, _distance );
+	}
+
+	/// <summary>
+	/// 装備中の武器がその距離に届くか
+	/// </summary>
+	public bool checkEquipWeaponRange( int _distance ) {
+		return checkWeapon( unitData.equipItemIndex, _distance, _distance, false );
+	}
+
+	/// <summary>
+	/// 装備中の武器の枠（装備していなければ -1）
+	/// </summary>
+	public int getEquipWeaponIndex() {
+		return getHandWeapon( unitData.equipItemIndex ) == null ? -1 : unitData.equipItemIndex;
+	}
+
+	/// <summary>
+	/// 装備している枠のアイテム（使い切っていても返す）
+	/// </summary>
+	public ItemData getEquipItemData() {
+		int index = unitData.equipItemIndex;
+		return 0 <= index && index < unitData.equipItem.Count && unitData.equipItem[index].type == 1 ? unitData.equipItem[index] : null;
+	}
+
+	/// <summary>
+	/// 装備中の武器（素手ならタイプ 0 の空のデータ）
+	/// </summary>
+	public WeaponMasterData.Data getEquipWeapon() {
+		WeaponMasterData.Data weapon = getHandWeapon( unitData.equipItemIndex );
+		return weapon == null ? NON_WEAPON : weapon;
+	}
+
+	public int getEquipWeaponType() {
+		return getEquipWeapon().weaponType;
+	}
+
+	public int getEquipWeaponEffectType() {
+		return getEquipWeapon().effectId;
+	}
+
+	public int getEquipWeaponImageId() {
+		return getEquipWeapon().imageId;
+	}
+
+	/// <summary>
+	/// 装備中の武器の残り耐久力
+	/// </summary>
+	public int getEquipWeaponCounter() {
+		return getEquipWeaponIndex() < 0 ? 0 : unitData.equipItem[unitData.equipItemIndex].number;
+	}
+
+	/// <summary>
+	/// 武器を持たせる（攻撃の武器、無ければ回復の杖）
+	/// </summary>
+	public void equipWeapon() {
+		bestWeapon( -1 );
+		if( getEquipWeaponIndex() < 0 ) bestHealWeapon( -1 );
+	}
+
+	/// <summary>
+	/// その距離（負ならどこでも）に届く武器のうち、使う能力（魔法は魔力、他は力）の一番高いもの。無ければそのまま
+	/// </summary>
+	public void bestWeapon( int _distance ) {
+		selectBestWeapon( _distance, false );
+	}
+
+	public void bestHealWeapon( int _distance ) {
+		selectBestWeapon( _distance, true );
+	}
+
+	private void selectBestWeapon( int _distance, bool _heal ) {
+		int best = -1;
+		for( int i = 0; i < unitData.equipItem.Count; i++ ) {
+			if( checkWeapon( i, _distance, _distance, _heal ) && ( best < 0 || getWeaponPower( best ) < getWeaponPower( i ) ) ) best = i;
+		}
+		if( 0 <= best ) unitData.equipItemIndex = best;
+	}
+
+	private int getWeaponPower( int _index ) {
+		return getHandWeapon( _index ).weaponType == BattleManager.WEAPON_TYPE_MAGIC ? getParamMagic() : getParamPower();
+	}
+
+	/// <summary>
+	/// 手持ちの次（_back なら前）の、その距離に届く武器に持ち替える。無ければそのまま
+	/// </summary>
+	public void nextWeapon( int _distance, bool _back ) {
+		selectNextWeapon( _distance, _back, false );
+	}
+
+	public void nextHealWeapon( int _distance, bool _back ) {
+		selectNextWeapon( _distance, _back, true );
+	}
+
+	private void selectNextWeapon( int _distance, bool _back, bool _heal ) {
+		int count = unitData.equipItem.Count;
+		int start = Mathf.Max( 0, unitData.equipItemIndex );
+		for( int i = 1; i <= count; i++ ) {
+			int index = ( ( start + ( _back ? -i : i ) ) % count + count ) % count;
+			if( checkWeapon( index, _distance, _distance, _heal ) ) {
+				unitData.equipItemIndex = index;
+				return;
+			}
+		}
+	}
+
+	/// <summary>
+	/// 使える武器の届く範囲（_short なら隣に届く武器だけ）。無ければ 0～0
+	/// </summary>
+	private void getWeaponRange( bool _heal, bool _short, out int _min, out int _max ) {
+		_min = int.MaxValue;
+		_max = 0;
+		for( int i = 0; i < unitData.equipItem.Count; i++ ) {
+			WeaponMasterData.Data weapon = getHandWeapon( i );
+			if( ! checkWeapon( i, -1, -1, _heal ) || _short && 1 < weapon.rangeMin ) continue;
+			_min = Mathf.Min( _min, weapon.rangeMin );
+			_max = Mathf.Max( _max, weapon.rangeMax );
+		}
+		if( _max == 0 ) _min = 0;
+	}
+
+	/// <summary>
+	/// 手持ちが変わった後に：装備が無くなっていれば持ち替え、攻撃と回復の範囲を決め直す
+	/// </summary>
+	public void updateAttackRange() {
+		if( getEquipWeaponIndex() < 0 ) equipWeapon();
+		getWeaponRange( false, false, out attackRangeMin, out attackRangeMax );
+		getWeaponRange( true, false, out healRangeMin, out healRangeMax );
+	}
+
+	public int getAttackRangeMin_2() {
+		int min, max;
+		getWeaponRange( false, false, out min, out max );
+		return min;
+	}
+
+	public int getAttackRangeMax_2() {
+		int min, max;
+		getWeaponRange( false, false, out min, out max );
+		return max;
+	}
+
+	public int getAttackRangeMinShort() {
+		int min, max;
+		getWeaponRange( false, true, out min, out max );
+		return min;
+	}
+
+	public int getAttackRangeMaxShort() {
+		int min, max;
+		getWeaponRange( false, true, out min, out max );
+		return max;
+	}
+
+	/// <summary>
+	/// AI：隣から攻撃できる武器と、もっと遠くへ届く武器の両方を持つ（まず近くから攻撃する相手を探す）
+	/// </summary>
+	public bool checkAiAttackTargetShortRange() {
+		return 0 < getAttackRangeMaxShort() && getAttackRangeMaxShort() < getAttackRangeMax_2();
+	}
+
+	/// <summary>
+	/// AI：相手を探さない設定（aiNearAttack 2）でも、移動後に届く相手がいれば攻撃する
+	/// </summary>
+	public bool checkAiAttackTargetMoveAfterNear() {
+		return aiNearAttack == 2 && 0 < attackRangeMax;
 	}
 
 	//======================================================================
@@ -846,10 +1084,7 @@ public class UnitObject : MonoBehaviour {
 	/// その種類のスキル（無ければ id 0、type SKILL_TYPE_NON）
 	/// </summary>
 	public SkillMasterData.Data checkSkill( int _type ) {
-		foreach( SkillMasterData.Data skill in getSkillList() ) {
-			if( skill.type == _type ) return skill;
-		}
-		return getNonSkill();
+		return findSkill( getSkillList(), _type );
 	}
 
 	private static SkillMasterData.Data getNonSkill() {
@@ -950,6 +1185,125 @@ public class UnitObject : MonoBehaviour {
 		return checkSkill( _type );
 	}
 
+	//----------
+	//	戦闘で発動するスキル（param[0] が発動率%）。_hit は何回目の攻撃か
+	//----------
+	// 攻撃が当たった時
+	private static readonly int[] TRIGGER_AT_TYPE = {
+		SkillTypeDefine.SKILL_TYPE_SP, SkillTypeDefine.SKILL_TYPE_RANDOM_LUCK_NON_COST_ATTACK, SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_DAMAGE_HEAL,
+		SkillTypeDefine.SKILL_TYPE_RANDOM_ATTACK_UP, SkillTypeDefine.SKILL_TYPE_RANDOM_ATTACK_UP_AND_STAN, SkillTypeDefine.SKILL_TYPE_ABNORMAL_POISON,
+		SkillTypeDefine.SKILL_TYPE_ABNORMAL_STAN, SkillTypeDefine.SKILL_TYPE_ABNORMAL_DARK };
+	// 状態異常を与えるもの（ガードされると消える）
+	private static readonly int[] TRIGGER_ABNORMAL_TYPE = {
+		SkillTypeDefine.SKILL_TYPE_ABNORMAL_POISON, SkillTypeDefine.SKILL_TYPE_ABNORMAL_STAN, SkillTypeDefine.SKILL_TYPE_ABNORMAL_DARK,
+		SkillTypeDefine.SKILL_TYPE_RANDOM_ATTACK_UP_AND_STAN };
+	// 攻撃を受ける時：ダメージを減らす
+	private static readonly int[] TRIGGER_DT_TYPE = {
+		SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_CUT_DAMAGE_POWER, SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_CUT_DAMAGE_MAGIC,
+		SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_CUT_DAMAGE };
+	// 攻撃が当たった後：ダメージを跳ね返す
+	private static readonly int[] TRIGGER_DT_2_TYPE = {
+		SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_ATTACK, SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_MAGIC,
+		SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_SHORT_RANGE, SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_LONG_RANGE,
+		SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE };
+	// 回復した時
+	private static readonly int[] TRIGGER_HEAL_TYPE = { SkillTypeDefine.SKILL_TYPE_RANDOM_ALLY_UP_HEAL };
+
+	private static List<SkillMasterData.Data> getTriggerList( Dictionary<int, List<SkillMasterData.Data>> _dic, int _hit ) {
+		List<SkillMasterData.Data> list;
+		if( ! _dic.TryGetValue( _hit, out list ) ) {
+			list = new List<SkillMasterData.Data>();
+			_dic.Add( _hit, list );
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// その種類のスキルを発動率で引いて _list に足す（物理・魔法・近距離・遠距離用は相手の攻撃が合う時だけ）
+	/// </summary>
+	private void lotTriggerSkill( List<SkillMasterData.Data> _list, int[] _types, UnitObject _target ) {
+		foreach( SkillMasterData.Data skill in getSkillList() ) {
+			if( System.Array.IndexOf( _types, skill.type ) < 0 || ! checkTriggerTarget( skill.type, _target ) ) continue;
+			if( Util.successCheck( getSkillParam( skill, 0 ) ) ) _list.Add( skill );
+		}
+	}
+
+	private bool checkTriggerTarget( int _type, UnitObject _target ) {
+		bool magic = _target.getEquipWeaponType() == BattleManager.WEAPON_TYPE_MAGIC;
+		if( _type == SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_CUT_DAMAGE_POWER || _type == SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_ATTACK ) return ! magic;
+		if( _type == SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_CUT_DAMAGE_MAGIC || _type == SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_MAGIC ) return magic;
+		if( _type == SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_SHORT_RANGE ) return MapUtil.getMapChipDistance( this, _target ) <= 1;
+		if( _type == SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_LONG_RANGE ) return 1 < MapUtil.getMapChipDistance( this, _target );
+		return true;
+	}
+
+	private static SkillMasterData.Data findSkill( List<SkillMasterData.Data> _list, int _type ) {
+		foreach( SkillMasterData.Data skill in _list ) {
+			if( skill.type == _type ) return skill;
+		}
+		return getNonSkill();
+	}
+
+	/// <summary>
+	/// 攻撃が当たった：発動したスキルを引き直す
+	/// </summary>
+	public void exeSkillBattleTriggerAT( int _hit, UnitObject _target ) {
+		List<SkillMasterData.Data> list = getTriggerList( triggerATList, _hit );
+		list.Clear();
+		lotTriggerSkill( list, TRIGGER_AT_TYPE, _target );
+	}
+
+	/// <summary>
+	/// 攻撃を受ける（命中の前）：ダメージを減らすスキルを引き直す
+	/// </summary>
+	public void exeSkillBattleTriggerDT( int _hit, UnitObject _attack ) {
+		List<SkillMasterData.Data> list = getTriggerList( triggerDTList, _hit );
+		list.Clear();
+		lotTriggerSkill( list, TRIGGER_DT_TYPE, _attack );
+	}
+
+	/// <summary>
+	/// 攻撃が当たった後：跳ね返すスキルを足す
+	/// </summary>
+	public void exeSkillBattleTriggerDT_2( int _hit, UnitObject _attack ) {
+		lotTriggerSkill( getTriggerList( triggerDTList, _hit ), TRIGGER_DT_2_TYPE, _attack );
+	}
+
+	public void exeSkillBattleTriggerHeal( UnitObject _target ) {
+		triggerHealList.Clear();
+		lotTriggerSkill( triggerHealList, TRIGGER_HEAL_TYPE, _target );
+	}
+
+	public List<SkillMasterData.Data> getSkillBattleTriggerATList( int _hit ) {
+		return getTriggerList( triggerATList, _hit );
+	}
+
+	public List<SkillMasterData.Data> getSkillBattleTriggerDTList( int _hit ) {
+		return getTriggerList( triggerDTList, _hit );
+	}
+
+	public List<SkillMasterData.Data> getSkillBattleTriggerHealList() {
+		return triggerHealList;
+	}
+
+	/// <summary>
+	/// 発動したその種類のスキル（無ければ type SKILL_TYPE_NON）
+	/// </summary>
+	public SkillMasterData.Data checkSkillBattleTriggerAT( int _hit, int _type ) {
+		return findSkill( getTriggerList( triggerATList, _hit ), _type );
+	}
+
+	public SkillMasterData.Data checkSkillBattleTriggerHeal( int _type ) {
+		return findSkill( triggerHealList, _type );
+	}
+
+	/// <summary>
+	/// ガードされた：状態異常のスキルは発動しなかったことに
+	/// </summary>
+	public void deleteAbnormalSkillBattleTriggerATList( int _hit ) {
+		getTriggerList( triggerATList, _hit ).RemoveAll( _skill => System.Array.IndexOf( TRIGGER_ABNORMAL_TYPE, _skill.type ) >= 0 );
+	}
+
 	/// <summary>
 	/// 状態異常（薬で治せる）
 	/// </summary>
@@ -1024,9 +1378,10 @@ public class UnitObject : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 仲間になる
+	/// 仲間になる（新たに仲間になった時 true）
 	/// </summary>
-	public void getFellow() {
+	public bool getFellow() {
+		bool joinFlag = ! fellowFlag;
 		InitAttribute( ATTRIBUTE_ALLY );
 		autoFlag = false;
 		growFlag = true;
@@ -1034,6 +1389,7 @@ public class UnitObject : MonoBehaviour {
 		persuasionEventList.Clear();
 		unitData.setSortieType( 1 );
 		setDefaultColor();
+		return joinFlag;
 	}
 
 	//======================================================================

@@ -31,10 +31,12 @@ public class WeaponMasterData {
 		public int skillId_2;
 		public int skillId_3;
 		public int skillId_4;
+		public int rangeMin;		// 届く距離（マス）
+		public int rangeMax;
 	}
 
 	/// <summary>
-	/// 読み込み( id,名前,タイプ,属性,画像,耐久力,スキル1～4 )
+	/// 読み込み( id,名前,タイプ,属性,画像,耐久力,スキル1～4,最小射程,最大射程 )
 	/// </summary>
 	private void Load() {
 		dic = new Dictionary<int, Data>();
@@ -57,6 +59,8 @@ public class WeaponMasterData {
 			data.skillId_2 = int.Parse( values[i++] );
 			data.skillId_3 = int.Parse( values[i++] );
 			data.skillId_4 = int.Parse( values[i++] );
+			data.rangeMin = int.Parse( values[i++] );
+			data.rangeMax = int.Parse( values[i++] );
 			dic.Add( data.id, data );
 		}
 		reader.Close();
