@@ -1067,7 +1067,12 @@ public class UnitObject : MonoBehaviour {
 		foreach( int id in masterData.skillIdList ) skillList.Add( SkillMasterData.Get( id ) );
 		foreach( ItemData item in unitData.equipItem ) {
 			if( item.addSkillList == null ) continue;
-			foreach( ItemData.AddSkillData skill in item.addSkillList ) skillList.Add( SkillMasterData.Get( skill.id ) );
+			foreach( ItemData.AddSkillData skill in item.addSkillList ) {
+				// 付与の時に引いた値があればそれを使う
+				SkillMasterData.Data data = SkillMasterData.Get( skill.id );
+				if( 0 < skill.param.Count ) data.param = skill.param;
+				skillList.Add( data );
+			}
 		}
 	}
 
