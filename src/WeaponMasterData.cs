@@ -23,7 +23,7 @@ public class WeaponMasterData {
 	public class Data {
 		public int id;
 		public string name;
-		public int weaponType;		// 1 : 剣 2 : 短剣 3 : 杖
+		public int weaponType;		// 1 : 剣 2 : 短剣 3 : 杖 5 : 弓 7 : 治療の杖
 		public int effectId;		// 属性( DefineData.WEAPON_EFFECT_TYPE_ )
 		public int imageId;
 		public int maxUseCounter;	// 耐久力
