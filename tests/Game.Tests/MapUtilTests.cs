@@ -46,6 +46,9 @@ public class MapUtilTests : TestScene
 		Assert.Equal(1, ally.getAttackRangeMaxShort());
 		Assert.True(ally.checkAiAttackTargetShortRange());
 		Assert.Equal(0, ally.getAttackPossibleWeaponNumber(4, 4));
+		// Distance counts from the nearest chip a unit covers: two wide at (1,1) is next to (3,1).
+		Assert.Equal(1, MapUtil.getMapChipDistance(map[1][1], 2, 1, map[3][1], 1, 1));
+		Assert.Equal(3, MapUtil.getMapChipDistance(map[3][1], 1, 1, map[1][2], 1, 1));
 		Assert.False(ally.checkEquipWeaponRange(2));
 		ally.bestWeapon(2);
 		Assert.Equal(BattleManager.WEAPON_TYPE_LONG_RANGE, ally.getEquipWeaponType());
