@@ -5,7 +5,6 @@ using System.Collections.Generic;
 /// 攻撃・反撃に使う武器の選択:手持ちの武器を並べ、触れた武器を装備する。決定( 0 )か戻る( 1 )で閉じる
 /// </summary>
 public class UiWeaponChangeWindow : MonoBehaviour {
-	private const int WEAPON_TYPE_CANE = 3;
 	private UnitObject unitObject;
 	private bool caneFlag;
 	private int selectButton = -1;
@@ -60,7 +59,7 @@ public class UiWeaponChangeWindow : MonoBehaviour {
 		for( int i = 0; i < unitData.equipItem.Count; i++ ) {
 			ItemData item = unitData.equipItem[i];
 			WeaponMasterData.Data weapon = item.type == 1 ? WeaponMasterData.Get( item.id ) : null;
-			if( weapon == null || ( weapon.weaponType == WEAPON_TYPE_CANE ) != caneFlag ) continue;
+			if( weapon == null || ( weapon.effectId == DefineData.WEAPON_EFFECT_TYPE_HEAL ) != caneFlag ) continue;
 			GameObject button = (GameObject)Instantiate( prefab, parent );
 			button.name = "weapon_" + i;
 			Util.set_xy( button, 0f, -60f * counter++ );

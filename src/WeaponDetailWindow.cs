@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class WeaponDetailWindow : MonoBehaviour {
 
-	private static readonly string[] WEAPON_TYPE_TEXT = { "", "剣", "短剣", "杖" };
+	private static readonly string[] WEAPON_TYPE_TEXT = { "", "剣", "短剣", "杖", "槍", "弓", "銃", "医療" };
 	private static readonly string[] EFFECT_TEXT = { "なし", "火", "氷", "雷", "光", "闇", "毒", "回復" };
 	private const float ROW_HEIGHT = 50f;
 

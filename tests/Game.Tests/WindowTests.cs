@@ -309,7 +309,7 @@ public class WindowTests : TestScene
 		UnitObject enemy = MapTests.CreateUnit(map, 3, UnitObject.ATTRIBUTE_ENEMY, 2, 1);
 		UnitData data = unit.getUnitData();
 		data.equipItem.Clear();
-		foreach (int id in new[] { 1, 2, 3 }) data.equipItem.Add(ItemData.CreateData(1, id, 10, null));
+		foreach (int id in new[] { 1, 5, 3 }) data.equipItem.Add(ItemData.CreateData(1, id, 10, null));
 		data.equipItem.Add(ItemData.CreateData(2, 1, 3, null));
 		UiWeaponChangeWindow window = Scene("weapon_change_window").GetComponent<UiWeaponChangeWindow>();
 		window.open(unit, enemy, 1, false);
