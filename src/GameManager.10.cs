@@ -118,11 +118,11 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// The option button (UiActWindow): the stage pauses while the player's unit waits for input
-	/// and comes back there.
+	/// (its move or its command) and comes back there.
 	/// </summary>
 	private void onButtonOption(GameObject _go)
 	{
-		if(state == STATE_INPUT_UNIT)
+		if(state == STATE_INPUT_UNIT || state == STATE_COMMAND_ATTACK)
 		{
 			setBackState(state);
 			setState(STATE_OPTION);
