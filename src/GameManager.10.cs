@@ -117,6 +117,56 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A command of the unit's command window (UiUnitCommandWindow, after its own handler has
+	/// taken the choice): attack, wait, items, heal, exchange and the action order lead to their
+	/// states; the rest belong to the player's turn still to come.
+	/// </summary>
+	private void onUnitCommand(GameObject _go)
+	{
+		if(state != STATE_COMMAND_ATTACK && state != STATE_COMMAND_ACTION_ORDER)
+		{
+			return;
+		}
+		switch(uiUnitCommandWindow.getSelectButton())
+		{
+		case 0:
+			setState(STATE_UNIT_ATTACK_SELECT);
+			break;
+		case 1:
+			setState(STATE_UNIT_END);
+			break;
+		case 2:
+			setBackState(STATE_COMMAND_ATTACK);
+			setState(STATE_ITEM_LIST);
+			break;
+		case 8:
+			setState(STATE_UNIT_HEAL_SELECT);
+			break;
+		case 10:
+			setState(STATE_ITEM_CHANGE_SELECT_UNIT);
+			break;
+		case 12:
+			setState(STATE_COMMAND_ACTION_ORDER);
+			break;
+		case 16:
+		case 18:
+			setState(STATE_COMMAND_ATTACK);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// The turn end button (UiActiveBattleWindow): asks whether the player's side ends its turn.
+	/// </summary>
+	private void onButtonTurnEnd(GameObject _go)
+	{
+		if(state == STATE_INPUT_UNIT)
+		{
+			setState(STATE_DIALOG_TURN_END);
+		}
+	}
+
+	/// <summary>
 	/// The option button (UiActWindow): the stage pauses while the player's unit waits for input
 	/// (its move or its command) and comes back there.
 	/// </summary>

@@ -41,8 +41,14 @@ public partial class GameManager : MonoBehaviour
 		backState = new List<int>();
 		apRecoveryItemCounter = new EntangledInt();
 		continueStageCounter = 1;
-		// The option button is the caller's to take (UiActWindow).
+		// The option and turn end buttons are the caller's to take; the command buttons tell their
+		// window first, then GameManager.
 		MyEventListener.Get(uiActWindow.transform.Find("button_option").gameObject).onUp = onButtonOption;
+		MyEventListener.Get(uiActiveBattleWindow.transform.Find("button_wait").gameObject).onUp = onButtonTurnEnd;
+		foreach(MyEventListener tmpListener in uiUnitCommandWindow.GetComponentsInChildren<MyEventListener>(true))
+		{
+			tmpListener.onUp += onUnitCommand;
+		}
 		setState(STATE_NEXT_SCENE_INIT);
 	}
 

@@ -85,13 +85,16 @@ public class StageTests : TestScene
 	}
 
 	[Fact]
-	public void TouchInTheMoveRangeWalksTheUnitThereAndOpensTheCommands()
+	public void TouchInTheMoveRangeWalksTheUnitThereAndWaitHandsTheTurnOn()
 	{
 		StartFirstTurn();
+		UnitObject first = Field<UnitObject>("actionUnit");
 		FrameLoop.Click("map_chip_3_4");
-		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_command_window/button_wait") != null, 10f));
-		Assert.Equal(16, Field<int>("state"));
-		Assert.Equal(manager.mapLayerPanel[8].transform.Find("map_chip_3_4").GetComponent<MapChipObject>().getUnitObject(), Field<UnitObject>("actionUnit"));
+		Click("unit_command_window/button_wait");
+		Assert.Equal(first, manager.mapLayerPanel[8].transform.Find("map_chip_3_4").GetComponent<MapChipObject>().getUnitObject());
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 10f));
+		Assert.True(first.doFlag);
+		Assert.Contains("unit_info_window(Clone)/label_name  label=\"セラ Lv1\"", FrameLoop.ScreenText());
 	}
 
 	[Fact]
