@@ -400,9 +400,10 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs trigger event _triggerEventId as the stage registered it. Returns true when it needs
-	/// frames to finish (the caller comes back through the back state); triggerEventId then holds
-	/// what follows in the chain, -1 at its end.
+	/// Trigger event _triggerEventId, as the stage registered it (triggerEventList), is marked as
+	/// fired. Returns true when it needs frames to finish, and triggerEventId then holds what
+	/// follows in the chain. The registered commands themselves are not carried out yet: each event
+	/// ends its chain at once (triggerEventId -1) without frames.
 	/// </summary>
 	private bool exeTriggerEvent(int _triggerEventId)
 	{
