@@ -12,6 +12,7 @@ static class Program
 	// Each scene builds its objects and returns what tells that it has finished.
 	static readonly Dictionary<string, Func<Func<bool>>> scenes = new Dictionary<string, Func<Func<bool>>> {
 		{ "weapon", WeaponScene.Start },
+		{ "stage", StageScene.Start },
 	};
 
 	static int Main(string[] args)
@@ -72,19 +73,25 @@ static class Program
 		return true;
 	}
 
-	// Runs frames until the screen stays the same for a second (the game waits for input), then prints it.
+	// Runs frames until the screen stays the same for five seconds, blinking aside (the game waits for
+	// input), then prints it.
 	static void Settle(Func<bool> finished)
 	{
-		string screen = FrameLoop.ScreenText();
+		string screen = Shown();
 		float still = 0f;
-		for (int i = 0; i < 30 * 60 && still < 1f && !finished() && FrameLoop.loadedScene == null; i++)
+		for (int i = 0; i < 30 * 60 && still < 5f && !finished() && FrameLoop.loadedScene == null; i++)
 		{
 			FrameLoop.Step(1f / 30f);
-			string now = FrameLoop.ScreenText();
+			string now = Shown();
 			still = now == screen ? still + 1f / 30f : 0f;
 			screen = now;
 		}
 		Print();
+	}
+
+	static string Shown()
+	{
+		return System.Text.RegularExpressions.Regex.Replace(FrameLoop.ScreenText(), " alpha=[0-9.]+", "");
 	}
 
 	static void Print()

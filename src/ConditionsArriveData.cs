@@ -1,7 +1,7 @@
 /// <summary>
 /// 到達エリア（勝利・敗北条件）
 /// </summary>
-public class ConditionsArriveData {
+public struct ConditionsArriveData {
 	public int id;
 	public int x;
 	public int y;

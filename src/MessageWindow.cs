@@ -10,6 +10,7 @@ public class MessageWindow : MonoBehaviour {
 
 	private UILabel messageLabel;
 	private bool finishFlag;
+	private bool soundMuteFlag;
 
 	/// <summary>
 	/// 生成、_backFlag なら後ろを暗くする
@@ -31,6 +32,23 @@ public class MessageWindow : MonoBehaviour {
 	/// </summary>
 	public static int getHeight( int _line ) {
 		return MARGIN_HEIGHT + _line * LINE_HEIGHT;
+	}
+
+	/// <summary>
+	/// 開く音を鳴らさない(呼び出し側がジングルを鳴らす時)
+	/// </summary>
+	public void setSoundMuteFlag( bool _flag ) {
+		soundMuteFlag = _flag;
+	}
+
+	void Start() {
+		if( ! soundMuteFlag && GlobalData.Get().soundManager != null ) {
+			GlobalData.Get().soundManager.playSe( SoundManager.SE_PIKAN, 0f, 0f, 1f, 0f, 0 );
+		}
+	}
+
+	public void setY( float _y ) {
+		Util.set_y( gameObject, _y );
 	}
 
 	public void setFontSize( int _size ) {

@@ -25,6 +25,13 @@ public class SelectWindow : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// 生成、_fitFlag なら高さを文の行数に合わせる
+	/// </summary>
+	public static SelectWindow CreateObject( GameObject _parent, string _text, bool _backFlag, bool _fitFlag ) {
+		return CreateObject( _parent, _text, getHeight( _fitFlag ? _text.Split( '\n' ).Length : 1 ), _backFlag );
+	}
+
+	/// <summary>
 	/// 行数に合わせたウィンドウの高さ
 	/// </summary>
 	public static int getHeight( int _line ) {
@@ -32,6 +39,10 @@ public class SelectWindow : MonoBehaviour {
 	}
 
 	public bool checkFinish() {
+		return finishFlag;
+	}
+
+	public bool checkClose() {
 		return finishFlag;
 	}
 

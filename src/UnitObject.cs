@@ -246,6 +246,9 @@ public class UnitObject : MonoBehaviour {
 		setSleep( false );
 		turnInit();
 		updateAttackRange();
+		// A unit on the map shows its HP bar, full.
+		setHpGaugeDraw( true );
+		hpGauge.setHpNow( 1f );
 	}
 
 	public void initMapChip( List<List<MapChipObject>> _map, MapChipObject _mapChip ) {
