@@ -49,6 +49,8 @@ public partial class GameManager : MonoBehaviour
 		{
 			tmpListener.onUp += onUnitCommand;
 		}
+		MyEventListener.Get(uiWeaponChangeWindow.transform.Find("button_ok").gameObject).onUp += onCounterSelect;
+		MyEventListener.Get(uiWeaponChangeWindow.transform.Find("button_cancel").gameObject).onUp += onCounterSelect;
 		setState(STATE_NEXT_SCENE_INIT);
 	}
 

@@ -95,7 +95,7 @@ public class RouteObject {
 				if( nextChip.getUnitObject() != null && checkEnemy( nextChip.getUnitObject().attribute, _attribute ) ) continue;
 				if( nextChip.getMapObject() != null && nextChip.getMapObject().checkBlock() ) continue;
 				int nextPower = power - nextChip.getMoveCost( moveType );
-				if( nextPower <= 0 && ! enemyOverAreaflag ) continue;
+				if( nextPower <= 0 && ! enemyOverAreaflag && ! _routeOnly ) continue;
 				RouteObject route = nextChip.getRouteObject( 0 );
 				if( route.befor != null && nextPower <= route.movePower ) continue;
 				route.befor = chip;
