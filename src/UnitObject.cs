@@ -1573,6 +1573,10 @@ public class UnitObject : MonoBehaviour {
 			gameObject.SetActive( true );
 			setAlpha_2( 0f );
 		}
+		// 状態異常の演出で、その状態になる
+		if( _state == STATE_POISON_EFFECT ) poisonFlag = true;
+		if( _state == STATE_STAN_EFFECT ) stanFlag = true;
+		if( _state == STATE_DARK_EFFECT ) darkFlag = true;
 		if( _state == STATE_RESURRECTION ) {
 			hpNow = getParamHpMax();
 			setUnitObject( true );

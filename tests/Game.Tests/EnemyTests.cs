@@ -39,12 +39,27 @@ public class EnemyTests : TestScene
 		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == mapUnitId);
 	}
 
-	// Plays from the sortie: the player's units end the turn, messages are read, until _until holds.
-	void Play(Func<bool> _until, float _seconds = 120f)
+	void Sortie()
 	{
 		Click("victory_condition(Clone)/bg");
 		Click("unit_list/unit_3");
 		Click("button_start");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
+	}
+
+	// The acting unit walks to chip (_x, _y) and waits there.
+	UnitObject MoveAndWait(int _x, int _y)
+	{
+		UnitObject unit = Field<UnitObject>("actionUnit");
+		FrameLoop.Click("map_chip_" + _x + "_" + _y);
+		Click("unit_command_window/button_wait");
+		return unit;
+	}
+
+	// Plays on: the player's units end the turn and answer attacks with their weapon, messages are
+	// read, until _until holds.
+	void Play(Func<bool> _until, float _seconds = 120f)
+	{
 		Assert.True(FrameLoop.RunUntil(() =>
 		{
 			if (_until()) return true;
@@ -52,6 +67,7 @@ public class EnemyTests : TestScene
 			if (state == 13) FrameLoop.Click("active_battle_window/button_wait");
 			if (FrameLoop.Find("select_yes") != null) FrameLoop.Click("select_yes");
 			if (state == 136 && FrameLoop.Find("message_ok") != null) FrameLoop.Click("message_ok");
+			if (state == 34 && FrameLoop.Find("weapon_change_window/button_ok") != null) FrameLoop.Click("weapon_change_window/button_ok");
 			return false;
 		}, _seconds));
 	}
@@ -60,6 +76,7 @@ public class EnemyTests : TestScene
 	public void EnemyWalksTowardItsTargetAndAttacksItInABattle()
 	{
 		UnitObject enemy = null;
+		Sortie();
 		Play(() => (enemy = Field<UnitObject>("actionUnit")) != null && enemy.getMapUnitId() == 21 && Field<int>("state") == 34);
 		// Map unit 21 started at (8, 5), four chips a turn away from the allies.
 		Assert.NotEqual(8, enemy.getNowMapChip().posX);
@@ -76,11 +93,58 @@ public class EnemyTests : TestScene
 	[Fact]
 	public void RebornGroupPopsItsUnitOnItsTurn()
 	{
+		Sortie();
 		Play(() => Field<int>("turn") == 2 && Field<int>("state") == 98);
 		// Group 1 pops one of its units (map unit ids 0) in the right column (8, 1)-(8, 3).
 		UnitObject pop = Unit(0);
 		Assert.Equal(UnitObject.ATTRIBUTE_ENEMY, pop.attribute);
 		Assert.Equal(8, pop.getNowMapChip().posX);
 		Assert.InRange(pop.getNowMapChip().posY, 1, 3);
+	}
+
+	[Fact]
+	public void WarpChipMovesTheUnitToItsPair()
+	{
+		Sortie();
+		UnitObject unit = MoveAndWait(1, 6);
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 141, 1f));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 143, 10f));
+		Assert.Equal(6, unit.getNowMapChip().posX);
+		Assert.Equal(1, unit.getNowMapChip().posY);
+		Assert.Equal(unit, manager.mapLayerPanel[8].transform.Find("map_chip_6_1").GetComponent<MapChipObject>().getUnitObject());
+	}
+
+	[Fact]
+	public void TrapsPoisonAndExplodeOnTheUnitThatStepsOnThem()
+	{
+		// With this seed the stage's traps fall on (5, 5) (poison) and (3, 2) (explosion).
+		UnityEngine.Random.InitState(2);
+		Sortie();
+		UnitObject first = MoveAndWait(5, 5);
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 145, 1f));
+		Assert.True(first.poisonFlag);
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 10f));
+		UnitObject second = Field<UnitObject>("actionUnit");
+		int hp = second.getParamHpNow();
+		MoveAndWait(3, 2);
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 145, 1f));
+		Assert.Equal(hp - 5, second.getParamHpNow());
+		// The trap is spent; the poison hurts at the unit's next turn and counts down.
+		Assert.Null(manager.mapLayerPanel[8].transform.Find("map_chip_3_2").GetComponent<MapChipObject>().getTrapObject());
+		Play(() => Field<int>("turn") == 2 && Field<UnitObject>("actionUnit") == first && Field<int>("state") == 12);
+		Assert.Equal(1, first.poisonTurn);
+	}
+
+	[Fact]
+	public void HealingChipHealsTheUnitAtItsTurn()
+	{
+		Sortie();
+		UnitObject unit = Field<UnitObject>("actionUnit");
+		unit.damage_2(10, 0);
+		int hp = unit.getParamHpNow();
+		// The spring (1, 4) heals at the start of the unit's turn.
+		MoveAndWait(1, 4);
+		Play(() => Field<int>("turn") == 2 && Field<UnitObject>("actionUnit") == unit && Field<int>("state") == 13);
+		Assert.True(hp < unit.getParamHpNow());
 	}
 }
