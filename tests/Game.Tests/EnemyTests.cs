@@ -83,6 +83,8 @@ public class EnemyTests : TestScene
 		UnitObject target = Field<UnitObject>("attackTargetUnit");
 		Assert.Equal(UnitObject.ATTRIBUTE_ALLY, target.attribute);
 		Assert.Equal(1, MapUtil.getMapChipDistance(enemy, target));
+		// Map unit 20 waits for an ally in its release area.
+		Assert.Equal(7, Unit(20).getNowMapChip().posX);
 		// The player's unit answers with its weapon, and the battle scene plays it out.
 		Assert.Contains("へ反撃( 距離1 )", FrameLoop.ScreenText());
 		FrameLoop.Click("weapon_change_window/button_ok");
@@ -146,5 +148,32 @@ public class EnemyTests : TestScene
 		MoveAndWait(1, 4);
 		Play(() => Field<int>("turn") == 2 && Field<UnitObject>("actionUnit") == unit && Field<int>("state") == 13);
 		Assert.True(hp < unit.getParamHpNow());
+	}
+
+	[Fact]
+	public void WaitingEnemyStaysUntilAnAllyEntersItsReleaseArea()
+	{
+		Sortie();
+		UnitObject waiting = Unit(20);
+		Assert.Equal(2, waiting.aiMoveState);
+		// (3, 4) is in the release area (3, 3)-(3, 4) of its link.
+		MoveAndWait(3, 4);
+		Assert.True(FrameLoop.RunUntil(() => waiting.aiMoveState == 1, 1f));
+		Play(() => Field<UnitObject>("actionUnit") == waiting && Field<int>("state") == 50);
+		Assert.NotEqual(7, waiting.getNowMapChip().posX);
+	}
+
+	[Fact]
+	public void EnemyHealerHealsAWoundedAlly()
+	{
+		Sortie();
+		UnitObject hurt = Unit(21);
+		UnitObject healer = Unit(23);
+		hurt.damage_2(10, 0);
+		int hp = hurt.getParamHpNow();
+		Play(() => Field<UnitObject>("actionUnit") == healer && Field<int>("state") == 27);
+		Assert.Equal(hurt, Field<UnitObject>("targetHealEnemy"));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 50, 30f));
+		Assert.True(hp < hurt.getParamHpNow());
 	}
 }
