@@ -138,15 +138,20 @@ public class EnemyTests : TestScene
 	}
 
 	[Fact]
-	public void HealingChipHealsTheUnitAtItsTurn()
+	public void DamagingAndHealingChipsActAtTheUnitsTurn()
 	{
 		Sortie();
 		UnitObject unit = Field<UnitObject>("actionUnit");
 		unit.damage_2(10, 0);
 		int hp = unit.getParamHpNow();
-		// The spring (1, 4) heals at the start of the unit's turn.
+		// The spring (1, 4) hurts by 5% (the stage's damage floor), then heals, at the start of
+		// the unit's turn.
 		MoveAndWait(1, 4);
-		Play(() => Field<int>("turn") == 2 && Field<UnitObject>("actionUnit") == unit && Field<int>("state") == 13);
+		Play(() => Field<int>("turn") == 2 && Field<UnitObject>("actionUnit") == unit && Field<int>("state") == 12);
+		hp = unit.getParamHpNow();
+		int least = hp;
+		Assert.True(FrameLoop.RunUntil(() => { least = Math.Min(least, unit.getParamHpNow()); return Field<int>("state") == 13; }, 10f));
+		Assert.Equal(hp - 1, least);
 		Assert.True(hp < unit.getParamHpNow());
 	}
 
