@@ -181,4 +181,12 @@ public class EnemyTests : TestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 50, 30f));
 		Assert.True(hp < hurt.getParamHpNow());
 	}
+
+	[Fact]
+	public void SnowFallsWhereTheStageSetsIt()
+	{
+		Sortie();
+		Assert.Contains("map_effect_3d/falling_snow(Clone)", FrameLoop.ScreenText());
+		Assert.True(manager.cameraMapEffect3D.activeSelf);
+	}
 }
