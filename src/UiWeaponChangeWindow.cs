@@ -44,6 +44,8 @@ public class UiWeaponChangeWindow : MonoBehaviour {
 		transform.Find( "label_title" ).GetComponent<UILabel>().text = _title;
 		selectButton = -1;
 		closeFlag = false;
+		// 前に閉じた時の縮小が残っていれば止める( 残ると開いたウインドウを閉じてしまう )
+		foreach( MyTween tween in GetComponents<MyTween>() ) tween.Stop();
 		drawList();
 		gameObject.SetActive( true );
 		Util.set_scale( gameObject, 1f, 0f );

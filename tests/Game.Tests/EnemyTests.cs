@@ -90,6 +90,10 @@ public class EnemyTests : TestScene
 		FrameLoop.Click("weapon_change_window/button_ok");
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 42, 10f));
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 50, 30f));
+		// The next attack on the player's side opens the window again, and it stays open.
+		Play(() => Field<int>("state") == 34);
+		FrameLoop.Run(1f);
+		Assert.NotNull(FrameLoop.Find("weapon_change_window/button_ok"));
 	}
 
 	[Fact]
