@@ -51,6 +51,10 @@ public partial class GameManager : MonoBehaviour
 			unitTouchProtectTime = WaitTimeObject.startTime(0.3f);
 			setState(STATE_UNIT_INFO_BACK);
 		}
+		else
+		{
+			touchTurn(tmpUnit);
+		}
 	}
 
 	/// <summary>
@@ -118,8 +122,8 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// A command of the unit's command window (UiUnitCommandWindow, after its own handler has
-	/// taken the choice): attack, wait, items, heal, exchange and the action order lead to their
-	/// states; the rest belong to the player's turn still to come.
+	/// taken the choice): attack, wait, items, heal, treatment, exchange, the chest and the action
+	/// order (act, change, back) lead to their states.
 	/// </summary>
 	private void onUnitCommand(GameObject _go)
 	{
@@ -140,13 +144,21 @@ public partial class GameManager : MonoBehaviour
 			setState(STATE_ITEM_LIST);
 			break;
 		case 8:
+		case 9:
+			itemResultType = (uiUnitCommandWindow.getSelectButton() == 8) ? DefineData.ITEM_RESULT_USE_HEAL_1 : DefineData.ITEM_RESULT_USE_HEAL_2;
 			setState(STATE_UNIT_HEAL_SELECT);
 			break;
 		case 10:
 			setState(STATE_ITEM_CHANGE_SELECT_UNIT);
 			break;
+		case 11:
+			openChestCommand();
+			break;
 		case 12:
 			setState(STATE_COMMAND_ACTION_ORDER);
+			break;
+		case 17:
+			setState(STATE_COMMAND_ORDER_CHANGE);
 			break;
 		case 16:
 		case 18:

@@ -49,6 +49,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			tmpListener.onUp += onUnitCommand;
 		}
+		setTurnListener();
 		setState(STATE_NEXT_SCENE_INIT);
 	}
 
@@ -269,6 +270,8 @@ public partial class GameManager : MonoBehaviour
 		}
 		UnitObject tmpUnit = UnitObject.CreateObject(mapLayerPanel[MAP_LAYER_UNIT], tmpUnitData, UnitObject.ATTRIBUTE_ENEMY, map[_x][_y], map, 1);
 		tmpUnit.autoFlag = true;
+		// What defeating it is worth: one action's experience at its level.
+		tmpUnit.payExp = ExpTableMasterData.Instance.getHealExpTable(tmpSet.level);
 		tmpUnit.readStageDataAi(tmpSet.aiId);
 		tmpUnit.updateAttackRange();
 		UiActiveBattleIcon tmpIcon = uiActiveBattleWindow.createIcon(tmpUnit, 0);

@@ -548,6 +548,10 @@ public class UnitObject : MonoBehaviour {
 		nowMapChip = _mapChip;
 	}
 
+	public MapChipObject getStartMapChip() {
+		return startMapChip;
+	}
+
 	public void setStartMapChip( MapChipObject _mapChip ) {
 		startMapChip = _mapChip;
 	}

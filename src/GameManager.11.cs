@@ -1,0 +1,113 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// ゲーム管理クラス: プレイヤーのターン（攻撃・回復の相手と武器、アイテム、宝箱、移動の取り消し）
+/// </summary>
+public partial class GameManager : MonoBehaviour
+{
+	/// <summary>
+	/// The weapon, cane and hand item windows tell their own handler first, then GameManager.
+	/// </summary>
+	private void setTurnListener()
+	{
+		foreach(Component tmpWindow in new Component[] { uiWeaponChangeWindow, uiCaneChangeWindow })
+		{
+			MyEventListener.Get(tmpWindow.transform.Find("button_ok").gameObject).onUp += onWeaponSelect;
+			MyEventListener.Get(tmpWindow.transform.Find("button_cancel").gameObject).onUp += onWeaponSelect;
+		}
+		MyEventListener.Get(uiUnitHandItemWindow.transform.Find("button_use").gameObject).onUp += onItemUse;
+	}
+
+	/// <summary>
+	/// A touch while the player's unit picks its target or has moved: an enemy lit in its attack
+	/// range is attacked, an ally lit in its heal range healed, a lit neighbour exchanges items;
+	/// the acting unit touched again after its move goes back to where it started.
+	/// </summary>
+	private void touchTurn(UnitObject _unit)
+	{
+		if(state == STATE_UNIT_ATTACK_SELECT && attackTargetList.Contains(_unit))
+		{
+			attackTargetUnit = _unit;
+			setBackState(STATE_UNIT_ATTACK_SELECT);
+			setState(STATE_UNIT_WEAPON_SELECT);
+		}
+		else if(state == STATE_UNIT_HEAL_SELECT &&
+			((itemResultType == DefineData.ITEM_RESULT_USE_HEAL_1) ? healTargetList : medicalTargetList).Contains(_unit))
+		{
+			attackTargetUnit = _unit;
+			setBackState(STATE_UNIT_HEAL_SELECT);
+			setState(STATE_UNIT_CANE_SELECT);
+		}
+		else if(state == STATE_ITEM_CHANGE_SELECT_UNIT && changeItemTargetList.Contains(_unit))
+		{
+			changeItemTarget = _unit;
+			setBackState(STATE_COMMAND_ATTACK);
+			setState(STATE_ITEM_CHANGE);
+		}
+		else if(state == STATE_COMMAND_ATTACK && _unit == actionUnit && actionUnit.checkMove() == true)
+		{
+			MapChipObject tmpStart = actionUnit.getStartMapChip();
+			actionUnit.deleteUnitObject();
+			actionUnit.setNowMapChip(tmpStart);
+			actionUnit.setUnitObject(true);
+			actionUnit.setXY(tmpStart.x, tmpStart.y);
+			setState(STATE_INPUT_UNIT);
+		}
+	}
+
+	/// <summary>
+	/// 決定 in the weapon (cane) window starts the battle (the heal) with the weapon equipped;
+	/// 戻る goes back to the choice of target.
+	/// </summary>
+	private void onWeaponSelect(GameObject _go)
+	{
+		if(state != STATE_UNIT_WEAPON_SELECT && state != STATE_UNIT_CANE_SELECT)
+		{
+			return;
+		}
+		UiWeaponChangeWindow tmpWindow = (state == STATE_UNIT_WEAPON_SELECT) ? uiWeaponChangeWindow : uiCaneChangeWindow;
+		if(tmpWindow.getSelectButton() != 0)
+		{
+			setState(getBackState());
+			return;
+		}
+		clearBackState();
+		actionUnit.updateAttackRange();
+		battleHealFlag = (state == STATE_UNIT_CANE_SELECT);
+		if(battleHealFlag == true)
+		{
+			actionUnit.attackFlag = false;
+			attackTargetUnit.attackFlag = false;
+		}
+		setState(STATE_BATTLE_LOADING);
+	}
+
+	/// <summary>
+	/// 使う in the hand item window asks whether the chosen item is used.
+	/// </summary>
+	private void onItemUse(GameObject _go)
+	{
+		if(state == STATE_ITEM_LIST && 0 <= uiUnitHandItemWindow.getSelectItemIndex())
+		{
+			useItemUnit = actionUnit;
+			useItemIndex = uiUnitHandItemWindow.getSelectItemIndex();
+			setState(STATE_ITEM_USE_CONFIRM);
+		}
+	}
+
+	/// <summary>
+	/// The chest next to the acting unit opens; what it held goes to the unit (STATE_UNIT_ITEM_DROP),
+	/// then the unit's action ends.
+	/// </summary>
+	private void openChestCommand()
+	{
+		waitAnimationObject = chestOnMapChipObect.getMapObject();
+		dropItemTreasureId = treasureManager.lotItem(waitAnimationObject.treasureId);
+		waitAnimationObject.treasureId = -1;
+		treasureUnit = actionUnit;
+		waitAnimationObject.openChest(true);
+		setBackState(STATE_UNIT_END);
+		setState(STATE_UNIT_OPEN_CHEST);
+	}
+}

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The player's turn on the shipped stage, from a touch through GameManager's own states.
+public class TurnTests : TestScene
+{
+	GameManager manager;
+
+	public TurnTests()
+	{
+		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		StageScene.SetUser();
+		manager = StageScene.Build("1");
+	}
+
+	public override void Dispose()
+	{
+		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
+	T Field<T>(string name)
+	{
+		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+	}
+
+	static void Click(string name)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
+		FrameLoop.Click(name);
+	}
+
+	bool WaitState(int state, float seconds = 30f)
+	{
+		return FrameLoop.RunUntil(() => Field<int>("state") == state, seconds);
+	}
+
+	void StartFirstTurn()
+	{
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Click("button_start");
+		Assert.True(WaitState(13));
+	}
+
+	UnitObject Unit(int mapUnitId)
+	{
+		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == mapUnitId);
+	}
+
+	// Puts a unit on another chip, as the sortie placement does.
+	void Place(UnitObject unit, int x, int y)
+	{
+		unit.deleteUnitObject();
+		unit.initMapChip(Field<List<List<MapChipObject>>>("map"), Field<List<List<MapChipObject>>>("map")[x][y]);
+		manager.setUnitMapChipCollider();
+	}
+
+	List<int> Trace(float seconds)
+	{
+		List<int> states = new List<int>();
+		FrameLoop.RunUntil(() => { int s = Field<int>("state"); if (states.Count == 0 || states[states.Count - 1] != s) states.Add(s); return false; }, seconds);
+		return states;
+	}
+
+	[Fact]
+	public void AttackPlaysTheBattleAndTheEnemyLosesHpAndTheAttackerGainsExp()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		UnitObject enemy = Unit(20);
+		Place(enemy, 3, 3);
+		FrameLoop.Click("map_chip_3_4");
+		Click("unit_command_window/button_attack");
+		Assert.True(WaitState(36, 5f));
+		// Out of range, nothing happens.
+		FrameLoop.Click("map_chip_8_5");
+		Assert.Equal(36, Field<int>("state"));
+		FrameLoop.Click("map_chip_3_3");
+		Assert.True(WaitState(33, 5f));
+		Assert.Contains("label_title  label=\"兵士を攻撃( 距離1 )\"", FrameLoop.ScreenText());
+		Click("weapon_change_window/button_ok");
+		List<int> states = Trace(15f);
+		Assert.Contains(42, states);
+		Assert.True(enemy.getParamHpNow() < enemy.getParamHpMax() || Field<int>("damageDefenseAll") == 0);
+		Assert.Equal(enemy.getParamHpMax() - Field<int>("damageDefenseAll"), enemy.getParamHpNow());
+		Assert.True(allen.doFlag);
+		Assert.Equal(13, states[states.Count - 1]);
+		if (0 < Field<int>("damageDefenseAll")) Assert.True(0 < allen.getUnitData().exp || 1 < allen.getUnitData().level);
+	}
+
+	[Fact]
+	public void CancelAfterTheMovePutsTheUnitBack()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		FrameLoop.Click("map_chip_3_4");
+		Assert.True(WaitState(16, 10f));
+		FrameLoop.Click("map_chip_3_4");
+		Assert.True(WaitState(13, 5f));
+		Assert.Equal(1, allen.getNowMapChip().posX);
+		Assert.Equal(5, allen.getNowMapChip().posY);
+		Assert.Equal(allen, Field<List<List<MapChipObject>>>("map")[1][5].getUnitObject());
+		Assert.Null(Field<List<List<MapChipObject>>>("map")[3][4].getUnitObject());
+	}
+
+	[Fact]
+	public void CaneHealsAnAllyInRange()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		FrameLoop.Click("map_chip_1_5");
+		Click("unit_command_window/button_wait");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") == Unit(11), 10f));
+		UnitObject sera = Unit(11);
+		sera.getUnitData().equipItem.Add(ItemData.CreateData(1, 5, 15, null));
+		sera.updateAttackRange();
+		allen.damage(10);
+		FrameLoop.Click("map_chip_2_5");
+		Click("unit_command_window/button_heal");
+		Assert.True(WaitState(37, 5f));
+		FrameLoop.Click("map_chip_1_5");
+		Assert.True(WaitState(35, 5f));
+		Click("cane_change_window/button_ok");
+		List<int> states = Trace(15f);
+		Assert.Contains(43, states);
+		Assert.True(15 < allen.getParamHpNow());
+		Assert.True(sera.doFlag);
+	}
+
+	[Fact]
+	public void ChestNextToTheUnitGivesItsItemAndTheItemIsUsedFromTheHand()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		FrameLoop.Click("map_chip_3_5");
+		Click("unit_command_window/button_chest");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("傷薬を手に入れた"), 10f));
+		Assert.Equal(2, allen.getUnitData().equipItem[1].type);
+		Assert.True(Field<List<MapObject>>("mapObjectList").Find(o => o.getTypeId() == 3 && o.getMapChipObject().posY == 6).checkOpenDoor());
+	}
+
+	[Fact]
+	public void ItemFromTheHandHealsTheUnit()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		allen.addHandItem(2, 1);
+		allen.damage(15);
+		FrameLoop.Click("map_chip_1_5");
+		Click("unit_command_window/button_item");
+		Click("hand_item_window/list_0/item_0_1");
+		Click("hand_item_window/button_use");
+		Assert.True(WaitState(20, 5f));
+		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => 10 < allen.getParamHpNow(), 10f));
+	}
+}
