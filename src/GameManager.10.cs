@@ -158,6 +158,7 @@ public partial class GameManager : MonoBehaviour
 			setState(STATE_COMMAND_ACTION_ORDER);
 			break;
 		case 17:
+			changeActionOrder();
 			setState(STATE_COMMAND_ORDER_CHANGE);
 			break;
 		case 16:

@@ -110,4 +110,14 @@ public partial class GameManager : MonoBehaviour
 		setBackState(STATE_UNIT_END);
 		setState(STATE_UNIT_OPEN_CHEST);
 	}
+
+	/// <summary>
+	/// The order change: the acting unit and the next one to act change places in the turn order.
+	/// </summary>
+	private void changeActionOrder()
+	{
+		int tmpIndex = unitList.IndexOf(orderUnitNext);
+		unitList[unitList.IndexOf(actionUnit)] = orderUnitNext;
+		unitList[tmpIndex] = actionUnit;
+	}
 }

@@ -158,4 +158,30 @@ public class TurnTests : TestScene
 		Click("select_yes");
 		Assert.True(FrameLoop.RunUntil(() => 10 < allen.getParamHpNow(), 10f));
 	}
+	[Fact]
+	public void OrderChangeLetsTheNextUnitActFirst()
+	{
+		StartFirstTurn();
+		FrameLoop.Click("map_chip_1_5");
+		Click("unit_command_window/button_order");
+		Click("unit_command_window/button_order_change");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") == Unit(11), 10f));
+		Assert.False(Unit(10).doFlag);
+		// Allen acts after her.
+		FrameLoop.Click("map_chip_2_5");
+		Click("unit_command_window/button_wait");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") == Unit(10), 10f));
+	}
+
+	[Fact]
+	public void TurnEndLetsTheEnemiesActAndTheNextTurnStarts()
+	{
+		StartFirstTurn();
+		FrameLoop.Click("active_battle_window/button_wait");
+		Click("select_yes");
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("label_turn  label=\"TURN 2\""), 30f));
+		Assert.True(WaitState(13));
+		Assert.False(Unit(10).doFlag);
+	}
 }
