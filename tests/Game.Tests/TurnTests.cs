@@ -93,10 +93,14 @@ public class TurnTests : TestScene
 	}
 
 	[Fact]
-	public void CancelAfterTheMovePutsTheUnitBack()
+	public void TouchOutOfRangeDoesNothingAndTouchingTheMovedUnitPutsItBack()
 	{
 		StartFirstTurn();
 		UnitObject allen = Unit(10);
+		// Out of its move range: nothing.
+		FrameLoop.Click("map_chip_6_6");
+		FrameLoop.Run(0.5f);
+		Assert.Equal(13, Field<int>("state"));
 		FrameLoop.Click("map_chip_3_4");
 		Assert.True(WaitState(16, 10f));
 		FrameLoop.Click("map_chip_3_4");
@@ -183,5 +187,45 @@ public class TurnTests : TestScene
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("label_turn  label=\"TURN 2\""), 30f));
 		Assert.True(WaitState(13));
 		Assert.False(Unit(10).doFlag);
+	}
+	[Fact]
+	public void EnemyBroughtToZeroHpDiesAndTheAttackerLevelsUp()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		UnitObject enemy = Unit(20);
+		Place(enemy, 3, 3);
+		enemy.damage(enemy.getParamHpNow() - 1);
+		allen.getUnitData().exp = 99;
+		// A seed on which the blow hits.
+		Random.InitState(1);
+		FrameLoop.Click("map_chip_3_4");
+		Click("unit_command_window/button_attack");
+		Assert.True(WaitState(36, 5f));
+		FrameLoop.Click("map_chip_3_3");
+		Click("weapon_change_window/button_ok");
+		// The soldier drops what it carried.
+		Click("item_get_window(Clone)/bg");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") != allen, 20f));
+		Assert.True(enemy.checkDead());
+		Assert.Null(Field<List<List<MapChipObject>>>("map")[3][3].getUnitObject());
+		Assert.Equal(2, allen.getUnitData().level);
+		Assert.Equal(2, allen.getUnitData().equipItem.Count);
+	}
+
+	[Fact]
+	public void ExchangeHandsAnItemToTheNeighbour()
+	{
+		StartFirstTurn();
+		FrameLoop.Click("map_chip_1_5");
+		Click("unit_command_window/button_change");
+		Assert.True(WaitState(21, 5f));
+		FrameLoop.Click("map_chip_2_5");
+		Click("hand_item_window/list_0/item_0_0");
+		Assert.Contains("hand_item_window/list_1/item_1_1/label  label=\"ブロードソード ×30\"", FrameLoop.ScreenText());
+		Click("hand_item_window/button_close");
+		Assert.True(WaitState(16, 5f));
+		Assert.Empty(Unit(10).getUnitData().equipItem);
+		Assert.Equal(2, Unit(11).getUnitData().equipItem.Count);
 	}
 }
