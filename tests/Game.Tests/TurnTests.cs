@@ -228,4 +228,27 @@ public class TurnTests : TestScene
 		Assert.Empty(Unit(10).getUnitData().equipItem);
 		Assert.Equal(2, Unit(11).getUnitData().equipItem.Count);
 	}
+	[Fact]
+	public void ChestItemForAFullHandSendsTheChosenItemToTheStorage()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		for (int i = 0; i < 4; i++) allen.addHandItem(1, 7);
+		FrameLoop.Click("map_chip_3_5");
+		Click("unit_command_window/button_chest");
+		Click("item_get_window(Clone)/bg");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("持ち物がいっぱいです"), 10f));
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("label=\"倉庫へ送るアイテムを選択してください\""), 10f));
+		Click("message_ok");
+		// The sword changes places with the potion and goes to the storage.
+		Click("hand_item_window/list_0/item_0_0");
+		Click("hand_item_window/button_use");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("アイテムを倉庫へ送りました"), 10f));
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") != allen, 10f));
+		Assert.Equal(2, allen.getUnitData().equipItem[0].type);
+		ItemData sent = Assert.Single(UserLegionData.Get().getTempItemList());
+		Assert.Equal(1, sent.id);
+	}
 }
