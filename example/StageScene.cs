@@ -7,7 +7,7 @@ using UnityEngine;
 public static class StageScene
 {
 	// A new user: what the server gives one (1000 silver coins, 5 gold bars, AP) and three units
-	// with a weapon each; the stage's script brings the first two itself.
+	// with a weapon each, the healer also her cane; the stage's script brings the first two itself.
 	public static void SetUser()
 	{
 		UserLegionData user = UserLegionData.Get();
@@ -16,16 +16,16 @@ public static class StageScene
 		user.setActionPower(20, 20);
 		user.oneActionAct.Value = 1;
 		AddUnit(1, 1);
-		AddUnit(2, 2);
+		AddUnit(2, 2, 5);
 		AddUnit(3, 1);
 		user.Save(false);
 	}
 
-	static void AddUnit(int unitId, int weaponId)
+	static void AddUnit(int unitId, params int[] weaponIds)
 	{
 		UnitData unit = new UnitData();
 		unit.createUnitData(unitId);
-		unit.equipItem.Add(ItemData.CreateData(1, weaponId, WeaponMasterData.Get(weaponId).maxUseCounter, null));
+		foreach (int weaponId in weaponIds) unit.equipItem.Add(ItemData.CreateData(1, weaponId, WeaponMasterData.Get(weaponId).maxUseCounter, null));
 		UserLegionData.Get().addNewUnitData(unit, true);
 	}
 

@@ -120,8 +120,6 @@ public class TurnTests : TestScene
 		Click("unit_command_window/button_wait");
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") == Unit(11), 10f));
 		UnitObject sera = Unit(11);
-		sera.getUnitData().equipItem.Add(ItemData.CreateData(1, 5, 15, null));
-		sera.updateAttackRange();
 		allen.damage(10);
 		FrameLoop.Click("map_chip_2_5");
 		Click("unit_command_window/button_heal");
@@ -222,11 +220,11 @@ public class TurnTests : TestScene
 		Assert.True(WaitState(21, 5f));
 		FrameLoop.Click("map_chip_2_5");
 		Click("hand_item_window/list_0/item_0_0");
-		Assert.Contains("hand_item_window/list_1/item_1_1/label  label=\"ブロードソード ×30\"", FrameLoop.ScreenText());
+		Assert.Contains("hand_item_window/list_1/item_1_2/label  label=\"ブロードソード ×30\"", FrameLoop.ScreenText());
 		Click("hand_item_window/button_close");
 		Assert.True(WaitState(16, 5f));
 		Assert.Empty(Unit(10).getUnitData().equipItem);
-		Assert.Equal(2, Unit(11).getUnitData().equipItem.Count);
+		Assert.Equal(3, Unit(11).getUnitData().equipItem.Count);
 	}
 	[Fact]
 	public void ChestItemForAFullHandSendsTheChosenItemToTheStorage()
