@@ -249,4 +249,23 @@ public class TurnTests : TestScene
 		ItemData sent = Assert.Single(UserLegionData.Get().getTempItemList());
 		Assert.Equal(1, sent.id);
 	}
+	[Fact]
+	public void BackInTheWeaponChoiceReturnsToTheTargetAndCancelToTheCommand()
+	{
+		StartFirstTurn();
+		UnitObject enemy = Unit(20);
+		Place(enemy, 3, 3);
+		FrameLoop.Click("map_chip_3_4");
+		Click("unit_command_window/button_attack");
+		Assert.True(WaitState(36, 5f));
+		FrameLoop.Click("map_chip_3_3");
+		Click("weapon_change_window/button_cancel");
+		Assert.True(WaitState(36, 5f));
+		Assert.Equal(enemy.getParamHpMax(), enemy.getParamHpNow());
+		// The first choice's cancel button shrinks away first.
+		FrameLoop.Run(0.5f);
+		Click("unit_command_button(Clone)");
+		Assert.True(WaitState(16, 5f));
+		Assert.Contains("unit_command_window/button_attack/label", FrameLoop.ScreenText());
+	}
 }
