@@ -178,13 +178,15 @@ public partial class GameManager : MonoBehaviour
 				// リポップ仕掛けなどを掘り起こすか？
 				if((rebornEnemyList != null && 0 < rebornEnemyList.Count) || tmpWaitFlag == true)
 				{
-					setState(STATE_TURN_START_REBORN);
+					setBackState(STATE_TURN_START_REBORN);
 				}
 				else
 				{
 					// 1ユニットの終了チェックへ
-					setState(STATE_UNIT_END_CHECK);
+					setBackState(STATE_UNIT_END_CHECK);
 				}
+				// The turn's AP is paid first.
+				setState(STATE_CONNECT_ACT_PAY);
 			}
 		}
 		// ターン開始時にリポップチェック
@@ -3498,6 +3500,7 @@ public partial class GameManager : MonoBehaviour
 						if(leavingQuestStatus == 0)
 						{
 							payActConnectCounter = 0;
+							payActPost = 0;
 							setState(getBackState());
 						}
 						else
@@ -4371,6 +4374,7 @@ public partial class GameManager : MonoBehaviour
 				if(connectObject.getResultState() == 1 && UserLegionData.Get().checkQuestStatus() == 0)
 				{
 					payActConnectCounter = 0;
+					payActPost = 0;
 				}
 				else
 				{

@@ -4630,6 +4630,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			section_reward_flag = false;
 			chapter_reward_flag = false;
+			apMaxNumber = UserLegionData.Get().actionPowerMax.Value;
 			if (UserLegionData.Get().userLevel < DefineData.MAX_USER_LEVEL)
 			{
 				UserLegionData.Get().userRankMaxFlag = false;
@@ -4663,6 +4664,7 @@ public partial class GameManager : MonoBehaviour
 			{
 				ConnectObject.record_2 = 0;
 			}
+			ConnectObject.exec_item_use_turn_num = ConnectObject.record_2;
 			connectObject = ConnectObject.createObject(base.gameObject, 5, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_STAGE_CLEAR_2 || state == STATE_CONNECT_STAGE_CLEAR_3)

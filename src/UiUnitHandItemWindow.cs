@@ -39,6 +39,7 @@ public class UiUnitHandItemWindow : MonoBehaviour {
 		if( _type == 1 && WeaponMasterData.Get( _id ) != null ) return WeaponMasterData.Get( _id ).name;
 		if( _type == 2 && ItemMasterData.Get( _id ) != null ) return ItemMasterData.Get( _id ).name;
 		if( _type == 8 && WeaponStrengthMaterialMasterData.Get( _id ) != null ) return WeaponStrengthMaterialMasterData.Get( _id ).name;
+		if( _type == 3 ) return "銀貨";
 		return "アイテム" + _id;
 	}
 
