@@ -271,12 +271,12 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After the game over: the failure is sent as the stage's result (not cleared), then the
+	/// After the game over: the failure is sent as the stage's result (failed, left), then the
 	/// scene ends through the clear states.
 	/// </summary>
 	private void gameOver()
 	{
-		GlobalData.Get().selectStageClearFlag = 0;
+		GlobalData.Get().selectStageClearFlag = 3;
 		setState(STATE_CONNECT_STAGE_CLEAR);
 	}
 

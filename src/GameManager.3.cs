@@ -4052,7 +4052,7 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if (state == STATE_GAMEOVER_WINDOW)
 		{
-			uiGameoverWindow = UiGameoverWindow.CreateObject(GlobalData.Get().uiPanel.gameObject, null);
+			uiGameoverWindow = UiGameoverWindow.CreateObject(GlobalData.Get().uiPanel.gameObject, onGameoverWindow);
 			uiGameoverWindow.open(gameOverType);
 			if (fade.checkFadeIn())
 			{

@@ -14,10 +14,17 @@ public class UiGameoverWindow : MonoBehaviour {
 		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/UI/gameover_window" ), _parent.transform );
 		UiGameoverWindow window = obj.GetComponent<UiGameoverWindow>();
 		window.callback = _callback;
-		GameObject button = obj.transform.Find( "button_ok" ).gameObject;
-		button.transform.Find( "label" ).GetComponent<UILabel>().text = "クエスト選択へ";
-		MyEventListener.Get( button ).onUp = window.onButton;
-		MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		// With a callback the fallen unit can also be revived ( 1 ) or retreat ( 2 ); button_ok gives up ( 0 )
+		string[] names = { "button_ok", "button_continue", "button_retreat" };
+		string[] labels = { _callback != null ? "あきらめる" : "クエスト選択へ", "復活させる", "退却させる" };
+		for( int i = 0; i < names.Length; i++ ) {
+			int index = i;
+			GameObject button = obj.transform.Find( names[i] ).gameObject;
+			button.transform.Find( "label" ).GetComponent<UILabel>().text = labels[i];
+			button.SetActive( i == 0 || _callback != null );
+			MyEventListener.Get( button ).onUp = _go => window.onButton( _go, index );
+			MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		}
 		obj.SetActive( false );
 		return window;
 	}
@@ -32,10 +39,11 @@ public class UiGameoverWindow : MonoBehaviour {
 		MyTween.Add( gameObject, 0.5f, 0f, MyTween.Loop.ONCE ).FadeInUIWidget( null );
 	}
 
-	void onButton( GameObject _go ) {
+	void onButton( GameObject _go, int _index ) {
 		MyEventListener.Get( _go ).onUp = null;
 		if( callback != null ) {
-			callback( 0 );
+			Destroy( gameObject );
+			callback( _index );
 		} else {
 			SceneTransition_2.LoadLevel( GlobalData.Get().selectQuestTypeId != 1 ? "SceneQuestSelect" : "SceneSubQuestSelect" );
 		}

@@ -85,4 +85,67 @@ public class StageEndTests : TestScene
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 10f));
 		Assert.Equal("SceneQuestSelect", FrameLoop.loadedScene);
 	}
+
+	void SetState(int state)
+	{
+		typeof(GameManager).GetMethod("setState").Invoke(manager, new object[] { state });
+	}
+
+	// The leader (map unit 10) falls as a battle leaves him: the defeat message, then the game
+	// over window with its choices.
+	UnitObject LeaderFalls()
+	{
+		StartFirstTurn();
+		UnitObject leader = Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == 10);
+		leader.dead();
+		typeof(GameManager).GetField("deadUnit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, leader);
+		typeof(GameManager).GetField("deadMessageUnit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, leader);
+		SetState(52);
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("gameover_window(Clone)") != null, 10f));
+		Assert.Contains("label_message  label=\"敗北条件を満たしました\"", FrameLoop.ScreenText());
+		return leader;
+	}
+
+	[Fact]
+	public void ContinuePaysAGoldBarAndTheFallenLeaderFightsOnInTheSameTurn()
+	{
+		UnitObject leader = LeaderFalls();
+		Click("gameover_window(Clone)/button_continue");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("select_pay_jem_window(Clone)") != null, 5f));
+		Assert.Contains("アレンを復活させますか？\\n金塊1個（所持　金塊5個）", FrameLoop.ScreenText());
+		Click("button_pay");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f), "state " + Field<int>("state"));
+		Assert.Equal(4, server.users[UserLegionData.Get().userId].charge);
+		Assert.Equal(4, UserLegionData.Get().getChargeMoneyHand());
+		Assert.Equal(leader.getParamHpMax(), leader.getParamHpNow());
+		Assert.False(leader.checkDead());
+		Assert.Equal(1, Field<int>("turn"));
+	}
+
+	// Without a gold bar the continue offers to buy some, which stays unpaid; giving up sends the
+	// failure and leaves.
+	[Fact]
+	public void TooFewGoldBarsOfferABuyLeftUnpaidAndGivingUpSendsTheFailure()
+	{
+		LeaderFalls();
+		server.users[UserLegionData.Get().userId].charge = 0;
+		UserLegionData.Get().chargeMoney = 0;
+		Click("gameover_window(Clone)/button_continue");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("select_yes") != null, 5f));
+		Assert.Contains("金塊が足りません", FrameLoop.ScreenText());
+		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("label_charge  label=\"所持　金塊0個\""), 10f));
+		FrameLoop.Click("jem_buy_list_window(Clone)/button_item_0");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("購入できませんでした"), 10f));
+		FrameLoop.Click("jem_buy_list_window(Clone)/button_close");
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("gameover_window(Clone)") != null, 10f));
+		Assert.Equal(0, UserLegionData.Get().getChargeMoneyHand());
+		Click("gameover_window(Clone)/button_ok");
+		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 30f), "state " + Field<int>("state"));
+		Assert.Equal("SceneQuestSelect", FrameLoop.loadedScene);
+		Assert.Equal(0, server.users[UserLegionData.Get().userId].exp);
+	}
 }

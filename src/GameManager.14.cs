@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// ゲーム管理クラス: ステージの終わり（ゲームオーバーの選択）
+/// </summary>
+public partial class GameManager : MonoBehaviour
+{
+	/// <summary>
+	/// The game over window's choice: 0 gives up, 1 revives the fallen unit for a gold bar (with
+	/// too few, the offer to buy some), 2 lets it retreat and the battle go on.
+	/// </summary>
+	private void onGameoverWindow(int _button)
+	{
+		if(_button == 1)
+		{
+			setState(UserLegionData.Get().getChargeMoneyHand() < 1 ? STATE_CONTIUNE_DIALOG_2 : STATE_CONTIUNE_DIALOG_1);
+		}
+		else if(_button == 2)
+		{
+			setState(STATE_GAMEOVER_CONTINUE_DIALOG);
+		}
+		else
+		{
+			setState(STATE_GAMEOVER_GIVEUP_DIALOG);
+		}
+	}
+}
