@@ -66,6 +66,8 @@ public class StageEndTests : TestScene
 	public void AllEnemiesDownClearsTheStageSendsItAndLeaves()
 	{
 		StartFirstTurn();
+		// The turn paid its AP in the background.
+		Assert.True(FrameLoop.RunUntil(() => server.users.Count == 1 && server.users[UserLegionData.Get().userId].apNow == 9, 5f));
 		server.users[UserLegionData.Get().userId].exp = 50;
 		foreach (UnitObject unit in Field<List<UnitObject>>("unitList")) if (unit.attribute == UnitObject.ATTRIBUTE_ENEMY) unit.dead();
 		MoveAndWait();
@@ -147,5 +149,47 @@ public class StageEndTests : TestScene
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 30f), "state " + Field<int>("state"));
 		Assert.Equal("SceneQuestSelect", FrameLoop.loadedScene);
 		Assert.Equal(0, server.users[UserLegionData.Get().userId].exp);
+	}
+
+	// The turn's AP is paid in sight (as after a failed payment in the background) with none left
+	// on the server: the not-enough dialog offers recovery.
+	void ApRunsShort()
+	{
+		UserLegionData.Get().userId = "u1";
+		server.users["u1"] = new GameServer.User { id = "u1", apNow = 0 };
+		typeof(GameManager).GetField("payActConnectCounter", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, 1);
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Click("button_start");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("ap_recovery_select_window(Clone)") != null, 30f));
+		Assert.Contains("APが不足しています（消費AP：1）", FrameLoop.ScreenText());
+	}
+
+	[Fact]
+	public void ApShortOffersAnAdvertWhoseRewardRaisesTheApShown()
+	{
+		ApRunsShort();
+		FrameLoop.Click("select_movie");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("ad_movie_select_window(Clone)") != null, 10f));
+		Assert.Contains("動画を最後まで見るとAPが10回復します", FrameLoop.ScreenText());
+		FrameLoop.Click("select_movie");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("message_ok") != null, 30f));
+		Assert.Equal(1, server.users["u1"].adCount);
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f), "state " + Field<int>("state"));
+		Assert.Equal(10, server.users["u1"].apNow);
+		Assert.Contains("label_act  label=\"ACT 10/10\"", FrameLoop.ScreenText());
+	}
+
+	[Fact]
+	public void ApShortPaidWithAGoldBarRefillsTheAp()
+	{
+		ApRunsShort();
+		FrameLoop.Click("select_gold");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("金塊を使って、APを全回復しますか？"), 10f));
+		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f), "state " + Field<int>("state"));
+		Assert.Equal(4, server.users["u1"].charge);
+		Assert.Contains("label_act  label=\"ACT 10/10\"", FrameLoop.ScreenText());
 	}
 }
