@@ -24,4 +24,16 @@ public partial class GameManager : MonoBehaviour
 			setState(STATE_GAMEOVER_GIVEUP_DIALOG);
 		}
 	}
+
+	/// <summary>
+	/// The option window's interrupt: once the player agrees, the stage is saved and the game
+	/// goes back to the title (STATE_DIALOG_INTERRUPT); otherwise the pause ends.
+	/// </summary>
+	private void onButtonInterrupt(GameObject _go)
+	{
+		if(state == STATE_OPTION)
+		{
+			setState(STATE_DIALOG_INTERRUPT);
+		}
+	}
 }

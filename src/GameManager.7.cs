@@ -45,6 +45,7 @@ public partial class GameManager : MonoBehaviour
 		// window first, then GameManager.
 		MyEventListener.Get(uiActWindow.transform.Find("button_option").gameObject).onUp = onButtonOption;
 		MyEventListener.Get(uiActiveBattleWindow.transform.Find("button_wait").gameObject).onUp = onButtonTurnEnd;
+		MyEventListener.Get(uiOptionWindow.transform.Find("button_interrupt").gameObject).onUp += onButtonInterrupt;
 		foreach(MyEventListener tmpListener in uiUnitCommandWindow.GetComponentsInChildren<MyEventListener>(true))
 		{
 			tmpListener.onUp += onUnitCommand;

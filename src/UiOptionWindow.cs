@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 戦場オプション( ポーズ ):再開、リタイア( クエスト選択へ戻る )
+/// 戦場オプション( ポーズ ):再開、リタイア( クエスト選択へ戻る )、中断
 /// </summary>
 public class UiOptionWindow : MonoBehaviour {
 	private UILabel labelTitle;
@@ -12,6 +12,8 @@ public class UiOptionWindow : MonoBehaviour {
 		labelTitle = transform.Find( "label_title" ).GetComponent<UILabel>();
 		setButton( "button_resume", "再開" );
 		buttonRetire = setButton( "button_retire", "リタイア" );
+		// 中断( GameManager が受ける )
+		setButton( "button_interrupt", "中断" );
 	}
 
 	private GameObject setButton( string _name, string _text ) {

@@ -192,4 +192,40 @@ public class StageEndTests : TestScene
 		Assert.Equal(4, server.users["u1"].charge);
 		Assert.Contains("label_act  label=\"ACT 10/10\"", FrameLoop.ScreenText());
 	}
+
+	// The option's interrupt, agreed to, saves the stage into PlayerPrefs (and its file) and goes
+	// back to the title.
+	[Fact]
+	public void InterruptSavesTheStageAsJsonAndLeavesForTheTitle()
+	{
+		StartFirstTurn();
+		FrameLoop.Click("button_option");
+		Click("option_window/button_interrupt");
+		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("message_ok") != null, 5f));
+		Assert.Contains("中断セーブしました", FrameLoop.ScreenText());
+		Newtonsoft.Json.Linq.JObject saved = Newtonsoft.Json.Linq.JObject.Parse(PlayerPrefs.GetString("StageInterruptData"));
+		Assert.Equal(Field<List<UnitObject>>("unitList").Count, (int)saved["unitCounter"]);
+		Assert.NotNull(saved["unit_0"]);
+		Assert.Equal(3, ((Newtonsoft.Json.Linq.JContainer)saved["mapObjectList"]).Count);
+		Assert.Equal(2, (int)saved["trapObjectCount"]);
+		Assert.NotNull(saved["trapObject_1"]);
+		Assert.Equal("TRUE", PlayerPrefs.GetString("StageInterruptFlag"));
+		Assert.NotEmpty(System.IO.Directory.GetFiles(dataPath));
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 10f));
+		Assert.Equal("SceneTitle", FrameLoop.loadedScene);
+	}
+
+	// A save just before a battle (type 1) also holds the battle's data.
+	[Fact]
+	public void SaveBeforeABattleHoldsItsBattleData()
+	{
+		StartFirstTurn();
+		typeof(GameManager).GetMethod("saveInterruptData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, new object[] { 1, false });
+		Newtonsoft.Json.Linq.JObject saved = Newtonsoft.Json.Linq.JObject.Parse(PlayerPrefs.GetString("StageInterruptData"));
+		Assert.Equal(1, (int)saved["interruptTypeFlag"]);
+		Assert.NotNull(saved["battleData"]);
+		Assert.NotNull(saved["damageAttackAll"]);
+	}
 }
