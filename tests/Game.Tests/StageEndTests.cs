@@ -22,6 +22,8 @@ public class StageEndTests : TestScene
 		server.Start();
 		ConnectObject.serverUrl = "http://127.0.0.1:" + port + "/";
 		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		// A rank up that another test's clear left behind.
+		GlobalData.Get().levelUpFlag = 0;
 		StageScene.SetUser();
 		manager = StageScene.Build("1");
 	}
@@ -50,6 +52,8 @@ public class StageEndTests : TestScene
 		Click("unit_list/unit_3");
 		Click("button_start");
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
+		// The turn's AP payment has come back.
+		Assert.True(FrameLoop.RunUntil(() => !Field<bool>("payActFlag"), 10f));
 	}
 
 	// The acting unit walks and waits: its end checks the win and lose conditions.
