@@ -30,6 +30,7 @@ public class StageEndTests : TestScene
 
 	public override void Dispose()
 	{
+		BannerAreaObject.setPause(false);
 		server.Stop();
 		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		base.Dispose();
@@ -231,5 +232,35 @@ public class StageEndTests : TestScene
 		Assert.Equal(1, (int)saved["interruptTypeFlag"]);
 		Assert.NotNull(saved["battleData"]);
 		Assert.NotNull(saved["damageAttackAll"]);
+	}
+
+	static bool Banners()
+	{
+		return FrameLoop.Find("ad_banner_top") != null && FrameLoop.Find("ad_banner_bottom") != null;
+	}
+
+	// The banners stay hidden while the sortie is prepared, show on the map and go when the scene
+	// is left.
+	[Fact]
+	public void BannersHideForTheSortieShowOnTheMapAndGoWithTheScene()
+	{
+		Click("victory_condition(Clone)/bg");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_list/unit_3") != null, 30f));
+		// The sortie pauses them: even a show asked for stays hidden.
+		BannerAreaObject.Get().setBannerActice(true, 0f);
+		FrameLoop.Run(1f);
+		Assert.False(FrameLoop.Find("ad_banner_top") != null || FrameLoop.Find("ad_banner_bottom") != null);
+		Click("unit_list/unit_3");
+		Click("button_start");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
+		Assert.True(FrameLoop.RunUntil(Banners, 5f));
+		FrameLoop.Click("button_option");
+		Click("option_window/button_interrupt");
+		Click("select_yes");
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 10f));
+		Assert.False(BannerAreaObject.checkDraw());
+		FrameLoop.Step(1f / 30f);
+		Assert.Null(FrameLoop.Find("ad_banner_top"));
 	}
 }
