@@ -114,6 +114,20 @@ public class StageEndTests : TestScene
 		return leader;
 	}
 
+	// The leader down when a unit's action ends meets the lose condition: game over, the failure
+	// is sent and the scene leaves.
+	[Fact]
+	public void LeaderDownAtAnActionsEndIsGameOverAndTheFailureIsSent()
+	{
+		StartFirstTurn();
+		Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == 10).dead();
+		MoveAndWait();
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 77, 10f));
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 30f), "state " + Field<int>("state"));
+		Assert.Equal(3, GlobalData.Get().selectStageClearFlag);
+		Assert.Equal("SceneQuestSelect", FrameLoop.loadedScene);
+	}
+
 	[Fact]
 	public void ContinuePaysAGoldBarAndTheFallenLeaderFightsOnInTheSameTurn()
 	{
