@@ -45,10 +45,12 @@ public partial class GameManager : MonoBehaviour
 		// window first, then GameManager.
 		MyEventListener.Get(uiActWindow.transform.Find("button_option").gameObject).onUp = onButtonOption;
 		MyEventListener.Get(uiActiveBattleWindow.transform.Find("button_wait").gameObject).onUp = onButtonTurnEnd;
+		MyEventListener.Get(uiOptionWindow.transform.Find("button_interrupt").gameObject).onUp += onButtonInterrupt;
 		foreach(MyEventListener tmpListener in uiUnitCommandWindow.GetComponentsInChildren<MyEventListener>(true))
 		{
 			tmpListener.onUp += onUnitCommand;
 		}
+		setTurnListener();
 		MyEventListener.Get(uiWeaponChangeWindow.transform.Find("button_ok").gameObject).onUp += onCounterSelect;
 		MyEventListener.Get(uiWeaponChangeWindow.transform.Find("button_cancel").gameObject).onUp += onCounterSelect;
 		setState(STATE_NEXT_SCENE_INIT);
@@ -271,6 +273,8 @@ public partial class GameManager : MonoBehaviour
 		}
 		UnitObject tmpUnit = UnitObject.CreateObject(mapLayerPanel[MAP_LAYER_UNIT], tmpUnitData, UnitObject.ATTRIBUTE_ENEMY, map[_x][_y], map, 1);
 		tmpUnit.autoFlag = true;
+		// What defeating it is worth: one action's experience at its level.
+		tmpUnit.payExp = ExpTableMasterData.Instance.getHealExpTable(tmpSet.level);
 		tmpUnit.readStageDataAi(tmpSet.aiId);
 		tmpUnit.updateAttackRange();
 		UiActiveBattleIcon tmpIcon = uiActiveBattleWindow.createIcon(tmpUnit, 0);
