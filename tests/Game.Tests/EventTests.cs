@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The stage's events through the stage scene: its script, talk scenes, triggers, persuasion and
+// tutorials, driven by touches from the first turn.
+public class EventTests : TestScene
+{
+	GameManager manager;
+
+	public EventTests()
+	{
+		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		StageScene.SetUser();
+		manager = StageScene.Build("1");
+	}
+
+	public override void Dispose()
+	{
+		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
+	T Field<T>(string name)
+	{
+		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+	}
+
+	static void Click(string name)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
+		FrameLoop.Click(name);
+	}
+
+	static string Letter() { return FrameLoop.Find("adv_letter").GetComponent<UILabel>().text; }
+
+	void StartFirstTurn()
+	{
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Click("button_start");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
+	}
+
+	// The first unit walks to (_x, _y) and waits there.
+	UnitObject MoveAndWait(int _x, int _y)
+	{
+		StartFirstTurn();
+		UnitObject unit = Field<UnitObject>("actionUnit");
+		FrameLoop.Click("map_chip_" + _x + "_" + _y);
+		Click("unit_command_window/button_wait");
+		return unit;
+	}
+
+	[Fact]
+	public void ChipTalkSceneOpensItsTutorialThenTapsMoveItOnAndSkipEndsIt()
+	{
+		UnitObject first = MoveAndWait(3, 6);
+		// The reserved tutorial opens as the talk starts and holds the stage until tapped.
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("tutorial_window(Clone)") != null, 10f));
+		Assert.Contains("会話は画面をタッチすると進みます\\nスキップで最後まで飛ばせます", FrameLoop.ScreenText());
+		int held = Field<int>("state");
+		FrameLoop.Run(1f);
+		Assert.Equal(held, Field<int>("state"));
+		FrameLoop.Click("tutorial_next");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("tutorial_window(Clone)") == null, 1f));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82 && FrameLoop.Find("adv_letter") != null, 10f));
+		Assert.Equal("きれいな泉だ", Letter());
+		Assert.Contains("adv_name  label=\"アレン\"", FrameLoop.ScreenText());
+		// On a stage not cleared yet there is no skip: taps play the talk to its end.
+		Assert.Null(FrameLoop.Find("adv_skip"));
+		FrameLoop.Click("adv_touch_area");
+		Assert.True(FrameLoop.RunUntil(() => Letter() == "少し休んでいきましょう", 5f));
+		FrameLoop.Click("adv_touch_area");
+		// The talk ends and the turn goes on to the next unit; the chip's talk is used up.
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.NotEqual(first, Field<UnitObject>("actionUnit"));
+		Assert.Equal(-1, first.getNowMapChip().mapChipAdvEventId);
+		Assert.Contains(3, Field<List<int>>("finishAdvIdList"));
+	}
+
+	[Fact]
+	public void OnAClearedStageSkipEndsTheTalkAtOnce()
+	{
+		typeof(GameManager).GetField("stageClearFlag", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, true);
+		MoveAndWait(3, 6);
+		Click("tutorial_next");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82, 10f));
+		Click("adv_skip");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.Contains(3, Field<List<int>>("finishAdvIdList"));
+	}
+}
