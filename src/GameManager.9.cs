@@ -401,9 +401,8 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Trigger event _triggerEventId, as the stage registered it (triggerEventList), is marked as
-	/// fired. Returns true when it needs frames to finish, and triggerEventId then holds what
-	/// follows in the chain. The registered commands themselves are not carried out yet: each event
-	/// ends its chain at once (triggerEventId -1) without frames.
+	/// fired and its registered token is carried out (runTriggerEvent). Returns true when it needs
+	/// frames to finish, and triggerEventId then holds what follows in the chain (none: -1).
 	/// </summary>
 	private bool exeTriggerEvent(int _triggerEventId)
 	{
@@ -414,7 +413,7 @@ public partial class GameManager : MonoBehaviour
 			return false;
 		}
 		triggerEventFlagList.Add(_triggerEventId);
-		return false;
+		return runTriggerEvent(tmpToken);
 	}
 
 	//======================================================================

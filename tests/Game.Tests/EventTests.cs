@@ -91,4 +91,23 @@ public class EventTests : TestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
 		Assert.Contains(3, Field<List<int>>("finishAdvIdList"));
 	}
+
+	[Fact]
+	public void ChipTriggerPopsItsUnitOnceAndTheTurnGoesOn()
+	{
+		int units = 0;
+		MoveAndWait(4, 6);
+		// Trigger 1 of the chip runs its token: stage unit 5 shows at (6, 6) as map unit 23.
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 97, 10f));
+		units = Field<List<UnitObject>>("unitList").Count;
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		UnitObject pop = Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == 23);
+		Assert.Equal(6, pop.getNowMapChip().posX);
+		Assert.Equal(6, pop.getNowMapChip().posY);
+		Assert.Equal(UnitObject.ATTRIBUTE_ENEMY, pop.attribute);
+		Assert.True(pop.gameObject.activeInHierarchy);
+		Assert.Equal(-1, manager.mapLayerPanel[8].transform.Find("map_chip_4_6").GetComponent<MapChipObject>().mapChipTriggerEventId_1);
+		Assert.Contains(1, Field<List<int>>("triggerEventFlagList"));
+		Assert.Equal(units, Field<List<UnitObject>>("unitList").Count);
+	}
 }

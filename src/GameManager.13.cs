@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// ゲーム管理クラス: トリガーイベントの実行
+/// </summary>
+public partial class GameManager : MonoBehaviour
+{
+	//======================================================================
+	//	トリガーイベント実行
+	//======================================================================
+	/// <summary>
+	/// Carries out the token that the script registered for a trigger event. A unit pop (the
+	/// trigger form of the unit token: x, y, stage unit, map unit id, effect) puts the unit on the
+	/// map and shows it, which takes frames (true). Tokens that only register data (conditions
+	/// and the like) have nothing to run.
+	/// </summary>
+	private bool runTriggerEvent(List<int> _at)
+	{
+		if(_at[0] == STATE_EVENT_UNIT_POP_MOVE)
+		{
+			popUnitObject = loadStageDataUnitObject(_at[3], _at[1], _at[2]);
+			popUnitObject.setAppearWaitFlag(true);
+			mapEventNewUnit = true;
+			popUnitObject.setState(_at[5] == 2 ? UnitObject.STATE_SET_EFFECT_2 : UnitObject.STATE_SET_EFFECT);
+			popUnitObject.setMapUnitId(_at[4]);
+			unitList.Add(popUnitObject);
+			updataUnitSkillParam(false);
+			setState(STATE_EVENT_UNIT_POP_MOVE);
+			return true;
+		}
+		return false;
+	}
+}
