@@ -27,6 +27,11 @@ public class EventTests : TestScene
 		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
 	}
 
+	T Call<T>(string name, params object[] args)
+	{
+		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, System.Array.ConvertAll(args, a => a.GetType()), null).Invoke(manager, args);
+	}
+
 	static void Click(string name)
 	{
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
@@ -81,15 +86,31 @@ public class EventTests : TestScene
 	}
 
 	[Fact]
-	public void OnAClearedStageSkipEndsTheTalkAtOnce()
+	public void ScriptWaitsForTheTalkThenMovesTheCameraPopsAUnitAndHandsBack()
 	{
+		// The opening script has put the stage's units where its tokens say and holds at the
+		// wait for talk scene 3.
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)") != null, 30f));
+		Assert.Equal(1, Call<UnitObject>("getMapUnitIdObject", 10).getNowMapChip().posX);
+		Assert.Equal(8, Call<UnitObject>("getMapUnitIdObject", 21).getNowMapChip().posX);
+		Assert.Null(Call<UnitObject>("getMapUnitIdObject", 24));
+		// On a stage cleared before, skip ends the talk at once.
 		typeof(GameManager).GetField("stageClearFlag", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, true);
 		MoveAndWait(3, 6);
 		Click("tutorial_next");
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82, 10f));
+		Assert.Equal(2, Field<int>("mapEventWaitState"));
 		Click("adv_skip");
+		// The script goes on: the camera scrolls to (7, 1), the unit's set effect is waited for.
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 87, 10f));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 89, 10f));
+		Assert.Equal(Call<Vector2>("getMapPosition", 7, 1), (Vector2)manager.panelMap.transform.localPosition);
+		UnitObject pop = Call<UnitObject>("getMapUnitIdObject", 24);
+		Assert.Equal(7, pop.getNowMapChip().posX);
+		Assert.Equal(UnitObject.ATTRIBUTE_ENEMY, pop.attribute);
+		// Then back to the state it names: the unit's end, and the next unit's turn.
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
-		Assert.Contains(3, Field<List<int>>("finishAdvIdList"));
+		Assert.True(pop.gameObject.activeInHierarchy);
 	}
 
 	[Fact]

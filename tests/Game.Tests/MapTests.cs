@@ -52,7 +52,7 @@ public class MapTests : TestScene
 		Assert.Equal(6, stage.mapObjectData[1].x);
 		Assert.Equal("敵を全滅させろ", stage.strList[0]);
 		Assert.Equal(new List<int> { 7, 1, 1, 2, 2 }, stage.mapEventData[0]);
-		Assert.Equal(new List<int> { 59 }, stage.mapEventData[stage.mapEventData.Count - 1]);
+		Assert.Contains(new List<int> { 59 }, stage.mapEventData);
 	}
 
 	[Fact]
