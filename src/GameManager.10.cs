@@ -118,7 +118,7 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// A command of the unit's command window (UiUnitCommandWindow, after its own handler has
-	/// taken the choice): attack, wait, items, heal, exchange and the action order lead to their
+	/// taken the choice): attack, wait, items, persuasion, heal, exchange and the action order lead to their
 	/// states; the rest belong to the player's turn still to come.
 	/// </summary>
 	private void onUnitCommand(GameObject _go)
@@ -138,6 +138,9 @@ public partial class GameManager : MonoBehaviour
 		case 2:
 			setBackState(STATE_COMMAND_ATTACK);
 			setState(STATE_ITEM_LIST);
+			break;
+		case 6:
+			setState(STATE_EVENT_PERSUASION_WINDOW);
 			break;
 		case 8:
 			setState(STATE_UNIT_HEAL_SELECT);

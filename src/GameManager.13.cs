@@ -31,4 +31,32 @@ public partial class GameManager : MonoBehaviour
 		}
 		return false;
 	}
+
+	//======================================================================
+	//	説得
+	//======================================================================
+	/// <summary>
+	/// The persuasion window's choice (after its own handler has taken it): persuade pays the
+	/// amount through the server first when the persuasion costs one, then the persuasion
+	/// starts; stop goes back to the command window.
+	/// </summary>
+	private void onPersuasionButton(GameObject _go)
+	{
+		if(state != STATE_EVENT_PERSUASION_WINDOW)
+		{
+			return;
+		}
+		if(uiPersuasionWindow.getSelectButton() != 0)
+		{
+			setState(STATE_COMMAND_ATTACK);
+		}
+		else if(0 < uiPersuasionWindow.persuationMoney)
+		{
+			setState(STATE_CONNECT_PERSUATION_GOLD_USE);
+		}
+		else
+		{
+			setState(STATE_EVENT_PERSUASION_START);
+		}
+	}
 }

@@ -49,6 +49,10 @@ public partial class GameManager : MonoBehaviour
 		{
 			tmpListener.onUp += onUnitCommand;
 		}
+		foreach(MyEventListener tmpListener in uiPersuasionWindow.GetComponentsInChildren<MyEventListener>(true))
+		{
+			tmpListener.onUp += onPersuasionButton;
+		}
 		setState(STATE_NEXT_SCENE_INIT);
 	}
 

@@ -70,7 +70,7 @@ public class EventTests : TestScene
 		Assert.Equal(held, Field<int>("state"));
 		FrameLoop.Click("tutorial_next");
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("tutorial_window(Clone)") == null, 1f));
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82 && FrameLoop.Find("adv_letter") != null, 10f));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82 && FrameLoop.Find("adv_letter") != null, 10f), "state " + Field<int>("state"));
 		Assert.Equal("きれいな泉だ", Letter());
 		Assert.Contains("adv_name  label=\"アレン\"", FrameLoop.ScreenText());
 		// On a stage not cleared yet there is no skip: taps play the talk to its end.
@@ -130,5 +130,80 @@ public class EventTests : TestScene
 		Assert.Equal(-1, manager.mapLayerPanel[8].transform.Find("map_chip_4_6").GetComponent<MapChipObject>().mapChipTriggerEventId_1);
 		Assert.Contains(1, Field<List<int>>("triggerEventFlagList"));
 		Assert.Equal(units, Field<List<UnitObject>>("unitList").Count);
+	}
+
+	// Enemy 21, whom アレン may persuade, is brought next to (3, 5) before the first turn; アレン
+	// walks there, chooses persuasion and sees the window with the chance. _hit draws the lot.
+	UnitObject OpenPersuasion(bool _hit)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)") != null, 30f));
+		UnitObject enemy = Call<UnitObject>("getMapUnitIdObject", 21);
+		enemy.deleteUnitObject();
+		enemy.initMapChip(Field<List<List<MapChipObject>>>("map"), Field<List<List<MapChipObject>>>("map")[4][5]);
+		StartFirstTurn();
+		FrameLoop.Click("map_chip_3_5");
+		Click("unit_command_window/button_persuasion");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("persuasion_window") != null, 5f));
+		Assert.Equal(102, Field<int>("state"));
+		manager.uiPersuasionWindow.lotAmount = _hit ? 0 : 99;
+		manager.uiPersuasionWindow.lotAmountHitPoint = 0;
+		return enemy;
+	}
+
+	// The stage's first talk also opens the reserved tutorial.
+	void TapTalkToItsEnd()
+	{
+		Click("tutorial_next");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82 && FrameLoop.Find("adv_letter") != null, 10f), "state " + Field<int>("state"));
+		for (int i = 0; i < 10 && Field<int>("state") == 82; i++)
+		{
+			FrameLoop.Click("adv_touch_area");
+			FrameLoop.Run(1f);
+		}
+		Assert.NotEqual(82, Field<int>("state"));
+	}
+
+	[Fact]
+	public void PersuasionThatHitsPlaysItsSceneAndTheEnemyJoins()
+	{
+		UnitObject enemy = OpenPersuasion(true);
+		Assert.Contains("label_title  label=\"" + enemy.getParamName() + "を説得しますか？\"", FrameLoop.ScreenText());
+		Assert.Contains("label_percent  label=\"成功率 ", FrameLoop.ScreenText());
+		FrameLoop.Click("button_ok");
+		// Success plays scene 1 of the script, then tells that the enemy joined.
+		TapTalkToItsEnd();
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 104, 10f));
+		Assert.Contains(1, Field<List<int>>("finishAdvIdList"));
+		Assert.Contains(enemy.getParamName() + "が\\n仲間になった", FrameLoop.ScreenText());
+		Assert.Equal(UnitObject.ATTRIBUTE_ALLY, enemy.attribute);
+		Assert.False(enemy.checkPersuasionEvent());
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+	}
+
+	[Fact]
+	public void PersuasionThatMissesPlaysTheFailureSceneAndCanBeTriedAgain()
+	{
+		UnitObject enemy = OpenPersuasion(false);
+		FrameLoop.Click("button_ok");
+		TapTalkToItsEnd();
+		Assert.Contains(2, Field<List<int>>("finishAdvIdList"));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 107, 10f));
+		Assert.Contains(enemy.getParamName() + "の\\n説得に失敗した", FrameLoop.ScreenText());
+		Assert.Equal(UnitObject.ATTRIBUTE_ENEMY, enemy.attribute);
+		Assert.True(enemy.checkPersuasionEvent());
+		Assert.Equal(1, enemy.getPersuasionEvent(1).persuasionCounter);
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+	}
+
+	[Fact]
+	public void StopInThePersuasionWindowGoesBackToTheCommands()
+	{
+		OpenPersuasion(true);
+		FrameLoop.Click("button_cancel");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 16, 5f));
+		Assert.Null(FrameLoop.Find("persuasion_window"));
+		Assert.NotNull(FrameLoop.Find("unit_command_window/button_persuasion"));
 	}
 }
