@@ -122,8 +122,8 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// A command of the unit's command window (UiUnitCommandWindow, after its own handler has
-	/// taken the choice): attack, wait, items, heal, treatment, exchange, the chest and the action
-	/// order (act, change, back) lead to their states.
+	/// taken the choice): attack, wait, items, persuasion, heal, treatment, exchange, the chest and the
+	/// action order (act, change, back) lead to their states.
 	/// </summary>
 	private void onUnitCommand(GameObject _go)
 	{
@@ -142,6 +142,9 @@ public partial class GameManager : MonoBehaviour
 		case 2:
 			setBackState(STATE_COMMAND_ATTACK);
 			setState(STATE_ITEM_LIST);
+			break;
+		case 6:
+			setState(STATE_EVENT_PERSUASION_WINDOW);
 			break;
 		case 8:
 		case 9:

@@ -53,6 +53,10 @@ public partial class GameManager : MonoBehaviour
 		setTurnListener();
 		MyEventListener.Get(uiWeaponChangeWindow.transform.Find("button_ok").gameObject).onUp += onCounterSelect;
 		MyEventListener.Get(uiWeaponChangeWindow.transform.Find("button_cancel").gameObject).onUp += onCounterSelect;
+		foreach(MyEventListener tmpListener in uiPersuasionWindow.GetComponentsInChildren<MyEventListener>(true))
+		{
+			tmpListener.onUp += onPersuasionButton;
+		}
 		setState(STATE_NEXT_SCENE_INIT);
 	}
 

@@ -1,0 +1,162 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The stage's events through the stage scene: its script, talk scenes, triggers, persuasion and
+// tutorials, driven by touches from the first turn.
+public class EventTests : TestScene
+{
+	GameManager manager;
+
+	public EventTests()
+	{
+		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		StageScene.SetUser();
+		manager = StageScene.Build("1");
+	}
+
+	public override void Dispose()
+	{
+		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
+	T Field<T>(string name)
+	{
+		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+	}
+
+	T Call<T>(string name, params object[] args)
+	{
+		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, System.Array.ConvertAll(args, a => a.GetType()), null).Invoke(manager, args);
+	}
+
+	static void Click(string name)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
+		FrameLoop.Click(name);
+	}
+
+	static string Letter() { return FrameLoop.Find("adv_letter").GetComponent<UILabel>().text; }
+
+	void StartFirstTurn()
+	{
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Click("button_start");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
+	}
+
+	// The first unit walks to (_x, _y) and waits there.
+	UnitObject MoveAndWait(int _x, int _y)
+	{
+		StartFirstTurn();
+		UnitObject unit = Field<UnitObject>("actionUnit");
+		FrameLoop.Click("map_chip_" + _x + "_" + _y);
+		Click("unit_command_window/button_wait");
+		return unit;
+	}
+
+	[Fact]
+	public void ChipTalkSceneOpensItsTutorialThenTapsMoveItOnAndSkipEndsIt()
+	{
+		UnitObject first = MoveAndWait(3, 6);
+		// The reserved tutorial opens as the talk starts and holds the stage until tapped.
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("tutorial_window(Clone)") != null, 10f));
+		Assert.Contains("会話は画面をタッチすると進みます\\nスキップで最後まで飛ばせます", FrameLoop.ScreenText());
+		int held = Field<int>("state");
+		FrameLoop.Run(1f);
+		Assert.Equal(held, Field<int>("state"));
+		FrameLoop.Click("tutorial_next");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("tutorial_window(Clone)") == null, 1f));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82 && FrameLoop.Find("adv_letter") != null, 10f), "state " + Field<int>("state"));
+		Assert.Equal("きれいな泉だ", Letter());
+		Assert.Contains("adv_name  label=\"アレン\"", FrameLoop.ScreenText());
+		// On a stage not cleared yet there is no skip: taps play the talk to its end.
+		Assert.Null(FrameLoop.Find("adv_skip"));
+		FrameLoop.Click("adv_touch_area");
+		Assert.True(FrameLoop.RunUntil(() => Letter() == "少し休んでいきましょう", 5f));
+		FrameLoop.Click("adv_touch_area");
+		// The talk ends and the turn goes on to the next unit; the chip's talk is used up.
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.NotEqual(first, Field<UnitObject>("actionUnit"));
+		Assert.Equal(-1, first.getNowMapChip().mapChipAdvEventId);
+		Assert.Contains(3, Field<List<int>>("finishAdvIdList"));
+	}
+
+	// Enemy 21, whom アレン may persuade, is brought next to (3, 5) before the first turn; アレン
+	// walks there, chooses persuasion and sees the window with the chance. _hit draws the lot.
+	UnitObject OpenPersuasion(bool _hit)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)") != null, 30f));
+		UnitObject enemy = Call<UnitObject>("getMapUnitIdObject", 21);
+		enemy.deleteUnitObject();
+		enemy.initMapChip(Field<List<List<MapChipObject>>>("map"), Field<List<List<MapChipObject>>>("map")[4][5]);
+		StartFirstTurn();
+		FrameLoop.Click("map_chip_3_5");
+		Click("unit_command_window/button_persuasion");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("persuasion_window") != null, 5f));
+		Assert.Equal(102, Field<int>("state"));
+		manager.uiPersuasionWindow.lotAmount = _hit ? 0 : 99;
+		manager.uiPersuasionWindow.lotAmountHitPoint = 0;
+		return enemy;
+	}
+
+	// The stage's first talk also opens the reserved tutorial.
+	void TapTalkToItsEnd()
+	{
+		Click("tutorial_next");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82 && FrameLoop.Find("adv_letter") != null, 10f), "state " + Field<int>("state"));
+		for (int i = 0; i < 10 && Field<int>("state") == 82; i++)
+		{
+			FrameLoop.Click("adv_touch_area");
+			FrameLoop.Run(1f);
+		}
+		Assert.NotEqual(82, Field<int>("state"));
+	}
+
+	[Fact]
+	public void PersuasionThatHitsPlaysItsSceneAndTheEnemyJoins()
+	{
+		UnitObject enemy = OpenPersuasion(true);
+		Assert.Contains("label_title  label=\"" + enemy.getParamName() + "を説得しますか？\"", FrameLoop.ScreenText());
+		Assert.Contains("label_percent  label=\"成功率 ", FrameLoop.ScreenText());
+		FrameLoop.Click("button_ok");
+		// Success plays scene 1 of the script, then tells that the enemy joined.
+		TapTalkToItsEnd();
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 104, 10f));
+		Assert.Contains(1, Field<List<int>>("finishAdvIdList"));
+		Assert.Contains(enemy.getParamName() + "が\\n仲間になった", FrameLoop.ScreenText());
+		Assert.Equal(UnitObject.ATTRIBUTE_ALLY, enemy.attribute);
+		Assert.False(enemy.checkPersuasionEvent());
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+	}
+
+	[Fact]
+	public void PersuasionThatMissesPlaysTheFailureSceneAndCanBeTriedAgain()
+	{
+		UnitObject enemy = OpenPersuasion(false);
+		FrameLoop.Click("button_ok");
+		TapTalkToItsEnd();
+		Assert.Contains(2, Field<List<int>>("finishAdvIdList"));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 107, 10f));
+		Assert.Contains(enemy.getParamName() + "の\\n説得に失敗した", FrameLoop.ScreenText());
+		Assert.Equal(UnitObject.ATTRIBUTE_ENEMY, enemy.attribute);
+		Assert.True(enemy.checkPersuasionEvent());
+		Assert.Equal(1, enemy.getPersuasionEvent(1).persuasionCounter);
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+	}
+
+	[Fact]
+	public void StopInThePersuasionWindowGoesBackToTheCommands()
+	{
+		OpenPersuasion(true);
+		FrameLoop.Click("button_cancel");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 16, 5f));
+		Assert.Null(FrameLoop.Find("persuasion_window"));
+		Assert.NotNull(FrameLoop.Find("unit_command_window/button_persuasion"));
+	}
+}
