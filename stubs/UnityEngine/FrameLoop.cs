@@ -30,7 +30,7 @@ namespace UnityEngine
 			Time.time = 0f;
 			Time.deltaTime = 0f;
 			Time.frameCount = 0;
-			PlayerPrefs.DeleteAll();
+			PlayerPrefs.Reload();
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); }

@@ -59,7 +59,8 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { values = null; }
+		// A new scene reads the keys anew from the save folder.
+		internal static void Reload() { values = null; }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
