@@ -15,7 +15,7 @@ public class QuestMainMasterData {
 		get {
 			if( instance == null ) {
 				instance = new QuestMainMasterData();
-				instance.Load();
+				instance.Load( "questMainData.txt" );
 			}
 			return instance;
 		}
@@ -31,9 +31,9 @@ public class QuestMainMasterData {
 	/// <summary>
 	/// 読み込み
 	/// </summary>
-	private void Load() {
+	protected void Load( string _fileName ) {
 		sectionList = new List<SectionData>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "questMainData.txt" );
+		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( _fileName );
 		if( file == null ) return;
 		StringReader reader = new StringReader( file.text );
 		string line;

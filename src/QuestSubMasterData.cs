@@ -1,59 +1,18 @@
-using UnityEngine;
-using System.Collections.Generic;
-using System.IO;
-
 /// <summary>
 /// サブクエスト( 章・節 )
-/// Each row of questSubData.txt is a section: id, chapter id, stage id, name.
+/// Rows of questSubData.txt, in the form of the main quest's.
 /// </summary>
-public class QuestSubMasterData {
+public class QuestSubMasterData : QuestMainMasterData {
 
 	private static QuestSubMasterData instance;
-	private List<SectionData> sectionList;
 
-	public static QuestSubMasterData Get {
+	public static new QuestSubMasterData Get {
 		get {
 			if( instance == null ) {
 				instance = new QuestSubMasterData();
-				instance.Load();
+				instance.Load( "questSubData.txt" );
 			}
 			return instance;
 		}
-	}
-
-	public class SectionData {
-		public int id;
-		public int chapterId;
-		public int stageId;
-		public string name;
-	}
-
-	/// <summary>
-	/// 読み込み
-	/// </summary>
-	private void Load() {
-		sectionList = new List<SectionData>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "questSubData.txt" );
-		if( file == null ) return;
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null ) {
-			if( line.Length == 0 ) break;
-			string[] values = line.Split( ',' );
-			SectionData data = new SectionData();
-			data.id = int.Parse( values[0] );
-			data.chapterId = int.Parse( values[1] );
-			data.stageId = int.Parse( values[2] );
-			data.name = values[3];
-			sectionList.Add( data );
-		}
-		reader.Close();
-	}
-
-	/// <summary>
-	/// ステージIDの節、無ければnull
-	/// </summary>
-	public SectionData GetSectionData( int _stageId ) {
-		return sectionList.Find( s => s.stageId == _stageId );
 	}
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		public Vector3 center;
 	}
 	public class Collider2D : Collider { }
 	public class BoxCollider2D : Collider2D
@@ -41,7 +40,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f;
 		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 	}
 

@@ -285,6 +285,5 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return (float)Environment.TickCount64 / 1000f; } }
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 			if (obj == null) return;
 			FrameLoop.ScheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { if (obj != null) FrameLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static T FindObjectOfType<T>() where T : Object

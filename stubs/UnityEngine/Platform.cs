@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static bool isDebugBuild = true;
 		public static readonly List<string> log = new List<string>();
 		public static void Log(object message) { log.Add(Convert.ToString(message)); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 	}
 
@@ -49,13 +48,8 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-		public static void SetFloat(string key, float value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-		}
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }

@@ -72,7 +72,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-		public void Translate(Vector3 v) { localPosition += v; }
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
@@ -95,15 +94,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray()) child.SetParent(null);
-		}
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true;
-			return false;
-		}
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public string path { get { return parentValue == null ? gameObject.name : parentValue.path + "/" + gameObject.name; } }
