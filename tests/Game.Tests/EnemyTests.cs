@@ -6,34 +6,8 @@ using Xunit;
 
 // The other sides' turns on the shipped stage, played from the first turn with every player unit
 // waiting: the enemies' AI, the reborn groups and the map's devices.
-public class EnemyTests : TestScene
+public class EnemyTests : StageTestScene
 {
-	GameManager manager;
-
-	public EnemyTests()
-	{
-		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		StageScene.SetUser();
-		manager = StageScene.Build("1");
-	}
-
-	public override void Dispose()
-	{
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
-
-	T Field<T>(string name)
-	{
-		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-	}
-
-	static void Click(string name)
-	{
-		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
-		FrameLoop.Click(name);
-	}
-
 	UnitObject Unit(int mapUnitId)
 	{
 		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == mapUnitId);

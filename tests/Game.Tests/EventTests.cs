@@ -5,37 +5,11 @@ using Xunit;
 
 // The stage's events through the stage scene: its script, talk scenes, triggers, persuasion and
 // tutorials, driven by touches from the first turn.
-public class EventTests : TestScene
+public class EventTests : StageTestScene
 {
-	GameManager manager;
-
-	public EventTests()
-	{
-		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		StageScene.SetUser();
-		manager = StageScene.Build("1");
-	}
-
-	public override void Dispose()
-	{
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
-
-	T Field<T>(string name)
-	{
-		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-	}
-
 	T Call<T>(string name, params object[] args)
 	{
 		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, System.Array.ConvertAll(args, a => a.GetType()), null).Invoke(manager, args);
-	}
-
-	static void Click(string name)
-	{
-		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
-		FrameLoop.Click(name);
 	}
 
 	static string Letter() { return FrameLoop.Find("adv_letter").GetComponent<UILabel>().text; }

@@ -6,38 +6,11 @@ using Xunit;
 
 // The stage scene as the start builds it: the shipped stage loads, its script runs to the sortie,
 // and the first turn begins; driven by touches.
-public class StageTests : TestScene
+public class StageTests : StageTestScene
 {
-	GameManager manager;
-
-	public StageTests()
-	{
-		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		StageScene.SetUser();
-		manager = StageScene.Build("1");
-	}
-
-	public override void Dispose()
-	{
-		// The skill table is a singleton that other tests expect unloaded.
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
-
-	T Field<T>(string name)
-	{
-		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-	}
-
 	T Call<T>(string name)
 	{
 		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new System.Type[0], null).Invoke(manager, null);
-	}
-
-	static void Click(string name)
-	{
-		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
-		FrameLoop.Click(name);
 	}
 
 	// The victory conditions, then the sortie of the user's third unit (the script brings the

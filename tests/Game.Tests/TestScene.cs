@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,5 +21,36 @@ public abstract class TestScene : IDisposable
 	{
 		FrameLoop.Reset();
 		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+	}
+}
+
+// The stage scene as the start builds it, for a new user, on the shipped stage 1.
+public abstract class StageTestScene : TestScene
+{
+	protected GameManager manager;
+
+	protected StageTestScene()
+	{
+		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		StageScene.SetUser();
+		manager = StageScene.Build("1");
+	}
+
+	public override void Dispose()
+	{
+		// The skill table is a singleton that other tests expect unloaded.
+		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
+	protected T Field<T>(string name)
+	{
+		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+	}
+
+	protected static void Click(string name)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
+		FrameLoop.Click(name);
 	}
 }

@@ -5,34 +5,8 @@ using UnityEngine;
 using Xunit;
 
 // The player's turn on the shipped stage, from a touch through GameManager's own states.
-public class TurnTests : TestScene
+public class TurnTests : StageTestScene
 {
-	GameManager manager;
-
-	public TurnTests()
-	{
-		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		StageScene.SetUser();
-		manager = StageScene.Build("1");
-	}
-
-	public override void Dispose()
-	{
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
-
-	T Field<T>(string name)
-	{
-		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-	}
-
-	static void Click(string name)
-	{
-		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
-		FrameLoop.Click(name);
-	}
-
 	bool WaitState(int state, float seconds = 30f)
 	{
 		return FrameLoop.RunUntil(() => Field<int>("state") == state, seconds);
