@@ -12,14 +12,7 @@ public class ConnectObjectTests : TestScene
 
 	public ConnectObjectTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		server = new GameServer.Server(port);
-		server.Start();
-		ConnectObject.serverUrl = "http://127.0.0.1:" + port + "/";
-		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		server = StartServer();
 	}
 
 	public override void Dispose()

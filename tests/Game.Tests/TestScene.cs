@@ -17,6 +17,20 @@ public abstract class TestScene : IDisposable
 		FrameLoop.Reset();
 	}
 
+	// The server stand-in on a free loopback port, the game's setting pointed at it, and a new user.
+	protected static GameServer.Server StartServer()
+	{
+		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		GameServer.Server server = new GameServer.Server(port);
+		server.Start();
+		ConnectObject.serverUrl = "http://127.0.0.1:" + port + "/";
+		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		return server;
+	}
+
 	public virtual void Dispose()
 	{
 		FrameLoop.Reset();
