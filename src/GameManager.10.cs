@@ -122,8 +122,8 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// A command of the unit's command window (UiUnitCommandWindow, after its own handler has
-	/// taken the choice): attack, wait, items, persuasion, heal, treatment, exchange, the chest and the
-	/// action order (act, change, back) lead to their states.
+	/// taken the choice): attack, wait, items, talk, persuasion, heal, treatment, exchange, the chest, the
+	/// action order (act, change, back) and the stairs or NEXT lead to their states.
 	/// </summary>
 	private void onUnitCommand(GameObject _go)
 	{
@@ -143,6 +143,9 @@ public partial class GameManager : MonoBehaviour
 			setBackState(STATE_COMMAND_ATTACK);
 			setState(STATE_ITEM_LIST);
 			break;
+		case 5:
+			startTalk();
+			break;
 		case 6:
 			setState(STATE_EVENT_PERSUASION_WINDOW);
 			break;
@@ -159,6 +162,11 @@ public partial class GameManager : MonoBehaviour
 			break;
 		case 12:
 			setState(STATE_COMMAND_ACTION_ORDER);
+			break;
+		case 13:
+		case 14:
+			setBackState(STATE_COMMAND_ATTACK);
+			setState(STATE_EVENT_DIALOG_STAGE_CONTINUE_1);
 			break;
 		case 17:
 			changeActionOrder();

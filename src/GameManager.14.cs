@@ -36,4 +36,43 @@ public partial class GameManager : MonoBehaviour
 			setState(STATE_DIALOG_INTERRUPT);
 		}
 	}
+
+	/// <summary>
+	/// The unit the talk command talks to (the one whose talk the command window offered).
+	/// </summary>
+	UnitObject talkTargetUnit;
+
+	/// <summary>
+	/// The talk command: the talk scene plays and the unit's action ends; the talk the stage asks
+	/// for (its unit to its map unit) meets the win condition.
+	/// </summary>
+	private void startTalk()
+	{
+		if(actionUnit.checkUnitId(winConditionTalkUnitId) == true && talkTargetUnit.getMapUnitId() == winConditionTalkTargetMapUnitId)
+		{
+			winConditionTalkFlag = true;
+		}
+		advId = talkAdvId;
+		mapEventFinishState = STATE_UNIT_END;
+		setBackState(STATE_UNIT_END);
+		setState(STATE_EVENT_ADV_LOAD);
+	}
+
+	/// <summary>
+	/// The stairs (or NEXT) window's choice: going on reaches the step (the win condition) and ends
+	/// the unit's action; staying goes back to where the window was opened from.
+	/// </summary>
+	private void onSelectNextStage(int _select)
+	{
+		int tmpBackState = getBackState();
+		if(_select == 0)
+		{
+			winStepFlag = true;
+			setState(STATE_UNIT_END);
+		}
+		else
+		{
+			setState(tmpBackState);
+		}
+	}
 }

@@ -864,6 +864,7 @@ public partial class GameManager : MonoBehaviour
 				if (0 <= talkId)
 				{
 					talkAdvId = talkId;
+					talkTargetUnit = adjacentUnitList[i];
 					showTalk = true;
 					commandCount++;
 					break;
@@ -4367,7 +4368,7 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if (state == STATE_EVENT_DIALOG_STAGE_CONTINUE_1)
 		{
-			uiSelectNextStageWindow = UiSelectNextStageWindow.CreateObject(GlobalData.Get().uiPanel.gameObject, null);
+			uiSelectNextStageWindow = UiSelectNextStageWindow.CreateObject(GlobalData.Get().uiPanel.gameObject, onSelectNextStage);
 			uiSelectNextStageWindow.open(winStepType);
 			if (fade.checkFadeIn())
 			{
@@ -4677,6 +4678,7 @@ public partial class GameManager : MonoBehaviour
 			ConnectObject.record_1 = continueStageCounter;
 			ConnectObject.record_2 = clearTurn;
 			ConnectObject.record_3 = 0;
+			ConnectObject.exec_item_use_turn_num = clearTurn;
 			connectObject = ConnectObject.createObject(base.gameObject, 5, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_CONTINUE)

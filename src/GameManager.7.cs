@@ -81,6 +81,7 @@ public partial class GameManager : MonoBehaviour
 				}
 				else
 				{
+					mapEventSkipDeadUnit(unitList[i]);
 					unitList[i].destroyAll();
 				}
 			}

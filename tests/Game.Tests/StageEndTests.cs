@@ -86,6 +86,21 @@ public class StageEndTests : TestScene
 		Assert.Equal("SceneQuestSelect", FrameLoop.loadedScene);
 	}
 
+	// Stage 1's turn limit (10) reached at a turn's end is game over: the failure is sent.
+	[Fact]
+	public void TheLastTurnsEndIsGameOverAndTheFailureIsSent()
+	{
+		StartFirstTurn();
+		typeof(GameManager).GetField("turn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, 10);
+		FrameLoop.Click("active_battle_window/button_wait");
+		Click("select_yes");
+		Click("ui_battle_dead_window");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 77, 30f), "state " + Field<int>("state"));
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 30f), "state " + Field<int>("state"));
+		Assert.Equal(3, GlobalData.Get().selectStageClearFlag);
+		Assert.Equal(0, server.users[UserLegionData.Get().userId].exp);
+	}
+
 	void SetState(int state)
 	{
 		typeof(GameManager).GetMethod("setState").Invoke(manager, new object[] { state });
@@ -269,5 +284,164 @@ public class StageEndTests : TestScene
 		Assert.False(BannerAreaObject.checkDraw());
 		FrameLoop.Step(1f / 30f);
 		Assert.Null(FrameLoop.Find("ad_banner_top"));
+	}
+}
+
+// The other win and lose conditions, each on the stage that holds it (stage 4: a place, a talk, an
+// item, turns; stage 3: stairs that lead on to stage 4).
+public class StageConditionTests : TestScene
+{
+	readonly GameServer.Server server;
+	GameManager manager;
+	string conditionText;
+
+	public StageConditionTests()
+	{
+		server = StartServer();
+		GlobalData.Get().levelUpFlag = 0;
+		StageScene.SetUser();
+	}
+
+	public override void Dispose()
+	{
+		server.Stop();
+		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		base.Dispose();
+	}
+
+	T Field<T>(string name)
+	{
+		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+	}
+
+	static void Click(string name)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
+		FrameLoop.Click(name);
+	}
+
+	void StartFirstTurn(string stage)
+	{
+		manager = StageScene.Build(stage);
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)/bg") != null, 30f));
+		conditionText = FrameLoop.ScreenText();
+		FrameLoop.Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Click("button_start");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && !Field<bool>("payActFlag"), 30f));
+	}
+
+	UnitObject Allen()
+	{
+		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == 10);
+	}
+
+	// The clear: its request carries the clear turn (the server's exp: 100 less 5 a turn) and the
+	// reward window shows.
+	void Cleared(int clearTurn)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("stage_clear_reward_window(Clone)") != null, 30f), "state " + Field<int>("state"));
+		Assert.Equal(100 - clearTurn * 5, server.users[UserLegionData.Get().userId].exp);
+	}
+
+	[Fact]
+	public void AnAllyOnTheWinPanelClearsTheStage()
+	{
+		StartFirstTurn("4");
+		Assert.Contains("・味方が勝利パネルに到達する", conditionText);
+		Assert.Same(Allen(), Field<UnitObject>("actionUnit"));
+		FrameLoop.Click("map_chip_3_1");
+		Click("unit_command_window/button_wait");
+		Cleared(1);
+	}
+
+	[Fact]
+	public void TheTalkTheStageAsksForClearsItAfterItsScene()
+	{
+		StartFirstTurn("4");
+		FrameLoop.Click("map_chip_4_2");
+		Click("unit_command_window/button_talk");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("話がある"), 10f));
+		FrameLoop.Click("adv_touch_area");
+		Cleared(1);
+	}
+
+	[Fact]
+	public void TheItemGatheredFromAChestClearsTheStage()
+	{
+		StartFirstTurn("4");
+		FrameLoop.Click("map_chip_2_3");
+		Click("unit_command_window/button_chest");
+		Click("item_get_window(Clone)/bg");
+		Cleared(1);
+		Assert.Equal(1, Field<List<int>>("winConditionItemCounter")[0]);
+	}
+
+	void EndTurn()
+	{
+		FrameLoop.Click("active_battle_window/button_wait");
+		Click("select_yes");
+	}
+
+	// Two turns survived: the first turn's end counts one left, the second's clears.
+	[Fact]
+	public void TurnsSurvivedClearTheStageAtTheLastTurnsEnd()
+	{
+		StartFirstTurn("4");
+		Assert.Contains("・2ターン経過する", conditionText);
+		EndTurn();
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("勝利まで\\n残り1ターン"), 30f));
+		Click("message_ok");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<int>("turn") == 2 && !Field<bool>("payActFlag"), 30f));
+		EndTurn();
+		Cleared(2);
+	}
+
+	// No ally left standing when a unit's action ends: game over, the failure is sent.
+	[Fact]
+	public void AllAlliesDownIsGameOver()
+	{
+		StartFirstTurn("4");
+		foreach (UnitObject unit in Field<List<UnitObject>>("unitList")) if (unit.attribute == UnitObject.ATTRIBUTE_ALLY) unit.dead();
+		EndTurn();
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 77, 30f), "state " + Field<int>("state"));
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 30f), "state " + Field<int>("state"));
+		Assert.Equal(3, GlobalData.Get().selectStageClearFlag);
+		Assert.Equal(0, server.users[UserLegionData.Get().userId].exp);
+	}
+
+	// Stairs: the step command offers to go on; going on clears the stage (sent), and the linked
+	// stage 4 loads in the same scene with the unit brought along.
+	[Fact]
+	public void StairsOfferTheNextStageWhichLoadsWithTheUnitBroughtAlong()
+	{
+		StartFirstTurn("3");
+		UnitObject unit = Field<UnitObject>("actionUnit");
+		FrameLoop.Click("map_chip_3_1");
+		Click("unit_command_window/button_step");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("階段を進みますか？"), 10f));
+		Click("select_next_stage_window(Clone)/button_yes");
+		Assert.True(FrameLoop.RunUntil(() => GlobalData.Get().selectStageDataId == "4", 30f), "state " + Field<int>("state"));
+		Assert.Equal(95, server.users[UserLegionData.Get().userId].exp);
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)/bg") != null, 30f));
+		FrameLoop.Click("victory_condition(Clone)/bg");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f), "state " + Field<int>("state"));
+		Assert.Contains(unit, Field<List<UnitObject>>("unitList"));
+		Assert.Equal(1, unit.getNowMapChip().posX);
+		Assert.Equal(1, unit.getNowMapChip().posY);
+		Assert.Null(FrameLoop.loadedScene);
+	}
+
+	// Staying at the stairs goes back to the unit's commands; the stage goes on.
+	[Fact]
+	public void StayingAtTheStairsGoesBackToTheCommands()
+	{
+		StartFirstTurn("3");
+		FrameLoop.Click("map_chip_3_1");
+		Click("unit_command_window/button_step");
+		Click("select_next_stage_window(Clone)/button_no");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_command_window/button_step") != null, 10f));
+		Assert.False(Field<bool>("winStepFlag"));
+		Assert.Equal("3", GlobalData.Get().selectStageDataId);
 	}
 }
