@@ -114,7 +114,7 @@ public static class StageScene
 	public static Func<bool> Start()
 	{
 		SetUser();
-		Build("1");
+		Build(Environment.GetEnvironmentVariable("GAME_STAGE") ?? "1");
 		return () => false;
 	}
 }
