@@ -35,6 +35,7 @@ public static class StageScene
 		GlobalData.Get().selectStageDataId = stageDataId;
 		GlobalData.Get().selectQuestTypeId = 0;
 		GlobalData.Get().selectStageId = 1;
+		GlobalData.Get().quest_select_section_clear_flag = 0;
 		new GameObject("sound_manager").AddComponent<SoundManager>();
 		GameObject root = new GameObject("ui_root");
 		GlobalData.Get().uiPanel = root.AddComponent<UIPanel>();

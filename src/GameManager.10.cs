@@ -53,6 +53,7 @@ public partial class GameManager : MonoBehaviour
 		}
 		else
 		{
+			touchPersuasionTarget(tmpUnit);
 			touchTurn(tmpUnit);
 		}
 	}
@@ -144,7 +145,11 @@ public partial class GameManager : MonoBehaviour
 			setState(STATE_ITEM_LIST);
 			break;
 		case 6:
-			setState(STATE_EVENT_PERSUASION_WINDOW);
+			setState(1 < persuasionUnitList.Count ? STATE_EVENT_PERSUASION_SELECT_TARGET : STATE_EVENT_PERSUASION_WINDOW);
+			break;
+		case 7:
+		case 15:
+			runCommandTrigger(uiUnitCommandWindow.getSelectButton() == 7 ? callTriggerEventId : examineTriggerEventId);
 			break;
 		case 8:
 		case 9:

@@ -10,10 +10,13 @@ public partial class GameManager : MonoBehaviour
 	//	トリガーイベント実行
 	//======================================================================
 	/// <summary>
-	/// Carries out the token that the script registered for a trigger event. A unit pop (the
-	/// trigger form of the unit token: x, y, stage unit, map unit id, effect) puts the unit on the
-	/// map and shows it, which takes frames (true). Tokens that only register data (conditions
-	/// and the like) have nothing to run.
+	/// Carries out the token that the script registered for a trigger event; true when it takes
+	/// frames. A unit pop (the trigger form of the unit token: x, y, stage unit, map unit id,
+	/// effect) puts the unit on the map and shows it. A trigger that runs script tokens
+	/// (STATE_TRIGGER_EVENT, STATE_BACK_STATE: the event row its tokens start at, the id of the
+	/// back token that ends them) runs them as a sub-routine through the script's own token code:
+	/// the back token returns to the script's place, then the state the token names goes back to
+	/// where the trigger fired. Tokens that only register data have nothing to run.
 	/// </summary>
 	private bool runTriggerEvent(List<int> _at)
 	{
@@ -29,7 +32,40 @@ public partial class GameManager : MonoBehaviour
 			setState(STATE_EVENT_UNIT_POP_MOVE);
 			return true;
 		}
+		if(_at[0] == STATE_TRIGGER_EVENT || _at[0] == STATE_BACK_STATE)
+		{
+			subRoutineExecBackIndexList[_at[2]] = mapEventTokenIndex;
+			mapEventTokenIndex = _at[1];
+			subRoutineFinishState = _at[0];
+			setState(STATE_EVENT_MAP);
+			return true;
+		}
 		return false;
+	}
+
+	/// <summary>
+	/// The command window's event (call) or examine: the trigger event of the place runs, then the
+	/// unit's action ends.
+	/// </summary>
+	private void runCommandTrigger(int _triggerEventId)
+	{
+		triggerEventId = _triggerEventId;
+		setBackState(STATE_UNIT_END);
+		setState(STATE_TRIGGER_EVENT);
+	}
+
+	/// <summary>
+	/// A touch while the persuader picks one of several persuadable neighbours: a lit one is the
+	/// one persuaded, and the persuasion window opens for it.
+	/// </summary>
+	private void touchPersuasionTarget(UnitObject _unit)
+	{
+		if(state == STATE_EVENT_PERSUASION_SELECT_TARGET && persuasionUnitList.Contains(_unit))
+		{
+			persuasionUnit = _unit;
+			persuasionData = _unit.getPersuasionEvent(actionUnit.getParamUnitId());
+			setState(STATE_EVENT_PERSUASION_WINDOW);
+		}
 	}
 
 	//======================================================================

@@ -136,6 +136,7 @@ public partial class GameManager : MonoBehaviour
 		subRoutineFinishState = -1;
 		mapEventSkipFlag = false;
 		sortieOverFlag = false;
+		stageClearFlag = 0 < GlobalData.Get().quest_select_section_clear_flag;
 		turn = 0;
 		clearTurn = 0;
 		activeIndex = 0;

@@ -64,9 +64,7 @@ public class EventTests : StageTestScene
 	UnitObject OpenPersuasion(bool _hit)
 	{
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)") != null, 30f));
-		UnitObject enemy = Call<UnitObject>("getMapUnitIdObject", 21);
-		enemy.deleteUnitObject();
-		enemy.initMapChip(Field<List<List<MapChipObject>>>("map"), Field<List<List<MapChipObject>>>("map")[4][5]);
+		UnitObject enemy = Place(21, 4, 5);
 		StartFirstTurn();
 		FrameLoop.Click("map_chip_3_5");
 		Click("unit_command_window/button_persuasion");
@@ -75,6 +73,14 @@ public class EventTests : StageTestScene
 		manager.uiPersuasionWindow.lotAmount = _hit ? 0 : 99;
 		manager.uiPersuasionWindow.lotAmountHitPoint = 0;
 		return enemy;
+	}
+
+	UnitObject Place(int _mapUnitId, int _x, int _y)
+	{
+		UnitObject unit = Call<UnitObject>("getMapUnitIdObject", _mapUnitId);
+		unit.deleteUnitObject();
+		unit.initMapChip(Field<List<List<MapChipObject>>>("map"), Field<List<List<MapChipObject>>>("map")[_x][_y]);
+		return unit;
 	}
 
 	// The stage's first talk also opens the reserved tutorial.
@@ -132,5 +138,111 @@ public class EventTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 16, 5f));
 		Assert.Null(FrameLoop.Find("persuasion_window"));
 		Assert.NotNull(FrameLoop.Find("unit_command_window/button_persuasion"));
+	}
+	// Stage 2's script holds at each wait and hands back to the game: talk scene 1 (then the camera
+	// and a new enemy), the turn's end, one enemy left, then the win.
+	[Fact]
+	public void Stage2ScriptWaitsForTheTalkTheTurnAndTheEnemyCount()
+	{
+		FrameLoop.Reset();
+		manager = StageScene.Build("2");
+		MoveAndWait(3, 3);
+		Assert.Equal(2, Field<int>("mapEventWaitState"));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82 && FrameLoop.Find("adv_letter") != null, 10f), "state " + Field<int>("state"));
+		Assert.Equal("砦が見えた", Letter());
+		FrameLoop.Click("adv_touch_area");
+		Assert.True(FrameLoop.RunUntil(() => Letter() == "敵が来るわ", 5f));
+		FrameLoop.Click("adv_touch_area");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 87, 10f));
+		Assert.Null(Call<UnitObject>("getMapUnitIdObject", 21));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 89, 10f));
+		Assert.Equal(Call<Vector2>("getMapPosition", 6, 4), (Vector2)manager.panelMap.transform.localPosition);
+		Assert.Equal(6, Call<UnitObject>("getMapUnitIdObject", 21).getNowMapChip().posX);
+		// Back to the next unit of the turn; the script waits for the turn's end.
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.Equal(0, Field<int>("mapEventWaitState"));
+		FrameLoop.Click("active_battle_window/button_wait");
+		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<int>("turn") == 2, 30f));
+		Assert.Equal(6, Field<int>("mapEventWaitState"));
+		// One of the two enemies falls: the script goes on to wait for the win.
+		UnitObject enemy = Call<UnitObject>("getMapUnitIdObject", 20);
+		enemy.deleteUnitObject();
+		enemy.initMapChip(Field<List<List<MapChipObject>>>("map"), Field<List<List<MapChipObject>>>("map")[5][2]);
+		manager.setUnitMapChipCollider();
+		enemy.damage(enemy.getParamHpNow() - 1);
+		Random.InitState(1);
+		FrameLoop.Click("map_chip_4_2");
+		Click("unit_command_window/button_attack");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 36, 5f));
+		FrameLoop.Click("map_chip_5_2");
+		Click("weapon_change_window/button_ok");
+		Assert.True(FrameLoop.RunUntil(() => enemy.checkDead() && Field<int>("state") == 13, 30f), "state " + Field<int>("state"));
+		Assert.Equal(3, Field<int>("mapEventWaitState"));
+	}
+	[Fact]
+	public void PersuasionWithTwoTargetsAsksWhichAndPersuadesTheTouchedOne()
+	{
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)") != null, 30f));
+		Place(21, 4, 5);
+		UnitObject second = Place(20, 3, 4);
+		Call<bool>("mapEventTokenAnalysis", new List<int> { 230, 20, 1, 60, 3, 0, 2, 3, 0, 0 });
+		Call<bool>("mapEventTokenAnalysis", new List<int> { 231, 0, 0, 0, 0 });
+		StartFirstTurn();
+		FrameLoop.Click("map_chip_3_5");
+		Click("unit_command_window/button_persuasion");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 110, 5f));
+		Assert.Contains("誰を説得しますか？", FrameLoop.ScreenText());
+		FrameLoop.Click("map_chip_3_4");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("persuasion_window") != null, 5f));
+		Assert.Equal(second, Field<UnitObject>("persuasionUnit"));
+		Assert.Equal(102, Field<int>("state"));
+	}
+
+	[Fact]
+	public void OnAClearedStageSkipEndsTheTalkAtOnce()
+	{
+		GlobalData.Get().quest_select_section_clear_flag = 1;
+		MoveAndWait(3, 6);
+		Click("tutorial_next");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82, 10f));
+		Click("adv_skip");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.Contains(3, Field<List<int>>("finishAdvIdList"));
+	}
+
+	// Stage 2's trigger at (2, 4) runs its rows through the script's token code: the camera
+	// scrolls, the snowstorm begins; then the script is back at its wait and the turn goes on.
+	[Fact]
+	public void ChipTriggerRunsItsRowsAndHandsBackToTheScriptAndTheTurn()
+	{
+		FrameLoop.Reset();
+		manager = StageScene.Build("2");
+		StartFirstTurn();
+		int index = Field<int>("mapEventTokenIndex");
+		FrameLoop.Click("map_chip_2_4");
+		Click("unit_command_window/button_wait");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 87, 10f));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") != 87, 10f));
+		Assert.Equal(Call<Vector2>("getMapPosition", 6, 1), (Vector2)manager.panelMap.transform.localPosition);
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.NotNull(Field<MapEffectSnowstorm>("mapEffectSnowstorm"));
+		Assert.Contains(5, Field<List<int>>("triggerEventFlagList"));
+		Assert.Equal(index, Field<int>("mapEventTokenIndex"));
+		Assert.Equal(2, Field<int>("mapEventWaitState"));
+	}
+
+	// The examine command on (3, 2) fires that place's trigger: stage unit 2 shows at (6, 3).
+	[Fact]
+	public void ExamineCommandFiresThePlacesTrigger()
+	{
+		FrameLoop.Reset();
+		manager = StageScene.Build("2");
+		StartFirstTurn();
+		FrameLoop.Click("map_chip_3_2");
+		Click("unit_command_window/button_examine");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 97, 10f));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.Equal(3, Call<UnitObject>("getMapUnitIdObject", 22).getNowMapChip().posY);
 	}
 }
