@@ -115,7 +115,9 @@ public static class StageScene
 	public static Func<bool> Start()
 	{
 		SetUser();
-		Build("1");
+		// `stage 2` builds stage 2; stage 1 otherwise.
+		string[] args = Environment.GetCommandLineArgs();
+		Build(args.Length > 2 ? args[2] : "1");
 		return () => false;
 	}
 }

@@ -245,4 +245,19 @@ public class EventTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
 		Assert.Equal(3, Call<UnitObject>("getMapUnitIdObject", 22).getNowMapChip().posY);
 	}
+	// Stage 2's trigger for the end of turn 1 runs the same rows before the next turn starts.
+	[Fact]
+	public void TurnEndTriggerRunsItsRowsBeforeTheNextTurn()
+	{
+		FrameLoop.Reset();
+		manager = StageScene.Build("2");
+		StartFirstTurn();
+		FrameLoop.Click("active_battle_window/button_wait");
+		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 87, 30f));
+		Assert.Equal(1, Field<int>("turn"));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<int>("turn") == 2, 30f));
+		Assert.NotNull(Field<MapEffectSnowstorm>("mapEffectSnowstorm"));
+		Assert.Contains(7, Field<List<int>>("triggerEventFlagList"));
+	}
 }
