@@ -139,8 +139,8 @@ public class EventTests : StageTestScene
 		Assert.Null(FrameLoop.Find("persuasion_window"));
 		Assert.NotNull(FrameLoop.Find("unit_command_window/button_persuasion"));
 	}
-	// Stage 2's script holds at each wait and hands back to the game: talk scene 1 (then the camera
-	// and a new enemy), the turn's end, one enemy left, then the win.
+	// Stage 2's script holds at each wait and hands back to the game: talk scene 1 (then its
+	// trigger, the camera and a new enemy), the turn's end, one enemy left, then the win.
 	[Fact]
 	public void Stage2ScriptWaitsForTheTalkTheTurnAndTheEnemyCount()
 	{
@@ -153,7 +153,8 @@ public class EventTests : StageTestScene
 		FrameLoop.Click("adv_touch_area");
 		Assert.True(FrameLoop.RunUntil(() => Letter() == "敵が来るわ", 5f));
 		FrameLoop.Click("adv_touch_area");
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 87, 10f));
+		// The talk's own trigger runs first (its snowstorm), then the script goes on.
+		Assert.True(FrameLoop.RunUntil(() => Field<MapEffectSnowstorm>("mapEffectSnowstorm") != null, 10f));
 		Assert.Null(Call<UnitObject>("getMapUnitIdObject", 21));
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 89, 10f));
 		Assert.Equal(Call<Vector2>("getMapPosition", 6, 4), (Vector2)manager.panelMap.transform.localPosition);
