@@ -115,9 +115,7 @@ public static class StageScene
 	public static Func<bool> Start()
 	{
 		SetUser();
-		// `stage 2` builds stage 2; stage 1 otherwise.
-		string[] args = Environment.GetCommandLineArgs();
-		Build(args.Length > 2 ? args[2] : "1");
+		Build(Environment.GetEnvironmentVariable("GAME_STAGE") ?? "1");
 		return () => false;
 	}
 }

@@ -123,9 +123,8 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// A command of the unit's command window (UiUnitCommandWindow, after its own handler has
-	/// taken the choice): attack, wait, items, persuasion (which one first, when several may be),
-	/// the event and examine triggers, heal, treatment, exchange, the chest and the action order
-	/// (act, change, back) lead to their states.
+	/// taken the choice): attack, wait, items, persuasion, heal, treatment, exchange, the chest and the
+	/// action order (act, change, back) lead to their states.
 	/// </summary>
 	private void onUnitCommand(GameObject _go)
 	{
