@@ -139,13 +139,20 @@ public class EventTests : StageTestScene
 		Assert.Null(FrameLoop.Find("persuasion_window"));
 		Assert.NotNull(FrameLoop.Find("unit_command_window/button_persuasion"));
 	}
+
+	// Stage 2 in place of stage 1.
+	void BuildStage2()
+	{
+		FrameLoop.Reset();
+		manager = StageScene.Build("2");
+	}
+
 	// Stage 2's script holds at each wait and hands back to the game: talk scene 1 (then its
 	// trigger, the camera and a new enemy), the turn's end, one enemy left, then the win.
 	[Fact]
 	public void Stage2ScriptWaitsForTheTalkTheTurnAndTheEnemyCount()
 	{
-		FrameLoop.Reset();
-		manager = StageScene.Build("2");
+		BuildStage2();
 		MoveAndWait(3, 3);
 		Assert.Equal(2, Field<int>("mapEventWaitState"));
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 82 && FrameLoop.Find("adv_letter") != null, 10f), "state " + Field<int>("state"));
@@ -167,9 +174,7 @@ public class EventTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<int>("turn") == 2, 30f));
 		Assert.Equal(6, Field<int>("mapEventWaitState"));
 		// One of the two enemies falls: the script goes on to wait for the win.
-		UnitObject enemy = Call<UnitObject>("getMapUnitIdObject", 20);
-		enemy.deleteUnitObject();
-		enemy.initMapChip(Field<List<List<MapChipObject>>>("map"), Field<List<List<MapChipObject>>>("map")[5][2]);
+		UnitObject enemy = Place(20, 5, 2);
 		manager.setUnitMapChipCollider();
 		enemy.damage(enemy.getParamHpNow() - 1);
 		Random.InitState(1);
@@ -181,6 +186,7 @@ public class EventTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => enemy.checkDead() && Field<int>("state") == 13, 30f), "state " + Field<int>("state"));
 		Assert.Equal(3, Field<int>("mapEventWaitState"));
 	}
+
 	[Fact]
 	public void PersuasionWithTwoTargetsAsksWhichAndPersuadesTheTouchedOne()
 	{
@@ -217,8 +223,7 @@ public class EventTests : StageTestScene
 	[Fact]
 	public void ChipTriggerRunsItsRowsAndHandsBackToTheScriptAndTheTurn()
 	{
-		FrameLoop.Reset();
-		manager = StageScene.Build("2");
+		BuildStage2();
 		StartFirstTurn();
 		int index = Field<int>("mapEventTokenIndex");
 		FrameLoop.Click("map_chip_2_4");
@@ -237,8 +242,7 @@ public class EventTests : StageTestScene
 	[Fact]
 	public void ExamineCommandFiresThePlacesTrigger()
 	{
-		FrameLoop.Reset();
-		manager = StageScene.Build("2");
+		BuildStage2();
 		StartFirstTurn();
 		FrameLoop.Click("map_chip_3_2");
 		Click("unit_command_window/button_examine");
@@ -246,12 +250,12 @@ public class EventTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
 		Assert.Equal(3, Call<UnitObject>("getMapUnitIdObject", 22).getNowMapChip().posY);
 	}
+
 	// Stage 2's trigger for the end of turn 1 runs the same rows before the next turn starts.
 	[Fact]
 	public void TurnEndTriggerRunsItsRowsBeforeTheNextTurn()
 	{
-		FrameLoop.Reset();
-		manager = StageScene.Build("2");
+		BuildStage2();
 		StartFirstTurn();
 		FrameLoop.Click("active_battle_window/button_wait");
 		Click("select_yes");
