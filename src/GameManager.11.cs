@@ -98,16 +98,22 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// The chest next to the acting unit opens; what it held goes to the unit (STATE_UNIT_ITEM_DROP),
-	/// then the unit's action ends.
+	/// then the unit's action ends. A closed door there opens instead: the camera goes to it
+	/// (STATE_DOOR_GO_MOVE), it opens, then the unit's action ends.
 	/// </summary>
 	private void openChestCommand()
 	{
+		setBackState(STATE_UNIT_END);
 		waitAnimationObject = chestOnMapChipObect.getMapObject();
+		if(waitAnimationObject.checkBlock() == true)
+		{
+			setState(STATE_DOOR_GO_MOVE);
+			return;
+		}
 		dropItemTreasureId = treasureManager.lotItem(waitAnimationObject.treasureId);
 		waitAnimationObject.treasureId = -1;
 		treasureUnit = actionUnit;
 		waitAnimationObject.openChest(true);
-		setBackState(STATE_UNIT_END);
 		setState(STATE_UNIT_OPEN_CHEST);
 	}
 

@@ -683,12 +683,12 @@ public class UnitObject : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 隣の、まだ宝の入った宝箱のマス
+	/// 隣の、まだ宝の入った宝箱か閉じた扉のマス
 	/// </summary>
 	public MapChipObject getAdjacentChest() {
 		foreach( MapChipObject chip in getAdjacentMapChipList() ) {
 			MapObject obj = chip.getMapObject();
-			if( obj != null && obj.checkChest() && ! obj.checkOpenDoor() ) return chip;
+			if( obj != null && ( obj.checkChest() && ! obj.checkOpenDoor() || obj.checkBlock() ) ) return chip;
 		}
 		return null;
 	}

@@ -120,6 +120,34 @@ public class TurnTests : StageTestScene
 	}
 
 	[Fact]
+	public void DoorNextToTheUnitOpensAndNoLongerBlocksTheRoute()
+	{
+		StartFirstTurn();
+		List<List<MapChipObject>> map = Field<List<List<MapChipObject>>>("map");
+		MapObject door = map[6][3].getMapObject();
+		Place(Unit(10), 6, 2);
+		Place(Unit(11), 6, 4);
+		FrameLoop.Click("map_chip_6_2");
+		Click("unit_command_window/button_chest");
+		List<int> states = Trace(10f);
+		Assert.Equal(new[] { 64, 63, 50 }, states.Take(3));
+		Assert.True(door.checkOpenDoor());
+		Assert.True(Field<int>("state") == 13 && Field<UnitObject>("actionUnit") == Unit(11));
+		Assert.True(map[6][3].getRouteObject(0).chechActive());
+	}
+
+	[Fact]
+	public void LockedDoorGivesNoCommandToAUnitWithoutTheOpenKeySkill()
+	{
+		StartFirstTurn();
+		Field<List<List<MapChipObject>>>("map")[6][3].setChestType(1);
+		Place(Unit(10), 6, 2);
+		FrameLoop.Click("map_chip_6_2");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_command_window/button_wait") != null, 5f));
+		Assert.DoesNotContain("button_chest", FrameLoop.ScreenText());
+	}
+
+	[Fact]
 	public void ItemFromTheHandHealsTheUnit()
 	{
 		StartFirstTurn();
