@@ -100,9 +100,11 @@ public class UiActiveBattleWindow : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 並びと見た目を今のリストに合わせる
+	/// 並びと見た目を今のリストに合わせる（倒れたユニットのアイコンは外す）
 	/// </summary>
 	public void setIconState() {
+		iconList.RemoveAll( deleteFallenIcon );
+		iconListNext.RemoveAll( deleteFallenIcon );
 		for( int i = 0; i < iconList.Count + iconListNext.Count; i++ ) {
 			bool acted = iconList.Count <= i;
 			UiActiveBattleIcon icon = acted ? iconListNext[i - iconList.Count] : iconList[i];
@@ -110,6 +112,15 @@ public class UiActiveBattleWindow : MonoBehaviour {
 			icon.transform.Find( "icon" ).GetComponent<UISprite>().alpha = acted ? ALPHA_ACTED : 1f;
 			Util.set_xy( icon.gameObject, ICON_WIDTH * i, icon == activeIcon ? ICON_ACTIVE_Y : 0f );
 		}
+	}
+
+	/// <summary>
+	/// 倒れたユニットのアイコンを消す（復活すると作り直される）
+	/// </summary>
+	private bool deleteFallenIcon( UiActiveBattleIcon _icon ) {
+		if( ! _icon.unitObject.checkDead() && ! _icon.unitObject.checkDeadResurrection() ) return false;
+		_icon.unitObject.deleteUiActiveBattleIcon();
+		return true;
 	}
 
 	/// <summary>

@@ -509,13 +509,14 @@ public class UnitObject : MonoBehaviour {
 	//	死亡と復活
 	//======================================================================
 	/// <summary>
-	/// 倒れる。復活できるユニットは倒れたまま待ち（STATE_WAIT_RESURRECTION）、他は消える（STATE_DEAD_END）
+	/// 倒れる（HPゲージを消す）。復活できるユニットは倒れたまま待ち（STATE_WAIT_RESURRECTION）、他は消える（STATE_DEAD_END）
 	/// </summary>
 	public void dead() {
 		hpNow = 0;
 		deadCounter++;
 		unitData.addLogLose();
 		deleteUnitObject();
+		setHpGaugeDraw( false );
 		setState( checkResurrection() ? STATE_DEAD_3 : STATE_DEAD );
 	}
 
@@ -1583,6 +1584,7 @@ public class UnitObject : MonoBehaviour {
 		if( _state == STATE_DARK_EFFECT ) darkFlag = true;
 		if( _state == STATE_RESURRECTION ) {
 			hpNow = getParamHpMax();
+			setHpGaugeDraw( true );
 			setUnitObject( true );
 			setAlpha_2( 1f );
 		}

@@ -209,8 +209,25 @@ public class TurnTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") != allen, 20f));
 		Assert.True(enemy.checkDead());
 		Assert.Null(Field<List<List<MapChipObject>>>("map")[3][3].getUnitObject());
+		// Its HP gauge and its icon in the turn order go.
+		Assert.False(enemy.checkDrawHpBar());
+		Assert.DoesNotContain(manager.uiActiveBattleWindow.iconList.Concat(manager.uiActiveBattleWindow.iconListNext), i => i.unitObject == enemy);
 		Assert.Equal(2, allen.getUnitData().level);
 		Assert.Equal(2, allen.getUnitData().equipItem.Count);
+	}
+
+	[Fact]
+	public void FallenAllyWaitingForRevivalLosesItsGaugeAndIconAndIsSkipped()
+	{
+		StartFirstTurn();
+		UnitObject sera = Unit(11);
+		sera.dead();
+		FrameLoop.Click("map_chip_1_5");
+		Click("unit_command_window/button_wait");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") != Unit(10), 30f));
+		Assert.NotSame(sera, Field<UnitObject>("actionUnit"));
+		Assert.False(sera.checkDrawHpBar());
+		Assert.Null(sera.getUiActiveBattleIcon());
 	}
 
 	[Fact]
