@@ -12,7 +12,8 @@ public partial class GameManager : MonoBehaviour
 	/// <summary>
 	/// A touch on a map chip. Units and map objects are touched through the chip they stand on,
 	/// whose collider they open (setUnitMapChipCollider). What it does depends on the state:
-	/// placing the sortie units, or the acting unit's move and the other units' information.
+	/// placing the sortie units, or the acting unit's move (to an enemy lit in its attack range: the
+	/// attack) and the other units' information.
 	/// </summary>
 	private void onTouchMapChip(GameObject _go)
 	{
@@ -27,6 +28,10 @@ public partial class GameManager : MonoBehaviour
 			if(tmpUnit == actionUnit)
 			{
 				setState(STATE_COMMAND_ATTACK);
+			}
+			else if(tmpUnit != null && RouteObject.checkEnemy(tmpUnit.attribute, actionUnit.attribute) && tmpMapChip.attackRangeObject.chechAttackRange())
+			{
+				touchMoveAttack(tmpUnit);
 			}
 			else if(tmpUnit != null)
 			{

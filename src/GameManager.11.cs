@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// ゲーム管理クラス: プレイヤーのターン（攻撃・回復の相手と武器、アイテム、宝箱、移動の取り消し）
+/// ゲーム管理クラス: プレイヤーのターン（攻撃・回復の相手と武器、アイテム、宝箱と扉、移動の取り消し）
 /// </summary>
 public partial class GameManager : MonoBehaviour
 {
@@ -47,12 +47,34 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if(state == STATE_COMMAND_ATTACK && _unit == actionUnit && actionUnit.checkMove() == true)
 		{
-			MapChipObject tmpStart = actionUnit.getStartMapChip();
-			actionUnit.deleteUnitObject();
-			actionUnit.setNowMapChip(tmpStart);
-			actionUnit.setUnitObject(true);
-			actionUnit.setXY(tmpStart.x, tmpStart.y);
+			putBackActionUnit();
 			setState(STATE_INPUT_UNIT);
+		}
+	}
+
+	/// <summary>
+	/// The moved unit goes back to the chip it started from.
+	/// </summary>
+	private void putBackActionUnit()
+	{
+		MapChipObject tmpStart = actionUnit.getStartMapChip();
+		actionUnit.deleteUnitObject();
+		actionUnit.setNowMapChip(tmpStart);
+		actionUnit.setUnitObject(true);
+		actionUnit.setXY(tmpStart.x, tmpStart.y);
+	}
+
+	/// <summary>
+	/// An enemy lit in the attack range touched before the move: the unit walks to the chip it
+	/// attacks best from (getNearAttackPosition), then the weapon choice opens (STATE_MOVE_UNIT_ATTACK).
+	/// </summary>
+	private void touchMoveAttack(UnitObject _unit)
+	{
+		MapChipObject tmpMapChip = getNearAttackPosition(actionUnit, _unit);
+		if(tmpMapChip != null && mapChipMove(actionUnit, tmpMapChip.posX, tmpMapChip.posY) == true)
+		{
+			attackTargetUnit = _unit;
+			setState(STATE_MOVE_UNIT_ATTACK);
 		}
 	}
 
@@ -69,6 +91,11 @@ public partial class GameManager : MonoBehaviour
 		UiWeaponChangeWindow tmpWindow = (state == STATE_UNIT_WEAPON_SELECT) ? uiWeaponChangeWindow : uiCaneChangeWindow;
 		if(tmpWindow.getSelectButton() != 0)
 		{
+			// Back from a walk to the target: the unit goes back to where it started.
+			if(checkBackState() == STATE_INPUT_UNIT && actionUnit.checkMove() == true)
+			{
+				putBackActionUnit();
+			}
 			setState(getBackState());
 			return;
 		}

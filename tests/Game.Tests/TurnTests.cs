@@ -67,6 +67,31 @@ public class TurnTests : StageTestScene
 	}
 
 	[Fact]
+	public void TouchingAnEnemyInRangeWalksToItAndOpensTheWeaponChoice()
+	{
+		// The enemy stands at (3, 3) before the turn lights the ranges.
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		UnitObject allen = Unit(10);
+		UnitObject enemy = Unit(20);
+		Place(enemy, 3, 3);
+		Click("button_start");
+		Assert.True(WaitState(13));
+		FrameLoop.Click("map_chip_3_3");
+		Assert.True(WaitState(33, 10f));
+		Assert.Equal(1, MapUtil.getMapChipDistance(allen, enemy));
+		// Back: the unit goes back to where it started.
+		Click("weapon_change_window/button_cancel");
+		Assert.True(WaitState(13, 5f));
+		Assert.Same(allen, Field<List<List<MapChipObject>>>("map")[1][5].getUnitObject());
+		FrameLoop.Click("map_chip_3_3");
+		Assert.True(WaitState(33, 10f));
+		Click("weapon_change_window/button_ok");
+		Assert.Contains(42, Trace(15f));
+		Assert.True(allen.doFlag);
+	}
+
+	[Fact]
 	public void TouchOutOfRangeDoesNothingAndTouchingTheMovedUnitPutsItBack()
 	{
 		StartFirstTurn();
