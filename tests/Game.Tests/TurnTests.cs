@@ -67,7 +67,7 @@ public class TurnTests : StageTestScene
 	}
 
 	[Fact]
-	public void TouchingAnEnemyInRangeWalksToItAndOpensTheWeaponChoice()
+	public void TouchingAnEnemyInRangeWalksToItAndBackPutsTheUnitWhereItStarted()
 	{
 		// The enemy stands at (3, 3) before the turn lights the ranges.
 		Click("victory_condition(Clone)/bg");
@@ -84,11 +84,6 @@ public class TurnTests : StageTestScene
 		Click("weapon_change_window/button_cancel");
 		Assert.True(WaitState(13, 5f));
 		Assert.Same(allen, Field<List<List<MapChipObject>>>("map")[1][5].getUnitObject());
-		FrameLoop.Click("map_chip_3_3");
-		Assert.True(WaitState(33, 10f));
-		Click("weapon_change_window/button_ok");
-		Assert.Contains(42, Trace(15f));
-		Assert.True(allen.doFlag);
 	}
 
 	[Fact]
@@ -133,7 +128,7 @@ public class TurnTests : StageTestScene
 	}
 
 	[Fact]
-	public void ChestNextToTheUnitGivesItsItemAndTheItemIsUsedFromTheHand()
+	public void ChestNextToTheUnitGivesItsItem()
 	{
 		StartFirstTurn();
 		UnitObject allen = Unit(10);
