@@ -66,12 +66,19 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// An enemy lit in the attack range touched before the move: the unit walks to the chip it
-	/// attacks best from (getNearAttackPosition), then the weapon choice opens (STATE_MOVE_UNIT_ATTACK).
+	/// attacks best from (getNearAttackPosition), then the weapon choice opens (STATE_MOVE_UNIT_ATTACK);
+	/// from where it stands the choice opens at once.
 	/// </summary>
 	private void touchMoveAttack(UnitObject _unit)
 	{
 		MapChipObject tmpMapChip = getNearAttackPosition(actionUnit, _unit);
-		if(tmpMapChip != null && mapChipMove(actionUnit, tmpMapChip.posX, tmpMapChip.posY) == true)
+		if(tmpMapChip == actionUnit.getNowMapChip())
+		{
+			attackTargetUnit = _unit;
+			setBackState(STATE_INPUT_UNIT);
+			setState(STATE_UNIT_WEAPON_SELECT);
+		}
+		else if(tmpMapChip != null && mapChipMove(actionUnit, tmpMapChip.posX, tmpMapChip.posY) == true)
 		{
 			attackTargetUnit = _unit;
 			setState(STATE_MOVE_UNIT_ATTACK);

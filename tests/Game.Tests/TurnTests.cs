@@ -33,6 +33,17 @@ public class TurnTests : StageTestScene
 		manager.setUnitMapChipCollider();
 	}
 
+	// The first turn with enemy 20 at (x, y) before the turn lights the ranges.
+	UnitObject StartFirstTurnWithEnemyAt(int x, int y)
+	{
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Place(Unit(20), x, y);
+		Click("button_start");
+		Assert.True(WaitState(13));
+		return Unit(20);
+	}
+
 	List<int> Trace(float seconds)
 	{
 		List<int> states = new List<int>();
@@ -69,14 +80,8 @@ public class TurnTests : StageTestScene
 	[Fact]
 	public void TouchingAnEnemyInRangeWalksToItAndBackPutsTheUnitWhereItStarted()
 	{
-		// The enemy stands at (3, 3) before the turn lights the ranges.
-		Click("victory_condition(Clone)/bg");
-		Click("unit_list/unit_3");
+		UnitObject enemy = StartFirstTurnWithEnemyAt(3, 3);
 		UnitObject allen = Unit(10);
-		UnitObject enemy = Unit(20);
-		Place(enemy, 3, 3);
-		Click("button_start");
-		Assert.True(WaitState(13));
 		FrameLoop.Click("map_chip_3_3");
 		Assert.True(WaitState(33, 10f));
 		Assert.Equal(1, MapUtil.getMapChipDistance(allen, enemy));
@@ -84,6 +89,15 @@ public class TurnTests : StageTestScene
 		Click("weapon_change_window/button_cancel");
 		Assert.True(WaitState(13, 5f));
 		Assert.Same(allen, Field<List<List<MapChipObject>>>("map")[1][5].getUnitObject());
+	}
+
+	[Fact]
+	public void TouchingAnAdjacentEnemyOpensTheWeaponChoiceWhereTheUnitStands()
+	{
+		StartFirstTurnWithEnemyAt(1, 4);
+		FrameLoop.Click("map_chip_1_4");
+		Assert.True(WaitState(33, 5f));
+		Assert.Equal(5, Unit(10).getNowMapChip().posY);
 	}
 
 	[Fact]
