@@ -33,6 +33,17 @@ public class TurnTests : StageTestScene
 		manager.setUnitMapChipCollider();
 	}
 
+	// The first turn with enemy 20 at (x, y) before the turn lights the ranges.
+	UnitObject StartFirstTurnWithEnemyAt(int x, int y)
+	{
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Place(Unit(20), x, y);
+		Click("button_start");
+		Assert.True(WaitState(13));
+		return Unit(20);
+	}
+
 	List<int> Trace(float seconds)
 	{
 		List<int> states = new List<int>();
@@ -64,6 +75,29 @@ public class TurnTests : StageTestScene
 		Assert.True(allen.doFlag);
 		Assert.Equal(13, states[states.Count - 1]);
 		if (0 < Field<int>("damageDefenseAll")) Assert.True(0 < allen.getUnitData().exp || 1 < allen.getUnitData().level);
+	}
+
+	[Fact]
+	public void TouchingAnEnemyInRangeWalksToItAndBackPutsTheUnitWhereItStarted()
+	{
+		UnitObject enemy = StartFirstTurnWithEnemyAt(3, 3);
+		UnitObject allen = Unit(10);
+		FrameLoop.Click("map_chip_3_3");
+		Assert.True(WaitState(33, 10f));
+		Assert.Equal(1, MapUtil.getMapChipDistance(allen, enemy));
+		// Back: the unit goes back to where it started.
+		Click("weapon_change_window/button_cancel");
+		Assert.True(WaitState(13, 5f));
+		Assert.Same(allen, Field<List<List<MapChipObject>>>("map")[1][5].getUnitObject());
+	}
+
+	[Fact]
+	public void TouchingAnAdjacentEnemyOpensTheWeaponChoiceWhereTheUnitStands()
+	{
+		StartFirstTurnWithEnemyAt(1, 4);
+		FrameLoop.Click("map_chip_1_4");
+		Assert.True(WaitState(33, 5f));
+		Assert.Equal(5, Unit(10).getNowMapChip().posY);
 	}
 
 	[Fact]
@@ -108,7 +142,7 @@ public class TurnTests : StageTestScene
 	}
 
 	[Fact]
-	public void ChestNextToTheUnitGivesItsItemAndTheItemIsUsedFromTheHand()
+	public void ChestNextToTheUnitGivesItsItem()
 	{
 		StartFirstTurn();
 		UnitObject allen = Unit(10);
@@ -117,6 +151,34 @@ public class TurnTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("傷薬を手に入れた"), 10f));
 		Assert.Equal(2, allen.getUnitData().equipItem[1].type);
 		Assert.True(Field<List<MapObject>>("mapObjectList").Find(o => o.getTypeId() == 3 && o.getMapChipObject().posY == 6).checkOpenDoor());
+	}
+
+	[Fact]
+	public void DoorNextToTheUnitOpensAndNoLongerBlocksTheRoute()
+	{
+		StartFirstTurn();
+		List<List<MapChipObject>> map = Field<List<List<MapChipObject>>>("map");
+		MapObject door = map[6][3].getMapObject();
+		Place(Unit(10), 6, 2);
+		Place(Unit(11), 6, 4);
+		FrameLoop.Click("map_chip_6_2");
+		Click("unit_command_window/button_chest");
+		List<int> states = Trace(10f);
+		Assert.Equal(new[] { 64, 63, 50 }, states.Take(3));
+		Assert.True(door.checkOpenDoor());
+		Assert.True(Field<int>("state") == 13 && Field<UnitObject>("actionUnit") == Unit(11));
+		Assert.True(map[6][3].getRouteObject(0).chechActive());
+	}
+
+	[Fact]
+	public void LockedDoorGivesNoCommandToAUnitWithoutTheOpenKeySkill()
+	{
+		StartFirstTurn();
+		Field<List<List<MapChipObject>>>("map")[6][3].setChestType(1);
+		Place(Unit(10), 6, 2);
+		FrameLoop.Click("map_chip_6_2");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_command_window/button_wait") != null, 5f));
+		Assert.DoesNotContain("button_chest", FrameLoop.ScreenText());
 	}
 
 	[Fact]
@@ -181,8 +243,25 @@ public class TurnTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") != allen, 20f));
 		Assert.True(enemy.checkDead());
 		Assert.Null(Field<List<List<MapChipObject>>>("map")[3][3].getUnitObject());
+		// Its HP gauge and its icon in the turn order go.
+		Assert.False(enemy.checkDrawHpBar());
+		Assert.DoesNotContain(manager.uiActiveBattleWindow.iconList.Concat(manager.uiActiveBattleWindow.iconListNext), i => i.unitObject == enemy);
 		Assert.Equal(2, allen.getUnitData().level);
 		Assert.Equal(2, allen.getUnitData().equipItem.Count);
+	}
+
+	[Fact]
+	public void FallenAllyWaitingForRevivalLosesItsGaugeAndIconAndIsSkipped()
+	{
+		StartFirstTurn();
+		UnitObject sera = Unit(11);
+		sera.dead();
+		FrameLoop.Click("map_chip_1_5");
+		Click("unit_command_window/button_wait");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") != Unit(10), 30f));
+		Assert.NotSame(sera, Field<UnitObject>("actionUnit"));
+		Assert.False(sera.checkDrawHpBar());
+		Assert.Null(sera.getUiActiveBattleIcon());
 	}
 
 	[Fact]
