@@ -103,7 +103,7 @@ public partial class GameManager : MonoBehaviour
 	private void openChestCommand()
 	{
 		waitAnimationObject = chestOnMapChipObect.getMapObject();
-		dropItemTreasureId = treasureManager.lotItem(waitAnimationObject.treasureId);
+		dropItemTreasureId = waitAnimationObject.treasureId;
 		waitAnimationObject.treasureId = -1;
 		treasureUnit = actionUnit;
 		waitAnimationObject.openChest(true);

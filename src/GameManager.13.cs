@@ -29,6 +29,14 @@ public partial class GameManager : MonoBehaviour
 			setState(STATE_EVENT_UNIT_POP_MOVE);
 			return true;
 		}
+		if(_at[0] == STATE_TRIGGER_EVENT || _at[0] == STATE_BACK_STATE)
+		{
+			subRoutineExecBackIndexList[_at[2]] = mapEventTokenIndex;
+			mapEventTokenIndex = _at[1];
+			subRoutineFinishState = _at[0];
+			setState(STATE_EVENT_MAP);
+			return true;
+		}
 		return false;
 	}
 

@@ -183,6 +183,7 @@ public partial class GameManager : MonoBehaviour
 			}
 		}
 
+		treasureManager = new TreasureManager();
 		for(int i = 0;i < stageData.mapObjectData.Count;i++)
 		{
 			StageData.MapObjectSetData tmpData = stageData.mapObjectData[i];
@@ -191,14 +192,14 @@ public partial class GameManager : MonoBehaviour
 			tmpMapObject.setMapChipObject(tmpMapChip);
 			tmpMapObject.setMapObject();
 			tmpMapObject.setMapObjectId(tmpData.mapObjectId);
-			tmpMapObject.treasureId = tmpData.treasureLotId;
+			// A chest holds the treasure lotted from its table as it is set.
+			tmpMapObject.treasureId = treasureManager.lotItem(tmpData.treasureLotId);
 			tmpMapObject.chestType = tmpData.chestType;
-			tmpMapChip.setTreasureId(tmpData.treasureLotId);
+			tmpMapChip.setTreasureId(tmpMapObject.treasureId);
 			tmpMapChip.setChestType(tmpData.chestType);
 			mapObjectList.Add(tmpMapObject);
 		}
 
-		treasureManager = new TreasureManager();
 		setMapChipAreaOutSprite();
 		setMapXY(0, 0);
 		if(soundManager != null)

@@ -103,6 +103,11 @@ public class UiActiveBattleWindow : MonoBehaviour {
 	/// 並びと見た目を今のリストに合わせる
 	/// </summary>
 	public void setIconState() {
+		// 倒れて復活を待つユニットは並びから外れる（起き上がる時にまた作られる）
+		foreach( UiActiveBattleIcon down in iconList.FindAll( _icon => 0 < _icon.unitObject.resurrectionTurnCounter ) ) {
+			down.unitObject.setUiActiveBattleIcon( null );
+			deleteIcon( down );
+		}
 		for( int i = 0; i < iconList.Count + iconListNext.Count; i++ ) {
 			bool acted = iconList.Count <= i;
 			UiActiveBattleIcon icon = acted ? iconListNext[i - iconList.Count] : iconList[i];

@@ -284,7 +284,8 @@ public class UnitObject : MonoBehaviour {
 		actionFlag = false;
 		attackFlag = false;
 		clearNextMapChip();
-		setState( STATE_WAIT );
+		// 倒れたユニットは倒れたまま
+		if( ! checkDead() && ! checkDeadResurrection() ) setState( STATE_WAIT );
 	}
 
 	public void battleEndInit() {
@@ -516,6 +517,12 @@ public class UnitObject : MonoBehaviour {
 		deadCounter++;
 		unitData.addLogLose();
 		deleteUnitObject();
+		// 復活スキル：① ターン後に起き上がる
+		SkillMasterData.Data resurrection = checkSkill( SkillTypeDefine.SKILL_TYPE_TURN_RESURRECTION );
+		if( resurrection.id != 0 ) {
+			resurrectionTurnCounter = getSkillParam( resurrection, 0 );
+			setHpGaugeDraw( false );
+		}
 		setState( checkResurrection() ? STATE_DEAD_3 : STATE_DEAD );
 	}
 
@@ -753,7 +760,7 @@ public class UnitObject : MonoBehaviour {
 	//======================================================================
 	/// <summary>
 	/// ステージデータの AI 設定を読む
-	/// ai,id,aiState,moveState,attackPriority,counterAttack,healParcent,nearAttack[,moveTurn,linkId,moveTargetUnitMapId,patrolX,patrolY,...]
+	/// ai,id,aiState,moveState,attackPriority,counterAttack,healParcent,nearAttack[,moveTurn,linkId,moveTargetUnitMapId,chestX,chestY,patrolX,patrolY,...]
 	/// </summary>
 	public void readStageDataAi( int _aiId ) {
 		List<int> ai;
@@ -767,9 +774,10 @@ public class UnitObject : MonoBehaviour {
 		aiMoveTurn = 6 < ai.Count ? ai[6] : 0;
 		aiLinkId = 7 < ai.Count ? ai[7] : -1;
 		moveTargetUnitMapId = 8 < ai.Count ? ai[8] : -1;
+		targetChestMapChip = 10 < ai.Count && 0 <= ai[9] ? map[ai[9]][ai[10]] : null;
 		patrolRouteList.Clear();
 		patrolRouteIndex = 0;
-		for( int i = 9; i + 1 < ai.Count; i += 2 ) patrolRouteList.Add( map[ai[i]][ai[i + 1]] );
+		for( int i = 11; i + 1 < ai.Count; i += 2 ) patrolRouteList.Add( map[ai[i]][ai[i + 1]] );
 	}
 
 	public void setAiMoveState( int _state ) {
@@ -1581,8 +1589,9 @@ public class UnitObject : MonoBehaviour {
 		if( _state == STATE_POISON_EFFECT ) poisonFlag = true;
 		if( _state == STATE_STAN_EFFECT ) stanFlag = true;
 		if( _state == STATE_DARK_EFFECT ) darkFlag = true;
-		if( _state == STATE_RESURRECTION ) {
+		if( _state == STATE_RESURRECTION || _state == STATE_RESURRECTION_EFFECT && hpNow <= 0 ) {
 			hpNow = getParamHpMax();
+			updateHpGauge();
 			setUnitObject( true );
 			setAlpha_2( 1f );
 		}

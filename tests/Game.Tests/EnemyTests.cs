@@ -40,7 +40,7 @@ public class EnemyTests : StageTestScene
 			int state = Field<int>("state");
 			if (state == 13) FrameLoop.Click("active_battle_window/button_wait");
 			if (FrameLoop.Find("select_yes") != null) FrameLoop.Click("select_yes");
-			if (state == 136 && FrameLoop.Find("message_ok") != null) FrameLoop.Click("message_ok");
+			if ((state == 136 || state == 28) && FrameLoop.Find("message_ok") != null) FrameLoop.Click("message_ok");
 			if (state == 34 && FrameLoop.Find("weapon_change_window/button_ok") != null) FrameLoop.Click("weapon_change_window/button_ok");
 			return false;
 		}, _seconds));
@@ -98,7 +98,7 @@ public class EnemyTests : StageTestScene
 	public void TrapsPoisonAndExplodeOnTheUnitThatStepsOnThem()
 	{
 		// With this seed the stage's traps fall on (5, 5) (poison) and (3, 2) (explosion).
-		UnityEngine.Random.InitState(2);
+		UnityEngine.Random.InitState(3);
 		Sortie();
 		UnitObject first = MoveAndWait(5, 5);
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 145, 1f));
@@ -161,10 +161,63 @@ public class EnemyTests : StageTestScene
 	}
 
 	[Fact]
+	public void EnemyWalksToTheChestItsAiGoesForAndOpensIt()
+	{
+		Sortie();
+		// Map unit 22 starts at (8, 2); its AI (ai 5) goes for the chest at (3, 6).
+		UnitObject thief = Unit(22);
+		MapChipObject chestChip = manager.mapLayerPanel[8].transform.Find("map_chip_3_6").GetComponent<MapChipObject>();
+		Assert.Equal(chestChip, thief.targetChestMapChip);
+		int slot = thief.getUnitData().getBlankHandItemIndex();
+		Play(() => Field<UnitObject>("actionUnit") == thief && Field<int>("state") == 28);
+		Assert.Equal(1, Math.Abs(thief.getNowMapChip().posX - 3) + Math.Abs(thief.getNowMapChip().posY - 6));
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("message_ok") != null, 10f));
+		Assert.Contains("魔術師は傷薬を手に入れた", FrameLoop.ScreenText());
+		Assert.Equal(-1, chestChip.getMapObject().treasureId);
+		Assert.Equal(slot, thief.chestGetItemIndex);
+		Assert.NotNull(thief.getHandItem(slot));
+		Assert.Null(thief.targetChestMapChip);
+	}
+
+	[Fact]
+	public void FallenWolfRisesAgainWhenItsCounterEnds()
+	{
+		Sortie();
+		// The wolf (map unit 24) pops at the end of turn 2; its skill raises it 2 turns after it falls.
+		Play(() => Unit(24) != null && Field<int>("state") == 9);
+		UnitObject wolf = Unit(24);
+		// It falls at the start of its turn.
+		wolf.damage_2(wolf.getParamHpNow(), 0);
+		Play(() => wolf.state == UnitObject.STATE_WAIT_RESURRECTION && Field<int>("state") == 13);
+		Assert.Equal(2, wolf.resurrectionTurnCounter);
+		Assert.Null(wolf.getNowMapChip().getUnitObject());
+		Assert.False(wolf.checkDrawHpBar());
+		// Downed, it takes no turn until it rises at the start of turn 5.
+		bool acted = false;
+		Play(() =>
+		{
+			acted |= Field<int>("turn") == 4 && Field<UnitObject>("actionUnit") == wolf;
+			return Field<int>("turn") == 5 && Field<int>("state") == 13;
+		}, 240f);
+		Assert.False(acted);
+		Assert.Equal(wolf.getParamHpMax(), wolf.getParamHpNow());
+		Assert.Equal(wolf, wolf.getNowMapChip().getUnitObject());
+		Assert.True(wolf.checkDrawHpBar());
+		Assert.Equal(-1, wolf.resurrectionTurnCounter);
+	}
+
+	[Fact]
 	public void SnowFallsWhereTheStageSetsIt()
 	{
 		Sortie();
 		Assert.Contains("map_effect_3d/falling_snow(Clone)", FrameLoop.ScreenText());
 		Assert.True(manager.cameraMapEffect3D.activeSelf);
+		// The snowstorm takes its place from the end of turn 1 to the end of turn 2.
+		Play(() => Field<int>("turn") == 2 && Field<int>("state") == 13);
+		Assert.Contains("snowstorm(Clone)", FrameLoop.ScreenText());
+		Assert.DoesNotContain("falling_snow(Clone)", FrameLoop.ScreenText());
+		Play(() => Field<int>("turn") == 3 && Field<int>("state") == 13);
+		Assert.DoesNotContain("snowstorm(Clone)", FrameLoop.ScreenText());
+		Assert.Contains("falling_snow(Clone)", FrameLoop.ScreenText());
 	}
 }

@@ -15,7 +15,7 @@ public class SkillMasterDataTests : TestScene
 	[Fact]
 	public void BundledRowsLoadWithTheirTypesParamCount()
 	{
-		Assert.Equal(8, SkillMasterData.Length);
+		Assert.Equal(9, SkillMasterData.Length);
 		SkillMasterData.Data poison = SkillMasterData.Get(3);
 		Assert.Equal("毒の刃", poison.name);
 		Assert.Equal(SkillTypeDefine.SKILL_TYPE_ABNORMAL_POISON, poison.type);
@@ -43,7 +43,7 @@ public class SkillMasterDataTests : TestScene
 			{ "id", "10" }, { "_name", "剛力" }, { "_info", "攻撃+①@命中+②" }, { "_skillType", "4" },
 			{ "_arg_1", "7" }, { "_arg_2", "3" }, { "_arg_3", "0" }, { "_arg_4", "0" }, { "_arg_5", "0" } };
 		SkillMasterData.Instance.LoadServerData(new Dictionary<string, object> { { "0", row } });
-		Assert.Equal(8, SkillMasterData.Length);
+		Assert.Equal(9, SkillMasterData.Length);
 		Assert.True(SkillMasterData.Instance.LoadStorageData());
 		Assert.Equal(1, SkillMasterData.Length);
 		SkillMasterData.Data data = SkillMasterData.Get(10);

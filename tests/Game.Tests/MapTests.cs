@@ -45,14 +45,14 @@ public class MapTests : TestScene
 		Assert.Equal(10, MapData.Get().mapChipNumber_w);
 		Assert.Equal(8, MapData.Get().mapChipNumber_h);
 		Assert.Equal(new List<int> { 1, 9 }, MapData.Get().mapChipId[7][5]);
-		Assert.Equal(7, stage.unitData.Count);
+		Assert.Equal(8, stage.unitData.Count);
 		Assert.Equal(new[] { 2, 1, 3 }, stage.unitData[1].items[1]);
 		Assert.Equal(new List<int> { 5, 6 }, stage.groupData[1]);
 		Assert.Equal(new List<int> { 1, 1, 1, 1, 30, 0 }, stage.aiData[2]);
 		Assert.Equal(6, stage.mapObjectData[1].x);
 		Assert.Equal("敵を全滅させろ", stage.strList[0]);
 		Assert.Equal(new List<int> { 7, 1, 1, 2, 2 }, stage.mapEventData[0]);
-		Assert.Equal(new List<int> { 67 }, stage.mapEventData[stage.mapEventData.Count - 1]);
+		Assert.Equal(new List<int> { 167, 2 }, stage.mapEventData[stage.mapEventData.Count - 1]);
 		Assert.Contains(new List<int> { 59 }, stage.mapEventData);
 	}
 
