@@ -13,6 +13,13 @@ public class EnemyTests : StageTestScene
 		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == mapUnitId);
 	}
 
+	// The unit's icons in the turn order.
+	int Icons(UnitObject _unit)
+	{
+		UiActiveBattleWindow window = manager.uiActiveBattleWindow;
+		return window.iconList.FindAll(i => i.unitObject == _unit).Count + window.iconListNext.FindAll(i => i.unitObject == _unit).Count;
+	}
+
 	void Sortie()
 	{
 		Click("victory_condition(Clone)/bg");
@@ -192,6 +199,7 @@ public class EnemyTests : StageTestScene
 		Assert.Equal(2, wolf.resurrectionTurnCounter);
 		Assert.Null(wolf.getNowMapChip().getUnitObject());
 		Assert.False(wolf.checkDrawHpBar());
+		Assert.Equal(0, Icons(wolf));
 		// Downed, it takes no turn until it rises at the start of turn 5.
 		bool acted = false;
 		Play(() =>
@@ -203,6 +211,7 @@ public class EnemyTests : StageTestScene
 		Assert.Equal(wolf.getParamHpMax(), wolf.getParamHpNow());
 		Assert.Equal(wolf, wolf.getNowMapChip().getUnitObject());
 		Assert.True(wolf.checkDrawHpBar());
+		Assert.Equal(1, Icons(wolf));
 		Assert.Equal(-1, wolf.resurrectionTurnCounter);
 	}
 
