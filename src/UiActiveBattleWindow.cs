@@ -100,14 +100,11 @@ public class UiActiveBattleWindow : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 並びと見た目を今のリストに合わせる
+	/// 並びと見た目を今のリストに合わせる（倒れたユニットのアイコンは外す）
 	/// </summary>
 	public void setIconState() {
-		// 倒れて復活を待つユニットは並びから外れる（起き上がる時にまた作られる）
-		foreach( UiActiveBattleIcon down in iconList.FindAll( _icon => 0 < _icon.unitObject.resurrectionTurnCounter ) ) {
-			down.unitObject.setUiActiveBattleIcon( null );
-			deleteIcon( down );
-		}
+		iconList.RemoveAll( deleteFallenIcon );
+		iconListNext.RemoveAll( deleteFallenIcon );
 		for( int i = 0; i < iconList.Count + iconListNext.Count; i++ ) {
 			bool acted = iconList.Count <= i;
 			UiActiveBattleIcon icon = acted ? iconListNext[i - iconList.Count] : iconList[i];
@@ -115,6 +112,17 @@ public class UiActiveBattleWindow : MonoBehaviour {
 			icon.transform.Find( "icon" ).GetComponent<UISprite>().alpha = acted ? ALPHA_ACTED : 1f;
 			Util.set_xy( icon.gameObject, ICON_WIDTH * i, icon == activeIcon ? ICON_ACTIVE_Y : 0f );
 		}
+	}
+
+	/// <summary>
+	/// 倒れたユニットのアイコンを消す（復活すると作り直される）
+	/// </summary>
+	private bool deleteFallenIcon( UiActiveBattleIcon _icon ) {
+		// 起き上がる所（HPゲージがまた出た）なら、作り直したアイコンは残す
+		if( _icon.unitObject.checkDeadResurrection() && _icon.unitObject.checkDrawHpBar() ) return false;
+		if( ! _icon.unitObject.checkDead() && ! _icon.unitObject.checkDeadResurrection() ) return false;
+		_icon.unitObject.deleteUiActiveBattleIcon();
+		return true;
 	}
 
 	/// <summary>

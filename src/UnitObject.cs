@@ -500,6 +500,8 @@ public class UnitObject : MonoBehaviour {
 			hpGauge.setHpNow( (float)hpNow / getParamHpMax() );
 		}
 		if( hpGauge != null ) hpGauge.gameObject.SetActive( _flag );
+		// また出す時は今の HP に合わせる
+		if( _flag ) updateHpGauge();
 	}
 
 	public bool checkDrawHpBar() {
@@ -510,19 +512,17 @@ public class UnitObject : MonoBehaviour {
 	//	死亡と復活
 	//======================================================================
 	/// <summary>
-	/// 倒れる。復活できるユニットは倒れたまま待ち（STATE_WAIT_RESURRECTION）、他は消える（STATE_DEAD_END）
+	/// 倒れる（HPゲージを消す）。復活できるユニットは倒れたまま待ち（STATE_WAIT_RESURRECTION）、他は消える（STATE_DEAD_END）
 	/// </summary>
 	public void dead() {
+		// 復活スキル：① ターン後に起き上がる
+		SkillMasterData.Data resurrection = checkSkill( SkillTypeDefine.SKILL_TYPE_TURN_RESURRECTION );
+		if( resurrection.id != 0 ) resurrectionTurnCounter = getSkillParam( resurrection, 0 );
 		hpNow = 0;
 		deadCounter++;
 		unitData.addLogLose();
 		deleteUnitObject();
-		// 復活スキル：① ターン後に起き上がる
-		SkillMasterData.Data resurrection = checkSkill( SkillTypeDefine.SKILL_TYPE_TURN_RESURRECTION );
-		if( resurrection.id != 0 ) {
-			resurrectionTurnCounter = getSkillParam( resurrection, 0 );
-			setHpGaugeDraw( false );
-		}
+		setHpGaugeDraw( false );
 		setState( checkResurrection() ? STATE_DEAD_3 : STATE_DEAD );
 	}
 
@@ -1579,6 +1579,8 @@ public class UnitObject : MonoBehaviour {
 	//	状態
 	//======================================================================
 	public void setState( int _state ) {
+		// 倒れたまま復活の演出に入るなら、まず起き上がる
+		if( _state == STATE_RESURRECTION_EFFECT && hpNow <= 0 ) _state = STATE_RESURRECTION;
 		state = _state;
 		stateTime = 0f;
 		if( _state == STATE_SET_EFFECT || _state == STATE_SET_EFFECT_2 || _state == STATE_RESURRECTION_EFFECT ) {
@@ -1589,9 +1591,9 @@ public class UnitObject : MonoBehaviour {
 		if( _state == STATE_POISON_EFFECT ) poisonFlag = true;
 		if( _state == STATE_STAN_EFFECT ) stanFlag = true;
 		if( _state == STATE_DARK_EFFECT ) darkFlag = true;
-		if( _state == STATE_RESURRECTION || _state == STATE_RESURRECTION_EFFECT && hpNow <= 0 ) {
+		if( _state == STATE_RESURRECTION ) {
 			hpNow = getParamHpMax();
-			updateHpGauge();
+			setHpGaugeDraw( true );
 			setUnitObject( true );
 			setAlpha_2( 1f );
 		}
