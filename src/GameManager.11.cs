@@ -144,7 +144,7 @@ public partial class GameManager : MonoBehaviour
 			setState(STATE_DOOR_GO_MOVE);
 			return;
 		}
-		dropItemTreasureId = treasureManager.lotItem(waitAnimationObject.treasureId);
+		dropItemTreasureId = waitAnimationObject.treasureId;
 		waitAnimationObject.treasureId = -1;
 		treasureUnit = actionUnit;
 		waitAnimationObject.openChest(true);

@@ -118,6 +118,8 @@ public class UiActiveBattleWindow : MonoBehaviour {
 	/// 倒れたユニットのアイコンを消す（復活すると作り直される）
 	/// </summary>
 	private bool deleteFallenIcon( UiActiveBattleIcon _icon ) {
+		// 起き上がる所（HPゲージがまた出た）なら、作り直したアイコンは残す
+		if( _icon.unitObject.checkDeadResurrection() && _icon.unitObject.checkDrawHpBar() ) return false;
 		if( ! _icon.unitObject.checkDead() && ! _icon.unitObject.checkDeadResurrection() ) return false;
 		_icon.unitObject.deleteUiActiveBattleIcon();
 		return true;

@@ -284,7 +284,8 @@ public class UnitObject : MonoBehaviour {
 		actionFlag = false;
 		attackFlag = false;
 		clearNextMapChip();
-		setState( STATE_WAIT );
+		// 倒れたユニットは倒れたまま
+		if( ! checkDead() && ! checkDeadResurrection() ) setState( STATE_WAIT );
 	}
 
 	public void battleEndInit() {
@@ -499,6 +500,8 @@ public class UnitObject : MonoBehaviour {
 			hpGauge.setHpNow( (float)hpNow / getParamHpMax() );
 		}
 		if( hpGauge != null ) hpGauge.gameObject.SetActive( _flag );
+		// また出す時は今の HP に合わせる
+		if( _flag ) updateHpGauge();
 	}
 
 	public bool checkDrawHpBar() {
@@ -512,6 +515,9 @@ public class UnitObject : MonoBehaviour {
 	/// 倒れる（HPゲージを消す）。復活できるユニットは倒れたまま待ち（STATE_WAIT_RESURRECTION）、他は消える（STATE_DEAD_END）
 	/// </summary>
 	public void dead() {
+		// 復活スキル：① ターン後に起き上がる
+		SkillMasterData.Data resurrection = checkSkill( SkillTypeDefine.SKILL_TYPE_TURN_RESURRECTION );
+		if( resurrection.id != 0 ) resurrectionTurnCounter = getSkillParam( resurrection, 0 );
 		hpNow = 0;
 		deadCounter++;
 		unitData.addLogLose();
@@ -754,7 +760,7 @@ public class UnitObject : MonoBehaviour {
 	//======================================================================
 	/// <summary>
 	/// ステージデータの AI 設定を読む
-	/// ai,id,aiState,moveState,attackPriority,counterAttack,healParcent,nearAttack[,moveTurn,linkId,moveTargetUnitMapId,patrolX,patrolY,...]
+	/// ai,id,aiState,moveState,attackPriority,counterAttack,healParcent,nearAttack[,moveTurn,linkId,moveTargetUnitMapId,chestX,chestY,patrolX,patrolY,...]
 	/// </summary>
 	public void readStageDataAi( int _aiId ) {
 		List<int> ai;
@@ -768,9 +774,10 @@ public class UnitObject : MonoBehaviour {
 		aiMoveTurn = 6 < ai.Count ? ai[6] : 0;
 		aiLinkId = 7 < ai.Count ? ai[7] : -1;
 		moveTargetUnitMapId = 8 < ai.Count ? ai[8] : -1;
+		targetChestMapChip = 10 < ai.Count && 0 <= ai[9] ? map[ai[9]][ai[10]] : null;
 		patrolRouteList.Clear();
 		patrolRouteIndex = 0;
-		for( int i = 9; i + 1 < ai.Count; i += 2 ) patrolRouteList.Add( map[ai[i]][ai[i + 1]] );
+		for( int i = 11; i + 1 < ai.Count; i += 2 ) patrolRouteList.Add( map[ai[i]][ai[i + 1]] );
 	}
 
 	public void setAiMoveState( int _state ) {
@@ -1572,6 +1579,8 @@ public class UnitObject : MonoBehaviour {
 	//	状態
 	//======================================================================
 	public void setState( int _state ) {
+		// 倒れたまま復活の演出に入るなら、まず起き上がる
+		if( _state == STATE_RESURRECTION_EFFECT && hpNow <= 0 ) _state = STATE_RESURRECTION;
 		state = _state;
 		stateTime = 0f;
 		if( _state == STATE_SET_EFFECT || _state == STATE_SET_EFFECT_2 || _state == STATE_RESURRECTION_EFFECT ) {
