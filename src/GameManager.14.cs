@@ -53,6 +53,7 @@ public partial class GameManager : MonoBehaviour
 			winConditionTalkFlag = true;
 		}
 		advId = talkAdvId;
+		actionUnit.deleteTalkEvent(talkTargetUnit.getMapUnitId());
 		mapEventFinishState = STATE_UNIT_END;
 		setBackState(STATE_UNIT_END);
 		setState(STATE_EVENT_ADV_LOAD);

@@ -1427,16 +1427,22 @@ public class UnitObject : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// その相手との会話ID（無ければ -1）。一度きり
+	/// その相手との会話ID（無ければ -1）
 	/// </summary>
 	public int checkTalkEvent( int _targetMapUnitId ) {
 		foreach( TalkEventData data in talkEventList ) {
 			if( data.targetMapUnitId == _targetMapUnitId ) {
-				talkEventList.Remove( data );
 				return data.advId;
 			}
 		}
 		return -1;
+	}
+
+	/// <summary>
+	/// 会話は一度きり：話した相手との会話を消す
+	/// </summary>
+	public void deleteTalkEvent( int _targetMapUnitId ) {
+		talkEventList.RemoveAll( data => data.targetMapUnitId == _targetMapUnitId );
 	}
 
 	//======================================================================

@@ -360,6 +360,11 @@ public class StageConditionTests : TestScene
 	{
 		StartFirstTurn("4");
 		FrameLoop.Click("map_chip_4_2");
+		// Offered and put back untaken, the talk stays for the next time.
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_command_window/button_talk") != null, 30f));
+		FrameLoop.Click("map_chip_4_2");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 10f));
+		FrameLoop.Click("map_chip_4_2");
 		Click("unit_command_window/button_talk");
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.ScreenText().Contains("話がある"), 10f));
 		FrameLoop.Click("adv_touch_area");
