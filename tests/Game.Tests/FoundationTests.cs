@@ -5,13 +5,6 @@ using Xunit;
 
 public class SkillMasterDataTests : TestScene
 {
-	public override void Dispose()
-	{
-		// The table is a singleton: the next test reads the bundled file again.
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
-
 	[Fact]
 	public void BundledRowsLoadWithTheirTypesParamCount()
 	{

@@ -7,12 +7,11 @@ using Xunit;
 
 // The stage's end through the stage scene with the server stand-in: victory, defeat and continue,
 // AP, the interrupt save and the banners.
-public class StageEndTests : TestScene
+public class StageEndTests : StageTestScene
 {
 	readonly GameServer.Server server;
-	GameManager manager;
 
-	public StageEndTests()
+	public StageEndTests() : base(null)
 	{
 		server = StartServer();
 		// A rank up that another test's clear left behind.
@@ -25,19 +24,7 @@ public class StageEndTests : TestScene
 	{
 		BannerAreaObject.setPause(false);
 		server.Stop();
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		base.Dispose();
-	}
-
-	T Field<T>(string name)
-	{
-		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-	}
-
-	static void Click(string name)
-	{
-		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
-		FrameLoop.Click(name);
 	}
 
 	void StartFirstTurn()
@@ -289,13 +276,12 @@ public class StageEndTests : TestScene
 
 // The other win and lose conditions, each on the stage that holds it (stage 4: a place, a talk, an
 // item, turns; stage 3: stairs that lead on to stage 4).
-public class StageConditionTests : TestScene
+public class StageConditionTests : StageTestScene
 {
 	readonly GameServer.Server server;
-	GameManager manager;
 	string conditionText;
 
-	public StageConditionTests()
+	public StageConditionTests() : base(null)
 	{
 		server = StartServer();
 		GlobalData.Get().levelUpFlag = 0;
@@ -305,19 +291,7 @@ public class StageConditionTests : TestScene
 	public override void Dispose()
 	{
 		server.Stop();
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		base.Dispose();
-	}
-
-	T Field<T>(string name)
-	{
-		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-	}
-
-	static void Click(string name)
-	{
-		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find(name) != null, 30f), name + " never showed");
-		FrameLoop.Click(name);
 	}
 
 	void StartFirstTurn(string stage)

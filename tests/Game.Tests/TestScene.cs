@@ -33,29 +33,26 @@ public abstract class TestScene : IDisposable
 
 	public virtual void Dispose()
 	{
+		// The skill table is a singleton that other tests expect unloaded.
+		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		FrameLoop.Reset();
 		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
 	}
 }
 
-// The stage scene as the start builds it, for a new user, on the shipped stage 1.
+// The stage scene as the start builds it, for a new user, on the shipped stage 1 (or another).
 public abstract class StageTestScene : TestScene
 {
 	protected GameManager manager;
 
-	protected StageTestScene()
+	// null: the test builds the stage itself.
+	protected StageTestScene(string stage = "1")
 	{
 		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		StageScene.SetUser();
-		manager = StageScene.Build("1");
+		if (stage != null) manager = StageScene.Build(stage);
 	}
 
-	public override void Dispose()
-	{
-		// The skill table is a singleton that other tests expect unloaded.
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
 
 	protected T Field<T>(string name)
 	{

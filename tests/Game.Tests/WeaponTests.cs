@@ -21,8 +21,6 @@ public class WeaponTests : TestScene
 	public override void Dispose()
 	{
 		server.Stop();
-		// SkillMasterData is a singleton that other tests expect unloaded.
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		base.Dispose();
 	}
 

@@ -18,8 +18,6 @@ public class WindowTests : TestScene
 
 	public override void Dispose()
 	{
-		// Units read the skill table: the next test loads it afresh.
-		typeof(SkillMasterData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		base.Dispose();
 	}
 
