@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// 経験値テーブル
@@ -24,18 +23,11 @@ public class ExpTableMasterData {
 
 	private void Load() {
 		dic = new Dictionary<int, int[]>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "expTableData.txt" );
-		if( file == null ) return;
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null ) {
-			if( line.Length == 0 ) break;
-			string[] values = line.Split( ',' );
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "expTableData.txt" ) ) {
 			int level = int.Parse( values[0] );
 			dic.Add( level, new int[] { int.Parse( values[1] ), int.Parse( values[2] ) } );
 			levelMax = Mathf.Max( levelMax, level );
 		}
-		reader.Close();
 	}
 
 	public int getLevelMax() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// 道具
@@ -33,13 +32,7 @@ public class ItemMasterData {
 	/// </summary>
 	private void Load() {
 		dic = new Dictionary<int, Data>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "itemData.txt" );
-		if( file == null ) return;
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null ) {
-			if( line.Length == 0 ) break;
-			string[] values = line.Split( ',' );
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "itemData.txt" ) ) {
 			Data data = new Data();
 			data.id = int.Parse( values[0] );
 			data.name = values[1];
@@ -48,7 +41,6 @@ public class ItemMasterData {
 			data.maxUseCounter = int.Parse( values[4] );
 			dic.Add( data.id, data );
 		}
-		reader.Close();
 	}
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// マップチップ（地形、移動コスト、回避、戦闘背景、水、雪）
@@ -40,13 +39,7 @@ public class MapChipData {
 	/// </summary>
 	private void Load() {
 		dic = new Dictionary<int, Data>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "mapChipData.txt" );
-		if( file == null ) return;
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null ) {
-			if( line.Length == 0 ) break;
-			string[] values = line.Split( ',' );
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "mapChipData.txt" ) ) {
 			int i = 0;
 			Data data = new Data();
 			data.id = int.Parse( values[i++] );
@@ -63,7 +56,6 @@ public class MapChipData {
 			data.snow = values[i++] == "1";
 			dic.Add( data.id, data );
 		}
-		reader.Close();
 	}
 
 	public Data Get( int _id ) {

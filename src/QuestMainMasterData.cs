@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// メインクエスト( 章・節 )
@@ -33,13 +32,7 @@ public class QuestMainMasterData {
 	/// </summary>
 	protected void Load( string _fileName ) {
 		sectionList = new List<SectionData>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( _fileName );
-		if( file == null ) return;
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null ) {
-			if( line.Length == 0 ) break;
-			string[] values = line.Split( ',' );
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( _fileName ) ) {
 			SectionData data = new SectionData();
 			data.id = int.Parse( values[0] );
 			data.chapterId = int.Parse( values[1] );
@@ -47,7 +40,6 @@ public class QuestMainMasterData {
 			data.name = values[3];
 			sectionList.Add( data );
 		}
-		reader.Close();
 	}
 
 	/// <summary>

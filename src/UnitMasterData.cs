@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// ユニット（兵種）
@@ -47,13 +46,7 @@ public class UnitMasterData {
 
 	private void Load() {
 		dic = new Dictionary<int, Data>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "unitData.txt" );
-		if( file == null ) return;
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null ) {
-			if( line.Length == 0 ) break;
-			string[] values = line.Split( ',' );
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "unitData.txt" ) ) {
 			int i = 0;
 			Data data = new Data();
 			data.id = int.Parse( values[i++] );
@@ -71,7 +64,6 @@ public class UnitMasterData {
 			}
 			dic.Add( data.id, data );
 		}
-		reader.Close();
 	}
 
 	public static Data Get( int _id ) {

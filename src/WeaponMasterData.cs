@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// 武器
@@ -40,13 +39,7 @@ public class WeaponMasterData {
 	/// </summary>
 	private void Load() {
 		dic = new Dictionary<int, Data>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "weaponData.txt" );
-		if( file == null ) return;
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null ) {
-			if( line.Length == 0 ) break;
-			string[] values = line.Split( ',' );
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "weaponData.txt" ) ) {
 			int i = 0;
 			Data data = new Data();
 			data.id = int.Parse( values[i++] );
@@ -63,7 +56,6 @@ public class WeaponMasterData {
 			data.rangeMax = int.Parse( values[i++] );
 			dic.Add( data.id, data );
 		}
-		reader.Close();
 	}
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// 武器強化素材( 武器にスキルを付与する )
@@ -40,13 +39,7 @@ public class WeaponStrengthMaterialMasterData {
 	/// </summary>
 	private void Load() {
 		dic = new Dictionary<int, Data>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "weaponStrengthMaterialData.txt" );
-		if( file == null ) return;
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null ) {
-			if( line.Length == 0 ) break;
-			string[] values = line.Split( ',' );
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "weaponStrengthMaterialData.txt" ) ) {
 			int i = 0;
 			Data data = new Data();
 			data.id = int.Parse( values[i++] );
@@ -62,7 +55,6 @@ public class WeaponStrengthMaterialMasterData {
 			data.param_max_2 = int.Parse( values[i++] );
 			dic.Add( data.id, data );
 		}
-		reader.Close();
 	}
 
 	/// <summary>
