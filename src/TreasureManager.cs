@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// 宝の抽選
@@ -12,7 +11,7 @@ public class TreasureManager {
 	private Dictionary<int, List<int[]>> lotDic = new Dictionary<int, List<int[]>>();
 
 	public TreasureManager() {
-		foreach( string[] values in read( "treasureData.txt" ) ) {
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "treasureData.txt" ) ) {
 			TreasureData data = new TreasureData();
 			data.id = int.Parse( values[0] );
 			data.itemType = int.Parse( values[1] );
@@ -20,21 +19,11 @@ public class TreasureManager {
 			data.number = int.Parse( values[3] );
 			treasureDic.Add( data.id, data );
 		}
-		foreach( string[] values in read( "treasureLotData.txt" ) ) {
+		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "treasureLotData.txt" ) ) {
 			int lotId = int.Parse( values[0] );
 			if( ! lotDic.ContainsKey( lotId ) ) lotDic.Add( lotId, new List<int[]>() );
 			lotDic[lotId].Add( new int[] { int.Parse( values[1] ), int.Parse( values[2] ) } );
 		}
-	}
-
-	private static List<string[]> read( string _fileName ) {
-		List<string[]> rows = new List<string[]>();
-		TextAsset file = AssetBundleManager.instance.LoadMstDataResource( _fileName );
-		StringReader reader = new StringReader( file.text );
-		string line;
-		while( ( line = reader.ReadLine() ) != null && line.Length != 0 ) rows.Add( line.Split( ',' ) );
-		reader.Close();
-		return rows;
 	}
 
 	public TreasureData getTreasureData( int _id ) {

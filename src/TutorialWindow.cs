@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
 /// チュートリアル
@@ -17,12 +16,7 @@ public class TutorialWindow : MonoBehaviour {
 	private static Dictionary<string, List<string[]>> getData() {
 		if( dic == null ) {
 			dic = new Dictionary<string, List<string[]>>();
-			TextAsset file = AssetBundleManager.instance.LoadMstDataResource( "tutorialData.txt" );
-			StringReader reader = new StringReader( file.text );
-			string line;
-			while( ( line = reader.ReadLine() ) != null ) {
-				if( line.Length == 0 ) break;
-				string[] values = line.Split( ',' );
+			foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( "tutorialData.txt" ) ) {
 				if( ! dic.ContainsKey( values[0] ) ) dic.Add( values[0], new List<string[]>() );
 				dic[values[0]].Add( values );
 			}
