@@ -4,16 +4,15 @@ using System.Collections.Generic;
 /// <summary>
 /// 節( 0 )・章( 1 )クリア報酬の一覧、タップで閉じる
 /// </summary>
-public class UiStageClearRewardWindow : MonoBehaviour {
+public class UiStageClearRewardWindow : UiTapCloseWindow {
 	// 特別な報酬( 水晶の骨 )
 	private const int SPECIAL_ITEM_TYPE = 2;
 	private const int SPECIAL_ITEM_ID = 100005;
-	private bool finishFlag;
 
 	public static UiStageClearRewardWindow CreateObject( GameObject _parent ) {
 		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/UI/stage_clear_reward_window" ), _parent.transform );
 		UiStageClearRewardWindow window = obj.GetComponent<UiStageClearRewardWindow>();
-		MyEventListener.Get( obj.transform.Find( "bg" ).gameObject ).onUp = window.onTap;
+		window.setTapClose();
 		obj.SetActive( false );
 		return window;
 	}
@@ -34,16 +33,4 @@ public class UiStageClearRewardWindow : MonoBehaviour {
 		Util.set_scale( gameObject, 1f, 0f );
 		MyTween.Add( gameObject, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one );
 	}
-
-	void onTap( GameObject _go ) {
-		MyEventListener.Get( _go ).onUp = null;
-		MyTween.Add( gameObject, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( new Vector3( 1f, 0f, 1f ) ).OnFinish = onClose;
-	}
-
-	void onClose() {
-		finishFlag = true;
-		Destroy( gameObject );
-	}
-
-	public bool checkFinish() { return finishFlag; }
 }

@@ -3,13 +3,12 @@ using UnityEngine;
 /// <summary>
 /// クリアターン数と自己・全体の最短記録、更新した記録には NEW RECORD、タップで閉じる
 /// </summary>
-public class UiStageClearTurnWindow : MonoBehaviour {
-	private bool finishFlag;
+public class UiStageClearTurnWindow : UiTapCloseWindow {
 
 	public static UiStageClearTurnWindow CreateObject( GameObject _parent ) {
 		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/UI/stage_clear_turn_window" ), _parent.transform );
 		UiStageClearTurnWindow window = obj.GetComponent<UiStageClearTurnWindow>();
-		MyEventListener.Get( obj.transform.Find( "bg" ).gameObject ).onUp = window.onTap;
+		window.setTapClose();
 		obj.SetActive( false );
 		return window;
 	}
@@ -28,16 +27,4 @@ public class UiStageClearTurnWindow : MonoBehaviour {
 	private void setLabel( string _name, string _text ) {
 		transform.Find( _name ).GetComponent<UILabel>().text = _text;
 	}
-
-	void onTap( GameObject _go ) {
-		MyEventListener.Get( _go ).onUp = null;
-		MyTween.Add( gameObject, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( new Vector3( 1f, 0f, 1f ) ).OnFinish = onClose;
-	}
-
-	void onClose() {
-		finishFlag = true;
-		Destroy( gameObject );
-	}
-
-	public bool checkFinish() { return finishFlag; }
 }

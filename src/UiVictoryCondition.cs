@@ -3,10 +3,9 @@ using UnityEngine;
 /// <summary>
 /// 勝利条件・敗北条件の表示、タップで閉じて消える
 /// </summary>
-public class UiVictoryCondition : MonoBehaviour {
+public class UiVictoryCondition : UiTapCloseWindow {
 	private UILabel labelWin;
 	private UILabel labelLose;
-	private bool finishFlag;
 
 	public static UiVictoryCondition CreateObject( GameObject _parent ) {
 		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/MapUI/victory_condition" ), _parent.transform );
@@ -14,7 +13,7 @@ public class UiVictoryCondition : MonoBehaviour {
 		window.labelWin = obj.transform.Find( "label_win" ).GetComponent<UILabel>();
 		window.labelLose = obj.transform.Find( "label_lose" ).GetComponent<UILabel>();
 		obj.transform.Find( "label_tap" ).GetComponent<UILabel>().text = "タップで閉じる";
-		MyEventListener.Get( obj.transform.Find( "bg" ).gameObject ).onUp = window.onTap;
+		window.setTapClose();
 		Util.set_scale( obj, 1f, 0f );
 		MyTween.Add( obj, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one );
 		return window;
@@ -22,16 +21,4 @@ public class UiVictoryCondition : MonoBehaviour {
 
 	public void addWinText( string _text ) { labelWin.text += ( labelWin.text.Length == 0 ? "勝利条件\n" : "\n" ) + _text; }
 	public void addLoseText( string _text ) { labelLose.text += ( labelLose.text.Length == 0 ? "敗北条件\n" : "\n" ) + _text; }
-
-	void onTap( GameObject _go ) {
-		MyEventListener.Get( _go ).onUp = null;
-		MyTween.Add( gameObject, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( new Vector3( 1f, 0f, 1f ) ).OnFinish = onClose;
-	}
-
-	void onClose() {
-		finishFlag = true;
-		Destroy( gameObject );
-	}
-
-	public bool checkFinish() { return finishFlag; }
 }
