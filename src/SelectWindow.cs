@@ -5,22 +5,30 @@ using UnityEngine;
 /// </summary>
 public class SelectWindow : MonoBehaviour {
 
-	private bool finishFlag;
-	private int selectButton = -1;	// 0 : はい 1 : いいえ
+	protected bool finishFlag;
+	protected int selectButton = -1;	// 0 : はい 1 : いいえ
 
 	/// <summary>
 	/// 生成、_backFlag なら後ろを暗くする
 	/// </summary>
 	public static SelectWindow CreateObject( GameObject _parent, string _text, int _height, bool _backFlag ) {
-		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/Common/select_window" ), _parent.transform );
-		SelectWindow window = obj.GetComponent<SelectWindow>();
+		return Create<SelectWindow>( "Prefabs/Common/select_window", _parent, _text, _height, _backFlag, new string[] { "select_yes", "select_no" }, new string[] { "はい", "いいえ" } );
+	}
+
+	/// <summary>
+	/// 選択ウィンドウの生成：ボタン _buttonName[i]（文字 _buttonText[i]）で選択 i
+	/// </summary>
+	protected static T Create<T>( string _prefab, GameObject _parent, string _text, int _height, bool _backFlag, string[] _buttonName, string[] _buttonText ) where T : SelectWindow {
+		GameObject obj = (GameObject)Instantiate( Resources.Load( _prefab ), _parent.transform );
+		T window = obj.GetComponent<T>();
 		obj.transform.Find( "back_black" ).gameObject.SetActive( _backFlag );
 		obj.transform.Find( "frame" ).GetComponent<UISprite>().height = _height;
 		obj.transform.Find( "label_message" ).GetComponent<UILabel>().text = _text;
-		obj.transform.Find( "select_yes/label" ).GetComponent<UILabel>().text = "はい";
-		obj.transform.Find( "select_no/label" ).GetComponent<UILabel>().text = "いいえ";
-		MyEventListener.Get( obj.transform.Find( "select_yes" ).gameObject ).onUp = _go => window.select( 0 );
-		MyEventListener.Get( obj.transform.Find( "select_no" ).gameObject ).onUp = _go => window.select( 1 );
+		for( int i = 0; i < _buttonName.Length; i++ ) {
+			int button = i;
+			obj.transform.Find( _buttonName[i] + "/label" ).GetComponent<UILabel>().text = _buttonText[i];
+			MyEventListener.Get( obj.transform.Find( _buttonName[i] ).gameObject ).onUp = _go => window.select( button );
+		}
 		return window;
 	}
 
@@ -50,7 +58,7 @@ public class SelectWindow : MonoBehaviour {
 		return selectButton;
 	}
 
-	private void select( int _button ) {
+	protected virtual void select( int _button ) {
 		selectButton = _button;
 		finishFlag = true;
 		Destroy( gameObject );
