@@ -165,9 +165,10 @@ public class EventTests : StageTestScene
 		Assert.Null(Call<UnitObject>("getMapUnitIdObject", 21));
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 89, 10f));
 		Assert.Equal(Call<Vector2>("getMapPosition", 6, 4), (Vector2)manager.panelMap.transform.localPosition);
-		Assert.Equal(6, Call<UnitObject>("getMapUnitIdObject", 21).getNowMapChip().posX);
-		// Back to the next unit of the turn; the script waits for the turn's end.
+		// It pops at (6, 4) and walks to (5, 4); back to the next unit of the turn, the script waits
+		// for the turn's end.
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.Equal(5, Call<UnitObject>("getMapUnitIdObject", 21).getNowMapChip().posX);
 		Assert.Equal(0, Field<int>("mapEventWaitState"));
 		FrameLoop.Click("active_battle_window/button_wait");
 		Click("select_yes");
