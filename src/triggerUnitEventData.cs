@@ -1,7 +1,7 @@
 /// <summary>
 /// ユニットに結び付いたトリガーイベント（死亡・戦闘・宝箱）
 /// </summary>
-public class triggerUnitEventData {
+public struct triggerUnitEventData {
 	public int unitId;
 	public int eventId;
 	public int mapId;

@@ -239,9 +239,10 @@ public class EventTests : StageTestScene
 		Assert.Equal(2, Field<int>("mapEventWaitState"));
 	}
 
-	// The examine command on (3, 2) fires that place's trigger: stage unit 2 shows at (6, 3).
+	// The examine command on (3, 2) fires that place's trigger: stage unit 2 shows at (6, 3); the
+	// next unit's call command on (4, 1) fires that place's trigger: the triggers' rows run.
 	[Fact]
-	public void ExamineCommandFiresThePlacesTrigger()
+	public void ExamineAndCallCommandsFireThePlacesTriggers()
 	{
 		BuildStage2();
 		StartFirstTurn();
@@ -250,6 +251,11 @@ public class EventTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 97, 10f));
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
 		Assert.Equal(3, Call<UnitObject>("getMapUnitIdObject", 22).getNowMapChip().posY);
+		FrameLoop.Click("map_chip_4_1");
+		Click("unit_command_window/button_event");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 87, 10f));
+		Assert.Equal(new List<int> { 6, 5 }, Field<List<int>>("triggerEventFlagList"));
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
 	}
 
 	// Stage 2's trigger for the end of turn 1 runs the same rows before the next turn starts.
@@ -265,5 +271,62 @@ public class EventTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<int>("turn") == 2, 30f));
 		Assert.NotNull(Field<MapEffectSnowstorm>("mapEffectSnowstorm"));
 		Assert.Contains(7, Field<List<int>>("triggerEventFlagList"));
+	}
+
+	// The states the stage goes through until _until holds; message windows are closed as they come.
+	List<int> Trace(System.Func<bool> _until)
+	{
+		List<int> states = new List<int>();
+		Assert.True(FrameLoop.RunUntil(() => { if (FrameLoop.Find("message_ok") != null) FrameLoop.Click("message_ok"); int s = Field<int>("state"); if (states.Count == 0 || states[states.Count - 1] != s) states.Add(s); return _until(); }, 40f), string.Join(",", states));
+		return states;
+	}
+
+	// Stage 2's triggers on enemy 20: its fall (5), a battle (7) and its HP at half or less (8) each
+	// run the triggers' rows (the camera scrolls three times) in that order after the blow; then
+	// the turn goes on.
+	[Fact]
+	public void DeathBattleAndHpTriggersFireTheirRows()
+	{
+		BuildStage2();
+		StartFirstTurn();
+		UnitObject first = Field<UnitObject>("actionUnit");
+		UnitObject enemy = Place(20, 3, 2);
+		manager.setUnitMapChipCollider();
+		enemy.damage(enemy.getParamHpNow() - 1);
+		Random.InitState(1);
+		FrameLoop.Click("map_chip_2_2");
+		Click("unit_command_window/button_attack");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 36, 5f));
+		FrameLoop.Click("map_chip_3_2");
+		Click("weapon_change_window/button_ok");
+		List<int> states = Trace(() => Field<int>("state") == 13);
+		Assert.True(enemy.checkDead());
+		Assert.Equal(new List<int> { 5, 7, 8 }, Field<List<int>>("triggerEventFlagList"));
+		Assert.Equal(3, states.FindAll(s => s == 87).Count);
+		Assert.NotNull(Field<MapEffectSnowstorm>("mapEffectSnowstorm"));
+		Assert.NotEqual(first, Field<UnitObject>("actionUnit"));
+	}
+
+	// アレン waits on (1, 4) and warps to (4, 4); the warp's first use runs the triggers' rows.
+	// Enemy 20, given the AI that goes for the chest at (6, 2), opens it next: its trigger brings
+	// stage unit 2 at (6, 3); then the script is where it was and the turn goes on.
+	[Fact]
+	public void WarpAndEnemyChestTriggersFireTheirRows()
+	{
+		BuildStage2();
+		StartFirstTurn();
+		Call<bool>("mapEventTokenAnalysis", new List<int> { 18, 20, 2 });
+		int index = Field<int>("mapEventTokenIndex");
+		UnitObject first = Field<UnitObject>("actionUnit");
+		FrameLoop.Click("map_chip_1_4");
+		Click("unit_command_window/button_wait");
+		List<int> states = Trace(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") != first);
+		Assert.Equal(new[] { 143, 86, 87 }, states.GetRange(states.IndexOf(143), 3));
+		Assert.Equal(4, first.getNowMapChip().posX);
+		Assert.Equal(new[] { 28, 97 }, states.GetRange(states.IndexOf(28), 2));
+		Assert.Equal(new List<int> { 5, 6 }, Field<List<int>>("triggerEventFlagList"));
+		Assert.Equal(3, Call<UnitObject>("getMapUnitIdObject", 22).getNowMapChip().posY);
+		Assert.Equal(index, Field<int>("mapEventTokenIndex"));
+		Assert.Equal(2, Field<int>("mapEventWaitState"));
 	}
 }
