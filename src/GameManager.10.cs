@@ -156,8 +156,10 @@ public partial class GameManager : MonoBehaviour
 			setState(1 < persuasionUnitList.Count ? STATE_EVENT_PERSUASION_SELECT_TARGET : STATE_EVENT_PERSUASION_WINDOW);
 			break;
 		case 7:
+			runCommandEvent();
+			break;
 		case 15:
-			runCommandTrigger(uiUnitCommandWindow.getSelectButton() == 7 ? callTriggerEventId : examineTriggerEventId);
+			runCommandTrigger(examineTriggerEventId);
 			break;
 		case 8:
 		case 9:

@@ -44,11 +44,39 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The command window's event (call) or examine: the trigger event of the place runs, then the
-	/// unit's action ends.
+	/// The command window's event: a talk scene called at this place plays once, as a chip's talk
+	/// scene does, then the unit's action ends; without one, the place's call trigger runs.
+	/// </summary>
+	private void runCommandEvent()
+	{
+		int tmpAdvId = actionUnit.getNowMapChip().mapChipCallAdvEventId;
+		if(tmpAdvId < 0)
+		{
+			runCommandTrigger(callTriggerEventId);
+			return;
+		}
+		foreach(MapChipObject tmpChip in eventMapChipList)
+		{
+			if(tmpChip.mapChipCallAdvEventId == tmpAdvId)
+			{
+				tmpChip.setMapChipCallAdvEventId(-1);
+			}
+		}
+		eventMapChipDataList.RemoveAll(tmpData => tmpData.mapChipCallAdvEventId == tmpAdvId);
+		advId = tmpAdvId;
+		mapEventFinishState = STATE_UNIT_END;
+		setBackState(STATE_UNIT_END);
+		setState(STATE_EVENT_ADV_LOAD);
+	}
+
+	/// <summary>
+	/// The command window's event (call) or examine: the trigger event of the place runs once, as a
+	/// chip's trigger does, then the unit's action ends.
 	/// </summary>
 	private void runCommandTrigger(int _triggerEventId)
 	{
+		triggerEventExamineDataList.RemoveAll(tmpData => tmpData.triggerEventId == _triggerEventId);
+		triggerEventCallDataList.RemoveAll(tmpData => tmpData.triggerEventId == _triggerEventId);
 		triggerEventId = _triggerEventId;
 		setBackState(STATE_UNIT_END);
 		setState(STATE_TRIGGER_EVENT);

@@ -515,9 +515,9 @@ public class UnitObject : MonoBehaviour {
 	/// 倒れる（HPゲージを消す）。復活できるユニットは倒れたまま待ち（STATE_WAIT_RESURRECTION）、他は消える（STATE_DEAD_END）
 	/// </summary>
 	public void dead() {
-		// 復活スキル：① ターン後に起き上がる
+		// 復活スキル：初めて倒れた時だけ、① ターン後に起き上がる
 		SkillMasterData.Data resurrection = checkSkill( SkillTypeDefine.SKILL_TYPE_TURN_RESURRECTION );
-		if( resurrection.id != 0 ) resurrectionTurnCounter = getSkillParam( resurrection, 0 );
+		if( resurrection.id != 0 && deadCounter == 0 ) resurrectionTurnCounter = getSkillParam( resurrection, 0 );
 		hpNow = 0;
 		deadCounter++;
 		unitData.addLogLose();

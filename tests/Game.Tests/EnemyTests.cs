@@ -213,6 +213,10 @@ public class EnemyTests : StageTestScene
 		Assert.True(wolf.checkDrawHpBar());
 		Assert.Equal(1, Icons(wolf));
 		Assert.Equal(-1, wolf.resurrectionTurnCounter);
+		// It rises once: fallen again, it is gone.
+		wolf.dead();
+		Assert.Equal(-1, wolf.resurrectionTurnCounter);
+		Assert.True(wolf.checkDead());
 	}
 
 	[Fact]

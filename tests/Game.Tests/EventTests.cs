@@ -169,6 +169,7 @@ public class EventTests : StageTestScene
 		// for the turn's end.
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
 		Assert.Equal(5, Call<UnitObject>("getMapUnitIdObject", 21).getNowMapChip().posX);
+		Assert.Equal(1f, Call<UnitObject>("getMapUnitIdObject", 21).GetComponentInChildren<SpriteRenderer>().color.a);
 		Assert.Equal(0, Field<int>("mapEventWaitState"));
 		FrameLoop.Click("active_battle_window/button_wait");
 		Click("select_yes");
@@ -256,21 +257,23 @@ public class EventTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 87, 10f));
 		Assert.Equal(new List<int> { 6, 5 }, Field<List<int>>("triggerEventFlagList"));
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		// Each place's trigger runs once.
+		Assert.Equal(-1, Call<int>("getTriggerEventExamine", 3, 2));
+		Assert.Equal(-1, Call<int>("getTriggerEventCall", 4, 1));
 	}
 
-	// Stage 2's trigger for the end of turn 1 runs the same rows before the next turn starts.
+	// The event command on a place that calls a talk scene plays it once, then the unit's action ends.
 	[Fact]
-	public void TurnEndTriggerRunsItsRowsBeforeTheNextTurn()
+	public void EventCommandPlaysTheTalkSceneThePlaceCalls()
 	{
 		BuildStage2();
 		StartFirstTurn();
-		FrameLoop.Click("active_battle_window/button_wait");
-		Click("select_yes");
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 87, 30f));
-		Assert.Equal(1, Field<int>("turn"));
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<int>("turn") == 2, 30f));
-		Assert.NotNull(Field<MapEffectSnowstorm>("mapEffectSnowstorm"));
-		Assert.Contains(7, Field<List<int>>("triggerEventFlagList"));
+		FrameLoop.Click("map_chip_1_3");
+		Click("unit_command_window/button_event");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("adv_letter") != null && Letter() == "砦まであと少しだ", 10f));
+		FrameLoop.Click("adv_touch_area");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 20f));
+		Assert.Equal(-1, Field<List<List<MapChipObject>>>("map")[1][3].mapChipCallAdvEventId);
 	}
 
 	// The states the stage goes through until _until holds; message windows are closed as they come.

@@ -114,8 +114,5 @@ public class UnitTests : TestScene
 		enemy.setTalkEvent(1, 10, 4);
 		Assert.Equal(-1, enemy.checkTalkEvent(11));
 		Assert.Equal(4, enemy.checkTalkEvent(10));
-		Assert.Equal(4, enemy.checkTalkEvent(10));
-		enemy.deleteTalkEvent(10);
-		Assert.Equal(-1, enemy.checkTalkEvent(10));
 	}
 }

@@ -16,11 +16,6 @@ public class WindowTests : TestScene
 		typeof(UserLegionData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
-	public override void Dispose()
-	{
-		base.Dispose();
-	}
-
 	static GameObject Scene(string prefab)
 	{
 		return (GameObject)Object.Instantiate(Resources.Load("Prefabs/MapUI/" + prefab));
