@@ -16,6 +16,6 @@ public class ApRecoverySelectWindow : SelectWindow {
 	/// 行数に合わせたウィンドウの高さ( ボタン3つ分を含む )
 	/// </summary>
 	public static new int getHeight( int _line ) {
-		return 100 + _line * 40 + 180;
+		return MessageWindow.getHeight( _line ) + 180;
 	}
 }

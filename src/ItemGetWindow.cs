@@ -25,7 +25,7 @@ public class ItemGetWindow : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 入手音を鳴らさない( 呼び出し側がジングルを鳴らす )、音は出ないので覚えるだけ
+	/// 入手音を鳴らさない( 呼び出し側がジングルを鳴らす )
 	/// </summary>
 	public void setSoundMuteFlag( bool _flag ) { soundMuteFlag = _flag; }
 
@@ -34,6 +34,7 @@ public class ItemGetWindow : MonoBehaviour {
 	}
 
 	public void Open() {
+		if( ! soundMuteFlag && GlobalData.Get().soundManager != null ) GlobalData.Get().soundManager.playJingle( SoundManager.JINGLE_ITEM_GET, false );
 		gameObject.SetActive( true );
 		Util.set_scale( gameObject, 1f, 0f );
 		MyTween.Add( gameObject, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one );

@@ -24,7 +24,7 @@ public class JemBuyListWindow : MonoBehaviour {
 	private UILabel labelMessage;
 
 	/// <summary>
-	/// _callback : 閉じた時に呼ぶ( 無くてもよい ) _muteFlag : 開く時の音を鳴らさない( 音は出ない )
+	/// _callback : 閉じた時に呼ぶ( 無くてもよい ) _muteFlag : 開く時の音を鳴らさない
 	/// </summary>
 	public static JemBuyListWindow CreateObject( GameObject _parent, System.Action _callback, bool _muteFlag ) {
 		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/UI/jem_buy_list_window" ), _parent.transform );
@@ -35,6 +35,7 @@ public class JemBuyListWindow : MonoBehaviour {
 			window.setButton( "button_item_" + i, UserLegionData.getChargeMoneyText( ITEM_NUMBER[i] ) );
 		}
 		window.setButton( "button_close", "閉じる" );
+		if( ! _muteFlag && GlobalData.Get().soundManager != null ) GlobalData.Get().soundManager.playSe( SoundManager.SE_PIKAN, 0f, 0f, 1f, 0f, 0 );
 		obj.SetActive( false );
 		return window;
 	}

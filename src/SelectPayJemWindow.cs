@@ -10,7 +10,7 @@ public class SelectPayJemWindow : MonoBehaviour {
 	private bool finishFlag;
 
 	/// <summary>
-	/// _muteFlag : 開く時の音を鳴らさない( 音は出ない )
+	/// _muteFlag : 開く時の音を鳴らさない
 	/// </summary>
 	public static SelectPayJemWindow CreateObject( GameObject _parent, string _message, bool _muteFlag ) {
 		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/UI/select_pay_jem_window" ), _parent.transform );
@@ -22,6 +22,7 @@ public class SelectPayJemWindow : MonoBehaviour {
 			MyEventListener.Get( button ).onUp = window.onButton;
 			MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
 		}
+		if( ! _muteFlag && GlobalData.Get().soundManager != null ) GlobalData.Get().soundManager.playSe( SoundManager.SE_PIKAN, 0f, 0f, 1f, 0f, 0 );
 		Util.set_scale( obj, 1f, 0f );
 		MyTween.Add( obj, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one );
 		return window;
