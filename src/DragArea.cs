@@ -5,10 +5,7 @@ using UnityEngine;
 /// </summary>
 public class DragArea : MonoBehaviour {
 
-	private int state;
-
 	public void setState( int _state ) {
-		state = _state;
 		BoxCollider collider = GetComponent<BoxCollider>();
 		if( collider != null ) collider.enabled = _state != 0;
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// ゲーム管理クラス: 敵と他の陣営のターン、マップの仕掛け
+/// ゲーム管理クラス: 反撃の武器選択
 /// </summary>
 public partial class GameManager : MonoBehaviour
 {

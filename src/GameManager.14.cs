@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// ゲーム管理クラス: ステージの終わり（ゲームオーバーの選択）
+/// ゲーム管理クラス: ゲームオーバーの選択、中断、会話、次のステージ
 /// </summary>
 public partial class GameManager : MonoBehaviour
 {

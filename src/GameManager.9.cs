@@ -324,8 +324,8 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An area where an ally may examine (調べる) to fire _triggerEventId, _counter times (0
-	/// without limit); _id names it.
+	/// An area where an ally may examine (調べる) to fire _triggerEventId once; _id names it and
+	/// _counter is kept for the interrupt save.
 	/// </summary>
 	private void addTriggerEventExamine(int _x, int _y, int _w, int _h, int _id, int _counter, int _triggerEventId)
 	{

@@ -663,7 +663,7 @@ public class UnitObject : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// まだ動いていない（移動を取り消せる）
+	/// 動いた（移動を取り消せる）
 	/// </summary>
 	public bool checkMove() {
 		return startMapChip != null && startMapChip != nowMapChip;
