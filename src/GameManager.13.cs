@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// ゲーム管理クラス: トリガーイベントの実行
+/// ゲーム管理クラス: トリガーイベントの実行、イベントと調べるコマンド、説得
 /// </summary>
 public partial class GameManager : MonoBehaviour
 {

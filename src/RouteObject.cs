@@ -20,7 +20,7 @@ public class RouteObject {
 
 	private MapChipObject mapChip;
 	private List<List<MapChipObject>> map;
-	private List<MapChipObject> next = new List<MapChipObject>();
+	public List<MapChipObject> next = new List<MapChipObject>();
 
 	public RouteObject( MapChipObject _mapChip ) {
 		mapChip = _mapChip;

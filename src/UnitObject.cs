@@ -701,14 +701,7 @@ public class UnitObject : MonoBehaviour {
 	}
 
 	private List<MapChipObject> getAdjacentMapChipList() {
-		List<MapChipObject> list = new List<MapChipObject>();
-		int x = nowMapChip.posX;
-		int y = nowMapChip.posY;
-		if( 0 < y ) list.Add( map[x][y - 1] );
-		if( y < map[x].Count - 1 ) list.Add( map[x][y + 1] );
-		if( 0 < x ) list.Add( map[x - 1][y] );
-		if( x < map.Count - 1 ) list.Add( map[x + 1][y] );
-		return list;
+		return nowMapChip.getRouteObject( 0 ).next;
 	}
 
 	/// <summary>
