@@ -103,7 +103,6 @@ public partial class GameManager : MonoBehaviour
 		loadUnitList = new Dictionary<string, UnitObject>();
 		mapObjectList = new List<MapObject>();
 		trapObjectList = new List<TrapObject>();
-		mapWater = new List<MapChipWaterObject>();
 		eventMapChipList = new List<MapChipObject>();
 		eventMapChipDataList = new List<EventMapChipData>();
 		changeItemTargetList = new List<UnitObject>();
