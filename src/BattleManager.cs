@@ -42,7 +42,6 @@ public class BattleManager : MonoBehaviour
 	class Effect
 	{
 		public GameObject obj;
-		public int attribute;
 		public float life;
 		public float speed;
 		public float moveTime, moveTimeMax;
@@ -849,7 +848,6 @@ public class BattleManager : MonoBehaviour
 		effect.obj.transform.parent = field.transform;
 		effect.obj.transform.localPosition = new Vector3(p[1], p[2], p[3]);
 		effect.obj.transform.localScale = new Vector3(p[5], p[5], 1f);
-		effect.attribute = _token.unit;
 		effect.life = p[4];
 		effectList[id] = effect;
 	}
@@ -920,7 +918,7 @@ public class BattleManager : MonoBehaviour
 			shakeTime -= _dt;
 			shake = new Vector3(Random.Range(-shakePower, shakePower), Random.Range(-shakePower, shakePower), 0f);
 		}
-		field.transform.localScale = new Vector3(cameraPos.z, cameraPos.z, 1f);
+		Util.set_scale(field, cameraPos.z, cameraPos.z);
 		field.transform.localPosition = new Vector3(-cameraPos.x * cameraPos.z, -cameraPos.y * cameraPos.z, 0f) + shake;
 	}
 }

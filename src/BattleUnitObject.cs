@@ -19,7 +19,6 @@ public class BattleUnitObject : MonoBehaviour
 	public float x;
 	public float y;
 	public float h;
-	public int animeId;
 	public BattleUnitHpGauge hpGauge;
 	float speed;
 	float animeTime;
@@ -89,10 +88,9 @@ public class BattleUnitObject : MonoBehaviour
 
 	public void setAnime(int _animeId)
 	{
-		animeId = _animeId;
 		animeTime = ANIME_TIME;
 		animePauseFlag = false;
-		chara.sprite = new Sprite { name = "chara_" + charaId + "_" + animeId };
+		chara.sprite = new Sprite { name = "chara_" + charaId + "_" + _animeId };
 	}
 
 	public void setAnimePause(bool _flag)
@@ -126,8 +124,7 @@ public class BattleUnitObject : MonoBehaviour
 
 	public void reverseScale()
 	{
-		Vector3 scale = transform.localScale;
-		transform.localScale = new Vector3(-scale.x, scale.y, scale.z);
+		Util.set_scale(gameObject, -transform.localScale.x, transform.localScale.y);
 	}
 
 	// _time秒で_xへ

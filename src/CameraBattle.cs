@@ -15,7 +15,6 @@ public class CameraBattle : MonoBehaviour
 
 	public void setClipHeight_2(float _height)
 	{
-		Vector3 scale = transform.localScale;
-		transform.localScale = new Vector3(scale.x, _height / CLIP_HEIGHT_MAX, scale.z);
+		Util.set_scale(gameObject, transform.localScale.x, _height / CLIP_HEIGHT_MAX);
 	}
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// メインクエスト( 章・節 )
-/// Each row of questMainData.txt is a section: id, chapter id, stage id, name.
+/// Each row of questMainData.txt is a section: id, stage id.
 /// </summary>
 public class QuestMainMasterData {
 
@@ -22,9 +22,7 @@ public class QuestMainMasterData {
 
 	public class SectionData {
 		public int id;
-		public int chapterId;
 		public int stageId;
-		public string name;
 	}
 
 	/// <summary>
@@ -35,9 +33,7 @@ public class QuestMainMasterData {
 		foreach( string[] values in AssetBundleManager.instance.LoadMstDataRows( _fileName ) ) {
 			SectionData data = new SectionData();
 			data.id = int.Parse( values[0] );
-			data.chapterId = int.Parse( values[1] );
-			data.stageId = int.Parse( values[2] );
-			data.name = values[3];
+			data.stageId = int.Parse( values[1] );
 			sectionList.Add( data );
 		}
 	}
