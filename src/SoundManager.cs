@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// サウンド管理. No sound comes out here: it keeps what plays (the BGM, the field BGM, the jingle
-/// and the sound effects in the order they were played) so that the screen and the tests can read it.
+/// and the sound effects in the order they were played) so that the tests can read it.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
