@@ -847,7 +847,7 @@ public class BattleManager : MonoBehaviour
 		effect.obj = new GameObject("effect_" + _token.id);
 		effect.obj.transform.parent = field.transform;
 		effect.obj.transform.localPosition = new Vector3(p[1], p[2], p[3]);
-		effect.obj.transform.localScale = new Vector3(p[5], p[5], 1f);
+		Util.set_scale(effect.obj, p[5], p[5]);
 		effect.life = p[4];
 		effectList[id] = effect;
 	}

@@ -92,8 +92,7 @@ public class BattleToken : BT_Base
 	// エフェクト（_idで後から動かす、消す）
 	public static BattleToken effectCreate(int _unit, int _type, int _id, float _x, float _y, float _time, bool _backFlag = false, float _scale = 1f, int _layer = 0)
 	{
-		BattleToken token = Create("effectCreate", _unit, _type, _backFlag, _id, _x, _y, 0f, _time, _scale, _layer);
-		return token;
+		return Create("effectCreate", _unit, _type, _backFlag, _id, _x, _y, 0f, _time, _scale, _layer);
 	}
 	public static BattleToken effectCreate3D(int _unit, int _type, int _id, float _x, float _y, float _z, float _time, float _scale = 1f, int _layer = 0)
 	{
