@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BattleWindow : MonoBehaviour
 {
-	const float WINDOW_HEIGHT = 400f;
+	public const float WINDOW_HEIGHT = 400f;
 	const float OPEN_TIME = 0.6f;
 
 	UISprite plateLeft;

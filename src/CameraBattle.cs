@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class CameraBattle : MonoBehaviour
 {
-	const float CLIP_HEIGHT_MAX = 400f;
-
 	public void clearClipScale()
 	{
 		transform.localScale = Vector3.one;
@@ -15,6 +13,6 @@ public class CameraBattle : MonoBehaviour
 
 	public void setClipHeight_2(float _height)
 	{
-		Util.set_scale(gameObject, transform.localScale.x, _height / CLIP_HEIGHT_MAX);
+		Util.set_scale(gameObject, transform.localScale.x, _height / BattleWindow.WINDOW_HEIGHT);
 	}
 }
