@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class CameraBattle : MonoBehaviour
 {
-	const float CLIP_HEIGHT_MAX = 400f;
-
 	public void clearClipScale()
 	{
 		transform.localScale = Vector3.one;
@@ -15,7 +13,6 @@ public class CameraBattle : MonoBehaviour
 
 	public void setClipHeight_2(float _height)
 	{
-		Vector3 scale = transform.localScale;
-		transform.localScale = new Vector3(scale.x, _height / CLIP_HEIGHT_MAX, scale.z);
+		Util.set_scale(gameObject, transform.localScale.x, _height / BattleWindow.WINDOW_HEIGHT);
 	}
 }
