@@ -23,4 +23,11 @@ public class MyEventListener : MonoBehaviour {
 	void OnHover( bool _isOver ) {
 		if( onHover != null ) onHover( gameObject, _isOver );
 	}
+
+	/// <summary>
+	/// 乗るとボタン( MyButtonScale )が縮む
+	/// </summary>
+	public static void SetHoverScale( GameObject _button ) {
+		Get( _button ).onHover = ( _go, _isOver ) => _go.GetComponentInChildren<MyButtonScale>().CallOnHover( _isOver );
+	}
 }

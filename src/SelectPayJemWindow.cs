@@ -20,7 +20,7 @@ public class SelectPayJemWindow : MonoBehaviour {
 			GameObject button = obj.transform.Find( BUTTON_NAME[i] ).gameObject;
 			button.transform.Find( "label" ).GetComponent<UILabel>().text = BUTTON_TEXT[i];
 			MyEventListener.Get( button ).onUp = window.onButton;
-			MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+			MyEventListener.SetHoverScale( button );
 		}
 		if( ! _muteFlag && GlobalData.Get().soundManager != null ) GlobalData.Get().soundManager.playSe( SoundManager.SE_PIKAN, 0f, 0f, 1f, 0f, 0 );
 		Util.set_scale( obj, 1f, 0f );

@@ -14,7 +14,7 @@ public class UiActWindow : MonoBehaviour {
 	void Awake() {
 		labelAct = transform.Find( "label_act" ).GetComponent<UILabel>();
 		buttonOption = transform.Find( "button_option" ).gameObject;
-		MyEventListener.Get( buttonOption ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		MyEventListener.SetHoverScale( buttonOption );
 		baseY = transform.localPosition.y;
 	}
 

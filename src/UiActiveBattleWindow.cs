@@ -24,7 +24,7 @@ public class UiActiveBattleWindow : MonoBehaviour {
 		labelTurn = transform.Find( "label_turn" ).GetComponent<UILabel>();
 		buttonWait = transform.Find( "button_wait" ).gameObject;
 		buttonWait.transform.Find( "label" ).GetComponent<UILabel>().text = "ターン終了";
-		MyEventListener.Get( buttonWait ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		MyEventListener.SetHoverScale( buttonWait );
 	}
 
 	public void open() {

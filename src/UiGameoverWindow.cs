@@ -23,7 +23,7 @@ public class UiGameoverWindow : MonoBehaviour {
 			button.transform.Find( "label" ).GetComponent<UILabel>().text = labels[i];
 			button.SetActive( i == 0 || _callback != null );
 			MyEventListener.Get( button ).onUp = _go => window.onButton( _go, index );
-			MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+			MyEventListener.SetHoverScale( button );
 		}
 		obj.SetActive( false );
 		return window;

@@ -20,7 +20,7 @@ public class UiOptionWindow : MonoBehaviour {
 		GameObject button = transform.Find( _name ).gameObject;
 		button.transform.Find( "label" ).GetComponent<UILabel>().text = _text;
 		MyEventListener.Get( button ).onUp = onButton;
-		MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		MyEventListener.SetHoverScale( button );
 		return button;
 	}
 

@@ -19,7 +19,7 @@ public class UiRankingDataWindow : MonoBehaviour {
 		UiRankingDataWindow window = obj.GetComponent<UiRankingDataWindow>();
 		GameObject button = obj.transform.Find( "button_ok" ).gameObject;
 		MyEventListener.Get( button ).onUp = window.onButton;
-		MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		MyEventListener.SetHoverScale( button );
 		return window;
 	}
 

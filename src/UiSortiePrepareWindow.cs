@@ -28,7 +28,7 @@ public class UiSortiePrepareWindow : MonoBehaviour {
 		GameObject button = transform.Find( _name ).gameObject;
 		button.transform.Find( "label" ).GetComponent<UILabel>().text = _text;
 		MyEventListener.Get( button ).onUp = onButton;
-		MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		MyEventListener.SetHoverScale( button );
 	}
 
 	public void setSortieForceUnitId( int _unitId ) { forceUnitIdList.Add( _unitId ); }

@@ -33,7 +33,7 @@ public class UiSortieUnitSelect : MonoBehaviour {
 			Util.set_xy( button, 0f, -80f * i );
 			button.transform.Find( "label" ).GetComponent<UILabel>().text = UnitMasterData.Get( unitId ).name + " Lv" + unitList[i].getLevel() + ( banUnitIdList.Contains( unitId ) ? " 出撃不可" : "" );
 			MyEventListener.Get( button ).onUp = onButton;
-			MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+			MyEventListener.SetHoverScale( button );
 			if( forceUnitIdList.Contains( unitId ) && ! banUnitIdList.Contains( unitId ) ) selectUnitIdList.Add( unitId );
 			setCheck( button, unitId );
 		}

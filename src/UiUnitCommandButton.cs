@@ -9,7 +9,7 @@ public class UiUnitCommandButton : MonoBehaviour {
 		GameObject obj = (GameObject)Instantiate( Resources.Load( "Prefabs/MapUI/unit_command_button" ), _parent.transform );
 		Util.set_xy( obj, _x, _y );
 		obj.transform.Find( "face/label" ).GetComponent<UILabel>().text = _type == 3 ? "キャンセル" : "配置完了";
-		MyEventListener.Get( obj ).onHover = ( _go, _isOver ) => _go.GetComponentInChildren<MyButtonScale>().CallOnHover( _isOver );
+		MyEventListener.SetHoverScale( obj );
 		obj.SetActive( false );
 		return obj.GetComponent<UiUnitCommandButton>();
 	}

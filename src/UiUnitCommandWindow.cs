@@ -26,7 +26,7 @@ public class UiUnitCommandWindow : MonoBehaviour {
 			buttonList[i] = transform.Find( BUTTON_NAME[i] ).gameObject;
 			buttonList[i].transform.Find( "label" ).GetComponent<UILabel>().text = BUTTON_TEXT[i];
 			MyEventListener.Get( buttonList[i] ).onUp = onButton;
-			MyEventListener.Get( buttonList[i] ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+			MyEventListener.SetHoverScale( buttonList[i] );
 		}
 	}
 

@@ -31,7 +31,7 @@ public class UiUnitHandItemWindow : MonoBehaviour {
 		GameObject button = transform.Find( _name ).gameObject;
 		button.transform.Find( "label" ).GetComponent<UILabel>().text = _text;
 		MyEventListener.Get( button ).onUp = onButton;
-		MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		MyEventListener.SetHoverScale( button );
 		return button;
 	}
 
@@ -81,7 +81,7 @@ public class UiUnitHandItemWindow : MonoBehaviour {
 				button.transform.Find( "label" ).GetComponent<UILabel>().text = getItemName( itemList[l][i].type, itemList[l][i].id ) + " ×" + itemList[l][i].number;
 				button.transform.Find( "check" ).gameObject.SetActive( l == 0 && i == selectItemIndex );
 				MyEventListener.Get( button ).onUp = onItem;
-				MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+				MyEventListener.SetHoverScale( button );
 			}
 		}
 	}

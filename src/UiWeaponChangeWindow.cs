@@ -21,7 +21,7 @@ public class UiWeaponChangeWindow : MonoBehaviour {
 		GameObject button = transform.Find( _name ).gameObject;
 		button.transform.Find( "label" ).GetComponent<UILabel>().text = _text;
 		MyEventListener.Get( button ).onUp = onButton;
-		MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+		MyEventListener.SetHoverScale( button );
 	}
 
 	/// <summary>
@@ -68,7 +68,7 @@ public class UiWeaponChangeWindow : MonoBehaviour {
 			button.transform.Find( "label" ).GetComponent<UILabel>().text = weapon.name + " " + item.number + "/" + ItemData.getItemNumberMax( item );
 			button.transform.Find( "check" ).gameObject.SetActive( i == unitData.equipItemIndex );
 			MyEventListener.Get( button ).onUp = onWeapon;
-			MyEventListener.Get( button ).onHover = ( _go, _isOver ) => _go.GetComponent<MyButtonScale>().CallOnHover( _isOver );
+			MyEventListener.SetHoverScale( button );
 		}
 	}
 
