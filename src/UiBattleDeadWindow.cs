@@ -34,10 +34,11 @@ public class UiBattleDeadWindow : MonoBehaviour
 		open_2(-1, string.Empty, _text);
 	}
 
-	// 決まったセリフ（_sayId: ゲームオーバーの種類）
+	// 決まったセリフ（_sayId: ゲームオーバーの種類、gameOverSayData の id）
 	public void open_2(int _sayId)
 	{
-		open_2(-1, string.Empty, "say_" + _sayId);
+		string[] say = AssetBundleManager.instance.LoadMstDataRows("gameOverSayData.txt").Find(_values => int.Parse(_values[0]) == _sayId);
+		open_2(-1, string.Empty, say != null ? say[1] : string.Empty);
 	}
 
 	public bool checkFinish()

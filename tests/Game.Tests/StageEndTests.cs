@@ -81,6 +81,8 @@ public class StageEndTests : StageTestScene
 		typeof(GameManager).GetField("turn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, 10);
 		FrameLoop.Click("active_battle_window/button_wait");
 		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("ui_battle_dead_window") != null, 30f));
+		Assert.Contains("時間切れだ", FrameLoop.ScreenText());
 		Click("ui_battle_dead_window");
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 77, 30f), "state " + Field<int>("state"));
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 30f), "state " + Field<int>("state"));
