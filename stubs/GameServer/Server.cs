@@ -16,13 +16,11 @@ namespace GameServer
 	{
 		public string id;
 		public string termId;
-		public string nickname = "";
-		public int gold = 1000, charge = 5, level = 1, exp, ticket, verUser;
+		public int gold = 1000, charge = 5, level = 1, exp, verUser;
 		public int apNow = 10, apMax = 10, apAct = 1, apRecoveryTime = 300;
 		public long apTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		public int adCount;
 		public string adToken;
-		public HashSet<string> friends = new HashSet<string>(), requests = new HashSet<string>();
 		public Dictionary<object, object> generalParam = new Dictionary<object, object>();
 
 		// AP recovers one point each apRecoveryTime seconds up to apMax.
@@ -38,9 +36,7 @@ namespace GameServer
 
 	public class Server
 	{
-		const int STAGE_CLEAR = 5, ITEM_USE_GOLD = 6, STAMINA_USE = 7, CHECK_NAME = 24, FRIEND_LIST = 25,
-			FRIEND_REQUEST_LIST = 26, FRIEND_APPROVAL_LIST = 27, FRIEND_REQUEST_POST = 28, FRIEND_REQUEST_CANCEL = 29,
-			FRIEND_REQUEST_NG = 30, FRIEND_REQUEST_OK = 31, FRIEND_CANCEL = 32, PERSUADE = 40, WEAPON_STRENGTH = 42,
+		const int STAGE_CLEAR = 5, ITEM_USE_GOLD = 6, STAMINA_USE = 7, PERSUADE = 40, WEAPON_STRENGTH = 42,
 			GET_PURCHASE = 49, EXEC_PURCHASE = 50, AD_MOVIE_CHECK = 63, AD_MOVIE_START = 64, AD_MOVIE_END = 65;
 		const int STATE_OK = 1, STATE_NG = 2, STATE_AP_SHORT = 12, AD_MOVIE_MAX = 3;
 		static readonly MessagePackSerializerOptions options = ContractlessStandardResolver.Options;
@@ -115,14 +111,11 @@ namespace GameServer
 			Dictionary<object, object> game = Map(req, "game");
 			if (game != null)
 			{
-				user.nickname = Str(game, "nickname") ?? "";
 				user.gold = Int(game, "gold");
-				user.ticket = Int(game, "ticket");
 				user.verUser++;
 			}
 			if (Map(req, "general_param") != null) foreach (var p in Map(req, "general_param")) user.generalParam[p.Key] = p.Value;
 			if (Int(req, "general_param_get") == 1) res["general_param"] = user.generalParam;
-			User target = Str(req, "target_user_id") is string t && users.ContainsKey(t) ? users[t] : null;
 
 			switch (connectId)
 			{
@@ -161,24 +154,6 @@ namespace GameServer
 				if (Int(req, "used_gold_flg") != 1) break;
 				if (user.charge < 1) { state = STATE_NG; break; }
 				user.charge--;
-				break;
-			case CHECK_NAME:
-				if (users.Values.Any(u => u != user && u.nickname == Str(req, "check_string"))) state = STATE_NG;
-				break;
-			case FRIEND_LIST: res["list"] = user.friends.ToArray(); break;
-			case FRIEND_REQUEST_LIST: res["list"] = users.Values.Where(u => u.requests.Contains(user.id)).Select(u => u.id).ToArray(); break;
-			case FRIEND_APPROVAL_LIST: res["list"] = user.requests.ToArray(); break;
-			case FRIEND_REQUEST_POST: if (target == null || target == user) state = STATE_NG; else target.requests.Add(user.id); break;
-			case FRIEND_REQUEST_CANCEL: if (target == null || !target.requests.Remove(user.id)) state = STATE_NG; break;
-			case FRIEND_REQUEST_NG: if (target == null || !user.requests.Remove(target.id)) state = STATE_NG; break;
-			case FRIEND_REQUEST_OK:
-				if (target == null || !user.requests.Remove(target.id)) { state = STATE_NG; break; }
-				user.friends.Add(target.id);
-				target.friends.Add(user.id);
-				break;
-			case FRIEND_CANCEL:
-				if (target == null || !user.friends.Remove(target.id)) { state = STATE_NG; break; }
-				target.friends.Remove(user.id);
 				break;
 			case GET_PURCHASE:
 			case EXEC_PURCHASE:

@@ -8,7 +8,6 @@ public class JSONObject
 	readonly JObject obj = new JObject();
 
 	public void AddField(string name, int value) { obj.Add(name, value); }
-	public void AddField(string name, long value) { obj.Add(name, value); }
 	public void AddField(string name, float value) { obj.Add(name, value); }
 	public void AddField(string name, bool value) { obj.Add(name, value); }
 	public void AddField(string name, string value) { obj.Add(name, value); }

@@ -37,12 +37,6 @@ public class UI2DSprite : UIWidget
 	public override string Shows() { return "sprite=" + (sprite2D == null ? "-" : sprite2D.name) + " alpha=" + alpha.ToString("0.##"); }
 }
 
-public class UITexture : UIWidget
-{
-	public Texture mainTexture;
-	public override string Shows() { return "texture=" + (mainTexture == null ? "-" : mainTexture.name) + " alpha=" + alpha.ToString("0.##"); }
-}
-
 public class UIPanel : UIRect
 {
 	public int depth;

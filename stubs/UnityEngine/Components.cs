@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
+		public bool flipX;
 		public string Shows()
 		{
 			if (!enabled) return null;
@@ -36,16 +36,5 @@ namespace UnityEngine
 	{
 		public Vector2 size = Vector2.one;
 		public Vector2 offset;
-	}
-
-	public class Camera : Behaviour
-	{
-		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
-	}
-
-	public static class Screen
-	{
-		public static int width = 1136;
-		public static int height = 640;
 	}
 }

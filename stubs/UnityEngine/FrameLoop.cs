@@ -41,7 +41,7 @@ namespace UnityEngine
 
 		public static void Step(float deltaTime)
 		{
-			Time.deltaTime = deltaTime * Time.timeScale;
+			Time.deltaTime = deltaTime;
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
@@ -217,16 +217,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForEndOfFrame : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly IEnumerator routine;
@@ -284,6 +274,5 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float timeScale = 1f;
 	}
 }

@@ -6,8 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
@@ -15,10 +13,6 @@ namespace UnityEngine
 		internal bool inScene;
 		Transform transformValue;
 
-		public string tag = "Untagged";
-		public int layer;
-
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool attach)
 		{
@@ -112,13 +106,11 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : default(T);
 		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -133,18 +125,14 @@ namespace UnityEngine
 		}
 
 		// Calls every method of that name on this object's MonoBehaviours, private ones too, as Unity does.
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in components.ToArray())
 			{
 				if (c is MonoBehaviour m && !m.destroyed) m.Invoke(methodName, value);
 			}
 		}
-
-		public static GameObject Find(string name) { return FrameLoop.Find(name); }
 	}
 
 	public class Component : Object
@@ -153,17 +141,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -255,12 +238,6 @@ namespace UnityEngine
 			FrameLoop.StartCoroutine(c);
 			return c;
 		}
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
 		public void StopCoroutine(IEnumerator routine)
 		{
 			foreach (Coroutine c in coroutines) if (c.routine == routine) c.done = true;

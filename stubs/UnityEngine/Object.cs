@@ -35,17 +35,6 @@ namespace UnityEngine
 		}
 		public static void DontDestroyOnLoad(Object obj) { }
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in FrameLoop.AllObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				T c = go.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return null;
-		}
-
 		public static Object Instantiate(Object original) { return Instantiate(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
@@ -71,16 +60,12 @@ namespace UnityEngine
 			if (original is Component oc) return (Object)map[oc];
 			return clone;
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
 		static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
 		{
 			GameObject copy = new GameObject(source.name, false);
 			map[source] = copy;
 			map[source.transform] = copy.transform;
-			copy.tag = source.tag;
-			copy.layer = source.layer;
 			copy.activeSelfValue = source.activeSelf;
 			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localRotation = source.transform.localRotation;
@@ -130,6 +115,4 @@ namespace UnityEngine
 	}
 
 	public sealed class SerializeField : Attribute { }
-	public sealed class HideInInspector : Attribute { }
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 		public static string persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(AppContext.BaseDirectory, "save");
 		public static bool isQuit;
 		public static void Quit() { isQuit = true; }
-		public static void LoadLevel(string name) { FrameLoop.loadedScene = name; }
-		public static void LoadLevel(int index) { FrameLoop.loadedScene = index.ToString(); }
 	}
 
 	public static class PlayerPrefs
@@ -68,29 +66,14 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] body;
 		string errorText;
-		public readonly string url;
 
-		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-		{
-			this.url = url;
-			task = Send(url, postData, headers);
-		}
+		public WWW(string url, byte[] postData) { task = Send(url, postData); }
 
-		async Task Send(string url, byte[] postData, Dictionary<string, string> headers)
+		async Task Send(string url, byte[] postData)
 		{
 			try
 			{
-				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
-				if (postData != null) request.Content = new ByteArrayContent(postData);
-				if (headers != null)
-				{
-					foreach (KeyValuePair<string, string> h in headers)
-					{
-						if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null) request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-					}
-				}
+				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData) };
 				HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false);
 				body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 				if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -106,7 +89,6 @@ namespace UnityEngine
 		public bool isDone { get { task.Wait(TimeSpan.FromSeconds(30)); return task.IsCompleted; } }
 		public string error { get { return isDone ? errorText : null; } }
 		public byte[] bytes { get { return isDone ? body : null; } }
-		public string text { get { return body == null ? null : System.Text.Encoding.UTF8.GetString(body); } }
 		public object Current { get { return null; } }
 		public bool MoveNext() { return !isDone; }
 		public void Reset() { }

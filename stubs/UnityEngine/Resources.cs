@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static Object Load(string path, Type type)
 		{
 			if (type == typeof(Sprite)) return new Sprite { name = Path.GetFileName(path) };
-			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { name = Path.GetFileName(path) };
 			if (type == typeof(AudioClip)) return new AudioClip { name = Path.GetFileName(path) };
 			Object o = Load(path);
 			return o != null && type.IsInstanceOfType(o) ? o : null;
@@ -79,21 +78,6 @@ namespace UnityEngine
 	}
 
 	// Blank placeholders: they carry a name and nothing to draw or play.
-	public class Texture : Object
-	{
-		public int width, height;
-	}
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
-	public class Sprite : Object
-	{
-		public Texture2D texture;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture == null ? "" : texture.name }; }
-	}
-	public class AudioClip : Object
-	{
-		public float length;
-	}
+	public class Sprite : Object { }
+	public class AudioClip : Object { }
 }

@@ -56,13 +56,7 @@ namespace UnityEngine
 		}
 		public Vector3 localEulerAngles
 		{
-			get { return localRotation.eulerAngles; }
 			set { localRotation = Quaternion.Euler(value); }
-		}
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -75,7 +69,6 @@ namespace UnityEngine
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
 
 		// Finds a child by name, or by a path of names split by '/', including inactive ones.
 		public Transform Find(string path)

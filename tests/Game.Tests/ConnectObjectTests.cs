@@ -78,7 +78,7 @@ public class ConnectObjectTests : TestScene
 	public void StoppedServerEndsWithAConnectError()
 	{
 		server.Stop();
-		ConnectObject connect = Send(ConnectObject.CONNECT_ID_GET_FRIEND_LIST);
+		ConnectObject connect = Send(ConnectObject.CONNECT_ID_EXEC_SAVE);
 		Assert.NotEqual(0, connect.getConnectResult());
 	}
 
