@@ -1,6 +1,6 @@
 // The stage (battle map) scene: GameManager with the objects its public fields name, as the scene
 // file would hold them, and what the quest select leaves in GlobalData: the stage chosen and the
-// user, a new one with two units.
+// user, a new one with three units.
 using System;
 using UnityEngine;
 
@@ -21,7 +21,7 @@ public static class StageScene
 		user.Save(false);
 	}
 
-	static void AddUnit(int unitId, params int[] weaponIds)
+	internal static void AddUnit(int unitId, params int[] weaponIds)
 	{
 		UnitData unit = new UnitData();
 		unit.createUnitData(unitId);
@@ -105,7 +105,7 @@ public static class StageScene
 		return obj.AddComponent<T>();
 	}
 
-	static T Place<T>(string prefab, GameObject parent) where T : Component
+	internal static T Place<T>(string prefab, GameObject parent) where T : Component
 	{
 		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/" + prefab), parent.transform);
 		obj.name = prefab.Substring(prefab.LastIndexOf('/') + 1);

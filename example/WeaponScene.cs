@@ -2,6 +2,7 @@
 // user as the scene before (the town) leaves it: units with weapons, materials in the storage, money.
 using System;
 using UnityEngine;
+using static StageScene;
 
 public static class WeaponScene
 {
@@ -19,14 +20,6 @@ public static class WeaponScene
 		user.Save(false);
 	}
 
-	static void AddUnit(int unitId, params int[] weaponIds)
-	{
-		UnitData unit = new UnitData();
-		unit.createUnitData(unitId);
-		foreach (int id in weaponIds) unit.equipItem.Add(ItemData.CreateData(1, id, WeaponMasterData.Get(id).maxUseCounter, null));
-		UserLegionData.Get().addNewUnitData(unit, true);
-	}
-
 	// The scene's objects, then open(): returns the manager.
 	public static WeaponAddSkillManager Build()
 	{
@@ -41,13 +34,6 @@ public static class WeaponScene
 		manager.weaponAddSkillAnimeWindow = Place<WeaponAddSkillAnimeWindow>("WeaponAddSkill/weapon_add_skill_anime_window", root);
 		manager.open();
 		return manager;
-	}
-
-	static T Place<T>(string prefab, GameObject parent) where T : Component
-	{
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/" + prefab), parent.transform);
-		obj.name = prefab.Substring(prefab.LastIndexOf('/') + 1);
-		return obj.GetComponent<T>();
 	}
 
 	public static Func<bool> Start()

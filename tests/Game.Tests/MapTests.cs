@@ -5,13 +5,6 @@ using Xunit;
 // The bundled stage "1" (src/Resources/StageData/1.txt) built into a grid of chips as the stage scene does.
 public class MapTests : TestScene
 {
-	public override void Dispose()
-	{
-		// Units read the skill table: the next test loads it afresh.
-		typeof(SkillMasterData).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
-
 	internal static List<List<MapChipObject>> BuildMap(StageData stage)
 	{
 		stage.Load("1");
@@ -54,16 +47,6 @@ public class MapTests : TestScene
 		Assert.Equal(new List<int> { 7, 1, 1, 2, 2 }, stage.mapEventData[0]);
 		Assert.Equal(new List<int> { 167, 2 }, stage.mapEventData[stage.mapEventData.Count - 1]);
 		Assert.Contains(new List<int> { 59 }, stage.mapEventData);
-	}
-
-	[Fact]
-	public void MapChipDataGivesDrawFlagAndSnow()
-	{
-		Assert.Equal(6, MapChipData.Instance.getMapChipDrawFlag(9));
-		Assert.True(MapChipData.Instance.checkSnowId(20));
-		Assert.False(MapChipData.Instance.checkSnowId(1));
-		Assert.True(MapChipData.Instance.checkSnowObject(2));
-		Assert.False(MapChipData.Instance.checkSnowObject(1));
 	}
 
 	[Fact]

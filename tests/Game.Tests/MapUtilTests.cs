@@ -16,12 +16,6 @@ public class MapUtilTests : TestScene
 		enemy = MapTests.CreateUnit(map, 4, UnitObject.ATTRIBUTE_ENEMY, 2, 1);
 	}
 
-	public override void Dispose()
-	{
-		typeof(SkillMasterData).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
-
 	// A skill added to the first hand item with the values drawn when it was added.
 	static void addSkill(UnitObject _unit, int _skillId, params int[] _param)
 	{

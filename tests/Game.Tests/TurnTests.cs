@@ -58,6 +58,8 @@ public class TurnTests : StageTestScene
 		UnitObject allen = Unit(10);
 		UnitObject enemy = Unit(20);
 		Place(enemy, 3, 3);
+		// A seed on which the blow hits.
+		Random.InitState(1);
 		FrameLoop.Click("map_chip_3_4");
 		Click("unit_command_window/button_attack");
 		Assert.True(WaitState(36, 5f));
@@ -70,11 +72,11 @@ public class TurnTests : StageTestScene
 		Click("weapon_change_window/button_ok");
 		List<int> states = Trace(15f);
 		Assert.Contains(42, states);
-		Assert.True(enemy.getParamHpNow() < enemy.getParamHpMax() || Field<int>("damageDefenseAll") == 0);
+		Assert.True(enemy.getParamHpNow() < enemy.getParamHpMax());
 		Assert.Equal(enemy.getParamHpMax() - Field<int>("damageDefenseAll"), enemy.getParamHpNow());
 		Assert.True(allen.doFlag);
 		Assert.Equal(13, states[states.Count - 1]);
-		if (0 < Field<int>("damageDefenseAll")) Assert.True(0 < allen.getUnitData().exp || 1 < allen.getUnitData().level);
+		Assert.True(0 < allen.getUnitData().exp);
 	}
 
 	[Fact]

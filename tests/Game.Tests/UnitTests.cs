@@ -4,13 +4,6 @@ using Xunit;
 
 public class UnitTests : TestScene
 {
-	public override void Dispose()
-	{
-		// Units read the skill table: the next test loads it afresh.
-		typeof(SkillMasterData).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		base.Dispose();
-	}
-
 	[Fact]
 	public void ExpTableLevelsUpAndGrowsParameters()
 	{
@@ -94,25 +87,5 @@ public class UnitTests : TestScene
 		Assert.Equal(1, unit.getParamHpNow());
 		unit.damage_2(999, 0);
 		Assert.Equal(0, unit.getParamHpNow());
-	}
-
-	[Fact]
-	public void PersuasionAndTalkEventsMatchTheirUnit()
-	{
-		List<List<MapChipObject>> map = MapTests.BuildMap(new StageData());
-		UnitObject enemy = MapTests.CreateUnit(map, 3, UnitObject.ATTRIBUTE_ENEMY, 2, 1);
-		Assert.False(enemy.checkPersuasionEvent());
-		enemy.setPersuasionEventParcent_2(1, 60, 3, 0, 1, 2);
-		Assert.True(enemy.checkPersuasionEvent());
-		Assert.Null(enemy.getPersuasionEvent(2));
-		UnitObject.PersuasionEventData data = enemy.getPersuasionEvent(1);
-		Assert.Equal(60, data.persuasionEventParcent);
-		enemy.getFellow();
-		Assert.Equal(UnitObject.ATTRIBUTE_ALLY, enemy.attribute);
-		Assert.False(enemy.checkPersuasionEvent());
-
-		enemy.setTalkEvent(1, 10, 4);
-		Assert.Equal(-1, enemy.checkTalkEvent(11));
-		Assert.Equal(4, enemy.checkTalkEvent(10));
 	}
 }

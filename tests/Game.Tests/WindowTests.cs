@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -110,14 +108,7 @@ public class WindowTests : TestScene
 	[Fact]
 	public void GemPurchaseAskedOfTheServerStaysUnpaid()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		GameServer.Server server = new GameServer.Server(port);
-		server.Start();
-		string url = ConnectObject.serverUrl;
-		ConnectObject.serverUrl = "http://127.0.0.1:" + port + "/";
+		GameServer.Server server = StartServer();
 		try
 		{
 			JemBuyListWindow window = JemBuyListWindow.CreateObject(panel, null, true);
@@ -138,7 +129,6 @@ public class WindowTests : TestScene
 		finally
 		{
 			server.Stop();
-			ConnectObject.serverUrl = url;
 		}
 	}
 
