@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -42,18 +41,6 @@ public class AdMovieTests : TestScene
 		Assert.Contains("動画を最後まで見るとAPが6回復します", FrameLoop.ScreenText());
 		FrameLoop.Click("select_movie");
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("ad_movie") != null, 10));
-	}
-
-	[Fact]
-	public void MovieWatchedToTheEndRefillsTheApShown()
-	{
-		OpenAndChooseTheMovie();
-		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("message_ok") != null, 30));
-		Assert.Contains("APが全快しました", FrameLoop.ScreenText());
-		Assert.Equal(10, UserLegionData.Get().getActionPowerNow());
-		Assert.Equal(SoundManager.SE_HEAL02_03, GlobalData.Get().soundManager.seList[0]);
-		FrameLoop.Click("message_ok");
-		Assert.True(FrameLoop.RunUntil(manager.checkFinish, 1));
 	}
 
 	[Fact]

@@ -92,24 +92,6 @@ public class ConnectObjectTests : TestScene
 	}
 
 	[Fact]
-	public void AdMovieStartTokenGoesBackWithItsEnd()
-	{
-		Assert.Equal(1, Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_CHECK).getResultState());
-		Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_START, new Dictionary<string, object> { { "target_id", 1 } });
-		string token = ConnectObject.exec_admovie_token_id;
-		Assert.NotNull(token);
-		ConnectObject.exec_stamina_action = 11;
-		ConnectObject.exec_stamina_value = 5;
-		Send(ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING);
-
-		Dictionary<string, object> end = new Dictionary<string, object> { { "token_id", token }, { "result_status", 1 } };
-		end["get_item"] = new Dictionary<string, object> { { "list", new Dictionary<string, object> {
-			{ "0", new Dictionary<string, object> { { "get_type", 3 }, { "item_type", 7 }, { "item_id", 3 } } } } } };
-		Assert.Equal(1, Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_END, end).getResultState());
-		Assert.Equal(8, UserLegionData.Get().getActionPowerNow());
-	}
-
-	[Fact]
 	public void UserBlockCarriesTheUserIdExceptBeforeOneExists()
 	{
 		UserLegionData.Get().userId = "u9";

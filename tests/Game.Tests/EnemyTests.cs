@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,24 +7,11 @@ using Xunit;
 // waiting: the enemies' AI, the reborn groups and the map's devices.
 public class EnemyTests : StageTestScene
 {
-	UnitObject Unit(int mapUnitId)
-	{
-		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == mapUnitId);
-	}
-
 	// The unit's icons in the turn order.
 	int Icons(UnitObject _unit)
 	{
 		UiActiveBattleWindow window = manager.uiActiveBattleWindow;
 		return window.iconList.FindAll(i => i.unitObject == _unit).Count + window.iconListNext.FindAll(i => i.unitObject == _unit).Count;
-	}
-
-	void Sortie()
-	{
-		Click("victory_condition(Clone)/bg");
-		Click("unit_list/unit_3");
-		Click("button_start");
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
 	}
 
 	// The acting unit walks to chip (_x, _y) and waits there.
@@ -57,7 +43,7 @@ public class EnemyTests : StageTestScene
 	public void EnemyWalksTowardItsTargetAndAttacksItInABattle()
 	{
 		UnitObject enemy = null;
-		Sortie();
+		StartFirstTurn();
 		Play(() => (enemy = Field<UnitObject>("actionUnit")) != null && enemy.getMapUnitId() == 21 && Field<int>("state") == 34);
 		// Map unit 21 started at (8, 5), four chips a turn away from the allies.
 		Assert.NotEqual(8, enemy.getNowMapChip().posX);
@@ -80,7 +66,7 @@ public class EnemyTests : StageTestScene
 	[Fact]
 	public void RebornGroupPopsItsUnitOnItsTurn()
 	{
-		Sortie();
+		StartFirstTurn();
 		Play(() => Field<int>("turn") == 2 && Field<int>("state") == 98);
 		// Group 1 pops one of its units (map unit ids 0) in the right column (8, 1)-(8, 3).
 		UnitObject pop = Unit(0);
@@ -92,7 +78,7 @@ public class EnemyTests : StageTestScene
 	[Fact]
 	public void WarpChipMovesTheUnitToItsPair()
 	{
-		Sortie();
+		StartFirstTurn();
 		UnitObject unit = MoveAndWait(1, 6);
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 141, 1f));
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 143, 10f));
@@ -106,7 +92,7 @@ public class EnemyTests : StageTestScene
 	{
 		// With this seed the stage's traps fall on (5, 5) (poison) and (3, 2) (explosion).
 		UnityEngine.Random.InitState(3);
-		Sortie();
+		StartFirstTurn();
 		UnitObject first = MoveAndWait(5, 5);
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 145, 1f));
 		Assert.True(first.poisonFlag);
@@ -125,7 +111,7 @@ public class EnemyTests : StageTestScene
 	[Fact]
 	public void DamagingAndHealingChipsActAtTheUnitsTurn()
 	{
-		Sortie();
+		StartFirstTurn();
 		UnitObject unit = Field<UnitObject>("actionUnit");
 		unit.damage_2(10, 0);
 		int hp = unit.getParamHpNow();
@@ -143,7 +129,7 @@ public class EnemyTests : StageTestScene
 	[Fact]
 	public void WaitingEnemyStaysUntilAnAllyEntersItsReleaseArea()
 	{
-		Sortie();
+		StartFirstTurn();
 		UnitObject waiting = Unit(20);
 		Assert.Equal(2, waiting.aiMoveState);
 		// (3, 4) is in the release area (3, 3)-(3, 4) of its link.
@@ -156,7 +142,7 @@ public class EnemyTests : StageTestScene
 	[Fact]
 	public void EnemyHealerHealsAWoundedAlly()
 	{
-		Sortie();
+		StartFirstTurn();
 		UnitObject hurt = Unit(21);
 		UnitObject healer = Unit(23);
 		hurt.damage_2(10, 0);
@@ -170,7 +156,7 @@ public class EnemyTests : StageTestScene
 	[Fact]
 	public void EnemyWalksToTheChestItsAiGoesForAndOpensIt()
 	{
-		Sortie();
+		StartFirstTurn();
 		// Map unit 22 starts at (8, 2); its AI (ai 5) goes for the chest at (3, 6).
 		UnitObject thief = Unit(22);
 		MapChipObject chestChip = manager.mapLayerPanel[8].transform.Find("map_chip_3_6").GetComponent<MapChipObject>();
@@ -189,7 +175,7 @@ public class EnemyTests : StageTestScene
 	[Fact]
 	public void FallenWolfRisesAgainWhenItsCounterEnds()
 	{
-		Sortie();
+		StartFirstTurn();
 		// The wolf (map unit 24) pops at the end of turn 2; its skill raises it 2 turns after it falls.
 		Play(() => Unit(24) != null && Field<int>("state") == 9);
 		UnitObject wolf = Unit(24);
@@ -222,7 +208,7 @@ public class EnemyTests : StageTestScene
 	[Fact]
 	public void SnowFallsWhereTheStageSetsIt()
 	{
-		Sortie();
+		StartFirstTurn();
 		Assert.Contains("map_effect_3d/falling_snow(Clone)", FrameLoop.ScreenText());
 		Assert.True(manager.cameraMapEffect3D.activeSelf);
 		// The snowstorm takes its place from the end of turn 1 to the end of turn 2.

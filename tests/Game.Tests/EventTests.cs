@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,20 +6,7 @@ using Xunit;
 // tutorials, driven by touches from the first turn.
 public class EventTests : StageTestScene
 {
-	T Call<T>(string name, params object[] args)
-	{
-		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, System.Array.ConvertAll(args, a => a.GetType()), null).Invoke(manager, args);
-	}
-
 	static string Letter() { return FrameLoop.Find("adv_letter").GetComponent<UILabel>().text; }
-
-	void StartFirstTurn()
-	{
-		Click("victory_condition(Clone)/bg");
-		Click("unit_list/unit_3");
-		Click("button_start");
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
-	}
 
 	// The first unit walks to (_x, _y) and waits there.
 	UnitObject MoveAndWait(int _x, int _y)

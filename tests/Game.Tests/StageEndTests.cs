@@ -25,12 +25,9 @@ public class StageEndTests : StageTestScene
 		base.Dispose();
 	}
 
-	void StartFirstTurn()
+	new void StartFirstTurn()
 	{
-		Click("victory_condition(Clone)/bg");
-		Click("unit_list/unit_3");
-		Click("button_start");
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
+		base.StartFirstTurn();
 		// The turn's AP payment has come back.
 		Assert.True(FrameLoop.RunUntil(() => !Field<bool>("payActFlag"), 10f));
 	}
@@ -96,7 +93,7 @@ public class StageEndTests : StageTestScene
 	UnitObject LeaderFalls()
 	{
 		StartFirstTurn();
-		UnitObject leader = Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == 10);
+		UnitObject leader = Unit(10);
 		leader.dead();
 		typeof(GameManager).GetField("deadUnit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, leader);
 		typeof(GameManager).GetField("deadMessageUnit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, leader);
@@ -113,7 +110,7 @@ public class StageEndTests : StageTestScene
 	public void LeaderDownAtAnActionsEndIsGameOverAndTheFailureIsSent()
 	{
 		StartFirstTurn();
-		Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == 10).dead();
+		Unit(10).dead();
 		MoveAndWait();
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 77, 10f));
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 30f), "state " + Field<int>("state"));
@@ -303,11 +300,6 @@ public class StageConditionTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && !Field<bool>("payActFlag"), 30f));
 	}
 
-	UnitObject Allen()
-	{
-		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == 10);
-	}
-
 	// The clear: its request carries the clear turn (the server's exp: 100 less 5 a turn) and the
 	// reward window shows.
 	void Cleared(int clearTurn)
@@ -321,7 +313,7 @@ public class StageConditionTests : StageTestScene
 	{
 		StartFirstTurn("4");
 		Assert.Contains("・味方が勝利パネルに到達する", conditionText);
-		Assert.Same(Allen(), Field<UnitObject>("actionUnit"));
+		Assert.Same(Unit(10), Field<UnitObject>("actionUnit"));
 		FrameLoop.Click("map_chip_3_1");
 		Click("unit_command_window/button_wait");
 		Cleared(1);

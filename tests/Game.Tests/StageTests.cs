@@ -8,21 +8,6 @@ using Xunit;
 // and the first turn begins; driven by touches.
 public class StageTests : StageTestScene
 {
-	T Call<T>(string name)
-	{
-		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new System.Type[0], null).Invoke(manager, null);
-	}
-
-	// The victory conditions, then the sortie of the user's third unit (the script brings the
-	// first two), up to the first unit's turn.
-	void StartFirstTurn()
-	{
-		Click("victory_condition(Clone)/bg");
-		Click("unit_list/unit_3");
-		Click("button_start");
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
-	}
-
 	[Fact]
 	public void StageLoadsAndTheFastestUnitTakesTheFirstTurnAfterSortie()
 	{

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -57,6 +58,26 @@ public abstract class StageTestScene : TestScene
 	protected T Field<T>(string name)
 	{
 		return (T)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+	}
+
+	protected T Call<T>(string name, params object[] args)
+	{
+		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, Array.ConvertAll(args, a => a.GetType()), null).Invoke(manager, args);
+	}
+
+	protected UnitObject Unit(int mapUnitId)
+	{
+		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == mapUnitId);
+	}
+
+	// The victory conditions, then the sortie of the user's third unit (the script brings the
+	// first two), up to the first unit's turn.
+	protected void StartFirstTurn()
+	{
+		Click("victory_condition(Clone)/bg");
+		Click("unit_list/unit_3");
+		Click("button_start");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
 	}
 
 	protected static void Click(string name)

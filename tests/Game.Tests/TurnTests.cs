@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,19 +9,6 @@ public class TurnTests : StageTestScene
 	bool WaitState(int state, float seconds = 30f)
 	{
 		return FrameLoop.RunUntil(() => Field<int>("state") == state, seconds);
-	}
-
-	void StartFirstTurn()
-	{
-		Click("victory_condition(Clone)/bg");
-		Click("unit_list/unit_3");
-		Click("button_start");
-		Assert.True(WaitState(13));
-	}
-
-	UnitObject Unit(int mapUnitId)
-	{
-		return Field<List<UnitObject>>("unitList").Find(u => u.getMapUnitId() == mapUnitId);
 	}
 
 	// Puts a unit on another chip, as the sortie placement does.
