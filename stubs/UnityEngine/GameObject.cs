@@ -247,6 +247,5 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines) c.done = true;
 			coroutines.Clear();
 		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 }
