@@ -27,14 +27,7 @@ namespace UnityEngine
 		[SerializeField] bool enabledValue = true;
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
 	}
-	public class BoxCollider : Collider
-	{
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 	public class Collider2D : Collider { }
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 size = Vector2.one;
-		public Vector2 offset;
-	}
+	public class BoxCollider2D : Collider2D { }
 }
