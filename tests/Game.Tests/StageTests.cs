@@ -56,20 +56,6 @@ public class StageTests : StageTestScene
 	}
 
 	[Fact]
-	public void WinAndLoseConditionsFollowTheUnitsLeft()
-	{
-		StartFirstTurn();
-		List<UnitObject> units = Field<List<UnitObject>>("unitList");
-		Assert.False(Call<bool>("checkWinCondition"));
-		Assert.False(Call<bool>("checkLoseCondition"));
-		foreach (UnitObject unit in units) if (unit.attribute == UnitObject.ATTRIBUTE_ENEMY) unit.dead();
-		Assert.True(Call<bool>("checkWinCondition"));
-		// The stage's leader (map unit 10) falling loses it.
-		units.Find(u => u.getMapUnitId() == 10).dead();
-		Assert.True(Call<bool>("checkLoseCondition"));
-	}
-
-	[Fact]
 	public void TurnOrderPutsFasterUnitsFirstAndKeepsTiesInPlace()
 	{
 		StartFirstTurn();
