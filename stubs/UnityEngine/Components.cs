@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
+		public bool flipX;
 		public string Shows()
 		{
 			if (!enabled) return null;
@@ -27,25 +27,7 @@ namespace UnityEngine
 		[SerializeField] bool enabledValue = true;
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
 	}
-	public class BoxCollider : Collider
-	{
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 	public class Collider2D : Collider { }
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 size = Vector2.one;
-		public Vector2 offset;
-	}
-
-	public class Camera : Behaviour
-	{
-		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
-	}
-
-	public static class Screen
-	{
-		public static int width = 1136;
-		public static int height = 640;
-	}
+	public class BoxCollider2D : Collider2D { }
 }

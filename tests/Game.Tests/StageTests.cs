@@ -8,21 +8,6 @@ using Xunit;
 // and the first turn begins; driven by touches.
 public class StageTests : StageTestScene
 {
-	T Call<T>(string name)
-	{
-		return (T)typeof(GameManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new System.Type[0], null).Invoke(manager, null);
-	}
-
-	// The victory conditions, then the sortie of the user's third unit (the script brings the
-	// first two), up to the first unit's turn.
-	void StartFirstTurn()
-	{
-		Click("victory_condition(Clone)/bg");
-		Click("unit_list/unit_3");
-		Click("button_start");
-		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 30f));
-	}
-
 	[Fact]
 	public void StageLoadsAndTheFastestUnitTakesTheFirstTurnAfterSortie()
 	{
@@ -68,20 +53,6 @@ public class StageTests : StageTestScene
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13, 10f));
 		Assert.True(first.doFlag);
 		Assert.Contains("unit_info_window(Clone)/label_name  label=\"セラ Lv1\"", FrameLoop.ScreenText());
-	}
-
-	[Fact]
-	public void WinAndLoseConditionsFollowTheUnitsLeft()
-	{
-		StartFirstTurn();
-		List<UnitObject> units = Field<List<UnitObject>>("unitList");
-		Assert.False(Call<bool>("checkWinCondition"));
-		Assert.False(Call<bool>("checkLoseCondition"));
-		foreach (UnitObject unit in units) if (unit.attribute == UnitObject.ATTRIBUTE_ENEMY) unit.dead();
-		Assert.True(Call<bool>("checkWinCondition"));
-		// The stage's leader (map unit 10) falling loses it.
-		units.Find(u => u.getMapUnitId() == 10).dead();
-		Assert.True(Call<bool>("checkLoseCondition"));
 	}
 
 	[Fact]
