@@ -25,6 +25,17 @@ public class MyEventListener : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// _parent の子のボタン _name に文字 _text を付け、押すと _onUp、乗ると縮む
+	/// </summary>
+	public static GameObject SetButton( Transform _parent, string _name, string _text, VoidDelegate _onUp ) {
+		GameObject button = _parent.Find( _name ).gameObject;
+		button.transform.Find( "label" ).GetComponent<UILabel>().text = _text;
+		Get( button ).onUp = _onUp;
+		SetHoverScale( button );
+		return button;
+	}
+
+	/// <summary>
 	/// 乗るとボタン( MyButtonScale )が縮む
 	/// </summary>
 	public static void SetHoverScale( GameObject _button ) {

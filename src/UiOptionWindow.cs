@@ -17,11 +17,7 @@ public class UiOptionWindow : MonoBehaviour {
 	}
 
 	private GameObject setButton( string _name, string _text ) {
-		GameObject button = transform.Find( _name ).gameObject;
-		button.transform.Find( "label" ).GetComponent<UILabel>().text = _text;
-		MyEventListener.Get( button ).onUp = onButton;
-		MyEventListener.SetHoverScale( button );
-		return button;
+		return MyEventListener.SetButton( transform, _name, _text, onButton );
 	}
 
 	/// <summary>

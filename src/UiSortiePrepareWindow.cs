@@ -25,10 +25,7 @@ public class UiSortiePrepareWindow : MonoBehaviour {
 	}
 
 	private void setButton( string _name, string _text ) {
-		GameObject button = transform.Find( _name ).gameObject;
-		button.transform.Find( "label" ).GetComponent<UILabel>().text = _text;
-		MyEventListener.Get( button ).onUp = onButton;
-		MyEventListener.SetHoverScale( button );
+		MyEventListener.SetButton( transform, _name, _text, onButton );
 	}
 
 	public void setSortieForceUnitId( int _unitId ) { forceUnitIdList.Add( _unitId ); }
