@@ -115,6 +115,8 @@ public static class StageScene
 	public static Func<bool> Start()
 	{
 		SetUser();
+		// A ranking quest's type, as the quest select sets it (0: not a ranking stage).
+		GlobalData.Get().rankingStageType = int.Parse(Environment.GetEnvironmentVariable("GAME_RANKING") ?? "0");
 		Build(Environment.GetEnvironmentVariable("GAME_STAGE") ?? "1");
 		return () => false;
 	}

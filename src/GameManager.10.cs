@@ -276,6 +276,7 @@ public partial class GameManager : MonoBehaviour
 			GlobalData.Get().selectStageDataId = continueStageNextStageId;
 			continueStageNextStageId = null;
 			continueStageCounter++;
+			rankingClearStageCounter++;
 			setState(STATE_NEXT_SCENE_INIT);
 		}
 		else if(_clearState == 1)
