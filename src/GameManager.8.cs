@@ -75,7 +75,7 @@ public partial class GameManager : MonoBehaviour
 	/// </summary>
 	private Vector2 getMapPosition(int _x, int _y)
 	{
-		return clampMapPosition(-map[_x][_y].x, -map[_x][_y].y);
+		return clampMapPosition(-_x * DefineData.MAP_CHIP_SIZE, _y * DefineData.MAP_CHIP_SIZE);
 	}
 
 	private Vector2 clampMapPosition(float _x, float _y)

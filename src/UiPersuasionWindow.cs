@@ -42,6 +42,8 @@ public class UiPersuasionWindow : MonoBehaviour {
 		setLabel( "label_money", 0 < persuationMoney ? "費用 銀貨" + persuationMoney + "枚" : string.Empty );
 		selectButton = -1;
 		closeFlag = false;
+		// 前に閉じた時の縮小が残っていれば止める( 残ると開いたウインドウを閉じてしまう )
+		foreach( MyTween tween in GetComponents<MyTween>() ) tween.Stop();
 		gameObject.SetActive( true );
 		Util.set_scale( gameObject, 1f, 0f );
 		MyTween.Add( gameObject, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one );

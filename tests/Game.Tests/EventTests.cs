@@ -46,13 +46,13 @@ public class EventTests : StageTestScene
 	}
 
 	// Enemy 21, whom アレン may persuade, is brought next to (3, 5) before the first turn; アレン
-	// walks there, chooses persuasion and sees the window with the chance. _hit draws the lot.
-	UnitObject OpenPersuasion(bool _hit)
+	// walks there (or to _chip), chooses persuasion and sees the window with the chance. _hit draws the lot.
+	UnitObject OpenPersuasion(bool _hit, string _chip = "map_chip_3_5")
 	{
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("victory_condition(Clone)") != null, 30f));
 		UnitObject enemy = Place(21, 4, 5);
 		StartFirstTurn();
-		FrameLoop.Click("map_chip_3_5");
+		FrameLoop.Click(_chip);
 		Click("unit_command_window/button_persuasion");
 		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("persuasion_window") != null, 5f));
 		Assert.Equal(102, Field<int>("state"));
@@ -117,13 +117,26 @@ public class EventTests : StageTestScene
 	}
 
 	[Fact]
-	public void StopInThePersuasionWindowGoesBackToTheCommands()
+	public void StopInThePersuasionWindowGoesBackToTheCommandsAndPersuasionOpensItAgain()
 	{
 		OpenPersuasion(true);
 		FrameLoop.Click("button_cancel");
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 16, 5f));
 		Assert.Null(FrameLoop.Find("persuasion_window"));
-		Assert.NotNull(FrameLoop.Find("unit_command_window/button_persuasion"));
+		// Chosen again, the window stays open: the shrink of its last close no longer closes it.
+		Click("unit_command_window/button_persuasion");
+		FrameLoop.Run(1f);
+		Assert.NotNull(FrameLoop.Find("persuasion_window/button_ok"));
+		Assert.Equal(102, Field<int>("state"));
+	}
+
+	// From the bottom row the camera's target lies below the map: it is kept to where the map scrolls.
+	[Fact]
+	public void PersuasionFromTheBottomRowOpensTheWindowAndTheCameraStaysOnTheMap()
+	{
+		OpenPersuasion(true, "map_chip_4_6");
+		Assert.True(FrameLoop.RunUntil(() => !Field<bool>("mapMoveFlag"), 2f));
+		Assert.Equal(Call<Vector2>("getMapPosition", 4, 6), (Vector2)manager.panelMap.transform.localPosition);
 	}
 
 	// Stage 2 in place of stage 1.
