@@ -22,7 +22,7 @@ public class AdvTests : TestScene
 		List<string> str = new List<string>();
 		Assert.True(AdvManager.readScript(Resources.Load<TextAsset>("Adv/adv_1").text, 1, data, str));
 		foreach (List<int> command in data) Assert.Equal(AdvDefine.paramNumber[command[0]] + 1, command.Count);
-		Assert.Equal(new List<string> { "アレン", "やったか……", "退くぞ！" }, str);
+		Assert.Equal(new List<string> { "敵兵", "わかった、お前たちに付こう", "共に戦おう！" }, str);
 		Assert.False(AdvManager.readScript("34\n35\n", 1, data, str));
 
 		SoundManager sound = new GameObject("sound_manager").AddComponent<SoundManager>();
@@ -61,7 +61,7 @@ public class AdvTests : TestScene
 		Assert.Null(FrameLoop.Find("adv_message_window"));
 		// The history holds every letter with its speaker.
 		FrameLoop.Click("adv_history");
-		Assert.Contains("リーナ:油断は禁物よ", FrameLoop.Find("adv_history_text").GetComponent<UILabel>().text);
+		Assert.Contains("セラ:油断は禁物よ", FrameLoop.Find("adv_history_text").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
