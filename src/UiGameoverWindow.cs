@@ -4,7 +4,7 @@ using UnityEngine;
 /// ゲームオーバー、ボタンでクエスト選択へ戻る
 /// </summary>
 public class UiGameoverWindow : MonoBehaviour {
-	private static readonly string[] MESSAGE = { "敗北しました", "ターン制限を超えました", "敗北条件を満たしました" };
+	private static readonly string[] MESSAGE = { "味方が倒れました", "ターン制限を超えました", "敗北条件を満たしました" };
 	private System.Action<int> callback;
 
 	/// <summary>
@@ -30,7 +30,7 @@ public class UiGameoverWindow : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// _type 0 : 敗北 1 : ターン制限 2 : 敗北条件
+	/// _type 0 : 味方が倒れた 1 : ターン制限 2 : 敗北条件
 	/// </summary>
 	public void open( int _type ) {
 		transform.Find( "label_message" ).GetComponent<UILabel>().text = MESSAGE[_type];
