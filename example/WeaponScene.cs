@@ -12,8 +12,8 @@ public static class WeaponScene
 		UserLegionData user = UserLegionData.Get();
 		user.money = 1000;
 		user.chargeMoney = 5;
-		AddUnit(101, 1, 2);
-		AddUnit(102, 3);
+		AddUnit(1, 1, 2);
+		AddUnit(2, 3);
 		user.getUnitList()[0].equipItem.Add(ItemData.CreateData(2, 1, 3, null));
 		for (int id = 1; id <= 5; id++) user.getStorageItemList().Add(ItemData.CreateData(8, id, 1, null));
 		user.getStorageItemList().Add(ItemData.CreateData(1, 1, WeaponMasterData.Get(1).maxUseCounter, null));

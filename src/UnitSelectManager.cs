@@ -45,7 +45,7 @@ public class UnitSelectManager : MonoBehaviour {
 			icon.AddComponent<UnitIcon>().setUnitData( unit );
 			GameObject label = new GameObject( "label" );
 			label.transform.SetParent( icon.transform, false );
-			label.AddComponent<UILabel>().text = "ユニット" + unit.getUnitId() + " Lv" + unit.getLevel() + " 手持ち" + unit.equipItem.Count + "個";
+			label.AddComponent<UILabel>().text = UnitMasterData.Get( unit.getUnitId() ).name + " Lv" + unit.getLevel() + " 手持ち" + unit.equipItem.Count + "個";
 			MyEventListener.Get( icon ).onUp = manager.OnButtonUnit;
 		}
 
