@@ -13,7 +13,7 @@ public static class StageScene
 		UserLegionData user = UserLegionData.Get();
 		user.money = 1000;
 		user.chargeMoney = 5;
-		user.setActionPower(20, 20);
+		user.setActionPower(10, 10);
 		user.oneActionAct.Value = 1;
 		AddUnit(1, 1);
 		AddUnit(2, 2, 5);
