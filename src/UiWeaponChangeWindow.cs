@@ -7,6 +7,7 @@ using System.Collections.Generic;
 public class UiWeaponChangeWindow : MonoBehaviour {
 	private UnitObject unitObject;
 	private bool caneFlag;
+	private int distance;
 	private int selectButton = -1;
 	private bool closeFlag = true;
 	private UILabel labelAuto;
@@ -29,15 +30,17 @@ public class UiWeaponChangeWindow : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// _counterFlag : 反撃の武器
+	/// _counterFlag : 反撃の武器。その距離に届く武器を並べ、一番良いものを装備する
 	/// </summary>
 	public void open( UnitObject _unitObject, UnitObject _targetUnitObject, int _distance, bool _counterFlag ) {
-		open( _unitObject, _targetUnitObject.getParamName() + ( _counterFlag ? "へ反撃" : "を攻撃" ) + "( 距離" + _distance + " )", false );
+		_unitObject.bestWeapon( _distance );
+		open( _unitObject, _targetUnitObject.getParamName() + ( _counterFlag ? "へ反撃" : "を攻撃" ) + "( 距離" + _distance + " )", _distance, false );
 	}
 
-	protected void open( UnitObject _unitObject, string _title, bool _caneFlag ) {
+	protected void open( UnitObject _unitObject, string _title, int _distance, bool _caneFlag ) {
 		unitObject = _unitObject;
 		caneFlag = _caneFlag;
+		distance = _distance;
 		transform.Find( "label_title" ).GetComponent<UILabel>().text = _title;
 		selectButton = -1;
 		closeFlag = false;
@@ -58,7 +61,7 @@ public class UiWeaponChangeWindow : MonoBehaviour {
 		for( int i = 0; i < unitData.equipItem.Count; i++ ) {
 			ItemData item = unitData.equipItem[i];
 			WeaponMasterData.Data weapon = item.type == 1 ? WeaponMasterData.Get( item.id ) : null;
-			if( weapon == null || ( weapon.effectId == DefineData.WEAPON_EFFECT_TYPE_HEAL ) != caneFlag ) continue;
+			if( ! unitObject.checkWeapon( i, distance, distance, caneFlag ) ) continue;
 			GameObject button = (GameObject)Instantiate( prefab, parent );
 			button.name = "weapon_" + i;
 			Util.set_xy( button, 0f, -60f * counter++ );

@@ -870,7 +870,7 @@ public class UnitObject : MonoBehaviour {
 	/// <summary>
 	/// 攻撃（_heal なら回復）に使えて、距離 _min～_max のどこかに届く武器か（_min が負なら距離を問わない）
 	/// </summary>
-	private bool checkWeapon( int _index, int _min, int _max, bool _heal ) {
+	public bool checkWeapon( int _index, int _min, int _max, bool _heal ) {
 		WeaponMasterData.Data weapon = getHandWeapon( _index );
 		return weapon != null && ( weapon.effectId == DefineData.WEAPON_EFFECT_TYPE_HEAL ) == _heal
 			&& ( _min < 0 || weapon.rangeMin <= _max && _min <= weapon.rangeMax );

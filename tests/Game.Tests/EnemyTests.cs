@@ -44,6 +44,12 @@ public class EnemyTests : StageTestScene
 	{
 		UnitObject enemy = null;
 		StartFirstTurn();
+		// Each ally holds a longbow (range 2-3) equipped, which can't answer from next to it.
+		foreach (UnitObject ally in Field<List<UnitObject>>("unitList").FindAll(u => u.attribute == UnitObject.ATTRIBUTE_ALLY))
+		{
+			ally.addHandItem(1, 4);
+			ally.getUnitData().equipItemIndex = ally.getUnitData().equipItem.Count - 1;
+		}
 		Play(() => (enemy = Field<UnitObject>("actionUnit")) != null && enemy.getMapUnitId() == 21 && Field<int>("state") == 34);
 		// Map unit 21 started at (8, 5), four chips a turn away from the allies.
 		Assert.NotEqual(8, enemy.getNowMapChip().posX);
@@ -54,6 +60,9 @@ public class EnemyTests : StageTestScene
 		Assert.Equal(7, Unit(20).getNowMapChip().posX);
 		// The player's unit answers with its weapon, and the battle scene plays it out.
 		Assert.Contains("へ反撃( 距離1 )", FrameLoop.ScreenText());
+		// The window offers the weapons that reach, the best of them equipped.
+		Assert.DoesNotContain("ロングボウ", FrameLoop.ScreenText());
+		Assert.True(target.checkEquipWeaponRange(1));
 		FrameLoop.Click("weapon_change_window/button_ok");
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 42, 10f));
 		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 50, 30f));

@@ -127,6 +127,38 @@ public class TurnTests : StageTestScene
 		Assert.Contains(43, states);
 		Assert.True(15 < allen.getParamHpNow());
 		Assert.True(sera.doFlag);
+		// The use is the heal rod's, not the fire rod's that she held.
+		Assert.Equal(new[] { 20, 14 }, sera.getUnitData().equipItem.Select(i => i.number));
+	}
+
+	// With a sword (range 1) and a fire rod (1-2), the window offers only what reaches the enemy,
+	// the best of it equipped (the sword next to it, for Allen's power), and the battle uses it;
+	// the mage, set to counter, answers next to him.
+	[Theory]
+	[InlineData(2, 1)]
+	[InlineData(3, 0)]
+	public void AttackWindowOffersTheWeaponsForTheDistanceAndTheBattleUsesTheChosenOne(int y, int weapon)
+	{
+		bool next = weapon == 0;
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		allen.addHandItem(1, 2);
+		UnitObject mage = Unit(21);
+		mage.aiCounterAttack = 0;
+		Place(mage, 3, y);
+		// A seed on which the blows hit (a miss uses no weapon).
+		Random.InitState(1);
+		FrameLoop.Click("map_chip_3_4");
+		Click("unit_command_window/button_attack");
+		Assert.True(WaitState(36, 5f));
+		FrameLoop.Click("map_chip_3_" + y);
+		Assert.True(WaitState(33, 5f));
+		Assert.NotNull(FrameLoop.Find("weapon_change_window/list/weapon_" + weapon + "/check"));
+		Assert.Equal(next, FrameLoop.Find("weapon_change_window/list/weapon_0") != null);
+		Click("weapon_change_window/button_ok");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 13 && Field<UnitObject>("actionUnit") != allen, 20f));
+		Assert.Equal(new[] { weapon == 0 ? 29 : 30, weapon == 1 ? 19 : 20 }, allen.getUnitData().equipItem.Select(i => i.number));
+		Assert.Equal(next, mage.getUnitData().equipItem[0].number < 20);
 	}
 
 	[Fact]

@@ -308,9 +308,9 @@ public class WindowTests : TestScene
 		Assert.Equal(2, data.equipItemIndex);
 
 		UiCaneChangeWindow cane = Scene("cane_change_window").GetComponent<UiCaneChangeWindow>();
-		cane.open(unit, unit, 0, 1);
+		cane.open(unit, unit, 1, 1);
 		FrameLoop.Step(0.1f);
-		Assert.Equal("アレンの毒を治療( 距離0 )", Label("cane_change_window(Clone)/label_title"));
+		Assert.Equal("アレンの毒を治療( 距離1 )", Label("cane_change_window(Clone)/label_title"));
 		Assert.NotNull(FrameLoop.Find("cane_change_window(Clone)/list/weapon_1"));
 		Assert.Equal(1, cane.transform.Find("list").childCount);
 	}
