@@ -118,11 +118,12 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 使う in the hand item window asks whether the chosen item is used.
+	/// 使う in the hand item window asks whether the chosen item is used, once the window has
+	/// closed on it (its checkUse allows only the items that can be used).
 	/// </summary>
 	private void onItemUse(GameObject _go)
 	{
-		if(state == STATE_ITEM_LIST && 0 <= uiUnitHandItemWindow.getSelectItemIndex())
+		if(state == STATE_ITEM_LIST && uiUnitHandItemWindow.checkFinish() && 0 <= uiUnitHandItemWindow.getSelectItemIndex())
 		{
 			useItemUnit = actionUnit;
 			useItemIndex = uiUnitHandItemWindow.getSelectItemIndex();

@@ -210,6 +210,12 @@ public class TurnTests : StageTestScene
 		allen.damage(15);
 		FrameLoop.Click("map_chip_1_5");
 		Click("unit_command_window/button_item");
+		// A weapon can't be used: 使う leaves the list open.
+		Click("hand_item_window/list_0/item_0_0");
+		Click("hand_item_window/button_use");
+		FrameLoop.Run(0.5f);
+		Assert.Equal(19, Field<int>("state"));
+		Assert.Equal(30, allen.getUnitData().equipItem[0].number);
 		Click("hand_item_window/list_0/item_0_1");
 		Click("hand_item_window/button_use");
 		Assert.True(WaitState(20, 5f));
