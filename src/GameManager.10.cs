@@ -128,7 +128,7 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// A command of the unit's command window (UiUnitCommandWindow, after its own handler has
-	/// taken the choice): attack, wait, items, talk, persuasion, heal, treatment, exchange, the chest, the
+	/// taken the choice): attack, wait, items, equip, talk, persuasion, heal, treatment, exchange, the chest, the
 	/// action order (act, change, back) and the stairs or NEXT lead to their states.
 	/// </summary>
 	private void onUnitCommand(GameObject _go)
@@ -148,6 +148,9 @@ public partial class GameManager : MonoBehaviour
 		case 2:
 			setBackState(STATE_COMMAND_ATTACK);
 			setState(STATE_ITEM_LIST);
+			break;
+		case 3:
+			setState(STATE_UNIT_EQUIP_WEAPON_INFO);
 			break;
 		case 5:
 			startTalk();

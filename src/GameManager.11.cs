@@ -87,10 +87,16 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// 決定 in the weapon (cane) window starts the battle (the heal) with the weapon equipped;
-	/// 戻る goes back to the choice of target.
+	/// 戻る goes back to the choice of target. In the equip change either goes back to the commands
+	/// with the weapon touched equipped.
 	/// </summary>
 	private void onWeaponSelect(GameObject _go)
 	{
+		if(state == STATE_UNIT_EQUIP_WEAPON_INFO)
+		{
+			setState(STATE_COMMAND_ATTACK);
+			return;
+		}
 		if(state != STATE_UNIT_WEAPON_SELECT && state != STATE_UNIT_CANE_SELECT)
 		{
 			return;

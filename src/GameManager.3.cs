@@ -1698,6 +1698,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			dragArea.setState(0);
 			uiActiveBattleWindow.setActive(false);
+			uiWeaponChangeWindow.open(actionUnit);
 		}
 		else if (state == STATE_UNIT_WEAPON_SELECT)
 		{

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// 攻撃・反撃に使う武器の選択:手持ちの武器を並べ、触れた武器を装備する。決定( 0 )か戻る( 1 )で閉じる
+/// 攻撃・反撃に使う武器の選択( と装備の変更 ):手持ちの武器を並べ、触れた武器を装備する。決定( 0 )か戻る( 1 )で閉じる
 /// </summary>
 public class UiWeaponChangeWindow : MonoBehaviour {
 	private UnitObject unitObject;
@@ -35,6 +35,13 @@ public class UiWeaponChangeWindow : MonoBehaviour {
 	public void open( UnitObject _unitObject, UnitObject _targetUnitObject, int _distance, bool _counterFlag ) {
 		_unitObject.bestWeapon( _distance );
 		open( _unitObject, _targetUnitObject.getParamName() + ( _counterFlag ? "へ反撃" : "を攻撃" ) + "( 距離" + _distance + " )", _distance, false );
+	}
+
+	/// <summary>
+	/// 装備の変更( 距離を問わず手持ちの武器を並べる )
+	/// </summary>
+	public void open( UnitObject _unitObject ) {
+		open( _unitObject, "装備", -1, false );
 	}
 
 	protected void open( UnitObject _unitObject, string _title, int _distance, bool _caneFlag ) {

@@ -162,6 +162,23 @@ public class TurnTests : StageTestScene
 	}
 
 	[Fact]
+	public void EquipCommandEquipsTheTouchedWeaponAndBackReturnsToTheCommands()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		allen.addHandItem(1, 7);
+		FrameLoop.Click("map_chip_1_5");
+		Click("unit_command_window/button_equip");
+		Assert.True(WaitState(32, 5f));
+		Assert.NotNull(FrameLoop.Find("weapon_change_window/list/weapon_0/check"));
+		FrameLoop.Click("weapon_change_window/list/weapon_1");
+		Click("weapon_change_window/button_cancel");
+		Assert.True(WaitState(16, 5f));
+		Assert.Equal(7, allen.getEquipWeapon().id);
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_command_window/button_equip") != null, 5f));
+	}
+
+	[Fact]
 	public void ChestNextToTheUnitGivesItsItem()
 	{
 		StartFirstTurn();
