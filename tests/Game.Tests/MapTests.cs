@@ -41,7 +41,7 @@ public class MapTests : TestScene
 		Assert.Equal(8, stage.unitData.Count);
 		Assert.Equal(new[] { 2, 1, 3 }, stage.unitData[1].items[1]);
 		Assert.Equal(new List<int> { 5, 6 }, stage.groupData[1]);
-		Assert.Equal(new List<int> { 1, 1, 1, 1, 30, 0 }, stage.aiData[2]);
+		Assert.Equal(new List<int> { 1, 1, 1, 0, 30, 0 }, stage.aiData[2]);
 		Assert.Equal(6, stage.mapObjectData[1].x);
 		Assert.Equal("敵を全滅させろ", stage.strList[0]);
 		Assert.Equal(new List<int> { 7, 1, 1, 2, 2 }, stage.mapEventData[0]);

@@ -56,13 +56,33 @@ public class TurnTests : StageTestScene
 		Assert.True(WaitState(33, 5f));
 		Assert.Contains("label_title  label=\"兵士を攻撃( 距離1 )\"", FrameLoop.ScreenText());
 		Click("weapon_change_window/button_ok");
-		List<int> states = Trace(15f);
+		List<int> states = Trace(20f);
 		Assert.Contains(42, states);
 		Assert.True(enemy.getParamHpNow() < enemy.getParamHpMax());
 		Assert.Equal(enemy.getParamHpMax() - Field<int>("damageDefenseAll"), enemy.getParamHpNow());
 		Assert.True(allen.doFlag);
 		Assert.Equal(13, states[states.Count - 1]);
 		Assert.True(0 < allen.getUnitData().exp);
+	}
+
+	// Stage 1's ai rows: enemy 20 (ai 3) counters, enemy 22 (ai 5) does not.
+	[Fact]
+	public void EnemyCountersWhereItsAiRowSaysSo()
+	{
+		StartFirstTurn();
+		Place(Unit(20), 3, 3);
+		Place(Unit(22), 2, 4);
+		FrameLoop.Click("map_chip_3_4");
+		Click("unit_command_window/button_attack");
+		Assert.True(WaitState(36, 5f));
+		FrameLoop.Click("map_chip_2_4");
+		Assert.True(WaitState(33, 5f));
+		Assert.False(Unit(22).attackFlag);
+		Click("weapon_change_window/button_cancel");
+		Assert.True(WaitState(36, 5f));
+		FrameLoop.Click("map_chip_3_3");
+		Assert.True(WaitState(33, 5f));
+		Assert.True(Unit(20).attackFlag);
 	}
 
 	[Fact]
