@@ -64,6 +64,17 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A touch on the information of a touched unit opens its details.
+	/// </summary>
+	private void onTouchUnitInfo(GameObject _go)
+	{
+		if(state == STATE_UNIT_INFO)
+		{
+			setState(STATE_UNIT_INFO_DETAIL);
+		}
+	}
+
+	/// <summary>
 	/// Placement: a sortie unit, then a lit chip of the start areas it goes to (an ally there
 	/// changes places with it). Another unit shows its information.
 	/// </summary>

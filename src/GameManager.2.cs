@@ -1158,6 +1158,14 @@ public partial class GameManager : MonoBehaviour
 				}
 			}
 		}
+		// ユニット詳細:閉じると情報へ戻る
+		else if(state == STATE_UNIT_INFO_DETAIL)
+		{
+			if(uiUnitDetailInfoWindow.gameObject.activeSelf == false)
+			{
+				setState(STATE_UNIT_INFO);
+			}
+		}
 		// ユニット情報ウインドウ中
 		else if(state == STATE_UNIT_INFO_BACK)
 		{

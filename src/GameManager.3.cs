@@ -1676,6 +1676,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			uiUnitInfoWindow = UiUnitInfoWindow.CreateObject(layerUi, selectUnit, false, enemyInfoFlag, true);
 			uiUnitInfoWindow.layerUp();
+			MyEventListener.Get(uiUnitInfoWindow.transform.Find("bg").gameObject).onUp = onTouchUnitInfo;
 			drawSkillAll();
 		}
 		else if (state == STATE_UNIT_INFO_BACK)

@@ -85,6 +85,25 @@ public class TurnTests : StageTestScene
 		Assert.True(Unit(20).attackFlag);
 	}
 
+	// A touched unit's information opens its details on a touch; closing them brings it back.
+	[Fact]
+	public void UnitInfoOpensTheDetailsWithTheUnitsValuesAndBack()
+	{
+		StartFirstTurn();
+		UnitObject sera = Unit(11);
+		FrameLoop.Click("map_chip_2_5");
+		Assert.True(WaitState(29, 5f));
+		FrameLoop.Run(0.3f);
+		FrameLoop.Click("unit_info_window(Clone)/bg");
+		Assert.True(WaitState(31, 5f));
+		string screen = FrameLoop.ScreenText();
+		Assert.Contains("unit_detail_info_window/label_name  label=\"セラ Lv1 EXP 0\"", screen);
+		Assert.Contains("label_param  label=\"HP " + sera.getParamHpNow() + "/" + sera.getParamHpMax() + "\\n速さ " + sera.getParamSpeed(), screen);
+		FrameLoop.Click("unit_detail_info_window/bg");
+		Assert.True(WaitState(29, 5f));
+		Assert.Contains("unit_info_window(Clone)/label_name  label=\"セラ Lv1\"", FrameLoop.ScreenText());
+	}
+
 	[Fact]
 	public void TouchingAnEnemyInRangeWalksToItAndBackPutsTheUnitWhereItStarted()
 	{
