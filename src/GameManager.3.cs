@@ -472,6 +472,8 @@ public partial class GameManager : MonoBehaviour
 					BannerAreaObject.Get().setBannerActice(false, 0.6f);
 					BannerAreaObject.setPause(true);
 				}
+				// The list leaves out the user's units the script has already put on the map.
+				uiSortieUnitSelect.setMapUnitIdList(unitList.FindAll(u => u.growFlag && 0 <= u.getMapUnitId()).ConvertAll(u => u.getParamUnitId()));
 				uiSortiePrepareWindow.open();
 				fade.fadeIn();
 			}

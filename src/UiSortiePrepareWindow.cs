@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// 出撃準備:出撃するユニットを選んで出撃、または戻る
-/// The sortie starts only with at least one unit chosen and, when sortie conditions are set, with
-/// at least one of the units they name among those chosen. Hidden while open (setActive(false)) it
-/// is paused, and setActive(true) shows it again as it was.
+/// The sortie starts only with at least one unit chosen (when the list offers any) and, when sortie
+/// conditions are set, with at least one of the units they name among those chosen. Hidden while
+/// open (setActive(false)) it is paused, and setActive(true) shows it again as it was.
 /// </summary>
 public class UiSortiePrepareWindow : MonoBehaviour {
 	private UiSortieUnitSelect uiSortieUnitSelect;
@@ -44,6 +44,8 @@ public class UiSortiePrepareWindow : MonoBehaviour {
 		pauseFlag = false;
 		labelMessage.text = "出撃するユニットを選んでください";
 		uiSortieUnitSelect.Init( forceUnitIdList, banUnitIdList );
+		// 選び直すと案内に戻る
+		foreach( Transform button in uiSortieUnitSelect.transform ) MyEventListener.Get( button.gameObject ).onUp += _go => labelMessage.text = "出撃するユニットを選んでください";
 		gameObject.SetActive( true );
 		Util.set_scale( gameObject, 1f, 0f );
 		MyTween.Add( gameObject, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one );
@@ -62,7 +64,7 @@ public class UiSortiePrepareWindow : MonoBehaviour {
 			return;
 		}
 		List<int> selectList = uiSortieUnitSelect.getSelectUnitIdList();
-		if( selectList.Count == 0 ) {
+		if( selectList.Count == 0 && 0 < uiSortieUnitSelect.transform.childCount ) {
 			labelMessage.text = "出撃するユニットがいません";
 			return;
 		}

@@ -11,9 +11,17 @@ public class UiSortieUnitSelect : MonoBehaviour {
 	private List<int> forceUnitIdList;
 	private List<int> banUnitIdList;
 	private List<int> selectUnitIdList = new List<int>();
+	private List<int> mapUnitIdList = new List<int>();
 
 	public void setSortieNumberMax( int _number ) {
 		sortieNumberMax = _number;
+	}
+
+	/// <summary>
+	/// マップに出ているユニット( 一覧に出さない )
+	/// </summary>
+	public void setMapUnitIdList( List<int> _unitIdList ) {
+		mapUnitIdList = _unitIdList;
 	}
 
 	/// <summary>
@@ -25,7 +33,7 @@ public class UiSortieUnitSelect : MonoBehaviour {
 		selectUnitIdList.Clear();
 		foreach( Transform child in transform ) Destroy( child.gameObject );
 		Object prefab = Resources.Load( "Prefabs/MapUI/sortie_unit_button" );
-		List<UnitData> unitList = UserLegionData.Get().getUnitList();
+		List<UnitData> unitList = UserLegionData.Get().getUnitList().FindAll( u => ! mapUnitIdList.Contains( u.getUnitId() ) );
 		for( int i = 0; i < unitList.Count; i++ ) {
 			int unitId = unitList[i].getUnitId();
 			GameObject button = (GameObject)Instantiate( prefab, transform );

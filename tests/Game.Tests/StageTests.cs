@@ -30,6 +30,20 @@ public class StageTests : StageTestScene
 		Assert.Equal(1, sortie.getNowMapChip().posY);
 	}
 
+	// The sortie list leaves out the units the script has put on the map (アレン, セラ); its message
+	// follows the choice.
+	[Fact]
+	public void SortieListOffersOnlyTheUnitsOffTheMap()
+	{
+		Click("victory_condition(Clone)/bg");
+		Click("button_start");
+		Assert.Contains("label_message  label=\"出撃するユニットがいません\"", FrameLoop.ScreenText());
+		Assert.Null(FrameLoop.Find("unit_list/unit_1"));
+		Assert.Null(FrameLoop.Find("unit_list/unit_2"));
+		FrameLoop.Click("unit_list/unit_3");
+		Assert.Contains("label_message  label=\"出撃するユニットを選んでください\"", FrameLoop.ScreenText());
+	}
+
 	[Fact]
 	public void OptionPausesTheTurnAndResumeComesBack()
 	{
