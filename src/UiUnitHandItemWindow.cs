@@ -40,21 +40,24 @@ public class UiUnitHandItemWindow : MonoBehaviour {
 	}
 
 	public void open( UnitObject _unitObject ) {
-		open( MODE_LIST, _unitObject.getUnitData().equipItem, null, "使う" );
+		open( MODE_LIST, _unitObject.getUnitData().equipItem, null, "使う", _unitObject.getParamName(), "" );
 	}
 
 	public void open( UnitObject _unitObject, UnitObject _targetUnitObject ) {
-		open( MODE_CHANGE, _unitObject.getUnitData().equipItem, _targetUnitObject.getUnitData().equipItem, null );
+		open( MODE_CHANGE, _unitObject.getUnitData().equipItem, _targetUnitObject.getUnitData().equipItem, null, _unitObject.getParamName(), _targetUnitObject.getParamName() );
 	}
 
 	public void openHandOver( UnitObject _unitObject ) {
-		open( MODE_HAND_OVER, _unitObject.getUnitData().equipItem, sendItemWindow.itemList, "決定" );
+		open( MODE_HAND_OVER, _unitObject.getUnitData().equipItem, sendItemWindow.itemList, "決定", _unitObject.getParamName(), "倉庫" );
 	}
 
-	private void open( int _mode, List<ItemData> _list, List<ItemData> _list2, string _useText ) {
+	// _name, _name2 : それぞれの一覧が誰の持ち物か
+	private void open( int _mode, List<ItemData> _list, List<ItemData> _list2, string _useText, string _name, string _name2 ) {
 		mode = _mode;
 		itemList[0] = _list;
 		itemList[1] = _list2;
+		transform.Find( "label_0" ).GetComponent<UILabel>().text = _name;
+		transform.Find( "label_1" ).GetComponent<UILabel>().text = _name2;
 		selectItemIndex = -1;
 		finishFlag = false;
 		buttonUse.SetActive( _useText != null );

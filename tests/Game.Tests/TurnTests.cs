@@ -299,6 +299,9 @@ public class TurnTests : StageTestScene
 		Click("unit_command_window/button_change");
 		Assert.True(WaitState(21, 5f));
 		FrameLoop.Click("map_chip_2_5");
+		// Each list names whose items it holds.
+		Assert.Contains("hand_item_window/label_0  label=\"アレン\"", FrameLoop.ScreenText());
+		Assert.Contains("hand_item_window/label_1  label=\"セラ\"", FrameLoop.ScreenText());
 		Click("hand_item_window/list_0/item_0_0");
 		Assert.Contains("hand_item_window/list_1/item_1_2/label  label=\"ブロードソード ×30\"", FrameLoop.ScreenText());
 		Click("hand_item_window/button_close");
