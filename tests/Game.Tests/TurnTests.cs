@@ -56,13 +56,52 @@ public class TurnTests : StageTestScene
 		Assert.True(WaitState(33, 5f));
 		Assert.Contains("label_title  label=\"兵士を攻撃( 距離1 )\"", FrameLoop.ScreenText());
 		Click("weapon_change_window/button_ok");
-		List<int> states = Trace(15f);
+		List<int> states = Trace(20f);
 		Assert.Contains(42, states);
 		Assert.True(enemy.getParamHpNow() < enemy.getParamHpMax());
 		Assert.Equal(enemy.getParamHpMax() - Field<int>("damageDefenseAll"), enemy.getParamHpNow());
 		Assert.True(allen.doFlag);
 		Assert.Equal(13, states[states.Count - 1]);
 		Assert.True(0 < allen.getUnitData().exp);
+	}
+
+	// Stage 1's ai rows: enemy 20 (ai 3) counters, enemy 22 (ai 5) does not.
+	[Fact]
+	public void EnemyCountersWhereItsAiRowSaysSo()
+	{
+		StartFirstTurn();
+		Place(Unit(20), 3, 3);
+		Place(Unit(22), 2, 4);
+		FrameLoop.Click("map_chip_3_4");
+		Click("unit_command_window/button_attack");
+		Assert.True(WaitState(36, 5f));
+		FrameLoop.Click("map_chip_2_4");
+		Assert.True(WaitState(33, 5f));
+		Assert.False(Unit(22).attackFlag);
+		Click("weapon_change_window/button_cancel");
+		Assert.True(WaitState(36, 5f));
+		FrameLoop.Click("map_chip_3_3");
+		Assert.True(WaitState(33, 5f));
+		Assert.True(Unit(20).attackFlag);
+	}
+
+	// A touched unit's information opens its details on a touch; closing them brings it back.
+	[Fact]
+	public void UnitInfoOpensTheDetailsWithTheUnitsValuesAndBack()
+	{
+		StartFirstTurn();
+		UnitObject sera = Unit(11);
+		FrameLoop.Click("map_chip_2_5");
+		Assert.True(WaitState(29, 5f));
+		FrameLoop.Run(0.3f);
+		FrameLoop.Click("unit_info_window(Clone)/bg");
+		Assert.True(WaitState(31, 5f));
+		string screen = FrameLoop.ScreenText();
+		Assert.Contains("unit_detail_info_window/label_name  label=\"セラ Lv1 EXP 0\"", screen);
+		Assert.Contains("label_param  label=\"HP " + sera.getParamHpNow() + "/" + sera.getParamHpMax() + "\\n速さ " + sera.getParamSpeed(), screen);
+		FrameLoop.Click("unit_detail_info_window/bg");
+		Assert.True(WaitState(29, 5f));
+		Assert.Contains("unit_info_window(Clone)/label_name  label=\"セラ Lv1\"", FrameLoop.ScreenText());
 	}
 
 	[Fact]
@@ -315,6 +354,9 @@ public class TurnTests : StageTestScene
 		Click("unit_command_window/button_change");
 		Assert.True(WaitState(21, 5f));
 		FrameLoop.Click("map_chip_2_5");
+		// Each list names whose items it holds.
+		Assert.Contains("hand_item_window/label_0  label=\"アレン\"", FrameLoop.ScreenText());
+		Assert.Contains("hand_item_window/label_1  label=\"セラ\"", FrameLoop.ScreenText());
 		Click("hand_item_window/list_0/item_0_0");
 		Assert.Contains("hand_item_window/list_1/item_1_2/label  label=\"ブロードソード ×30\"", FrameLoop.ScreenText());
 		Click("hand_item_window/button_close");
