@@ -99,6 +99,7 @@ public class TurnTests : StageTestScene
 		string screen = FrameLoop.ScreenText();
 		Assert.Contains("unit_detail_info_window/label_name  label=\"セラ Lv1 EXP 0\"", screen);
 		Assert.Contains("label_param  label=\"HP " + sera.getParamHpNow() + "/" + sera.getParamHpMax() + "\\n速さ " + sera.getParamSpeed(), screen);
+		Assert.Contains("\\n装備 " + sera.getEquipWeapon().name + "\"", screen);
 		FrameLoop.Click("unit_detail_info_window/bg");
 		Assert.True(WaitState(29, 5f));
 		Assert.Contains("unit_info_window(Clone)/label_name  label=\"セラ Lv1\"", FrameLoop.ScreenText());
