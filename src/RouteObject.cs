@@ -127,8 +127,9 @@ public class RouteObject {
 				if( _outOfMoveOnly && map[x][y].getRouteObject( 0 ).chechActive() ) continue;
 				int distance = System.Math.Abs( x - _from.posX ) + System.Math.Abs( y - _from.posY );
 				RouteObject range = map[x][y].attackRangeObject;
-				if( _attackMin <= distance && distance <= _attackMax ) range.attackRange = true;
-				if( _healMin <= distance && distance <= _healMax ) range.healRange = true;
+				// 範囲 0～0 は武器( 杖 )が無い
+				if( 0 < _attackMax && _attackMin <= distance && distance <= _attackMax ) range.attackRange = true;
+				if( 0 < _healMax && _healMin <= distance && distance <= _healMax ) range.healRange = true;
 			}
 		}
 	}

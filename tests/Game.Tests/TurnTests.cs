@@ -266,6 +266,9 @@ public class TurnTests : StageTestScene
 		allen.addHandItem(2, 1);
 		allen.damage(15);
 		FrameLoop.Click("map_chip_1_5");
+		// Holding no cane, he is offered no heal of himself.
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("unit_command_window/button_item") != null, 5f));
+		Assert.Null(FrameLoop.Find("unit_command_window/button_heal"));
 		Click("unit_command_window/button_item");
 		// A weapon can't be used: 使う leaves the list open.
 		Click("hand_item_window/list_0/item_0_0");
