@@ -42,10 +42,11 @@ public class UiSortiePrepareWindow : MonoBehaviour {
 		finishFlag = false;
 		backGameFlag = false;
 		pauseFlag = false;
-		labelMessage.text = "出撃するユニットを選んでください";
+		string guide = "出撃するユニットを選んでください";
+		labelMessage.text = guide;
 		uiSortieUnitSelect.Init( forceUnitIdList, banUnitIdList );
 		// 選び直すと案内に戻る
-		foreach( Transform button in uiSortieUnitSelect.transform ) MyEventListener.Get( button.gameObject ).onUp += _go => labelMessage.text = "出撃するユニットを選んでください";
+		foreach( Transform button in uiSortieUnitSelect.transform ) MyEventListener.Get( button.gameObject ).onUp += _go => labelMessage.text = guide;
 		gameObject.SetActive( true );
 		Util.set_scale( gameObject, 1f, 0f );
 		MyTween.Add( gameObject, 0.15f, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one );

@@ -67,8 +67,8 @@ public class UiWeaponChangeWindow : MonoBehaviour {
 		int counter = 0;
 		for( int i = 0; i < unitData.equipItem.Count; i++ ) {
 			ItemData item = unitData.equipItem[i];
-			WeaponMasterData.Data weapon = item.type == 1 ? WeaponMasterData.Get( item.id ) : null;
 			if( ! unitObject.checkWeapon( i, distance, distance, caneFlag ) ) continue;
+			WeaponMasterData.Data weapon = WeaponMasterData.Get( item.id );
 			GameObject button = (GameObject)Instantiate( prefab, parent );
 			button.name = "weapon_" + i;
 			Util.set_xy( button, 0f, -60f * counter++ );
