@@ -1109,14 +1109,15 @@ public partial class GameManager : MonoBehaviour
 					if(openChestTriggerEventList != null)
 					{
 						// Every matching chest trigger is removed and the last match wins; the
-						// index is not stepped back after RemoveAt, so the entry that shifts into
-						// the removed slot is skipped.
+						// index is stepped back after RemoveAt, so the entry that shifts into the
+						// removed slot is checked too.
 						for(int i = 0;i < openChestTriggerEventList.Count;i++)
 						{
 							if(openChestTriggerEventList[i].unitId == actionUnit.getMapUnitId())
 							{
 								tmpEvent = openChestTriggerEventList[i].eventId;
 								openChestTriggerEventList.RemoveAt(i);
+								i--;
 							}
 						}
 					}
@@ -3773,19 +3774,22 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if(state == STATE_RESUME_CONNECT_RETRY)
 		{
-			// Button 0 retries; any other button returns to the title scene.
-			if(selectWindow.getSelectButton() == 0)
+			// Once chosen, button 0 retries; any other button returns to the title scene.
+			if(selectWindow.checkFinish() == true)
 			{
-				setState(STATE_RESUME_CONNECT_START);
-			}
-			else
-			{
-				soundManager.stopBgmField ();
-				uiActWindow.close ();
-				uiActiveBattleWindow.close ();
-				
-				nextSceneName="SceneTitle";
-				setWaitTimeState(STATE_WAIT_SCENE_OUT,0.4f);
+				if(selectWindow.getSelectButton() == 0)
+				{
+					setState(STATE_RESUME_CONNECT_START);
+				}
+				else
+				{
+					soundManager.stopBgmField ();
+					uiActWindow.close ();
+					uiActiveBattleWindow.close ();
+					
+					nextSceneName="SceneTitle";
+					setWaitTimeState(STATE_WAIT_SCENE_OUT,0.4f);
+				}
 			}
 		}
 		// 画面揺れ

@@ -3310,7 +3310,7 @@ public partial class GameManager : MonoBehaviour
 						if (defenseSkill.type == SkillTypeDefine.SKILL_TYPE_RANDOM_ATTACK_UP_AND_STAN)
 						{
 							stanHit = true;
-							stanTurnValue = GlobalData.Get().getRandom(defenseSkill.param[1], defenseSkill.param[2] + 1) + 1;
+							stanTurnValue = GlobalData.Get().getRandom(defenseSkill.param[2], defenseSkill.param[3] + 1) + 1;
 						}
 						// The counter side can apply stun on each hit, but only takes effect while
 						// the attacker is not already stunned.
@@ -4880,6 +4880,7 @@ public partial class GameManager : MonoBehaviour
 					actionUnit.setState(UnitObject.STATE_DARK_EFFECT);
 					actionUnit.darkDownHit = trapObject.darkDownHit;
 					actionUnit.darkTurn = trapObject.darkTurn;
+					waitTime = WaitTimeObject.startTime(1.4f / GlobalData.Get().gameSpeed);
 				}
 				else if (trapObject.trapType == TrapObject.TRAP_TYPE_STAN)
 				{

@@ -574,7 +574,7 @@ public partial class GameManager : MonoBehaviour
 						}else{
 							//	マップ移動（ワープ）
 							mapEventTargetUnitObject.deleteUnitObject();
-							MapChipObject	lsmc2 = map[_at[1]][_at[2]];
+							MapChipObject	lsmc2 = map[Mathf.Clamp( _at[1], 0, map.Count-1 )][Mathf.Clamp( _at[2], 0, map[0].Count-1 )];
 							mapEventTargetUnitObject.setXY( lsmc2.x, lsmc2.y );
 							mapEventTargetUnitObject.setNowMapChip( lsmc2 );
 							mapEventTargetUnitObject.setUnitObject( true );
@@ -2887,6 +2887,7 @@ public partial class GameManager : MonoBehaviour
 							//	罠を消す
 							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
 								//	仮のオブジェクトを削除
+								mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 								map[lfx][lfy].getMapObject().delete();
 							}
 						}

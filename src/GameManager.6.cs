@@ -831,12 +831,12 @@ public partial class GameManager : MonoBehaviour {
                     {
                         if ( map[x][y].getMapObject() == null || map[x][y].getMapObject().moveFlag == true )
                         {
-                            // The first candidate is stored without a distance measurement. Later
-                            // candidates replace it only when closer than the best distance
-                            // measured so far.
+                            // The first candidate is stored with its distance. Later candidates
+                            // replace it only when closer than the best distance measured so far.
                             if ( targetMapChip == null )
                             {
                                 targetMapChip    = map[x][y];
+                                targetDistance    = MapUtil.getMapChipDistance( map[_x][_y], 1, 1, map[x][y], 1, 1 );
                             }
                             else
                             {

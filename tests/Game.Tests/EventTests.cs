@@ -219,6 +219,17 @@ public class EventTests : StageTestScene
 		Assert.Contains(3, Field<List<int>>("finishAdvIdList"));
 	}
 
+	// Skipped, a scripted walk off the map puts the unit on the map's edge, where the walk ends.
+	[Fact]
+	public void SkippedWalkOffTheMapPutsTheUnitOnTheEdge()
+	{
+		StartFirstTurn();
+		typeof(GameManager).GetField("mapEventSkipFlag", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(manager, true);
+		Call<bool>("mapEventTokenAnalysis", new List<int> { 22, -3, 2, 20, 4, 0, 0 });
+		Assert.Equal(0, Unit(20).getNowMapChip().posX);
+		Assert.Equal(2, Unit(20).getNowMapChip().posY);
+	}
+
 	// Stage 2's trigger at (2, 4) runs its rows through the script's token code: the camera
 	// scrolls, the snowstorm begins; then the script is back at its wait and the turn goes on.
 	[Fact]

@@ -228,6 +228,24 @@ public class StageEndTests : StageTestScene
 		Assert.Equal("SceneTitle", FrameLoop.loadedScene);
 	}
 
+	// A failed resume connection waits on its retry dialog: yes connects again, no leaves for the
+	// title.
+	[Fact]
+	public void FailedResumeWaitsOnTheRetryChoice()
+	{
+		StartFirstTurn();
+		server.Stop();
+		typeof(GameManager).GetField("pauseFlag", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, 1);
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 138, 10f));
+		FrameLoop.Run(1f);
+		Assert.Equal(138, Field<int>("state"));
+		Click("select_yes");
+		Assert.True(FrameLoop.RunUntil(() => Field<int>("state") == 137, 1f));
+		Click("select_no");
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.loadedScene != null, 10f));
+		Assert.Equal("SceneTitle", FrameLoop.loadedScene);
+	}
+
 	// A save just before a battle (type 1) also holds the battle's data.
 	[Fact]
 	public void SaveBeforeABattleHoldsItsBattleData()

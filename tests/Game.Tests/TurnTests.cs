@@ -85,6 +85,20 @@ public class TurnTests : StageTestScene
 		Assert.True(Unit(20).attackFlag);
 	}
 
+	// A counter's attack-up-and-stun stuns the attacker for ③ to ④ turns (plus one), as the
+	// attacker's does; ② is its attack up.
+	[Fact]
+	public void CounterAttackUpAndStunStunsTheAttackerForItsTurns()
+	{
+		StartFirstTurn();
+		UnitObject allen = Unit(10);
+		UnitObject enemy = Unit(20);
+		enemy.getSkillBattleTriggerATList(1).Add(new SkillMasterData.Data { type = SkillTypeDefine.SKILL_TYPE_RANDOM_ATTACK_UP_AND_STAN, param = new List<int> { 100, 9, 2, 2 } });
+		foreach (string name in new[] { "attackUnit", "defenseUnit", "attackTargetUnit" }) typeof(GameManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(manager, name == "attackUnit" ? allen : enemy);
+		manager.setState(46);
+		Assert.Equal(3, allen.stanTurn);
+	}
+
 	// A touched unit's information opens its details on a touch; closing them brings it back.
 	[Fact]
 	public void UnitInfoOpensTheDetailsWithTheUnitsValuesAndBack()
