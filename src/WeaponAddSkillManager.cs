@@ -524,7 +524,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                 successFlg = true;
             }
             else{
-                if (UnityEngine.Random.RandomRange(0, 100) <= selectMaterialData.addSuccess){
+                if (UnityEngine.Random.RandomRange(0, 100) < selectMaterialData.addSuccess){
                     successFlg = true;
                 }
                 else{
@@ -562,36 +562,36 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                 }
 
                 if (selectMaterialData.param_1 == 1){
-                    pramList[0] = UnityEngine.Random.Range(min1, max1);
+                    pramList[0] = UnityEngine.Random.Range(min1, max1 + 1);
                     obj.AddField("p0", pramList[0]);
                 }
                 else if (selectMaterialData.param_1 == 2){
-                    pramList[1] = UnityEngine.Random.Range(min1, max1);
+                    pramList[1] = UnityEngine.Random.Range(min1, max1 + 1);
                     obj.AddField("p1", pramList[1]);
                 }
                 else if (selectMaterialData.param_1 == 3){
-                    pramList[2] = UnityEngine.Random.Range(min1, max1);
+                    pramList[2] = UnityEngine.Random.Range(min1, max1 + 1);
                     obj.AddField("p2", pramList[2]);
                 }
                 else if (selectMaterialData.param_1 == 4){
-                    pramList[3] = UnityEngine.Random.Range(min1, max1);
+                    pramList[3] = UnityEngine.Random.Range(min1, max1 + 1);
                     obj.AddField("p3", pramList[3]);
                 }
 
                 if (selectMaterialData.param_2 == 1){
-                    pramList[0] = UnityEngine.Random.Range(min2, max2);
+                    pramList[0] = UnityEngine.Random.Range(min2, max2 + 1);
                     obj.AddField("p0", pramList[0]);
                 }
                 else if (selectMaterialData.param_2 == 2){
-                    pramList[1] = UnityEngine.Random.Range(min2, max2);
+                    pramList[1] = UnityEngine.Random.Range(min2, max2 + 1);
                     obj.AddField("p1", pramList[1]);
                 }
                 else if (selectMaterialData.param_2 == 3){
-                    pramList[2] = UnityEngine.Random.Range(min2, max2);
+                    pramList[2] = UnityEngine.Random.Range(min2, max2 + 1);
                     obj.AddField("p2", pramList[2]);
                 }
                 else if (selectMaterialData.param_2 == 4){
-                    pramList[3] = UnityEngine.Random.Range(min2, max2);
+                    pramList[3] = UnityEngine.Random.Range(min2, max2 + 1);
                     obj.AddField("p3", pramList[3]);
                 }
 

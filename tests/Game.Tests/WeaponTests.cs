@@ -61,7 +61,7 @@ public class WeaponTests : TestScene
 		ItemData.AddSkillData added = User.getUnitList()[0].equipItem[0].addSkillList.Single();
 		Assert.Equal(2, added.materialId);
 		Assert.Equal(1, added.id);
-		Assert.InRange(added.param[0], 3, 9);
+		Assert.InRange(added.param[0], 3, 10);
 		Assert.DoesNotContain(User.getStorageItemList(), i => i.type == 8 && i.id == 2);
 		Assert.Equal(4, User.getStorageItemList().Count(i => i.type == 8));
 		Assert.Equal(950, User.getMoneyHand());
@@ -153,8 +153,8 @@ public class WeaponTests : TestScene
 		{
 			// 毒蛇の牙: chance 20..40 and damage 3..8, upper halves from 30 and 6.
 			List<int> param = item.addSkillList.Single().param;
-			Assert.InRange(param[0], 30, 39);
-			Assert.InRange(param[2], 6, 7);
+			Assert.InRange(param[0], 30, 40);
+			Assert.InRange(param[2], 6, 8);
 		}
 		Assert.DoesNotContain(User.getStorageItemList(), i => i.type == 8 && i.id == 1);
 		Assert.Equal(1000, User.getMoneyHand());
