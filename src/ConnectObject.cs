@@ -613,7 +613,8 @@ public partial class ConnectObject : MonoBehaviour {
 			Dictionary<string, object> itemGetData = new Dictionary<string, object>();
 			itemGetData.Add("index", UserLegionData.Get().getItemIndex);
 
-			Dictionary<string, object> list = new Dictionary<string, object>();
+			// 贈与品が登録済みなら、その一覧に続けて登録
+			Dictionary<string, object> list = formData.ContainsKey("get_item") ? new Dictionary<string, object>((Dictionary<string, object>)((Dictionary<string, object>)formData["get_item"])["list"]) : new Dictionary<string, object>();
 
 			for(int n = 0; n < getItemDataList.Count; n++) {
 				Dictionary<string, object> data = new Dictionary<string, object>();
@@ -630,11 +631,11 @@ public partial class ConnectObject : MonoBehaviour {
 					data.Add (CONNECT_KEY_EXEC_LOG_GET_ITEM_NOTE, getItemDataList[n].note);
 				}
 
-				list.Add("" + n, data);
+				list.Add("" + list.Count, data);
 			}
 			itemGetData.Add("list", list);
 
-			formData.Add("get_item", itemGetData);
+			formData["get_item"] = itemGetData;
 			getItemPostFlag = true;
 		}
 

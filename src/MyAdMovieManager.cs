@@ -160,8 +160,8 @@ public class MyAdMovieManager : MonoBehaviour {
   }
 
   /// <summary>
-  /// The first chain runs clean-up for the state being left, then the state changes, then the
-  /// second chain runs set-up for the new state.
+  /// The first chain runs clean-up for the state being left (and for the whole flow when it ends),
+  /// then the state changes, then the second chain runs set-up for the new state.
   /// </summary>
   private void setState( int _state ) {
     // エンド処理
@@ -173,8 +173,10 @@ public class MyAdMovieManager : MonoBehaviour {
     } else if( state == STATE_MOVIE_CM_WAIT ) {
     } else if( state == STATE_CONNECT_MOVIE_CM_END ) {
     } else if( state == STATE_MOVIE_CM_WAIT_MESSAGE ) {
-      // Leaving the message state hides the touch blocker and fades the dark overlay back out.
-      // This reverses what entering STATE_CONNECT_MOVIE_CM_GET_2 turned on.
+    }
+    // Ending the flow, from whichever state, hides the touch blocker and fades the dark overlay
+    // back out. This reverses what entering STATE_CONNECT_MOVIE_CM_GET_2 turned on.
+    if( _state == STATE_NON ) {
       if( touchArea != null ) {
         touchArea.gameObject.SetActive( false );
       }

@@ -63,4 +63,21 @@ public class AdMovieTests : TestScene
 		Assert.Equal(1, user.adCount);
 		Assert.Equal(4, UserLegionData.Get().getActionPowerNow());
 	}
+
+	// Movie only: the touch blocker and the dark overlay that the flow turns on are off again at its end.
+	[Fact]
+	public void MovieOnlyEndsWithTheBlockerAndOverlayOff()
+	{
+		manager.touchArea = new GameObject("touch_area");
+		manager.touchArea.SetActive(false);
+		manager.nguiFade = new GameObject("dark_overlay").AddComponent<UI2DSprite>();
+		manager.nguiFade.alpha = 0f;
+		manager.open(0);
+		Assert.True(FrameLoop.RunUntil(() => FrameLoop.Find("ad_movie") != null, 10));
+		Assert.Contains("touch_area", FrameLoop.ScreenText());
+		Assert.True(FrameLoop.RunUntil(manager.checkFinish, 30));
+		FrameLoop.Run(1f);
+		Assert.DoesNotContain("touch_area", FrameLoop.ScreenText());
+		Assert.Contains("dark_overlay  sprite=- alpha=0\n", FrameLoop.ScreenText());
+	}
 }

@@ -157,4 +157,21 @@ public class ConnectObjectTests : TestScene
 		Assert.Equal(1, GeneralParamData.Get.GetParam(GeneralParamData.ParamKey.FIRST_STAGE_STATE));
 		Assert.False(ConnectObject.getGeneralParamFlg);
 	}
+
+	// The advert's reward and the acquired-item log still pending go in one get_item list.
+	[Fact]
+	public void AdMovieEndCarriesTheRewardWithThePendingLog()
+	{
+		ConnectObject.exec_stamina_action = 11;
+		ConnectObject.exec_stamina_value = 6;
+		Send(ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING);
+		Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_START, new Dictionary<string, object> { { "target_id", 1 } });
+		UserLegionData.Get().logAddGetItem(1, 2, 5, null);
+		Dictionary<string, object> reward = new Dictionary<string, object> { { "get_type", 3 }, { "item_type", 7 }, { "item_id", 6 } };
+		ConnectObject connect = Send(ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_END, new Dictionary<string, object> { { "token_id", ConnectObject.exec_admovie_token_id },
+			{ "result_status", 1 }, { "get_item", new Dictionary<string, object> { { "list", new Dictionary<string, object> { { "0", reward } } } } } });
+		Assert.Equal(1, connect.getResultState());
+		Assert.Equal(10, UserLegionData.Get().getActionPowerNow());
+		Assert.Empty(UserLegionData.Get().getItemList);
+	}
 }
