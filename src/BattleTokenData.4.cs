@@ -344,7 +344,7 @@ public partial class BattleTokenData
 				BattleTokenData.effectSe(battleToken, _attackWeaponEffectId, _guardFlag);
 			}
 			// A non-critical hit moves the gauge by 1. A critical moves it 0.5 here, and the
-			// unguarded second hit adds the other 0.5.
+			// second hit adds the other 0.5.
 			if (!_criticalFlag)
 			{
 				battleToken.Add(BattleToken.hpGauge(defender, 1f));
@@ -375,6 +375,7 @@ public partial class BattleTokenData
 					// The second guard pushes the defender 80 units back, against 40 for the first
 					// guard.
 					battleToken.Add(BattleToken.unitMove_1(defender, (-defenderX2 - 80f) * direction, 0.2f));
+					battleToken.Add(BattleToken.hpGauge(defender, 0.5f));
 					battleToken.Add(BattleToken.waitTime(0.4f));
 					battleToken.Add(BattleToken.animePlay(0, defender, true));
 				}

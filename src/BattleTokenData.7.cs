@@ -289,7 +289,7 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_THUNDER_BRIBRI_MIX));
 			battleToken.Add(BattleToken.waitTime(0.15f));
 			battleToken.Add(BattleToken.effectCreate(unitNum, 55, 32, -8f*a, -100, 1f, false, 1f, 2));//電気爆発
-			battleToken.Add(BattleToken.effectCreate(unitNum, 54, 32, -8f, -100f, 2f, false, 1f, 2));
+			battleToken.Add(BattleToken.effectCreate(unitNum, 54, 33, -8f*a, -100f, 2f, false, 1f, 2));
 			//miss
 			battleToken.Add(BattleToken.drawMiss(unitNum_2));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS));
@@ -390,6 +390,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.effectCreate(unitNum_2, 12, 1002, 0f * a, -50f, 1f, false, 1f, 2));//guardエフェクト3
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				battleToken.Add(BattleToken.unitMove_1(unitNum_2, (-defenseUnitX_2 - 144) * a, 0.2f));
+				battleToken.Add(BattleToken.hpGauge(unitNum_2, 1.0f));
 			} else {
 				//critical
 				battleToken.Add(BattleToken.drawCritical(unitNum_2));

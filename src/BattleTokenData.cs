@@ -65,8 +65,8 @@ public partial class BattleTokenData {
 		
 		//! シーンチェンジやるかどうかフラグ
 		bool _isChangeBgFlag = true; 
-		// A poison weapon keeps the fade on through the scene change and lifts it only after
-		// sceneChangeIn; other weapons lift it at the end, after the status display.
+		// A poison weapon lifts the fade before sceneChangeIn, as attackGunslinger does; other
+		// weapons lift it at the end, after the status display.
 		if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON) {
 			_isChangeBgFlag = false;
 		}

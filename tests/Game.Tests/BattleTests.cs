@@ -149,6 +149,24 @@ public class BattleManagerTests : TestScene
 		Assert.Equal(_hpAfter, gauge(ENEMY), 3);
 	}
 
+	// A guarded critical that still takes damage: the defender's gauge shows all of it while the
+	// attack plays, not only once the strike has ended.
+	[Theory]
+	[InlineData(BattleManager.CLASS_HEAVY_ARMOR, DefineData.WEAPON_EFFECT_TYPE_NON)]
+	[InlineData(BattleManager.CLASS_WIZARD, DefineData.WEAPON_EFFECT_TYPE_THUNDER)]
+	public void GuardedCriticalShowsTheDamageBeforeTheEnd(int _classId, int _effect)
+	{
+		setAttack(ALLY, _classId, 1, _effect, 1f, 0.4f, false, false, true, true);
+		battleManager.setState(BattleManager.STATE_LOADING_ASSETBUNDLE);
+		battleManager.setState(BattleManager.STATE_BATTLE);
+		float shown = float.MaxValue;
+		Assert.True(FrameLoop.RunUntil(() => {
+			if (Mathf.Abs(gauge(ENEMY) - 0.6f) < 0.001f) shown = Mathf.Min(shown, Time.time);
+			return battleManager.checkBattleEnd();
+		}));
+		Assert.True(Time.time - shown > 0.5f, "gauge at 0.6 only " + (Time.time - shown) + " s before the end");
+	}
+
 	[Fact]
 	public void CounterAndSecondAttacksEndAtTheHpAfterDamageAndDrain()
 	{
