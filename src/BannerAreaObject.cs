@@ -51,6 +51,6 @@ public class BannerAreaObject : MonoBehaviour {
 		}
 		bool visible = _active && drawFlag && ! pauseFlag;
 		myAdManager.SetVisible( visible );
-		myAdManager.SetVisible_2( visible );
+		myAdManager.SetVisibleBottom( visible );
 	}
 }

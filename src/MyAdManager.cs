@@ -9,8 +9,8 @@ public class MyAdManager : MonoBehaviour
 	private AdManager adManager;
 	private AdPlugin.Position position;
 
-	private AdManager adManager_2;
-	private AdPlugin.Position position_2;
+	private AdManager adManagerBottom;
+	private AdPlugin.Position positionBottom;
 	
 	bool initialized;
 	bool activeFlag;
@@ -43,11 +43,11 @@ public class MyAdManager : MonoBehaviour
 			adManager = null;
 		}
 		
-		if (adManager_2 != null)
+		if (adManagerBottom != null)
 		{
-			adManager_2.SetVisible(false);
-			adManager_2.DestroyBanner();
-			adManager_2 = null;
+			adManagerBottom.SetVisible(false);
+			adManagerBottom.DestroyBanner();
+			adManagerBottom = null;
 		}
 	}
 
@@ -71,18 +71,18 @@ public class MyAdManager : MonoBehaviour
 		loadEndFlag = true;
 	}
 
-	public IEnumerator GetBanner_2(bool _active)
+	public IEnumerator GetBannerBottom(bool _active)
 	{
-		adManager_2 = AdManager.GetInstance(AD_TYPE_BOTTOM);
-		position_2 = AdPlugin.Position.Bottom;
-		adManager_2.GetAdNetwork();
+		adManagerBottom = AdManager.GetInstance(AD_TYPE_BOTTOM);
+		positionBottom = AdPlugin.Position.Bottom;
+		adManagerBottom.GetAdNetwork();
 		
 		// Wait until AdManager is Initialized
-		while (!adManager_2.isInitialized)
+		while (!adManagerBottom.isInitialized)
 		{
 			yield return null;
 		}
-		adManager_2.CreateBanner(position_2, _active);
+		adManagerBottom.CreateBanner(positionBottom, _active);
 	}
 
 
@@ -108,20 +108,20 @@ public class MyAdManager : MonoBehaviour
 		}
 	}
 
-	public void SetVisible_2(bool _active)
+	public void SetVisibleBottom(bool _active)
 	{
 		if (DefineData.FLAG_USE_AD_BANNER == 1)
 		{
-			if (adManager_2 != null)
+			if (adManagerBottom != null)
 			{
-				adManager_2.SetVisible(_active);
+				adManagerBottom.SetVisible(_active);
 			}
 			else
 			{
 				// Unlike the top banner, this starts a load even when hiding, creating the bottom
 				// banner hidden. Calls made before the load finishes each start another coroutine,
-				// because adManager_2 is still null.
-				StartCoroutine(GetBanner_2(_active));
+				// because adManagerBottom is still null.
+				StartCoroutine(GetBannerBottom(_active));
 			}
 		}
 	}
