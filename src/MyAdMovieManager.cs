@@ -199,7 +199,7 @@ public class MyAdMovieManager : MonoBehaviour {
       messageWindow = null;
       connectObject = ConnectObject.createObject(
         this.gameObject,
-        63,
+        ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_CHECK,
         null,
         null,
         false );
@@ -275,7 +275,7 @@ public class MyAdMovieManager : MonoBehaviour {
       sendParam.Add("target_id",selectAdMovieId);
       connectObject = ConnectObject.createObject(
         this.gameObject,
-        64,
+        ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_START,
         null,
         null,
         false );
@@ -320,7 +320,7 @@ public class MyAdMovieManager : MonoBehaviour {
       }
       connectObject = ConnectObject.createObject(
         this.gameObject,
-        65,
+        ConnectObject.CONNECT_ID_EXEC_AD_MOVIE_END,
         null,
         null,
         false );
