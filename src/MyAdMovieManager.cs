@@ -11,7 +11,7 @@ using Zensatra.Ad;
 public class MyAdMovieManager : MonoBehaviour {
   private const int STATE_NON = 0;
   private const int STATE_CONNECT_MOVIE_CM_GET = 70;
-  private const int STATE_CONNECT_MOVIE_CM_GET_2 = 71;
+  private const int STATE_CONNECT_MOVIE_CM_CHECK = 71;
   private const int STATE_MOVIE_CM_DIALOG = 72;
   private const int STATE_CONNECT_MOVIE_CM_START = 73;
   private const int STATE_MOVIE_CM_START = 74;
@@ -56,14 +56,14 @@ public class MyAdMovieManager : MonoBehaviour {
     if( state == STATE_CONNECT_MOVIE_CM_GET ) {
 			// 広告が動作確認をする
 			if( initialized && AdManager.instance.IsReadyMovie() ) {
-				setState( STATE_CONNECT_MOVIE_CM_GET_2 );
+				setState( STATE_CONNECT_MOVIE_CM_CHECK );
 			} else if( waitTime.checkWaitTime() ) {
         // If no advert becomes ready within the 10 second wait, the flow ends through the failure
         // message.
         setMessage("動画の取得に失敗しました",1);
 			}
-    } else if( state == STATE_CONNECT_MOVIE_CM_GET_2 ) {
-      // The request made on entering STATE_CONNECT_MOVIE_CM_GET_2 is polled here; success needs
+    } else if( state == STATE_CONNECT_MOVIE_CM_CHECK ) {
+      // The request made on entering STATE_CONNECT_MOVIE_CM_CHECK is polled here; success needs
       // both a connect result of 0 and a result state of 1.
       if( connectObject.checkFinish() ) {
         if( connectObject.getConnectResult() == 0 && 
@@ -166,7 +166,7 @@ public class MyAdMovieManager : MonoBehaviour {
   private void setState( int _state ) {
     // エンド処理
     if( state == STATE_CONNECT_MOVIE_CM_GET ) {
-    } else if( state == STATE_CONNECT_MOVIE_CM_GET_2 ) {
+    } else if( state == STATE_CONNECT_MOVIE_CM_CHECK ) {
     } else if( state == STATE_MOVIE_CM_DIALOG ) {
     } else if( state == STATE_CONNECT_MOVIE_CM_START ) {
     } else if( state == STATE_MOVIE_CM_START ) {
@@ -175,7 +175,7 @@ public class MyAdMovieManager : MonoBehaviour {
     } else if( state == STATE_MOVIE_CM_WAIT_MESSAGE ) {
     }
     // Ending the flow, from whichever state, hides the touch blocker and fades the dark overlay
-    // back out. This reverses what entering STATE_CONNECT_MOVIE_CM_GET_2 turned on.
+    // back out. This reverses what entering STATE_CONNECT_MOVIE_CM_CHECK turned on.
     if( _state == STATE_NON ) {
       if( touchArea != null ) {
         touchArea.gameObject.SetActive( false );
@@ -195,7 +195,7 @@ public class MyAdMovieManager : MonoBehaviour {
       // 広告動画を取得する
 			StartCoroutine (LoadAdMove ());
 			waitTime = WaitTimeObject.startTime (10.0f);
-    } else if( state == STATE_CONNECT_MOVIE_CM_GET_2 ) {
+    } else if( state == STATE_CONNECT_MOVIE_CM_CHECK ) {
       messageWindow = null;
       connectObject = ConnectObject.createObject(
         this.gameObject,
@@ -217,7 +217,7 @@ public class MyAdMovieManager : MonoBehaviour {
     } else if( state == STATE_MOVIE_CM_DIALOG ) {
       // 値を作る
       List<AdMovieData.Data> adMovieDataList = AdMovieData.GetDataList();
-      // Only the first advert entry is used; STATE_CONNECT_MOVIE_CM_GET_2 has already checked that
+      // Only the first advert entry is used; STATE_CONNECT_MOVIE_CM_CHECK has already checked that
       // the list is not empty.
       selectAdMovieId = adMovieDataList[0].id;
       int adMovieRewardId = adMovieDataList[0].reward_id;
