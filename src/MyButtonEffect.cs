@@ -18,7 +18,7 @@ public class MyButtonEffect : MonoBehaviour {
     this.myTweenList = new List<MyTween>();
     if( targetEffectObject != null ) {
       // The list of renderers is filled once at Start; children added later are not faded.
-      setLayer( targetEffectObject.transform );
+      setSpriteRendererList( targetEffectObject.transform );
     }
     this.initFlag = true;
   }
@@ -83,13 +83,13 @@ public class MyButtonEffect : MonoBehaviour {
   void OnDisable() {
   }
 
-  private void setLayer( Transform _t )
+  private void setSpriteRendererList( Transform _t )
   {
     // Walks the whole subtree depth first, children before their parent. The root itself is not
     // included.
     for( int i=0;i<_t.childCount;i++ ) {
       Transform t = _t.GetChild(i);
-      setLayer(t);
+      setSpriteRendererList(t);
       SpriteRenderer spriteRenderer = (SpriteRenderer)t.GetComponent("SpriteRenderer");
       if( spriteRenderer != null ) {
         this.spriteRendererList.Add(spriteRenderer);
