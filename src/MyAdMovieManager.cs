@@ -353,9 +353,8 @@ public class MyAdMovieManager : MonoBehaviour {
 		// Cleared first so a leftover true from an earlier run cannot pass the readiness check
 		// early.
 		initialized = false;
-		AdManager adMgr = AdManager.instance;
 		// 動画のロード
-		adMgr.ReadyMovie ();
+		AdManager.instance.ReadyMovie ();
 		yield return null;
 		initialized = true;
 	}

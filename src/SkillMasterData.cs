@@ -183,26 +183,22 @@ public class SkillMasterData {
 		if(0 <= returnStr.IndexOf("①") && 1 <= _param.Count)
 		{
 			// The value goes through Util.strConvNarrow before it replaces the marker.
-			string convertInt = Util.strConvNarrow(_param[0]);
-			returnStr = returnStr.Replace("①",convertInt);
+			returnStr = returnStr.Replace("①",Util.strConvNarrow(_param[0]));
 		}
 
 		if(0 <= returnStr.IndexOf("②") && 2 <= _param.Count)
 		{
-			string convertInt = Util.strConvNarrow(_param[1]);
-			returnStr = returnStr.Replace("②",convertInt);
+			returnStr = returnStr.Replace("②",Util.strConvNarrow(_param[1]));
 		}
 
 		if(0 <= returnStr.IndexOf("③") && 3 <= _param.Count)
 		{
-			string convertInt = Util.strConvNarrow(_param[2]);
-			returnStr = returnStr.Replace("③",convertInt);
+			returnStr = returnStr.Replace("③",Util.strConvNarrow(_param[2]));
 		}
 
 		if(0 <= returnStr.IndexOf("④") && 4 <= _param.Count)
 		{
-			string convertInt = Util.strConvNarrow(_param[3]);
-			returnStr = returnStr.Replace("④",convertInt);
+			returnStr = returnStr.Replace("④",Util.strConvNarrow(_param[3]));
 		}
 		return returnStr;
 	}
