@@ -201,26 +201,26 @@ public partial class ConnectObject : MonoBehaviour {
 					addMoney = UserLegionData.Get().getMoneyHand();
 				}
 			}
-			dicParam.Add( "action", CONNECT_ID_DEBUG_UNIT_DELETE );
+			dicParam.Add( "action", 21 );
 			dicParam.Add( "value", addMoney );
 			break;
 
 			// デバッグ：メインクエスト移動
 		case CONNECT_ID_DEBUG_MAIN_QUEST_MOVE :
-			dicParam.Add( "action", CONNECT_ID_EXEC_FRIEND_REQUEST_NG );
+			dicParam.Add( "action", 30 );
 			dicParam.Add( "value", exec_debug_select_story );
 			break;
 
 			// デバッグ：ユニット削除
 		case CONNECT_ID_DEBUG_UNIT_DELETE :
-			dicParam.Add( "action", CONNECT_ID_EXEC_WEAPON_REAPIR );
+			dicParam.Add( "action", 38 );
 			dicParam.Add( "value", 0 );
 			setPostUnitData( dicParam );
 			break;
 
 			// デバッグ：サブクエスト移動
 		case CONNECT_ID_DEBUG_SUB_QUEST_MOVE :
-			dicParam.Add( "action", CONNECT_ID_GET_PURCHASE );
+			dicParam.Add( "action", 49 );
 			dicParam.Add( CONNECT_KEY_EXEC_DEBUG_TOOL_VALUES, exec_debug_select_substory );
 			break;
 
@@ -286,7 +286,7 @@ public partial class ConnectObject : MonoBehaviour {
 			// 申請先
 			dicParam.Add( "target_user_id", targetUserId );
 
-			dicParam.Add( "target_type", CONNECT_ID_DEBUG_MAIN_QUEST_MOVE );
+			dicParam.Add( "target_type", 20 );
 			break;
 			// 対象ユーザステータス
 		case CONNECT_ID_GET_STATUS_TARGET :
