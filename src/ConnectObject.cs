@@ -22,8 +22,7 @@ public partial class ConnectObject : MonoBehaviour {
 			connectId != CONNECT_ID_GET_USER_CHECK   && 
 			connectId != CONNECT_ID_GET_MASTER_01    && 
 			connectId != CONNECT_ID_GET_MASTER_02       ) {
-			string userId = UserLegionData.Get().userId;
-			dicParamChild.Add( "user_id", userId );
+			dicParamChild.Add( "user_id", UserLegionData.Get().userId );
 		}
 
 		// userDataVer
@@ -574,8 +573,7 @@ public partial class ConnectObject : MonoBehaviour {
 		}
 
 		// パック
-		MyMsgPack.BoxingPacker p = new MyMsgPack.BoxingPacker();
-		return p.Pack(dicParam);
+		return new MyMsgPack.BoxingPacker().Pack(dicParam);
 	}
 
 	/// <summary>
