@@ -122,7 +122,7 @@ public partial class ConnectObject : MonoBehaviour
 
 		Dictionary<string, object> storageItemDictionary = new Dictionary<string, object>();
 
-		for (int unitIndex = 0; unitIndex < storageItemList.Count; unitIndex++)
+		for (int storageIndex = 0; storageIndex < storageItemList.Count; storageIndex++)
 		{
 			// アイテムボックスデータ
 			Dictionary<string, object> storageItem = new Dictionary<string, object>();
@@ -131,18 +131,18 @@ public partial class ConnectObject : MonoBehaviour
             storageItem.Add("_dataId", 1);
 			// Storage slots are the list position, so removing an item shifts the slot of every
 			// later item.
-			storageItem.Add("_slot", unitIndex);
-			storageItem.Add("_type", storageItemList[unitIndex].type);
-			storageItem.Add("_id", storageItemList[unitIndex].id);
-			storageItem.Add("_number", storageItemList[unitIndex].number);
+			storageItem.Add("_slot", storageIndex);
+			storageItem.Add("_type", storageItemList[storageIndex].type);
+			storageItem.Add("_id", storageItemList[storageIndex].id);
+			storageItem.Add("_number", storageItemList[storageIndex].number);
 
-			if (storageItemList[unitIndex].getAddSkillString() != null)
+			if (storageItemList[storageIndex].getAddSkillString() != null)
 			{
-				storageItem.Add(CONNECT_KEY_UNIT_ITEM_ADD_SKILL, storageItemList[unitIndex].getAddSkillString());
+				storageItem.Add(CONNECT_KEY_UNIT_ITEM_ADD_SKILL, storageItemList[storageIndex].getAddSkillString());
 			}
 
 			// アイテムボックス格納
-			storageItemDictionary.Add("" + unitIndex, storageItem);
+			storageItemDictionary.Add("" + storageIndex, storageItem);
 		}
 
 		// Like the unit keys, "box_item" must not already be present in formData or Add throws.
