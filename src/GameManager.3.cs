@@ -4942,8 +4942,8 @@ public partial class GameManager : MonoBehaviour
 		{
 			UserLegionData.Get().Load(false);
 			UserLegionData.Get().Save(false);
-			UserLegionData.Get().logClearGetItem_2();
-			UserLegionData.Get().logClearDeleteItem_2();
+			UserLegionData.Get().logClearGetItem();
+			UserLegionData.Get().logClearDeleteItem();
 		}
 		else if (state == STATE_QUEST_STATUS_NG_SAVE)
 		{

@@ -229,8 +229,8 @@ public class UserLegionData {
 	// 中断データに残すログ
 	public string logSaveGetItemJson() { return JsonSerializer.Serialize( getItemList, jsonOptions ); }
 	public string logSaveDeleteItemJson() { return JsonSerializer.Serialize( deleteItemList, jsonOptions ); }
-	public void logClearGetItem_2() { getItemList.Clear(); }
-	public void logClearDeleteItem_2() { deleteItemList.Clear(); }
+	public void logClearGetItem() { getItemList.Clear(); }
+	public void logClearDeleteItem() { deleteItemList.Clear(); }
 	// 送信済みのログを消して次の番号へ
 	public void logPostFinish() {
 		if( 0 < getItemList.Count ) getItemIndex++;
