@@ -144,8 +144,8 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
 
                     bool sameMaterial = false;
                     bool sameAddSkill = false;
-                    bool sameAttribute = false;
-                    bool sameWeaponType = false;
+                    bool differentAttribute = false;
+                    bool differentWeaponType = false;
 
                     // すでに付与されている？
                     int type = SkillMasterData.Get(WeaponStrengthMaterialMasterData.Get(selectMaterialData.id).addSkillId).type;
@@ -176,7 +176,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                     {
                         if (selectAddSkillMstData.param[0] != selectWeaponMstData.effectId)
                         {
-                            sameAttribute = true;
+                            differentAttribute = true;
                         }
                     }
 
@@ -185,7 +185,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                     {
                         if (selectAddSkillMstData.param[0] != selectWeaponMstData.weaponType)
                         {
-                            sameWeaponType = true;
+                            differentWeaponType = true;
                         }
                     }
 
@@ -197,11 +197,11 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                     {
                         setState(State.NO_SAME_ADD_SKILL);
                     }
-                    else if (sameAttribute)
+                    else if (differentAttribute)
                     {
                         setState(State.NO_ATTRIBUTE);
                     }
-                    else if (sameWeaponType)
+                    else if (differentWeaponType)
                     {
                         setState(State.NO_WEAPON_TYPE);
                     }
