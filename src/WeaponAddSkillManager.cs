@@ -475,7 +475,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
         else if (state == State.MATERIAL_SELECT)
         {
             handItemSelectManager = HandItemSelectManager.CreateObject(gameObject);
-            handItemSelectManager.SetOpen(null, 1, itemPage);
+            handItemSelectManager.SetOpen(null, HandItemSelectManager.SELECT_TYPE_MATERIAL, itemPage);
 
             if (backButton == null)
             {
@@ -612,7 +612,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                 json = obj.print();
             }
 
-            connectObject = ConnectObject.createObject(gameObject, 42, null, null, false);
+            connectObject = ConnectObject.createObject(gameObject, ConnectObject.CONNECT_ID_EXEC_WEAPON_STRENGTH, null, null, false);
             System.Collections.Generic.Dictionary<String, System.Object> dic = new System.Collections.Generic.Dictionary<String, System.Object>();
             dic.Add("result", successFlg ? 1 : 2);
             dic.Add("price", selectMaterialData.addCost);
