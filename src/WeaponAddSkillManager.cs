@@ -605,8 +605,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                 // 最大所持数を増やすスキルなら所持数をあげておく
                 if (addSkillMstData.type == SkillTypeDefine.SKILL_TYPE_ADD_DURABILITY_MAX)
                 {
-                    int max = ItemData.getItemNumberMax(selectWeaponData);
-                    selectWeaponData.number = max;
+                    selectWeaponData.number = ItemData.getItemNumberMax(selectWeaponData);
                 }
 
                 json = obj.print();
