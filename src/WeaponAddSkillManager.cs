@@ -144,8 +144,8 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
 
                     bool sameMaterial = false;
                     bool sameAddSkill = false;
-                    bool sameAttribute = false;
-                    bool sameWeaponType = false;
+                    bool differentAttribute = false;
+                    bool differentWeaponType = false;
 
                     // すでに付与されている？
                     int type = SkillMasterData.Get(WeaponStrengthMaterialMasterData.Get(selectMaterialData.id).addSkillId).type;
@@ -176,7 +176,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                     {
                         if (selectAddSkillMstData.param[0] != selectWeaponMstData.effectId)
                         {
-                            sameAttribute = true;
+                            differentAttribute = true;
                         }
                     }
 
@@ -185,7 +185,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                     {
                         if (selectAddSkillMstData.param[0] != selectWeaponMstData.weaponType)
                         {
-                            sameWeaponType = true;
+                            differentWeaponType = true;
                         }
                     }
 
@@ -197,11 +197,11 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                     {
                         setState(State.NO_SAME_ADD_SKILL);
                     }
-                    else if (sameAttribute)
+                    else if (differentAttribute)
                     {
                         setState(State.NO_ATTRIBUTE);
                     }
-                    else if (sameWeaponType)
+                    else if (differentWeaponType)
                     {
                         setState(State.NO_WEAPON_TYPE);
                     }
@@ -475,7 +475,7 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
         else if (state == State.MATERIAL_SELECT)
         {
             handItemSelectManager = HandItemSelectManager.CreateObject(gameObject);
-            handItemSelectManager.SetOpen(null, 1, itemPage);
+            handItemSelectManager.SetOpen(null, HandItemSelectManager.SELECT_TYPE_MATERIAL, itemPage);
 
             if (backButton == null)
             {
@@ -605,14 +605,13 @@ public class WeaponAddSkillManager : MonoBehaviour, WeaponAddSkillConfirmWindow.
                 // 最大所持数を増やすスキルなら所持数をあげておく
                 if (addSkillMstData.type == SkillTypeDefine.SKILL_TYPE_ADD_DURABILITY_MAX)
                 {
-                    int max = ItemData.getItemNumberMax(selectWeaponData);
-                    selectWeaponData.number = max;
+                    selectWeaponData.number = ItemData.getItemNumberMax(selectWeaponData);
                 }
 
                 json = obj.print();
             }
 
-            connectObject = ConnectObject.createObject(gameObject, 42, null, null, false);
+            connectObject = ConnectObject.createObject(gameObject, ConnectObject.CONNECT_ID_EXEC_WEAPON_STRENGTH, null, null, false);
             System.Collections.Generic.Dictionary<String, System.Object> dic = new System.Collections.Generic.Dictionary<String, System.Object>();
             dic.Add("result", successFlg ? 1 : 2);
             dic.Add("price", selectMaterialData.addCost);
