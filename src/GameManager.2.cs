@@ -262,7 +262,7 @@ public partial class GameManager : MonoBehaviour
 								// The new unit starts invisible, plays the set effect after one
 								// second and is held back from acting this turn by the appear-wait
 								// flag and doFlag.
-								tmpPopUnitObject.setAlpha_2(0.0f);
+								tmpPopUnitObject.setAlpha(0.0f);
 								tmpPopUnitObject.setStateWaitTime(UnitObject.STATE_SET_EFFECT,1.0f);
 								tmpPopUnitObject.setMapUnitId(0);
 
@@ -609,7 +609,7 @@ public partial class GameManager : MonoBehaviour
 						// 回復
 						if(tmpBefore.type == 0)
 						{
-							actionUnit.healing_2(tmpBefore.value);
+							actionUnit.healingOnMap(tmpBefore.value);
 							// Setting STATE_NON first forces the text effect to restart even if
 							// the unit was already in it.
 							actionUnit.setState(UnitObject.STATE_NON);
@@ -620,7 +620,7 @@ public partial class GameManager : MonoBehaviour
 						// ダメージ
 						else if(tmpBefore.type == 1)
 						{
-							actionUnit.damage_2(tmpBefore.value,1);
+							actionUnit.damageOnMap(tmpBefore.value,1);
 
 							if(actionUnit.poisonFlag == true)
 							{

@@ -685,7 +685,7 @@ public partial class GameManager : MonoBehaviour
 				// Both self-heal skills are added together into one heal effect. Area heal and
 				// healing terrain are queued as separate effects.
 				effectValue = actionUnit.checkSkillSelfHeal();
-				effectValue += actionUnit.checkSkillSelfHeal_2();
+				effectValue += actionUnit.checkSkillNonAllySelfHeal();
 				if (0 < effectValue)
 				{
 					ActionBeforEffect healEffect = new ActionBeforEffect();
@@ -4864,7 +4864,7 @@ public partial class GameManager : MonoBehaviour
 			{
 				if (trapObject.trapType == TrapObject.TRAP_TYPE_EXPLOSION)
 				{
-					actionUnit.damage_2(trapObject.explosionDamage, 0);
+					actionUnit.damageOnMap(trapObject.explosionDamage, 0);
 					actionUnit.setState(UnitObject.STATE_EXPLOSION_EFFECT);
 					waitTime = WaitTimeObject.startTime(1.4f / GlobalData.Get().gameSpeed);
 				}

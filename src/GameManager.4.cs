@@ -1554,7 +1554,7 @@ public partial class GameManager : MonoBehaviour
 						mapEventTargetUnitObject.setMoveSpeed( _at[4] );
 						// The move runs outside the route search, so no reachability check is
 						// made. Camera modes 0 and 2 wait, and other values continue at once.
-						mapEventTargetUnitObject.setMovePositionAbsolutely_2( _at[1], _at[2] );
+						mapEventTargetUnitObject.setMovePositionAbsolutely( _at[1], _at[2] );
 						//	移動モーション
 						if( _at[5] == 0 ){
 							//	カメラ誘導
@@ -3094,7 +3094,7 @@ public partial class GameManager : MonoBehaviour
 				//	対象
 				UnitObject	mspd = getMapUnitIdObject( _at[1] );
 				if( mspd != null ){
-					mspd.setMoveSpeed_2( _at[2] );
+					mspd.setMoveSpeedDefault( _at[2] );
 				}
 				break;
 			//----------

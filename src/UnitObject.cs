@@ -471,7 +471,7 @@ public class UnitObject : MonoBehaviour {
 	/// <summary>
 	/// マップ上のダメージ（毒・罠・床）。_type 0 は倒れることがあり、1 は 1 残る
 	/// </summary>
-	public void damage_2( int _value, int _type ) {
+	public void damageOnMap( int _value, int _type ) {
 		hpNow = Mathf.Max( _type == 1 ? Mathf.Min( 1, hpNow ) : 0, hpNow - _value );
 		updateHpGauge();
 	}
@@ -481,7 +481,7 @@ public class UnitObject : MonoBehaviour {
 		updateHpGauge();
 	}
 
-	public void healing_2( int _value ) {
+	public void healingOnMap( int _value ) {
 		healing( _value );
 	}
 
@@ -624,7 +624,7 @@ public class UnitObject : MonoBehaviour {
 	/// <summary>
 	/// 経路を通らず直接そのマスへ
 	/// </summary>
-	public void setMovePositionAbsolutely_2( int _x, int _y ) {
+	public void setMovePositionAbsolutely( int _x, int _y ) {
 		clearNextMapChip();
 		addNextMapChip( map[_x][_y] );
 		setState( STATE_WALK );
@@ -644,7 +644,7 @@ public class UnitObject : MonoBehaviour {
 	/// <summary>
 	/// 普段の移動の速さ
 	/// </summary>
-	public void setMoveSpeed_2( int _speed ) {
+	public void setMoveSpeedDefault( int _speed ) {
 		moveSpeedDefault = _speed / 10f;
 		moveSpeed = moveSpeedDefault;
 	}
@@ -1139,7 +1139,7 @@ public class UnitObject : MonoBehaviour {
 	/// <summary>
 	/// 隣に味方が居ない時の自己回復（最大HPの%）
 	/// </summary>
-	public int checkSkillSelfHeal_2() {
+	public int checkSkillNonAllySelfHeal() {
 		foreach( UnitObject unit in getAdjacentUnitList( -1 ) ) {
 			if( ! RouteObject.checkEnemy( unit.attribute, attribute ) ) return 0;
 		}
@@ -1512,7 +1512,7 @@ public class UnitObject : MonoBehaviour {
 		charaSprite.color = new Color( defaultColor.r, defaultColor.g, defaultColor.b, charaSprite.color.a );
 	}
 
-	public void setAlpha_2( float _alpha ) {
+	public void setAlpha( float _alpha ) {
 		Util.set_alpha( charaSprite, _alpha );
 	}
 
@@ -1584,7 +1584,7 @@ public class UnitObject : MonoBehaviour {
 		stateTime = 0f;
 		if( _state == STATE_SET_EFFECT || _state == STATE_SET_EFFECT_2 || _state == STATE_RESURRECTION_EFFECT ) {
 			gameObject.SetActive( true );
-			setAlpha_2( 0f );
+			setAlpha( 0f );
 		}
 		// 状態異常の演出で、その状態になる
 		if( _state == STATE_POISON_EFFECT ) poisonFlag = true;
@@ -1594,7 +1594,7 @@ public class UnitObject : MonoBehaviour {
 			hpNow = getParamHpMax();
 			setHpGaugeDraw( true );
 			setUnitObject( true );
-			setAlpha_2( 1f );
+			setAlpha( 1f );
 		}
 	}
 
@@ -1614,10 +1614,10 @@ public class UnitObject : MonoBehaviour {
 		}else if( state == STATE_WALK ) {
 			updateWalk();
 		}else if( state == STATE_SET_EFFECT || state == STATE_SET_EFFECT_2 || state == STATE_RESURRECTION_EFFECT ) {
-			setAlpha_2( Mathf.Min( 1f, stateTime / FADE_TIME ) );
+			setAlpha( Mathf.Min( 1f, stateTime / FADE_TIME ) );
 			if( FADE_TIME <= stateTime ) setState( STATE_WAIT );
 		}else if( state == STATE_DEAD || state == STATE_RETREAT || state == STATE_RETREAT_2 ) {
-			setAlpha_2( Mathf.Max( 0f, 1f - stateTime / EFFECT_TIME ) );
+			setAlpha( Mathf.Max( 0f, 1f - stateTime / EFFECT_TIME ) );
 			if( EFFECT_TIME <= stateTime ) {
 				if( state != STATE_DEAD ) deleteUnitObject();
 				setState( state == STATE_DEAD ? STATE_DEAD_END : state == STATE_RETREAT ? STATE_RETREAT_END : STATE_RETREAT_END_2 );
@@ -1630,8 +1630,8 @@ public class UnitObject : MonoBehaviour {
 			setState( STATE_WARP_START_EFFECT );
 		}else if( STATE_DAMAGE_TEXT_EFFECT <= state && state <= STATE_GET_UP_EFFECT || state == STATE_WARP_START_EFFECT || state == STATE_WARP_END_EFFECT ) {
 			if( EFFECT_TIME <= stateTime ) {
-				if( state == STATE_WARP_START_EFFECT ) setAlpha_2( 0f );
-				if( state == STATE_WARP_END_EFFECT ) setAlpha_2( 1f );
+				if( state == STATE_WARP_START_EFFECT ) setAlpha( 0f );
+				if( state == STATE_WARP_END_EFFECT ) setAlpha( 1f );
 				setState( STATE_WAIT );
 			}
 		}

@@ -122,7 +122,7 @@ public class EnemyTests : StageTestScene
 	{
 		StartFirstTurn();
 		UnitObject unit = Field<UnitObject>("actionUnit");
-		unit.damage_2(10, 0);
+		unit.damageOnMap(10, 0);
 		int hp = unit.getParamHpNow();
 		// The spring (1, 4) hurts by 5% (the stage's damage floor), then heals, at the start of
 		// the unit's turn.
@@ -154,7 +154,7 @@ public class EnemyTests : StageTestScene
 		StartFirstTurn();
 		UnitObject hurt = Unit(21);
 		UnitObject healer = Unit(23);
-		hurt.damage_2(10, 0);
+		hurt.damageOnMap(10, 0);
 		int hp = hurt.getParamHpNow();
 		Play(() => Field<UnitObject>("actionUnit") == healer && Field<int>("state") == 27);
 		Assert.Equal(hurt, Field<UnitObject>("targetHealEnemy"));
@@ -189,7 +189,7 @@ public class EnemyTests : StageTestScene
 		Play(() => Unit(24) != null && Field<int>("state") == 9);
 		UnitObject wolf = Unit(24);
 		// It falls at the start of its turn.
-		wolf.damage_2(wolf.getParamHpNow(), 0);
+		wolf.damageOnMap(wolf.getParamHpNow(), 0);
 		Play(() => wolf.state == UnitObject.STATE_WAIT_RESURRECTION && Field<int>("state") == 13);
 		Assert.Equal(2, wolf.resurrectionTurnCounter);
 		Assert.Null(wolf.getNowMapChip().getUnitObject());

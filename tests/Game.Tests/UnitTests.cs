@@ -83,9 +83,9 @@ public class UnitTests : TestScene
 		unit.updataSkillIdList(true);
 		Assert.Equal(unit.getParamHpMax() / 10, unit.checkSkillSelfHeal());
 		// Map damage of type 1 leaves one HP; type 0 can take the last.
-		unit.damage_2(999, 1);
+		unit.damageOnMap(999, 1);
 		Assert.Equal(1, unit.getParamHpNow());
-		unit.damage_2(999, 0);
+		unit.damageOnMap(999, 0);
 		Assert.Equal(0, unit.getParamHpNow());
 	}
 }
