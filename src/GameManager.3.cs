@@ -2091,7 +2091,7 @@ public partial class GameManager : MonoBehaviour
 						if (MapUtil.checkBattleHitSuccess(attackUnit, defenseUnit, terrainAvoid, normalOrder))
 						{
 							attackUnit.exeSkillBattleTriggerAT(1, defenseUnit);
-							defenseUnit.exeSkillBattleTriggerDT_2(1, attackUnit);
+							defenseUnit.exeSkillBattleTriggerReflection(1, attackUnit);
 							attackDamage1 = MapUtil.getAttackDamage(attackUnit, defenseUnit, 1, 0, normalOrder);
 							if (MapUtil.checkBattleCriticalSuccess(attackUnit, defenseUnit, normalOrder))
 							{
@@ -2209,7 +2209,7 @@ public partial class GameManager : MonoBehaviour
 						if (MapUtil.checkBattleHitSuccess(defenseUnit, attackUnit, terrainAvoid, !normalOrder))
 						{
 							defenseUnit.exeSkillBattleTriggerAT(1, attackUnit);
-							attackUnit.exeSkillBattleTriggerDT_2(1, defenseUnit);
+							attackUnit.exeSkillBattleTriggerReflection(1, defenseUnit);
 							// The counter is computed against the attacker after the first blow.
 							// attackDamage1 is passed in so the formula can account for the damage
 							// already taken.
@@ -2309,7 +2309,7 @@ public partial class GameManager : MonoBehaviour
 							if (MapUtil.checkBattleHitSuccess(attackUnit, defenseUnit, terrainAvoid, normalOrder))
 							{
 								attackUnit.exeSkillBattleTriggerAT(2, defenseUnit);
-								defenseUnit.exeSkillBattleTriggerDT_2(2, attackUnit);
+								defenseUnit.exeSkillBattleTriggerReflection(2, attackUnit);
 								attackDamage2 = MapUtil.getAttackDamage(attackUnit, defenseUnit, 2, defenseDamage1, normalOrder);
 								if (MapUtil.checkBattleCriticalSuccess(attackUnit, defenseUnit, normalOrder))
 								{
@@ -2411,7 +2411,7 @@ public partial class GameManager : MonoBehaviour
 							if (MapUtil.checkBattleHitSuccess(defenseUnit, attackUnit, terrainAvoid, !normalOrder))
 							{
 								defenseUnit.exeSkillBattleTriggerAT(2, attackUnit);
-								attackUnit.exeSkillBattleTriggerDT_2(2, defenseUnit);
+								attackUnit.exeSkillBattleTriggerReflection(2, defenseUnit);
 								// The prior damage passed in is the net HP the defender has lost
 								// so far: both attacker blows minus what it drained back on hit 1.
 								defenseDamage2 = MapUtil.getAttackDamage(defenseUnit, attackUnit, 2, attackDamage1 + attackDamage2 - defenseDrain1, !normalOrder);

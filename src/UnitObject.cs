@@ -1215,7 +1215,7 @@ public class UnitObject : MonoBehaviour {
 		SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_CUT_DAMAGE_POWER, SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_CUT_DAMAGE_MAGIC,
 		SkillTypeDefine.SKILL_TYPE_RANDOM_TECHNIQUE_CUT_DAMAGE };
 	// 攻撃が当たった後：ダメージを跳ね返す
-	private static readonly int[] TRIGGER_DT_2_TYPE = {
+	private static readonly int[] TRIGGER_REFLECTION_TYPE = {
 		SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_ATTACK, SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_MAGIC,
 		SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_SHORT_RANGE, SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE_LONG_RANGE,
 		SkillTypeDefine.SKILL_TYPE_RANDOM_REFLECTION_DAMAGE };
@@ -1278,8 +1278,8 @@ public class UnitObject : MonoBehaviour {
 	/// <summary>
 	/// 攻撃が当たった後：跳ね返すスキルを足す
 	/// </summary>
-	public void exeSkillBattleTriggerDT_2( int _hit, UnitObject _attack ) {
-		lotTriggerSkill( getTriggerList( triggerDTList, _hit ), TRIGGER_DT_2_TYPE, _attack );
+	public void exeSkillBattleTriggerReflection( int _hit, UnitObject _attack ) {
+		lotTriggerSkill( getTriggerList( triggerDTList, _hit ), TRIGGER_REFLECTION_TYPE, _attack );
 	}
 
 	public void exeSkillBattleTriggerHeal( UnitObject _target ) {
