@@ -2980,7 +2980,7 @@ public partial class GameManager : MonoBehaviour
 				UnitObject	persuasionUnit_2 = getMapUnitIdObject( _at[1] );
 				if( persuasionUnit_2 != null ){
 					// Arguments are reordered, and the two adventure ids are converted to 0-based.
-					persuasionUnit_2.setPersuasionEventParcent_2( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
+					persuasionUnit_2.setPersuasionEventParcentUnit( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
 				}
 				break;
 			//----------
@@ -3272,7 +3272,7 @@ public partial class GameManager : MonoBehaviour
 					persuasionEventData.persuasinEventSuccessAdvId_2 = _at[2]-1;
 					persuasionEventData.persuasinEventFailAdvId_2 = _at[3]-1;
 					persuasionEventData.persuasinEventFailAdvId_3 = _at[4]-1;
-					upet_2.setPersuasionEventParcent_3( persuasionEventData );
+					upet_2.addPersuasionEvent( persuasionEventData );
 				}
 				break;
 			//----------

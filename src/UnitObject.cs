@@ -1373,7 +1373,7 @@ public class UnitObject : MonoBehaviour {
 	/// <summary>
 	/// 決まったユニットが説得する（成功・失敗の会話付き）
 	/// </summary>
-	public void setPersuasionEventParcent_2( int _targetUnitId, int _parcent, int _counterMax, int _failSetting, int _successAdvId, int _failAdvId ) {
+	public void setPersuasionEventParcentUnit( int _targetUnitId, int _parcent, int _counterMax, int _failSetting, int _successAdvId, int _failAdvId ) {
 		PersuasionEventData data = new PersuasionEventData();
 		data.persuasionEventState = 1;
 		data.persuasionEventType = 1;
@@ -1386,7 +1386,7 @@ public class UnitObject : MonoBehaviour {
 		persuasionEventList.Add( data );
 	}
 
-	public void setPersuasionEventParcent_3( PersuasionEventData _data ) {
+	public void addPersuasionEvent( PersuasionEventData _data ) {
 		persuasionEventList.Add( _data );
 	}
 
