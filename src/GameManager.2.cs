@@ -624,7 +624,7 @@ public partial class GameManager : MonoBehaviour
 
 							if(actionUnit.poisonFlag == true)
 							{
-								actionUnit.setState(UnitObject.STATE_POISON_EFFECT_2);
+								actionUnit.setState(UnitObject.STATE_POISON_DAMAGE_EFFECT);
 								// Poison is removed once its remaining turn count has reached 0 or
 								// below.
 								if(actionUnit.poisonTurn <= 0)

@@ -687,7 +687,7 @@ public partial class GameManager : MonoBehaviour
 							effectUnit.setState( UnitObject.STATE_HEAL_EFFECT );
 						}else if( _at[2] == 1 ){
 							effectUnit.poisonDamage = 0;
-							effectUnit.setState( UnitObject.STATE_POISON_EFFECT_2 );
+							effectUnit.setState( UnitObject.STATE_POISON_DAMAGE_EFFECT );
 						}
 					}
 				}

@@ -31,7 +31,7 @@ public class UnitObject : MonoBehaviour {
 	public const int STATE_MISS_EFFECT = 10;
 	public const int STATE_GAUDE_EFFECT = 11;
 	public const int STATE_POISON_EFFECT = 12;
-	public const int STATE_POISON_EFFECT_2 = 13;
+	public const int STATE_POISON_DAMAGE_EFFECT = 13;
 	public const int STATE_STAN_EFFECT = 14;
 	public const int STATE_DARK_EFFECT = 15;
 	public const int STATE_EXPLOSION_EFFECT = 16;
