@@ -666,9 +666,9 @@ public partial class GameManager : MonoBehaviour
 						}
 						// Older data has no retreat-after-move column, so 0 is used.
 						if( STATE_ITEM_CHANGE_SELECT_UNIT <= stageData.dataVersion ){
-							mapEventTargetUnitObject.moveAfterTettai = _at[6];
+							mapEventTargetUnitObject.moveAfterRetreat = _at[6];
 						}else{
-							mapEventTargetUnitObject.moveAfterTettai = 0;
+							mapEventTargetUnitObject.moveAfterRetreat = 0;
 						}
 					}
 				}

@@ -113,7 +113,7 @@ public class UnitObject : MonoBehaviour {
 	public bool findExclamationFlag;
 	public bool deadAfterFlag;
 	public bool moveAfterExecFlag;
-	public int moveAfterTettai;
+	public int moveAfterRetreat;
 
 	// 死亡と復活
 	public int deadCounter;
