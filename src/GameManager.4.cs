@@ -2519,7 +2519,7 @@ public partial class GameManager : MonoBehaviour
 				// The new sprite is drawn above everything already on the chip.
 				int	lsr = mmc.getMapChipLastOrder()+1;
 				MapChipSprite	msc = MapChipSprite.CreateObject( mapLayerPanel[5].gameObject, mmc.x, mmc.y, lsr, _at[3] );
-				mmc.setMapChipSprite_2( msc );
+				mmc.addMapChipSprite( msc );
 				if( mapEventSkipFlag == true || _at[4] == 0 ){
 				}else{
 					if( STATE_BATTLE_DEAD <= stageData.dataVersion ){

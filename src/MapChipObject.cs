@@ -80,7 +80,7 @@ public class MapChipObject : MonoBehaviour {
 		return mapChipSpriteList[mapChipSpriteList.Count - 1].order;
 	}
 
-	public void setMapChipSprite_2( MapChipSprite _sprite ) {
+	public void addMapChipSprite( MapChipSprite _sprite ) {
 		mapChipSpriteList.Add( _sprite );
 	}
 
