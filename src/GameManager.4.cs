@@ -666,9 +666,9 @@ public partial class GameManager : MonoBehaviour
 						}
 						// Older data has no retreat-after-move column, so 0 is used.
 						if( STATE_ITEM_CHANGE_SELECT_UNIT <= stageData.dataVersion ){
-							mapEventTargetUnitObject.moveAfterTettai = _at[6];
+							mapEventTargetUnitObject.moveAfterRetreat = _at[6];
 						}else{
-							mapEventTargetUnitObject.moveAfterTettai = 0;
+							mapEventTargetUnitObject.moveAfterRetreat = 0;
 						}
 					}
 				}
@@ -687,7 +687,7 @@ public partial class GameManager : MonoBehaviour
 							effectUnit.setState( UnitObject.STATE_HEAL_EFFECT );
 						}else if( _at[2] == 1 ){
 							effectUnit.poisonDamage = 0;
-							effectUnit.setState( UnitObject.STATE_POISON_EFFECT_2 );
+							effectUnit.setState( UnitObject.STATE_POISON_DAMAGE_EFFECT );
 						}
 					}
 				}
@@ -1554,7 +1554,7 @@ public partial class GameManager : MonoBehaviour
 						mapEventTargetUnitObject.setMoveSpeed( _at[4] );
 						// The move runs outside the route search, so no reachability check is
 						// made. Camera modes 0 and 2 wait, and other values continue at once.
-						mapEventTargetUnitObject.setMovePositionAbsolutely_2( _at[1], _at[2] );
+						mapEventTargetUnitObject.setMovePositionAbsolutely( _at[1], _at[2] );
 						//	移動モーション
 						if( _at[5] == 0 ){
 							//	カメラ誘導
@@ -2519,7 +2519,7 @@ public partial class GameManager : MonoBehaviour
 				// The new sprite is drawn above everything already on the chip.
 				int	lsr = mmc.getMapChipLastOrder()+1;
 				MapChipSprite	msc = MapChipSprite.CreateObject( mapLayerPanel[5].gameObject, mmc.x, mmc.y, lsr, _at[3] );
-				mmc.setMapChipSprite_2( msc );
+				mmc.addMapChipSprite( msc );
 				if( mapEventSkipFlag == true || _at[4] == 0 ){
 				}else{
 					if( STATE_BATTLE_DEAD <= stageData.dataVersion ){
@@ -2980,7 +2980,7 @@ public partial class GameManager : MonoBehaviour
 				UnitObject	persuasionUnit_2 = getMapUnitIdObject( _at[1] );
 				if( persuasionUnit_2 != null ){
 					// Arguments are reordered, and the two adventure ids are converted to 0-based.
-					persuasionUnit_2.setPersuasionEventParcent_2( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
+					persuasionUnit_2.setPersuasionEventParcentUnit( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
 				}
 				break;
 			//----------
@@ -3094,7 +3094,7 @@ public partial class GameManager : MonoBehaviour
 				//	対象
 				UnitObject	mspd = getMapUnitIdObject( _at[1] );
 				if( mspd != null ){
-					mspd.setMoveSpeed_2( _at[2] );
+					mspd.setMoveSpeedDefault( _at[2] );
 				}
 				break;
 			//----------
@@ -3272,7 +3272,7 @@ public partial class GameManager : MonoBehaviour
 					persuasionEventData.persuasinEventSuccessAdvId_2 = _at[2]-1;
 					persuasionEventData.persuasinEventFailAdvId_2 = _at[3]-1;
 					persuasionEventData.persuasinEventFailAdvId_3 = _at[4]-1;
-					upet_2.setPersuasionEventParcent_3( persuasionEventData );
+					upet_2.addPersuasionEvent( persuasionEventData );
 				}
 				break;
 			//----------
