@@ -271,7 +271,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	移動イベント（待ち時間指定）
 			//----------
-			case	STATE_NEXT_UNIT:
+			case	10:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	移動イベントの待ち
@@ -284,7 +284,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	移動イベント（アドベンチャー指定）
 			//----------
-			case	STATE_MOVE_MAP:
+			case	11:
 				if( mapEventSkipFlag == true ){
 					// Adventure ids in the script are 1-based and are stored 0-based.
 					mapEventSkipAdvAfter( _at[1]-1 );
@@ -312,7 +312,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	味方ユニットの回復時回復ON
 			//----------
-			case	STATE_UNIT_HEALING:
+			case	12:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	演出が終わり次第、戦闘復帰
@@ -326,7 +326,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	独自入力待ち
 			//----------
-			case	STATE_INPUT_UNIT:
+			case	13:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	プレイヤー入力待ち
@@ -337,7 +337,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットが移動を終えるまで待機
 			//----------
-			case	STATE_MOVE_UNIT:
+			case	14:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	ユニットの移動待ち
@@ -348,7 +348,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	リスポーン君
 			//----------
-			case	STATE_MOVE_UNIT_ATTACK:
+			case	15:
 				// Respawn area. The first respawn happens on firstTurn, and rebornCounter starts
 				// at zero. An id of -1 means no unit has been spawned from it yet.
 				RebornEnemyData	red = new RebornEnemyData();
@@ -368,7 +368,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	指定ユニットを基準に攻撃指示
 			//----------
-			case	STATE_COMMAND_ATTACK:
+			case	16:
 				// Argument order differs from the token: _at[5] is passed first, followed by the
 				// area.
 				setAiWaitReleaseArea( _at[5], _at[1], _at[2], _at[3], _at[4] );
@@ -376,13 +376,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	作戦を解除し行動順サーチ
 			//----------
-			case	STATE_COMMAND_ACTION_ORDER:
+			case	17:
 				aiWaitRelease( _at[1] );
 				break;
 			//----------
 			//	作戦を変更
 			//----------
-			case	STATE_COMMAND_ORDER_CHANGE:
+			case	18:
 				UnitObject	cec = getMapUnitIdObject( _at[1] );
 				if( cec != null ){
 					cec.readStageDataAi( _at[2] );
@@ -392,7 +392,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニット追加
 			//----------
-			case	STATE_ITEM_LIST:
+			case	19:
 				//	ユニットデータ作成
 				UnitObject	ulol = loadStageDataUnitObject( _at[3], _at[1], _at[2] );
 				// New units are marked as waiting to appear, and mapEventNewUnit tells later
@@ -418,7 +418,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニット追加
 			//----------
-			case	STATE_ITEM_USE_CONFIRM:
+			case	20:
 				bool	ssos = true;
 				// Newer stage data can use _at[9] = 1 to skip units the player already owns. Older
 				// data always adds the unit.
@@ -517,7 +517,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットを変更対象選択に配置
 			//----------
-			case	STATE_ITEM_CHANGE_SELECT_UNIT:
+			case	21:
 				UnitObject	origin = null;
 				// Spawns with probability _at[5]. The group may produce no unit id (negative), in
 				// which case nothing is created.
@@ -550,7 +550,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットを変更
 			//----------
-			case	STATE_ITEM_CHANGE:
+			case	22:
 				if( mapEventSkipFlag == true ){
 					mapEventTargetUnitObject = getMapUnitIdObject( _at[3] );
 					if( mapEventTargetUnitObject != null ){
@@ -676,7 +676,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	AIの思考停止演出
 			//----------
-			case	STATE_ENEMY_AI_WAIT:
+			case	23:
 				if( mapEventSkipFlag == true ){
 				}else{
 					UnitObject	effectUnit = getMapUnitIdObject( _at[1] );
@@ -695,7 +695,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敵ユニット：退却
 			//----------
-			case	STATE_ENEMY_AI_MOVE:
+			case	24:
 				if( mapEventSkipFlag == true ){
 					//	全滅に対象が居たら終了判定
 					//	勝利条件と敗退条件に含まれているなら条件を削除
@@ -726,7 +726,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットパラメータ変更
 			//----------
-			case	STATE_ENEMY_AI_MOVE_2:
+			case	25:
 				UnitObject	hpUnit = getMapUnitIdObject( _at[1] );
 				if( hpUnit != null ){
 					hpUnit.setUnitHp( _at[2] );
@@ -735,7 +735,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敵ユニット：AIの攻撃
 			//----------
-			case	STATE_ENEMY_AI_ATTACK:
+			case	26:
 				if( mapEventSkipFlag == true ){
 					mapEventSkipAdvAfter( _at[1]-1 );
 				}else{
@@ -752,7 +752,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敵ユニット：AIの回復
 			//----------
-			case	STATE_ENEMY_AI_HEAL:
+			case	27:
 				// A unit id of 9999 or more, or a negative one, applies the talk event to every
 				// unit.
 				if( _at[1] >= 9999 || _at[1] < 0 ){
@@ -780,7 +780,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	宝箱を開ける
 			//----------
-			case	STATE_ENEMY_AI_CHEST_OPEN:
+			case	28:
 				UnitObject	persuasionUnit = getMapUnitIdObject( _at[1] );
 				// Type 2 units are excluded. The newest layout picks the rate from _at[3] for
 				// owned units and _at[2] for others. Older layouts shift the columns or have no
@@ -802,7 +802,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	味方ユニット情報
 			//----------
-			case	STATE_UNIT_INFO:
+			case	29:
 				//	戦闘開始時の位置を記録
 				EventMapChipData	emcd = new EventMapChipData();
 				emcd.x = _at[1];
@@ -825,7 +825,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	味方ユニット情報
 			//----------
-			case	STATE_UNIT_INFO_BACK:
+			case	30:
 				//	戦闘開始時の位置を記録
 				EventMapChipData	emcd_2 = new EventMapChipData();
 				emcd_2.x = _at[1];
@@ -848,7 +848,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	武器選択演出
 			//----------
-			case	STATE_UNIT_EQUIP_WEAPON_INFO:
+			case	32:
 				UnitObject	deadAdvUnit = getMapUnitIdObject( _at[1] );
 				if( deadAdvUnit != null ){
 					//	死亡演出のアドベンチャーID
@@ -858,7 +858,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	アイテム追加（武器・防具）
 			//----------
-			case	STATE_UNIT_WEAPON_SELECT:
+			case	33:
 				// The item is drawn from treasure table _at[2] now, when the token runs, not when
 				// the adventure fires.
 				int	tmws = treasureManager.lotItem( _at[2] );
@@ -867,26 +867,26 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	アイテム追加（カウンター）
 			//----------
-			case	STATE_UNIT_COUNTER_SELECT:
+			case	34:
 				addAdvEventData( _at[1]-1, 3, _at[2] );
 				break;
 			//----------
 			//	アイテム追加（杖）
 			//----------
-			case	STATE_UNIT_CANE_SELECT:
+			case	35:
 				addAdvEventData( _at[1]-1, 0, _at[2] );
 				break;
 			//----------
 			//	アイテム追加（攻撃アイテム）
 			//----------
-			case	STATE_UNIT_ATTACK_SELECT:
+			case	36:
 				// This token's item id is in column 3, not column 2.
 				addAdvEventData( _at[1]-1, 1, _at[3] );
 				break;
 			//----------
 			//	回復スポット
 			//----------
-			case	STATE_UNIT_HEAL_SELECT:
+			case	37:
 				if( STATE_COMMAND_ACTION_ORDER <= stageData.dataVersion ){
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
@@ -948,7 +948,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	NPC（襲撃者）
 			//----------
-			case	STATE_NPC_BATTLE_WAIT:
+			case	38:
 				if( STATE_COMMAND_ACTION_ORDER <= stageData.dataVersion ){
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
@@ -993,7 +993,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘セットアップ
 			//----------
-			case	STATE_BATTLE_LOADING:
+			case	39:
 				//	対象マップオブジェクトを参照
 				int	bluo = 0;
 				// 0 and 1 select object types 7 and 8, and any other value selects the
@@ -1015,7 +1015,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘開始
 			//----------
-			case	STATE_BATTLE_START_WINDOW:
+			case	40:
 				MapChipObject	lsmc = map[_at[1]][_at[2]];
 				MapObject	lsm;
 				// Types 7 and 8 need the sprite-set overload; all others use the plain creator.
@@ -1033,7 +1033,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘開始（マップオブジェクト削除）
 			//----------
-			case	STATE_BATTLE_START:
+			case	41:
 				//	削除
 				MapObject	crnm_2 = getMapObjectMapId( _at[1] );
 				if( crnm_2 != null ){
@@ -1044,7 +1044,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘開始
 			//----------
-			case	STATE_BATTLE:
+			case	42:
 				// Waits until units have left the battle stage, then returns to the event map.
 				if( mapEventSkipFlag == true ){
 				}else{
@@ -1059,7 +1059,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了（対象指定）
 			//----------
-			case	STATE_BATTLE_RESULT:
+			case	43:
 				UnitObject	crn = getMapUnitIdObject( _at[1] );
 				// Dead units are ignored. A living unit is first removed from rescue lose
 				// conditions, so its exit cannot trigger a loss.
@@ -1096,7 +1096,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了（ユーザーユニット孤立）
 			//----------
-			case	STATE_BATTLE_RESULT_EXP_LEARNING:
+			case	44:
 				if( mapEventSkipFlag == true ){
 					// Iterates from the end because units are removed from unitList inside the
 					// loop.
@@ -1131,7 +1131,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了（ドール死亡）
 			//----------
-			case	STATE_BATTLE_DEAD:
+			case	45:
 				for( int i=unitList.Count-1; 0<=i; i-- ){
 					// Only living friend units that are not objects retreat. Each is removed from
 					// rescue lose conditions before it leaves.
@@ -1171,7 +1171,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了（敵孤立）
 			//----------
-			case	STATE_BATTLE_RESULT_2:
+			case	46:
 				if( mapEventSkipFlag == true ){
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attribute == UnitObject.ATTRIBUTE_ENEMY && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
@@ -1204,12 +1204,12 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了
 			//----------
-			case	STATE_BATTLE_END:
+			case	47:
 				break;
 			//----------
 			//	ステージクリア条件表示
 			//----------
-			case	STATE_BATTLE_KEGA:
+			case	48:
 				if( mapEventSkipFlag == true ){
 				}else{
 					setBackState( STATE_EVENT_MAP );
@@ -1222,13 +1222,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	勝敗条件の初期化
 			//----------
-			case	STATE_BATTLE_KEGA_2:
+			case	49:
 				clearWinLoseCondition();
 				break;
 			//----------
 			//	勝利条件（撃破対象）
 			//----------
-			case	STATE_UNIT_END:
+			case	50:
 				// Win and lose lists are created on first use. clearWinLoseCondition may leave
 				// them null.
 				if( winConditionsTarget == null ){
@@ -1239,7 +1239,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	勝利条件（到達エリア）
 			//----------
-			case	STATE_UNIT_END_CHECK:
+			case	51:
 				if( winConditionsArrive == null ){
 					winConditionsArrive = new List<ConditionsArriveData>();
 				}
@@ -1254,7 +1254,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	勝利条件（段階判定）
 			//----------
-			case	STATE_UNIT_DEAD:
+			case	52:
 				// Step-based win: type from _at[1], with no target unit (-1), and the step starts
 				// as not yet reached.
 				winConditionStep = true;
@@ -1265,7 +1265,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敗北条件（死亡対象）
 			//----------
-			case	STATE_UNIT_GET_UP:
+			case	54:
 				if( loseConditionsTarget == null ){
 					loseConditionsTarget = new List<int>();
 				}
@@ -1274,7 +1274,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敗北条件（到達エリア）
 			//----------
-			case	STATE_UNIT_ITEM_EFFECT:
+			case	55:
 				if( loseConditionsArrive == null ){
 					loseConditionsArrive = new List<ConditionsArriveData>();
 				}
@@ -1289,13 +1289,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敗北条件（ターン）
 			//----------
-			case	STATE_UNIT_OPEN_CHEST:
+			case	56:
 				loseConditionsTurn = _at[1];
 				break;
 			//----------
 			//	ステージ開始へ
 			//----------
-			case	STATE_UNIT_ITEM_HAND_OVER_MESSAGE:
+			case	59:
 				if( mapEventSkipFlag == true ){
 				}else{
 					setState( STATE_STAGE_START );
@@ -1307,7 +1307,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ステージクリアへ
 			//----------
-			case	STATE_UNIT_ITEM_HAND_OVER_MESSAGE_2:
+			case	60:
 				if( mapEventSkipFlag == true ){
 					mapEventSkipFlag = false;
 				}
@@ -1320,7 +1320,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	イベント戦闘
 			//----------
-			case	STATE_UNIT_ITEM_HAND_OVER_WINDOW:
+			case	61:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	戦闘終了処理へ
@@ -1351,25 +1351,25 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	BGM変更
 			//----------
-			case	STATE_UNIT_ITEM_SEND_STORAGE:
+			case	62:
 				soundManager.playBgmField( _at[1], false );
 				break;
 			//----------
 			//	扉
 			//----------
-			case	STATE_DOOR_OPEN:
+			case	63:
 				soundManager.pauseBgmField( 0.5f );
 				break;
 			//----------
 			//	戦闘BGM変更（アドベンチャーから戦闘画面へ）
 			//----------
-			case	STATE_DOOR_GO_MOVE:
+			case	64:
 				battleBgmSkipOrder = true;
 				break;
 			//----------
 			//	チュートリアル
 			//----------
-			case	STATE_UI_ACTIVE_ICON_WAIT:
+			case	66:
 				// Requires newer data and tutorial data keyed "stageDataId-tutorialId". The script
 				// only waits if setTutorial actually opened one.
 				if( STATE_UNIT_HEALING <= stageData.dataVersion && TutorialWindow.checkTutorialData( GlobalData.Get().selectStageDataId+"-"+_at[1] ) == true ){
@@ -1385,7 +1385,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	カットイン入力待ち
 			//----------
-			case	STATE_STAGE_START:
+			case	67:
 				if( mapEventSkipFlag == true ){
 					mapEventSkipFlag = false;
 				}
@@ -1398,7 +1398,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	判定条件（ドロップフラグ消化判定）
 			//----------
-			case	STATE_UNIT_ITEM_DROP_CHECK:
+			case	57:
 				if( winConditionText == null ){
 					winConditionText = new List<int>();
 				}
@@ -1407,7 +1407,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ドロップフラグ
 			//----------
-			case	STATE_UNIT_ITEM_DROP:
+			case	58:
 				if( loseConditionText == null ){
 					loseConditionText = new List<int>();
 				}
@@ -1416,18 +1416,18 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	鬼占拠のシーン移動
 			//----------
-			case	STATE_DOOR_BACK_MOVE:
+			case	65:
 				break;
 			//----------
 			//	勝利条件（ターン）
 			//----------
-			case	STATE_UNIT_DEAD_EVENT:
+			case	53:
 				winConditionsTurn = _at[1];
 				break;
 			//----------
 			//	黒画面からのフェードイン
 			//----------
-			case	STATE_STAGE_CLEAR:
+			case	68:
 				duringFadeFlag = false;
 				if( mapEventSkipFlag == true ){
 					fade.gameObject.SetActive( false );
@@ -1448,7 +1448,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	黒画面へのフェードアウト
 			//----------
-			case	STATE_STAGE_CLEAR_REWARD_GET:
+			case	69:
 				// The flag is set before the fade starts so other code sees the screen as going
 				// dark, even during a skip.
 				duringFadeFlag = true;
@@ -1470,19 +1470,19 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	禁止ユニット
 			//----------
-			case	STATE_STAGE_CLEAR_TURN:
+			case	70:
 				uiSortiePrepareWindow.setSortieBanUnitId( _at[1] );
 				break;
 			//----------
 			//	強制ユニット
 			//----------
-			case	STATE_STAGE_CLEAR_CHECK:
+			case	71:
 				uiSortiePrepareWindow.setSortieForceUnitId( _at[1] );
 				break;
 			//----------
 			//	素材連結
 			//----------
-			case	STATE_STAGE_CLEAR_REWARD_CONNECT:
+			case	72:
 				// The three lists stay in step: id, a zeroed progress counter and the required
 				// count share each index.
 				winConditionItemId.Add( _at[1] );
@@ -1492,7 +1492,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	対象の名前変更
 			//----------
-			case	STATE_STAGE_CLEAR_REWARD_LOAD:
+			case	73:
 				UnitObject	crrl = getMapUnitIdObject( _at[1] );
 				if( crrl != null && crrl.checkDead() == false ){
 					// The new name is taken from the stage string table at index _at[2], and the
@@ -1503,7 +1503,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	対象の名前変更解除
 			//----------
-			case	STATE_STAGE_CLEAR_REWARD_WINDOW:
+			case	74:
 				UnitObject	crrw = getMapUnitIdObject( _at[1] );
 				if( crrw != null && crrw.checkDead() == false ){
 					crrw.setParamName();
@@ -1512,7 +1512,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	昇級制度イベント
 			//----------
-			case	STATE_USER_RANK_UP:
+			case	75:
 				UnitObject	uru = getMapUnitIdObject( _at[3] );
 				if( uru != null ){
 					//	仮登録
@@ -1533,7 +1533,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	昇級制度イベント
 			//----------
-			case	STATE_USER_RANK_UP_2:
+			case	76:
 				if( mapEventSkipFlag == true ){
 					//	即時
 					mapEventTargetUnitObject = getMapUnitIdObject( _at[3] );
@@ -1580,7 +1580,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	効果音再生
 			//----------
-			case	STATE_GAMEOVER:
+			case	77:
 				if( mapEventSkipFlag == true ){
 				}else{
 					if( GlobalData.Get().soundManager != null ){
@@ -1591,17 +1591,17 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	重要シーン（発言後にゲームオーバー無視）
 			//----------
-			case	STATE_GAMEOVER_2:
+			case	78:
 				break;
 			//----------
 			//	コンティ（データ確保）
 			//----------
-			case	STATE_GAMEOVER_WINDOW:
+			case	79:
 				break;
 			//----------
 			//	連結ステージクリアへ
 			//----------
-			case	STATE_EVENT_ADV_LOAD:
+			case	80:
 				setState( STATE_CONNECT_STAGE_CLEAR_2 );
 				// A next-stage id that is already set is kept. Only the first token sets it.
 				if( continueStageNextStageId == null ){
@@ -1614,14 +1614,14 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘画面のウィンドウを閉じる
 			//----------
-			case	STATE_EVENT_ADV_START:
+			case	81:
 				uiActiveBattleWindow.close();
 				uiActWindow.close();
 				break;
 			//----------
 			//	メッセージ表示
 			//----------
-			case	STATE_EVENT_ADV:
+			case	82:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	名前と発言を取得
@@ -1653,7 +1653,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	指定ユニットのHPゲージとアクションアイコンを消す
 			//----------
-			case	STATE_EVENT_ADV_END:
+			case	83:
 				UnitObject	crruo = getMapUnitIdObject( _at[1] );
 				if( crruo != null ){
 					//	HPゲージを消す
@@ -1666,7 +1666,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敗北条件を加える
 			//----------
-			case	STATE_EVENT_ADV_END_2:
+			case	84:
 				if( loseConditionsTarget_2 == null ){
 					loseConditionsTarget_2 = new List<int>();
 				}
@@ -1675,7 +1675,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	トリガー系イベント実行
 			//----------
-			case	STATE_EVENT_MAP:
+			case	86:
 				//	トリガーイベントｎ回実行スキップ
 				triggerEventId = _at[1];
 				// The loop only goes on while triggerEventId stays non-negative, so each
@@ -1704,7 +1704,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	マップチップにトリガーイベント登録
 			//----------
-			case	STATE_EVENT_MAP_MOVE_CAMERA:
+			case	87:
 				EventMapChipData	emcd_TriggerEvent = new EventMapChipData();
 				emcd_TriggerEvent.x = _at[1];
 				emcd_TriggerEvent.y = _at[2];
@@ -1727,7 +1727,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	マップチップにトリガーイベント登録（２）
 			//----------
-			case	STATE_EVENT_MAP_STAGE_START:
+			case	88:
 				EventMapChipData	emcd_TriggerEvent_2 = new EventMapChipData();
 				emcd_TriggerEvent_2.x = _at[1];
 				emcd_TriggerEvent_2.y = _at[2];
@@ -1749,7 +1749,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニット死亡後のイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_UNIT_SET_EFFECT:
+			case	89:
 				if( deadTriggerEventList == null ){
 					deadTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -1762,20 +1762,20 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットの移動終了後のアドベンチャー
 			//----------
-			case	STATE_EVENT_MAP_WAIT_UNIT_MOVE:
+			case	90:
 				addAdvEventData( _at[1]-1, 4, _at[2] );
 				break;
 			//----------
 			//	指定ターン後のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_UNIT_EFFECT:
+			case	91:
 				// The wait is relative, so _at[1] = 2 on turn 5 fires at turn 7.
 				addTriggerEventWaitTurn( turn+_at[1], _at[2] );
 				break;
 			//----------
 			//	調べる時のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_UNIT_RETREAT:
+			case	92:
 				// Newer data has an extra column. Older data passes 0 in its place.
 				if( STATE_ITEM_LIST <= stageData.dataVersion ){
 					addTriggerEventExamine( _at[1], _at[2], _at[3], _at[4], _at[5], _at[6], _at[7] );
@@ -1786,7 +1786,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	マップオブジェクトを調べる時のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_SCREEN_FADE_IN:
+			case	93:
 				MapObject	cmo = getMapObjectMapId( _at[1] );
 				if( cmo != null ){
 					if( STATE_ITEM_LIST <= stageData.dataVersion ){
@@ -1799,7 +1799,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	宝箱を開けた後のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_SCREEN_FADE_OUT:
+			case	94:
 				if( openChestTriggerEventList == null ){
 					openChestTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -1811,7 +1811,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘後のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_TUTORIAL_MESSAGE:
+			case	95:
 				if( battleTriggerEventList == null ){
 					battleTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -1826,7 +1826,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	マップ攻撃演出の終了後のトリガーイベント
 			//----------
-			case	STATE_EVENT_BATTLE_LOADING:
+			case	96:
 				if( battleTriggerEventList == null ){
 					battleTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -1839,7 +1839,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットポップ
 			//----------
-			case	STATE_EVENT_UNIT_POP_MOVE:
+			case	97:
 				// Tokens of this kind store the whole argument list. The key column differs per
 				// token and sometimes by data version.
 				triggerEventList.Add( _at[6], _at );
@@ -1847,7 +1847,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットポップ終了待ち
 			//----------
-			case	STATE_EVENT_UNIT_POP_WAIT:
+			case	98:
 				if( STATE_ITEM_LIST <= stageData.dataVersion ){
 					triggerEventList.Add( _at[7], _at );
 				}else{
@@ -1857,55 +1857,55 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニット蘇生
 			//----------
-			case	STATE_EVENT_UNIT_RESURRECTION_MOVE:
+			case	99:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ユニット蘇生終了待ち
 			//----------
-			case	STATE_EVENT_UNIT_RESURRECTION_WAIT:
+			case	100:
 				triggerEventList.Add( _at[9], _at );
 				break;
 			//----------
 			//	ユニット蘇生終了待ち
 			//----------
-			case	STATE_EVENT_UNIT_RESURRECTION_WAIT_2:
+			case	101:
 				triggerEventList.Add( _at[8], _at );
 				break;
 			//----------
 			//	説得演出窓
 			//----------
-			case	STATE_EVENT_PERSUASION_WINDOW:
+			case	102:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	説得演出窓
 			//----------
-			case	STATE_EVENT_PERSUASION_START:
+			case	103:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	説得演出窓（成功）
 			//----------
-			case	STATE_EVENT_PERSUASION_SUCCESS:
+			case	104:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	説得演出窓（失敗1）
 			//----------
-			case	STATE_EVENT_PERSUASION_FAIL_1:
+			case	105:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	説得演出窓（失敗2）
 			//----------
-			case	STATE_EVENT_PERSUASION_FAIL_2:
+			case	106:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	説得演出窓（失敗3）
 			//----------
-			case	STATE_EVENT_PERSUASION_FAIL_3:
+			case	107:
 				if( STATE_ENEMY_AI_MOVE_2 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[3], _at );
 				}else{
@@ -1915,49 +1915,49 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	説得演出窓（失敗4）
 			//----------
-			case	STATE_EVENT_PERSUASION_FAIL_4:
+			case	108:
 				triggerEventList.Add( _at[4], _at );
 				break;
 			//----------
 			//	説得演出窓（去る）
 			//----------
-			case	STATE_EVENT_PERSUASION_LEAVE:
+			case	109:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	説得演出窓（対象照準）
 			//----------
-			case	STATE_EVENT_PERSUASION_SELECT_TARGET:
+			case	110:
 				triggerEventList.Add( _at[4], _at );
 				break;
 			//----------
 			//	マップ設置になりました
 			//----------
-			case	STATE_EVENT_DIALOG_STAGE_CONTINUE_1:
+			case	111:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	続行しますか（YES）
 			//----------
-			case	STATE_EVENT_DIALOG_STAGE_CONTINUE_2:
+			case	112:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ステージクリアヒストリーに登録
 			//----------
-			case	STATE_STAGE_CLEAR_CONDITION:
+			case	113:
 				triggerEventList.Add( _at[9], _at );
 				break;
 			//----------
 			//	コンティニューポップ
 			//----------
-			case	STATE_CONTIUNE_DIALOG_1:
+			case	114:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	コンティニューポップ（YES）
 			//----------
-			case	STATE_CONTIUNE_DIALOG_2:
+			case	115:
 				if( STATE_ITEM_USE_CONFIRM <= stageData.dataVersion ){
 					triggerEventList.Add( _at[3], _at );
 				}else{
@@ -1967,13 +1967,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	コンティニュー演出
 			//----------
-			case	STATE_CONTIUNE_EFFECT:
+			case	116:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	トリガーイベント終了待ち
 			//----------
-			case	STATE_GAMEOVER_CONTINUE_DIALOG:
+			case	117:
 				// Wait state 4 holds the script until trigger _at[1] finishes.
 				mapEventWaitState = 4;
 				mapEventWaitTriggerEventId = _at[1];
@@ -1982,7 +1982,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	出撃条件登録
 			//----------
-			case	STATE_GAMEOVER_GIVEUP_DIALOG:
+			case	118:
 				if( setSortieConditionList == null ){
 					setSortieConditionList = new List<int>();
 				}
@@ -1991,7 +1991,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	環境音オブジェクト生成
 			//----------
-			case	STATE_CONNECT_STAGE_CLEAR:
+			case	119:
 				if( _at[1] == 2 ){
 					if( environSoundObject == null ){
 						environSoundObject = EnvironSoundObject.CreateObject( gameObject, 0 );
@@ -2001,38 +2001,38 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	連結ステージクリア（勝利条件判定を有効にする）
 			//----------
-			case	STATE_CONNECT_STAGE_CLEAR_2:
+			case	120:
 				winConditionTrigger = true;
 				triggerEventList.Add( _at[1], _at );
 				break;
 			//----------
 			//	連結ステージセーブ
 			//----------
-			case	STATE_CONNECT_STAGE_CLEAR_3:
+			case	121:
 				triggerEventList.Add( _at[1], _at );
 				break;
 			//----------
 			//	マップコンティニュー
 			//----------
-			case	STATE_CONNECT_CONTINUE:
+			case	122:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	マップ説得（お金を使うかい？）
 			//----------
-			case	STATE_CONNECT_PERSUATION_GOLD_USE:
+			case	123:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	気力回復スポット
 			//----------
-			case	STATE_CONNECT_ACT_PAY:
+			case	124:
 				triggerEventList.Add( _at[1], _at );
 				break;
 			//----------
 			//	回復スポット
 			//----------
-			case	STATE_CONNECT_ACT_RECOVERY:
+			case	125:
 				if( openChestTriggerEventList == null ){
 					openChestTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -2045,7 +2045,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	HP割合によるトリガーイベント
 			//----------
-			case	STATE_CONNECT_ACT_PAY_SCENE_END:
+			case	126:
 				unitHpParcentTriggerEventId = _at[3];
 				unitHpParcentTriggerEventUnitId = _at[1];
 				unitHpParcentTriggerEventHpParcent = _at[2];
@@ -2053,13 +2053,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	呼び出しトリガーイベント
 			//----------
-			case	STATE_ACT_NOT_ENOUGH:
+			case	127:
 				addTriggerEventCall( _at[1], _at[2], _at[3], _at[4], _at[5], _at[6], _at[7] );
 				break;
 			//----------
 			//	マップオブジェクトの呼び出しトリガーイベント
 			//----------
-			case	STATE_ACT_NOT_ENOUGH_DIALOG_1:
+			case	128:
 				MapObject	cmobj = getMapObjectMapId( _at[1] );
 				if( cmobj != null ){
 					addTriggerEventCall( cmobj, _at[2], _at[3], _at[4] );
@@ -2068,49 +2068,49 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	左回復スポットのポップアップ
 			//----------
-			case	STATE_ACT_NOT_ENOUGH_DIALOG_2:
+			case	129:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	左回復スポットのポップアップ
 			//----------
-			case	STATE_ACT_NOT_ENOUGH_USE_GOLD_DIALOG:
+			case	130:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	動画を見ますか
 			//----------
-			case	STATE_AD_MOVIE_WINDOW:
+			case	131:
 				triggerEventList.Add( _at[4], _at );
 				break;
 			//----------
 			//	会話割り込み
 			//----------
-			case	STATE_DIALOG_INTERRUPT:
+			case	132:
 				triggerEventList.Add( _at[6], _at );
 				break;
 			//----------
 			//	会話割り込み
 			//----------
-			case	STATE_MESSAGE_INTERRUPT:
+			case	133:
 				triggerEventList.Add( _at[6], _at );
 				break;
 			//----------
 			//	宝石の購入
 			//----------
-			case	STATE_JEM_BUY:
+			case	134:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	メッセージウィンドウ表示
 			//----------
-			case	STATE_WAIT_MAP_OBJECT_INFO_WINDOW:
+			case	135:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	会話条件
 			//----------
-			case	STATE_WAIT_MESSAGE:
+			case	136:
 				//	condition 表示したメッセージ主が死亡したら条件解除判定
 				winConditionTalkUnitId = _at[1];
 				//	condition 指定したターゲットが死亡したら条件解除判定
@@ -2120,33 +2120,33 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敵全滅でクリア
 			//----------
-			case	STATE_RESUME_CONNECT_START:
+			case	137:
 				//	味方が全滅してもクリア判定を有効にする
 				winConditionEnemyAllDeadFlag = true;
 				break;
 			//----------
 			//	つづきからのリトライ
 			//----------
-			case	STATE_RESUME_CONNECT_RETRY:
+			case	138:
 				triggerEventList.Add( _at[4], _at );
 				break;
 			//----------
 			//	マップ揺れ
 			//----------
-			case	STATE_MAP_SHAKE:
+			case	139:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	カメラを対象へ移動(ロスト道中の罠演出で使用）
 			//----------
-			case	STATE_UNIT_MAP_REPAIR_CAMERA_MOVE:
+			case	140:
 				//	戻るイベントを追加
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	雲設定
 			//----------
-			case	STATE_UNIT_MAP_WARP_CAMERA_MOVE:
+			case	141:
 				//	雲設定
 				cloudSpeed = _at[1];
 				cloudKakudo = _at[2];
@@ -2160,13 +2160,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	エリアワープの開始
 			//----------
-			case	STATE_UNIT_MAP_WARP_START:
+			case	142:
 				triggerEventList.Add( _at[1], _at );
 				break;
 			//----------
 			//	エリアワープの終了
 			//----------
-			case	STATE_UNIT_MAP_WARP_END:
+			case	143:
 				if( STATE_ENEMY_AI_ATTACK <= stageData.dataVersion ){
 					triggerEventList.Add( _at[6], _at );
 				}else{
@@ -2176,70 +2176,70 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	コンティニュー称号セット
 			//----------
-			case	STATE_UNIT_DEAD_CONTINUE:
+			case	144:
 				uniqueTitleMessageSetId = _at[1];
 				break;
 			//----------
 			//	ロスト表記変更セット
 			//----------
-			case	STATE_UNIT_TRAP_ON:
+			case	145:
 				uniqueLoseMessageSetId = _at[1];
 				break;
 			//----------
 			//	抽選接戦演出
 			//----------
-			case	STATE_DRAW_BATTLE_SKIP:
+			case	146:
 				//	戻るイベントを追加
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ターン終了時にポップアップ
 			//----------
-			case	STATE_DIALOG_TURN_END:
+			case	147:
 				//	戻るイベントを追加
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ターン終了時に指定MapIDが存在したら待ち
 			//----------
-			case	STATE_WAIT_TURN_END:
+			case	148:
 				//	戻るイベントを追加
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ターン終了時に指定MapIDのユニット移動デモ後にセリフスタート
 			//----------
-			case	STATE_DEMO_START:
+			case	149:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ターン終了時にポップアップ
 			//----------
-			case	STATE_DEMO_END:
+			case	150:
 				triggerEventList.Add( _at[6], _at );
 				break;
 			//----------
 			//	ADVを発言のみで開始（未操作なら破棄処理だけ）
 			//----------
-			case	STATE_ADV_START_MESSAGE_ONLY:
+			case	151:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	トリガーイベントを実行（戻るイベトなどをセット可能）
 			//----------
-			case	STATE_TRIGGER_EVENT:
+			case	152:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	トリガーイベントを実行（戻るイベトなどをセット可能）
 			//----------
-			case	STATE_BACK_STATE:
+			case	153:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	ダメージ床
 			//----------
-			case	STATE_WAIT_TIME:
+			case	154:
 				//	有効なダメージ床情報を全て新しい情報に更新
 				bool	mcdfl = false;
 				// Every entry for this chip id is updated. A damage value of 0 or less removes the
@@ -2266,7 +2266,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	範囲
 			//----------
-			case	STATE_VS_SORTIE_WAIT:
+			case	163:
 				//	範囲
 				bool	mcdfl_2 = false;
 				// Same rules applied to every chip id from _at[1] to _at[2] inclusive. For
@@ -2296,7 +2296,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットがワープ可能エリア
 			//----------
-			case	STATE_WAIT_TIME_2:
+			case	155:
 				//	範囲
 				mapWarpArea	mwaa = new mapWarpArea();
 				mwaa.id = _at[1];
@@ -2311,7 +2311,7 @@ public partial class GameManager : MonoBehaviour
 			//	ワープエリア削除
 			//	EVENT_ID
 			//----------
-			case	STATE_WAIT_LOAD_CONTINUE:
+			case	156:
 				// Iterates backwards so that removing entries does not skip any.
 				for( int loc=mapWarpAreaList.Count-1; 0<=loc; loc-- ){
 					if( mapWarpAreaList[loc].id == _at[1] ){
@@ -2324,7 +2324,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_WAIT_LOAD_ALLY_MAP_UNIT:
+			case	157:
 				mapWarpCounterTriggerData	mwacd = new mapWarpCounterTriggerData();
 				mwacd.id = _at[1];
 				mwacd.counter = _at[2];
@@ -2336,7 +2336,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_WAIT_LOAD_ALLY_BATTLE_UNIT:
+			case	158:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[4], _at );
 				break;
@@ -2345,7 +2345,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_VS_WAIT_LOAD_BATTLE_UNIT:
+			case	164:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[5], _at );
 				break;
@@ -2354,7 +2354,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_WAIT_SCENE_OUT:
+			case	159:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[7], _at );
 				break;
@@ -2363,7 +2363,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_VS_PLAYER_WAIT_1:
+			case	160:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[2], _at );
 				break;
@@ -2372,7 +2372,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_VS_PLAYER_WAIT_2:
+			case	161:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[4], _at );
 				break;
@@ -2381,7 +2381,7 @@ public partial class GameManager : MonoBehaviour
 			//	MapID
 			//	TYPE
 			//----------
-			case	STATE_VS_PLAYER_DRAW:
+			case	162:
 				winConditionStep = true;
 				winStepFlag = false;
 				winStepTargetUnitMapId = _at[1];
@@ -2392,19 +2392,19 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_VS_ACTION_WAIT:
+			case	165:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	勝利時（処理なし）
 			//----------
-			case	STATE_VS_WIN:
+			case	166:
 				break;
 			//----------
 			//	バック
 			//----------
-			case	STATE_VS_BACK_SCENE:
+			case	167:
 				// Jumps back to the index saved for sub-routine _at[1] and returns true so that
 				// execution resumes from there.
 				mapEventTokenIndex = subRoutineExecBackIndexList[_at[1]];
@@ -2414,7 +2414,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	爆発罠
 			//----------
-			case	STATE_RANKING_DRAW:
+			case	168:
 				//	オブジェクト種類決定
 				Vector2	trtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
 				TrapObject	rdto = new TrapObject();
@@ -2428,7 +2428,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	毒罠
 			//----------
-			case	STATE_CONNECT_ERROR:
+			case	169:
 				//	オブジェクト種類決定
 				Vector2	ctrtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
 				TrapObject	crrto = new TrapObject();
@@ -2443,7 +2443,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ステータスダウン
 			//----------
-			case	STATE_QUEST_STATUS_NG:
+			case	170:
 				//	オブジェクト種類決定
 				Vector2	tttp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
 				TrapObject	rrflto = new TrapObject();
@@ -2458,7 +2458,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	スタン罠
 			//----------
-			case	STATE_QUEST_STATUS_NG_RESET:
+			case	171:
 				//	オブジェクト種類決定
 				Vector2	trt = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
 				TrapObject	trnr = new TrapObject();
@@ -2472,7 +2472,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	トリガーイベント登録
 			//----------
-			case	STATE_QUEST_STATUS_NG_SAVE:
+			case	172:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
@@ -3284,7 +3284,7 @@ public partial class GameManager : MonoBehaviour
 					deadTriggerEventList = new List<triggerUnitEventData>();
 				}
 				triggerUnitEventData	tued_2 = default( triggerUnitEventData );
-				// State 1 with a map id, unlike token STATE_EVENT_MAP_WAIT_UNIT_SET_EFFECT, which
+				// State 1 with a map id, unlike token 89, which
 				// uses state 0 and no map id.
 				tued_2.state = 1;
 				tued_2.unitId = _at[1];
