@@ -422,7 +422,7 @@ public partial class GameManager : MonoBehaviour
 				bool	ssos = true;
 				// Newer stage data can use _at[9] = 1 to skip units the player already owns. Older
 				// data always adds the unit.
-				if( STATE_ITEM_CHANGE <= stageData.dataVersion ){
+				if( 22 <= stageData.dataVersion ){
 					//	所持済みユニットなら登録しない
 					if( _at[9] == 1 ){
 						if( UserLegionData.Get().checkUnitId( _at[3] ) == true ){
@@ -665,7 +665,7 @@ public partial class GameManager : MonoBehaviour
 							mapEventTargetUnitObject.moveAfterExecFlag = true;
 						}
 						// Older data has no retreat-after-move column, so 0 is used.
-						if( STATE_ITEM_CHANGE_SELECT_UNIT <= stageData.dataVersion ){
+						if( 21 <= stageData.dataVersion ){
 							mapEventTargetUnitObject.moveAfterTettai = _at[6];
 						}else{
 							mapEventTargetUnitObject.moveAfterTettai = 0;
@@ -786,13 +786,13 @@ public partial class GameManager : MonoBehaviour
 				// owned units and _at[2] for others. Older layouts shift the columns or have no
 				// third value.
 				if( persuasionUnit != null && persuasionUnit.dataType != 2 ){
-					if( STATE_ENEMY_AI_ATTACK <= stageData.dataVersion ){
+					if( 26 <= stageData.dataVersion ){
 						if( UserLegionData.Get().checkUnitId( persuasionUnit.getParamUnitId() ) == true ){
 							persuasionUnit.setPersuasionEventParcent( _at[3], _at[4], _at[5] );
 						}else{
 							persuasionUnit.setPersuasionEventParcent( _at[2], _at[4], _at[5] );
 						}
-					}else if( STATE_ITEM_LIST <= stageData.dataVersion ){
+					}else if( 19 <= stageData.dataVersion ){
 						persuasionUnit.setPersuasionEventParcent( _at[2], _at[3], _at[4] );
 					}else{
 						persuasionUnit.setPersuasionEventParcent( _at[2], _at[3], 0 );
@@ -887,16 +887,16 @@ public partial class GameManager : MonoBehaviour
 			//	回復スポット
 			//----------
 			case	37:
-				if( STATE_COMMAND_ACTION_ORDER <= stageData.dataVersion ){
+				if( 17 <= stageData.dataVersion ){
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
 						//	何も無いチップを探す
 						List<Vector2>	spos = new List<Vector2>();
 						// Candidates are chips that hold an existing placeholder object (type
-						// STATE_BATTLE) or are empty and walkable for normal movement.
+						// 42) or are empty and walkable for normal movement.
 						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
 							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
-								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == STATE_BATTLE ){
+								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == 42 ){
 									Vector2	mtp = new Vector2( aix, aiy );
 									spos.Add( mtp );
 								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
@@ -949,14 +949,14 @@ public partial class GameManager : MonoBehaviour
 			//	NPC（襲撃者）
 			//----------
 			case	38:
-				if( STATE_COMMAND_ACTION_ORDER <= stageData.dataVersion ){
+				if( 17 <= stageData.dataVersion ){
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
 						//	何も無いチップを探す
 						List<Vector2>	spos = new List<Vector2>();
 						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
 							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
-								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == STATE_BATTLE ){
+								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == 42 ){
 									Vector2	mtp = new Vector2( aix, aiy );
 									spos.Add( mtp );
 								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
@@ -1004,7 +1004,7 @@ public partial class GameManager : MonoBehaviour
 					bluo = 8;
 				}else{
 					//	戦闘パラメータ追加型
-					bluo = STATE_ENEMY_AI_HEAL;
+					bluo = 27;
 				}
 				MapChipObject	lmc = map[_at[1]][_at[2]];
 				MapObject	lchom = MapObject.CreateObject( mapLayerPanel[7].gameObject, bluo, lmc.x, lmc.y, "MAP_01", -1, 0, map );
@@ -1078,7 +1078,7 @@ public partial class GameManager : MonoBehaviour
 						crn.destroyAll();
 					}else{
 						//	退却演出
-						if( STATE_BATTLE_START <= stageData.dataVersion ){
+						if( 41 <= stageData.dataVersion ){
 							if( _at[2] == 0 ){
 								unitList.Remove( crn );
 								crn.destroyAll();
@@ -1110,7 +1110,7 @@ public partial class GameManager : MonoBehaviour
 				}else{
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attributeColorId == UnitObject.ATTRIBUTE_ALLY && unitList[i].checkDead() == false ){
-							if( STATE_BATTLE_START <= stageData.dataVersion ){
+							if( 41 <= stageData.dataVersion ){
 								//	退却演出
 								if( _at[1] == 0 ){
 									UnitObject	crac = unitList[i];
@@ -1151,7 +1151,7 @@ public partial class GameManager : MonoBehaviour
 							unitList.Remove( cra );
 							cra.destroyAll();
 						}else{
-							if( STATE_BATTLE_START <= stageData.dataVersion ){
+							if( 41 <= stageData.dataVersion ){
 								if( _at[1] == 0 ){
 									UnitObject	crac = unitList[i];
 									unitList.Remove( crac );
@@ -1184,7 +1184,7 @@ public partial class GameManager : MonoBehaviour
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attribute == UnitObject.ATTRIBUTE_ENEMY && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
 							//	退却演出
-							if( STATE_BATTLE_START <= stageData.dataVersion ){
+							if( 41 <= stageData.dataVersion ){
 								if( _at[1] == 0 ){
 									UnitObject	crac = unitList[i];
 									unitList.Remove( crac );
@@ -1332,7 +1332,7 @@ public partial class GameManager : MonoBehaviour
 					eventBattleEnemyAttackType = _at[6];
 					// Newer data reads the skip choice from _at[7], where 0 skips the battle
 					// scene. Older data always skips it.
-					if( STATE_UNIT_END_CHECK <= stageData.dataVersion ){
+					if( 51 <= stageData.dataVersion ){
 						if( _at[7] == 0 ){
 							eventBattleSkipFlag = true;
 						}else{
@@ -1372,7 +1372,7 @@ public partial class GameManager : MonoBehaviour
 			case	66:
 				// Requires newer data and tutorial data keyed "stageDataId-tutorialId". The script
 				// only waits if setTutorial actually opened one.
-				if( STATE_UNIT_HEALING <= stageData.dataVersion && TutorialWindow.checkTutorialData( GlobalData.Get().selectStageDataId+"-"+_at[1] ) == true ){
+				if( 12 <= stageData.dataVersion && TutorialWindow.checkTutorialData( GlobalData.Get().selectStageDataId+"-"+_at[1] ) == true ){
 					if( setTutorial( _at[1], _at[2] ) == true ){
 						//	イベントトークンｎ回実行スキップ
 						mapEventOneFlag = true;
@@ -1777,7 +1777,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	92:
 				// Newer data has an extra column. Older data passes 0 in its place.
-				if( STATE_ITEM_LIST <= stageData.dataVersion ){
+				if( 19 <= stageData.dataVersion ){
 					addTriggerEventExamine( _at[1], _at[2], _at[3], _at[4], _at[5], _at[6], _at[7] );
 				}else{
 					addTriggerEventExamine( _at[1], _at[2], _at[3], _at[4], _at[5], 0, _at[6] );
@@ -1789,7 +1789,7 @@ public partial class GameManager : MonoBehaviour
 			case	93:
 				MapObject	cmo = getMapObjectMapId( _at[1] );
 				if( cmo != null ){
-					if( STATE_ITEM_LIST <= stageData.dataVersion ){
+					if( 19 <= stageData.dataVersion ){
 						addTriggerEventExamine( cmo, _at[2], _at[3], _at[4] );
 					}else{
 						addTriggerEventExamine( cmo, _at[2], 0, _at[3] );
@@ -1848,7 +1848,7 @@ public partial class GameManager : MonoBehaviour
 			//	ユニットポップ終了待ち
 			//----------
 			case	98:
-				if( STATE_ITEM_LIST <= stageData.dataVersion ){
+				if( 19 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[7], _at );
 				}else{
 					triggerEventList.Add( _at[5], _at );
@@ -1906,7 +1906,7 @@ public partial class GameManager : MonoBehaviour
 			//	説得演出窓（失敗3）
 			//----------
 			case	107:
-				if( STATE_ENEMY_AI_MOVE_2 <= stageData.dataVersion ){
+				if( 25 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[3], _at );
 				}else{
 					triggerEventList.Add( _at[2], _at );
@@ -1958,7 +1958,7 @@ public partial class GameManager : MonoBehaviour
 			//	コンティニューポップ（YES）
 			//----------
 			case	115:
-				if( STATE_ITEM_USE_CONFIRM <= stageData.dataVersion ){
+				if( 20 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[3], _at );
 				}else{
 					triggerEventList.Add( _at[2], _at );
@@ -2167,7 +2167,7 @@ public partial class GameManager : MonoBehaviour
 			//	エリアワープの終了
 			//----------
 			case	143:
-				if( STATE_ENEMY_AI_ATTACK <= stageData.dataVersion ){
+				if( 26 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[6], _at );
 				}else{
 					triggerEventList.Add( _at[5], _at );
@@ -2522,7 +2522,7 @@ public partial class GameManager : MonoBehaviour
 				mmc.setMapChipSprite_2( msc );
 				if( mapEventSkipFlag == true || _at[4] == 0 ){
 				}else{
-					if( STATE_BATTLE_DEAD <= stageData.dataVersion ){
+					if( 45 <= stageData.dataVersion ){
 						// Newer data reads the fade in tenths (5 gives 0.5 seconds). Older data
 						// uses a fixed 0.3 seconds. A value of 0 or a skip shows the sprite at
 						// once.
@@ -2559,7 +2559,7 @@ public partial class GameManager : MonoBehaviour
 					// left to fadeOut.
 					Destroy( msc_2.gameObject );
 				}else{
-					if( STATE_BATTLE_DEAD <= stageData.dataVersion ){
+					if( 45 <= stageData.dataVersion ){
 						msc_2.fadeOut( _at[3]*0.1f );
 					}else{
 						msc_2.fadeOut( 0.3f );
@@ -2802,7 +2802,7 @@ public partial class GameManager : MonoBehaviour
 							if( zfcmcd.checkSnowId( map[lfx][lfy].getMapChipLastId() ) == true ){
 								//	オブジェクトがあるなら
 								if( map[lfx][lfy].getMapObject() != null ){
-									if( map[lfx][lfy].getMapObject().getTypeId() != STATE_BATTLE ){
+									if( map[lfx][lfy].getMapObject().getTypeId() != 42 ){
 										//	雪を除去して通行可へ
 										map[lfx][lfy].OnSnowMapChip();
 									}
@@ -2817,8 +2817,8 @@ public partial class GameManager : MonoBehaviour
 									//	エフェクトもUnitもないので復活（罠を置ける場所にする為）
 									MapChipObject	zfmco = map[lfx][lfy];
 									// Empty snow chips get a placeholder object of type
-									// STATE_BATTLE, which marks them as places where traps can go.
-									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
+									// 42, which marks them as places where traps can go.
+									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, 42, zfmco.x, zfmco.y, map );
 									zfmo.setMapChipObject( zfmco );
 									zfmo.setMapObject();
 									zfmo.setMapObjectId(-1);
@@ -2845,7 +2845,7 @@ public partial class GameManager : MonoBehaviour
 								bool	kallc = true;
 								//	他が居る
 								if( map[lfx][lfy].getMapObject() != null ){
-									if( map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+									if( map[lfx][lfy].getMapObject().typeId == 42 ){
 										//	仮のオブジェクトを削除
 										mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 										map[lfx][lfy].getMapObject().delete();
@@ -2864,7 +2864,7 @@ public partial class GameManager : MonoBehaviour
 									map[lfx][lfy].RebornSnowMapChip( true );
 									//	罠を置けるオブジェクトを配置
 									MapChipObject	zfmco = map[lfx][lfy];
-									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
+									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, 42, zfmco.x, zfmco.y, map );
 									zfmo.setMapChipObject( zfmco );
 									zfmo.setMapObject();
 									zfmo.setMapObjectId(-1);
@@ -2885,7 +2885,7 @@ public partial class GameManager : MonoBehaviour
 					for( int lfx=0; lfx<zfmsd_3.mapChipNumber_w; lfx++ ){
 						for( int lfy=0; lfy<zfmsd_3.mapChipNumber_h; lfy++ ){
 							//	罠を消す
-							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == 42 ){
 								//	仮のオブジェクトを削除
 								mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 								map[lfx][lfy].getMapObject().delete();
@@ -2901,7 +2901,7 @@ public partial class GameManager : MonoBehaviour
 				//	配置チップ取得
 				MapChipObject	mcqo = map[_at[1]][_at[2]];
 				//	種類決め
-				MapObject	gndab = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE_RESULT, mcqo.x, mcqo.y, map );
+				MapObject	gndab = MapObject.CreateObject( mapLayerPanel[7].gameObject, 43, mcqo.x, mcqo.y, map );
 				if( gndab != null ){
 					gndab.setMapChipObject( mcqo );
 					gndab.setMapObject();
@@ -3066,7 +3066,7 @@ public partial class GameManager : MonoBehaviour
 				for( int lfx=_at[1]; lfx<_at[1]+_at[3]; lfx++ ){
 					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
 						//	罠
-						if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().getTypeId() == STATE_BATTLE ){
+						if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().getTypeId() == 42 ){
 							//	罠を消す
 							deleteMapObject( map[lfx][lfy].getMapObject() );
 							map[lfx][lfy].OnSnowMapChip();
@@ -3130,7 +3130,7 @@ public partial class GameManager : MonoBehaviour
 							bool	kallc_2 = true;
 							//	他が居る
 							if( map[lfx][lfy].getMapObject() != null ){
-								if( map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+								if( map[lfx][lfy].getMapObject().typeId == 42 ){
 									//	仮のオブジェクトを削除
 									mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 									map[lfx][lfy].getMapObject().delete();
@@ -3147,7 +3147,7 @@ public partial class GameManager : MonoBehaviour
 								map[lfx][lfy].RebornSnowMapChip( true );
 								//	罠を置けるオブジェクトを配置
 								MapChipObject	zfmco = map[lfx][lfy];
-								MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
+								MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, 42, zfmco.x, zfmco.y, map );
 								zfmo.setMapChipObject( zfmco );
 								zfmo.setMapObject();
 								zfmo.setMapObjectId(-1);
