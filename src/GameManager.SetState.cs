@@ -503,9 +503,9 @@ public partial class GameManager : MonoBehaviour
 			}
 			updataUnitSkillParam(false);
 			drawSkillAll();
-			// In placement the cancel button is given STATE_MOVE_MAP as its command value and is
+			// In placement the cancel button is given 11 as its command value and is
 			// placed at the lower left.
-			cancelButton = UiUnitCommandButton.CreateObject(base.gameObject, STATE_MOVE_MAP, -267f, -GlobalData.Get().screenHeight / 2f + 50f);
+			cancelButton = UiUnitCommandButton.CreateObject(base.gameObject, 11, -267f, -GlobalData.Get().screenHeight / 2f + 50f);
 			MyEventListener.Get(cancelButton.gameObject).onUp = onCancelButton;
 			cancelButton.open(0f);
 		}
@@ -705,7 +705,7 @@ public partial class GameManager : MonoBehaviour
 					ActionBeforEffect mapChipHealEffect = new ActionBeforEffect();
 					mapChipHealEffect.type = 0;
 					mapChipHealEffect.valueType = 0;
-					mapChipHealEffect.value = STATE_UNIT_INFO_BACK;
+					mapChipHealEffect.value = 30;
 					actionBeforEffectList.Add(mapChipHealEffect);
 				}
 			}
@@ -746,7 +746,7 @@ public partial class GameManager : MonoBehaviour
 				dropItemTreasureId = -1;
 				dropItemItemType = 0;
 				actionUnit.setState(UnitObject.STATE_WAIT_ACTIVE);
-				actionUnit.setMoveSpeed(STATE_EVENT_UNIT_RESURRECTION_WAIT);
+				actionUnit.setMoveSpeed(100);
 				if (uiUnitInfoWindow != null)
 				{
 					uiUnitInfoWindow.close();
@@ -949,7 +949,7 @@ public partial class GameManager : MonoBehaviour
 						showStep = true;
 						commandCount++;
 					}
-					else if (stepMapObject.getTypeId() == STATE_ENEMY_AI_HEAL)
+					else if (stepMapObject.getTypeId() == 27)
 					{
 						showNext = true;
 						commandCount++;
@@ -995,14 +995,14 @@ public partial class GameManager : MonoBehaviour
 			{
 				if (showWait)
 				{
-					tutorialButtonState = STATE_MOVE_MAP;
+					tutorialButtonState = 11;
 				}
 			}
 			else if (tutorialButtonState == 2)
 			{
 				if (showAttack)
 				{
-					tutorialButtonState = STATE_UNIT_HEALING;
+					tutorialButtonState = 12;
 				}
 			}
 		}
@@ -1761,7 +1761,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			if (tutorialButtonState == 3 && actionUnit.checkUnitId(0))
 			{
-				tutorialButtonState = STATE_INPUT_UNIT;
+				tutorialButtonState = 13;
 			}
 		}
 		else if (state == STATE_UNIT_COUNTER_SELECT)
@@ -1829,7 +1829,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			if (tutorialButtonState == 3 && attackTargetUnit.checkUnitId(0))
 			{
-				tutorialButtonState = STATE_INPUT_UNIT;
+				tutorialButtonState = 13;
 			}
 		}
 		else if (state == STATE_UNIT_CANE_SELECT)
@@ -2172,7 +2172,7 @@ public partial class GameManager : MonoBehaviour
 							// types a miss costs nothing. A luck skill that triggers skips the
 							// charge entirely. The counts are spent as hand-item uses after the
 							// exchange is settled.
-							if (!attackMiss1 || (attackWeaponType1 != 1 && attackWeaponType1 != 2 && attackWeaponType1 != 3 && attackWeaponType1 != 5 && attackWeaponType1 != STATE_NEXT_UNIT && attackWeaponType1 != STATE_UNIT_HEALING && attackWeaponType1 != STATE_INPUT_UNIT))
+							if (!attackMiss1 || (attackWeaponType1 != 1 && attackWeaponType1 != 2 && attackWeaponType1 != 3 && attackWeaponType1 != 5 && attackWeaponType1 != 10 && attackWeaponType1 != 12 && attackWeaponType1 != 13))
 							{
 								attackUseCount++;
 							}
@@ -2286,7 +2286,7 @@ public partial class GameManager : MonoBehaviour
 						if (defenseLuckSkill1.type == SkillTypeDefine.SKILL_TYPE_NON)
 						{
 							int defenseWeaponType1 = defenseUnit.getEquipWeaponType();
-							if (!defenseMiss1 || (defenseWeaponType1 != 1 && defenseWeaponType1 != 2 && defenseWeaponType1 != 3 && defenseWeaponType1 != 5 && defenseWeaponType1 != STATE_NEXT_UNIT && defenseWeaponType1 != STATE_UNIT_HEALING && defenseWeaponType1 != STATE_INPUT_UNIT))
+							if (!defenseMiss1 || (defenseWeaponType1 != 1 && defenseWeaponType1 != 2 && defenseWeaponType1 != 3 && defenseWeaponType1 != 5 && defenseWeaponType1 != 10 && defenseWeaponType1 != 12 && defenseWeaponType1 != 13))
 							{
 								defenseUseCount++;
 							}
@@ -2388,7 +2388,7 @@ public partial class GameManager : MonoBehaviour
 							if (attackLuckSkill2.type == SkillTypeDefine.SKILL_TYPE_NON)
 							{
 								int attackWeaponType2 = attackUnit.getEquipWeaponType();
-								if (!attackMiss2 || (attackWeaponType2 != 1 && attackWeaponType2 != 2 && attackWeaponType2 != 3 && attackWeaponType2 != 5 && attackWeaponType2 != STATE_NEXT_UNIT && attackWeaponType2 != STATE_UNIT_HEALING && attackWeaponType2 != STATE_INPUT_UNIT))
+								if (!attackMiss2 || (attackWeaponType2 != 1 && attackWeaponType2 != 2 && attackWeaponType2 != 3 && attackWeaponType2 != 5 && attackWeaponType2 != 10 && attackWeaponType2 != 12 && attackWeaponType2 != 13))
 								{
 									attackUseCount++;
 								}
@@ -2481,7 +2481,7 @@ public partial class GameManager : MonoBehaviour
 							if (defenseUnit.checkSkillBattleTriggerAT(2, SkillTypeDefine.SKILL_TYPE_RANDOM_LUCK_NON_COST_ATTACK).type == SkillTypeDefine.SKILL_TYPE_NON)
 							{
 								int defenseWeaponType2 = defenseUnit.getEquipWeaponType();
-								if (!defenseMiss2 || (defenseWeaponType2 != 1 && defenseWeaponType2 != 2 && defenseWeaponType2 != 3 && defenseWeaponType2 != 5 && defenseWeaponType2 != STATE_NEXT_UNIT && defenseWeaponType2 != STATE_UNIT_HEALING && defenseWeaponType2 != STATE_INPUT_UNIT))
+								if (!defenseMiss2 || (defenseWeaponType2 != 1 && defenseWeaponType2 != 2 && defenseWeaponType2 != 3 && defenseWeaponType2 != 5 && defenseWeaponType2 != 10 && defenseWeaponType2 != 12 && defenseWeaponType2 != 13))
 								{
 									defenseUseCount++;
 								}
@@ -2700,7 +2700,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			else
 			{
-				interruptFlag = STATE_EVENT_UNIT_RESURRECTION_MOVE;
+				interruptFlag = 99;
 			}
 			// With animations skipped, the pre-computed result is applied without loading the
 			// battle asset bundles.
@@ -3748,7 +3748,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			nguiTitleWindow = NGUITitleWindow.CreateObject(GlobalData.Get().uiPanel.gameObject, "倉庫へ送るアイテムを選択してください");
 			nguiTitleWindow.open();
-			nguiTitleWindow.setFontSize(STATE_ITEM_CHANGE);
+			nguiTitleWindow.setFontSize(22);
 			uiUnitHandItemWindow.openHandOver(treasureUnit);
 		}
 		else if (state == STATE_UNIT_ITEM_SEND_STORAGE)
@@ -3872,33 +3872,33 @@ public partial class GameManager : MonoBehaviour
 						for (int j = 0; j < UserLegionData.Get().chapterRewardList[i].number; j++)
 						{
 							UserLegionData.Get().addTempItemData(type2, id2);
-							UserLegionData.Get().logAddGetItem(STATE_UNIT_HEALING, type2, id2, null);
+							UserLegionData.Get().logAddGetItem(12, type2, id2, null);
 						}
 						storageFlag = true;
 					}
 					else if (type2 == 3)
 					{
 						UserLegionData.Get().getMoneyHand(rewardNumber2);
-						UserLegionData.Get().logAddGetItem(STATE_UNIT_HEALING, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
 					}
 					else if (type2 == 4)
 					{
-						UserLegionData.Get().logAddGetItem(STATE_UNIT_HEALING, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
 					}
 					else if (type2 == 5)
 					{
-						UserLegionData.Get().logAddGetItem(STATE_UNIT_HEALING, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
 					}
 					else if (type2 == 6)
 					{
 						UnitData unitData2 = new UnitData();
 						unitData2.createUnitData(id2);
 						UserLegionData.Get().addNewUnitData(unitData2, true);
-						UserLegionData.Get().logAddGetItem(STATE_UNIT_HEALING, type2, id2, null);
+						UserLegionData.Get().logAddGetItem(12, type2, id2, null);
 					}
 					else if (type2 == 9)
 					{
-						UserLegionData.Get().logAddGetItem(STATE_UNIT_HEALING, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
 					}
 					chapter_reward_flag = true;
 				}
@@ -4332,7 +4332,7 @@ public partial class GameManager : MonoBehaviour
 			GlobalData.Get().soundManager.playJingle(SoundManager.JINGLE_PARTY, true);
 			messageWindow = MessageWindow.CreateObject(GlobalData.Get().uiPanel.gameObject, persuasionUnit.getParamName() + "が\n仲間になった", MessageWindow.getHeight(2), true);
 			persuasionUnit.getFellow();
-			UserLegionData.Get().logAddGetItem(STATE_MOVE_MAP, 6, persuasionUnit.getParamUnitId(), null);
+			UserLegionData.Get().logAddGetItem(11, 6, persuasionUnit.getParamUnitId(), null);
 			persuasionUnit.deletePersuasionEvent(persuasionData);
 			persuasionUnit = null;
 		}
@@ -4438,7 +4438,7 @@ public partial class GameManager : MonoBehaviour
 					if (winStepTargetUnitMapId < 0)
 					{
 						// The step type's remainder picks the stairs wording or the NEXT wording.
-						if (winStepType % STATE_NEXT_UNIT < 2)
+						if (winStepType % 10 < 2)
 						{
 							uiVictoryCondition.addWinText("・階段に到達する");
 						}
@@ -4452,7 +4452,7 @@ public partial class GameManager : MonoBehaviour
 						UnitObject unitObjectTargetMapUnitId = getUnitObjectTargetMapUnitId(winStepTargetUnitMapId);
 						if (unitObjectTargetMapUnitId != null)
 						{
-							if (winStepType % STATE_NEXT_UNIT < 2)
+							if (winStepType % 10 < 2)
 							{
 								uiVictoryCondition.addWinText("・" + unitObjectTargetMapUnitId.getParamName() + "が階段に到達する");
 							}
@@ -4698,7 +4698,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			ConnectObject.exec_persuade_target_unit_id = persuasionUnit.getParamUnitId();
 			ConnectObject.exec_persuade_price_id = uiPersuasionWindow.persuationMoney;
-			connectObject = ConnectObject.createObject(base.gameObject, STATE_BATTLE_START_WINDOW, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, 40, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_ACT_PAY)
 		{
@@ -4713,7 +4713,7 @@ public partial class GameManager : MonoBehaviour
 				dragArea.setState(0);
 				uiActiveBattleWindow.setActive(false);
 				payActBackgroundFlag = false;
-				ConnectObject.exec_stamina_action = STATE_MOVE_MAP;
+				ConnectObject.exec_stamina_action = 11;
 				ConnectObject.exec_stamina_value = payActPost;
 				if (testStateFlag)
 				{
@@ -4726,7 +4726,7 @@ public partial class GameManager : MonoBehaviour
 			{
 				if (interruptFlag == 2)
 				{
-					interruptFlag = STATE_EVENT_UNIT_RESURRECTION_MOVE;
+					interruptFlag = 99;
 				}
 				else
 				{
@@ -4734,7 +4734,7 @@ public partial class GameManager : MonoBehaviour
 				}
 				payActBackgroundFlag = true;
 				payActFlag = true;
-				ConnectObject.exec_stamina_action = STATE_MOVE_MAP;
+				ConnectObject.exec_stamina_action = 11;
 				ConnectObject.exec_stamina_value = payActPost;
 				if (testStateFlag)
 				{
@@ -4754,7 +4754,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			payActPost += payActTemp;
 			payActTemp = 0;
-			ConnectObject.exec_stamina_action = STATE_MOVE_MAP;
+			ConnectObject.exec_stamina_action = 11;
 			ConnectObject.exec_stamina_value = payActPost;
 			if (testStateFlag)
 			{
@@ -4772,21 +4772,21 @@ public partial class GameManager : MonoBehaviour
 				string apShortText = "APが不足しています（消費AP：" + UserLegionData.Get().oneActionAct.Value + "）\n";
 				// Minutes to full AP = missing AP times the per-point recovery time, divided by
 				// the constant used here.
-				apShortText = apShortText + "AP全回復まで " + (UserLegionData.Get().getActionPowerMax() - UserLegionData.Get().getActionPowerNow()) * UserLegionData.Get().oneActionRecoveryTime.Value / STATE_UNIT_ITEM_HAND_OVER_MESSAGE_2 + "分\n";
+				apShortText = apShortText + "AP全回復まで " + (UserLegionData.Get().getActionPowerMax() - UserLegionData.Get().getActionPowerNow()) * UserLegionData.Get().oneActionRecoveryTime.Value / 60 + "分\n";
 				apRecoverySelectWindow = ApRecoverySelectWindow.CreateObject(GlobalData.Get().uiPanel.gameObject, apShortText, ApRecoverySelectWindow.getHeight(6), true);
 			}
 		}
 		else if (state == STATE_ACT_NOT_ENOUGH_DIALOG_1)
 		{
 			string useGoldText = "APが不足しています（消費AP：" + UserLegionData.Get().oneActionAct.Value + "）\n";
-			useGoldText = useGoldText + "AP全回復まで " + (UserLegionData.Get().getActionPowerMax() - UserLegionData.Get().getActionPowerNow()) * UserLegionData.Get().oneActionRecoveryTime.Value / STATE_UNIT_ITEM_HAND_OVER_MESSAGE_2 + "分\n";
+			useGoldText = useGoldText + "AP全回復まで " + (UserLegionData.Get().getActionPowerMax() - UserLegionData.Get().getActionPowerNow()) * UserLegionData.Get().oneActionRecoveryTime.Value / 60 + "分\n";
 			useGoldText = useGoldText + "金塊を使って、APを全回復しますか？\nAP全回復：" + UserLegionData.getChargeMoneyText(GlobalData.Get().apRecoveryGold) + "（所持" + UserLegionData.getChargeMoneyText(UserLegionData.Get().getChargeMoneyHand()) + "）";
 			selectWindow = SelectWindow.CreateObject(GlobalData.Get().uiPanel.gameObject, useGoldText, SelectWindow.getHeight(4), true);
 		}
 		else if (state == STATE_ACT_NOT_ENOUGH_DIALOG_2)
 		{
 			string buyGoldText = "APが不足しています（消費AP：" + UserLegionData.Get().oneActionAct.Value + "）\n";
-			buyGoldText = buyGoldText + "AP全回復まで " + (UserLegionData.Get().getActionPowerMax() - UserLegionData.Get().getActionPowerNow()) * UserLegionData.Get().oneActionRecoveryTime.Value / STATE_UNIT_ITEM_HAND_OVER_MESSAGE_2 + "分\n";
+			buyGoldText = buyGoldText + "AP全回復まで " + (UserLegionData.Get().getActionPowerMax() - UserLegionData.Get().getActionPowerNow()) * UserLegionData.Get().oneActionRecoveryTime.Value / 60 + "分\n";
 			buyGoldText += "APを全回復するには金塊が足りません";
 			buyGoldText = buyGoldText + "\nAP全回復：" + UserLegionData.getChargeMoneyText(GlobalData.Get().apRecoveryGold) + "（所持" + UserLegionData.getChargeMoneyText(UserLegionData.Get().getChargeMoneyHand()) + "）\n";
 			buyGoldText += "金塊を購入しますか？";
@@ -4820,7 +4820,7 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if (state == STATE_RESUME_CONNECT_START)
 		{
-			ConnectObject.exec_stamina_action = STATE_MOVE_MAP;
+			ConnectObject.exec_stamina_action = 11;
 			ConnectObject.exec_stamina_value = payActPost;
 			connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, false);
 		}
