@@ -250,7 +250,7 @@ public partial class GameManager : MonoBehaviour
 					uiSortieUnitSelect.setSortieNumberMax( sortieNumberMax );
 					//	戦闘準備選択へ
 					setBackState( state );
-					setState( 3 );
+					setState( STATE_SORTIE_UNIT_SELECT );
 				}
 				//	イベントトークンｎ回実行スキップ
 				mapEventOneFlag = true;

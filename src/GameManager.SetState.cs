@@ -12,10 +12,10 @@ public partial class GameManager : MonoBehaviour
 	/// </summary>
 	public void setState(int _state)
 	{
-		if (state == 0)
+		if (state == STATE_INIT)
 		{
 		}
-		else if (state == 1)
+		else if (state == STATE_LOAD_STAGE_DATA)
 		{
 			if (textLoading != null)
 			{
@@ -23,14 +23,14 @@ public partial class GameManager : MonoBehaviour
 				textLoading = null;
 			}
 		}
-		else if (state == 2)
+		else if (state == STATE_OPTION)
 		{
 			if (!uiOptionWindow.checkFinish())
 			{
 				uiOptionWindow.close();
 			}
 		}
-		else if (state == 3)
+		else if (state == STATE_SORTIE_UNIT_SELECT)
 		{
 			if (!uiSortiePrepareWindow.checkFinish())
 			{
@@ -57,7 +57,7 @@ public partial class GameManager : MonoBehaviour
 				fade.fadeOut();
 			}
 		}
-		else if (state == 4)
+		else if (state == STATE_SORTIE_MAP_SET)
 		{
 			titleWindow.close();
 			if (uiUnitInfoWindow != null)
@@ -73,7 +73,7 @@ public partial class GameManager : MonoBehaviour
 				cancelButton = null;
 			}
 		}
-		else if (state == 5 || state == 6 || state == 7 || state == 8 || state == 9 || state == STATE_NEXT_UNIT || state == STATE_MOVE_MAP)
+		else if (state == STATE_TURN_START || state == STATE_REBORN_ENEMY || state == STATE_TURN_END || state == STATE_TURN_END_2 || state == STATE_TURN_END_3 || state == STATE_NEXT_UNIT || state == STATE_MOVE_MAP)
 		{
 		}
 		else if (state == STATE_INPUT_UNIT)
@@ -404,18 +404,18 @@ public partial class GameManager : MonoBehaviour
 		// From here on, state holds the new value. Every branch below is entry work for it. The
 		// tutorial scan at the end also keys on this new value.
 		state = _state;
-		if (state == 0)
+		if (state == STATE_INIT)
 		{
 			waitTime = WaitTimeObject.startTime(1f);
 		}
-		else if (state == 1)
+		else if (state == STATE_LOAD_STAGE_DATA)
 		{
 			nextStageLoadState = 0;
 			assetbundleLoadFlg = false;
 			textLoading = Loading.CreateObject(GlobalData.Get().uiPanel.gameObject);
 			clearWinLoseCondition();
 		}
-		else if (state == 2)
+		else if (state == STATE_OPTION)
 		{
 			if (0 <= uniqueTitleMessageSetId)
 			{
@@ -429,7 +429,7 @@ public partial class GameManager : MonoBehaviour
 			dragArea.setState(0);
 			uiActiveBattleWindow.setActive(false);
 		}
-		else if (state == 3)
+		else if (state == STATE_SORTIE_UNIT_SELECT)
 		{
 			actionUnit = null;
 			// The list is walked backwards because dead units are removed during the loop. Units
@@ -484,7 +484,7 @@ public partial class GameManager : MonoBehaviour
 				UserLegionData.Get().getUnitData(0).sortieFlag = true;
 			}
 		}
-		else if (state == 4)
+		else if (state == STATE_SORTIE_MAP_SET)
 		{
 			// The title bar sits 34 units below the top edge of the screen.
 			Util.set_y(titleWindow.gameObject, GlobalData.Get().screenHeight / 2f - 34f);
@@ -509,7 +509,7 @@ public partial class GameManager : MonoBehaviour
 			MyEventListener.Get(cancelButton.gameObject).onUp = onCancelButton;
 			cancelButton.open(0f);
 		}
-		else if (state == 5)
+		else if (state == STATE_TURN_START)
 		{
 			// turn and clearTurn both count up once per turn. clearTurn is the one reported for
 			// best-clear records and in the stage-clear upload.
@@ -563,18 +563,18 @@ public partial class GameManager : MonoBehaviour
 			activeIndex = 0;
 			turnEndSelectFlag = false;
 		}
-		else if (state == 6)
+		else if (state == STATE_REBORN_ENEMY)
 		{
 		}
-		else if (state == 7)
+		else if (state == STATE_TURN_END)
 		{
 			waitTime = WaitTimeObject.startTime(0.8f);
 		}
-		else if (state == 8)
+		else if (state == STATE_TURN_END_2)
 		{
 			waitTime = WaitTimeObject.startTime(0.4f);
 		}
-		else if (state == 9)
+		else if (state == STATE_TURN_END_3)
 		{
 		}
 		else if (state == STATE_NEXT_UNIT)
