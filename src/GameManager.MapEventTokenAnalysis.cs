@@ -469,7 +469,7 @@ public partial class GameManager : MonoBehaviour
 					if( loadUnitList.ContainsKey( "M"+(mapEventTokenIndex-1) ) == true ){
 						uobj = loadUnitList[ "M"+(mapEventTokenIndex-1) ];
 					}else{
-						uobj = UnitObject.CreateObject( mapLayerPanel[7].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
+						uobj = UnitObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
 					}
 					// Init calls run in this order whether the object was reused or newly created,
 					// so a reused object is fully reset.
@@ -922,7 +922,7 @@ public partial class GameManager : MonoBehaviour
 							}
 							//	処理
 							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
-							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[7].gameObject, snaoo, mapChipObject.x, mapChipObject.y, map );
+							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, snaoo, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[8];
 							//	マップオブジェクトデータ設定
@@ -973,7 +973,7 @@ public partial class GameManager : MonoBehaviour
 						if( 0 <= sposl ){
 							//	処理
 							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
-							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[7].gameObject, 5, mapChipObject.x, mapChipObject.y, map );
+							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 5, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[7];
 							//	マップオブジェクトデータ設定
@@ -1007,7 +1007,7 @@ public partial class GameManager : MonoBehaviour
 					bluo = 27;
 				}
 				MapChipObject	lmc = map[_at[1]][_at[2]];
-				MapObject	lchom = MapObject.CreateObject( mapLayerPanel[7].gameObject, bluo, lmc.x, lmc.y, "MAP_01", -1, 0, map );
+				MapObject	lchom = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, bluo, lmc.x, lmc.y, "MAP_01", -1, 0, map );
 				lchom.setMapChipObject( lmc );
 				lchom.setMapObject();
 				mapObjectList.Add( lchom );
@@ -1020,9 +1020,9 @@ public partial class GameManager : MonoBehaviour
 				MapObject	lsm;
 				// Types 7 and 8 need the sprite-set overload; all others use the plain creator.
 				if( _at[4] == 7 || _at[4] == 8 ){
-					lsm = MapObject.CreateObject( mapLayerPanel[7].gameObject, _at[4], lsmc.x, lsmc.y, "MAP_01", -1, 0, map );
+					lsm = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, _at[4], lsmc.x, lsmc.y, "MAP_01", -1, 0, map );
 				}else{
-					lsm = MapObject.CreateObject( mapLayerPanel[7].gameObject, _at[4], lsmc.x, lsmc.y, map );
+					lsm = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, _at[4], lsmc.x, lsmc.y, map );
 				}
 				lsm.setMapChipObject( lsmc );
 				lsm.setMapObject();
@@ -2518,7 +2518,7 @@ public partial class GameManager : MonoBehaviour
 				MapChipObject	mmc = map[_at[1]][_at[2]];
 				// The new sprite is drawn above everything already on the chip.
 				int	lsr = mmc.getMapChipLastOrder()+1;
-				MapChipSprite	msc = MapChipSprite.CreateObject( mapLayerPanel[5].gameObject, mmc.x, mmc.y, lsr, _at[3] );
+				MapChipSprite	msc = MapChipSprite.CreateObject( mapLayerPanel[MAP_LAYER_6].gameObject, mmc.x, mmc.y, lsr, _at[3] );
 				mmc.setMapChipSprite_2( msc );
 				if( mapEventSkipFlag == true || _at[4] == 0 ){
 				}else{
@@ -2818,7 +2818,7 @@ public partial class GameManager : MonoBehaviour
 									MapChipObject	zfmco = map[lfx][lfy];
 									// Empty snow chips get a placeholder object of type
 									// 42, which marks them as places where traps can go.
-									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, 42, zfmco.x, zfmco.y, map );
+									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, zfmco.x, zfmco.y, map );
 									zfmo.setMapChipObject( zfmco );
 									zfmo.setMapObject();
 									zfmo.setMapObjectId(-1);
@@ -2864,7 +2864,7 @@ public partial class GameManager : MonoBehaviour
 									map[lfx][lfy].RebornSnowMapChip( true );
 									//	罠を置けるオブジェクトを配置
 									MapChipObject	zfmco = map[lfx][lfy];
-									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, 42, zfmco.x, zfmco.y, map );
+									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, zfmco.x, zfmco.y, map );
 									zfmo.setMapChipObject( zfmco );
 									zfmo.setMapObject();
 									zfmo.setMapObjectId(-1);
@@ -2901,7 +2901,7 @@ public partial class GameManager : MonoBehaviour
 				//	配置チップ取得
 				MapChipObject	mcqo = map[_at[1]][_at[2]];
 				//	種類決め
-				MapObject	gndab = MapObject.CreateObject( mapLayerPanel[7].gameObject, 43, mcqo.x, mcqo.y, map );
+				MapObject	gndab = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 43, mcqo.x, mcqo.y, map );
 				if( gndab != null ){
 					gndab.setMapChipObject( mcqo );
 					gndab.setMapObject();
@@ -3147,7 +3147,7 @@ public partial class GameManager : MonoBehaviour
 								map[lfx][lfy].RebornSnowMapChip( true );
 								//	罠を置けるオブジェクトを配置
 								MapChipObject	zfmco = map[lfx][lfy];
-								MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, 42, zfmco.x, zfmco.y, map );
+								MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, zfmco.x, zfmco.y, map );
 								zfmo.setMapChipObject( zfmco );
 								zfmo.setMapObject();
 								zfmo.setMapObjectId(-1);
