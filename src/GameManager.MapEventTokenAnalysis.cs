@@ -263,7 +263,7 @@ public partial class GameManager : MonoBehaviour
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	移動イベントの待ち
-					mapEventWaitState = 0;
+					mapEventWaitState = MAP_EVENT_WAIT_STATE_TURN;
 					mapEventWaitTurnNumber = _at[1];
 					res = true;
 				}
@@ -301,7 +301,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 					if( 0 <= mapEventWaitAdvId ){
-						mapEventWaitState = 2;
+						mapEventWaitState = MAP_EVENT_WAIT_ADV;
 						res = true;
 					}else{
 						mapEventWaitState = -1;
@@ -330,7 +330,7 @@ public partial class GameManager : MonoBehaviour
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	プレイヤー入力待ち
-					mapEventWaitState = 1;
+					mapEventWaitState = MAP_EVENT_WAIT_ENEMY_DESTROY;
 					res = true;
 				}
 				break;
@@ -341,7 +341,7 @@ public partial class GameManager : MonoBehaviour
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	ユニットの移動待ち
-					mapEventWaitState = 3;
+					mapEventWaitState = MAP_EVENT_WAIT_WIN_CONDTION_END;
 					res = true;
 				}
 				break;
@@ -1975,7 +1975,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	117:
 				// Wait state 4 holds the script until trigger _at[1] finishes.
-				mapEventWaitState = 4;
+				mapEventWaitState = MAP_EVENT_WAIT_TRIGGER_EVENT;
 				mapEventWaitTriggerEventId = _at[1];
 				res = true;
 				break;
@@ -3320,7 +3320,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	235:
 				// Wait state 6 holds the script until at most _at[1] enemies remain.
-				mapEventWaitState = 6;
+				mapEventWaitState = MAP_EVENT_WAIT_ENEMY_NUMBER_LESS;
 				waitEnemyNumberLess = _at[1];
 				res = true;
 				break;
