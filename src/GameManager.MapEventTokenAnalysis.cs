@@ -2815,14 +2815,14 @@ public partial class GameManager : MonoBehaviour
 									}
 								}else{
 									//	エフェクトもUnitもないので復活（罠を置ける場所にする為）
-									MapChipObject	zfmco = map[lfx][lfy];
+									MapChipObject	snowChip = map[lfx][lfy];
 									// Empty snow chips get a placeholder object of type
 									// 42, which marks them as places where traps can go.
-									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, zfmco.x, zfmco.y, map );
-									zfmo.setMapChipObject( zfmco );
-									zfmo.setMapObject();
-									zfmo.setMapObjectId(-1);
-									mapObjectList.Add( zfmo );
+									MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
+									placeholderObject.setMapChipObject( snowChip );
+									placeholderObject.setMapObject();
+									placeholderObject.setMapObjectId(-1);
+									mapObjectList.Add( placeholderObject );
 								}
 							}
 						}
@@ -2842,7 +2842,7 @@ public partial class GameManager : MonoBehaviour
 							//	復活可能
 							if( map[lfx][lfy].onSnowFlag == true ){
 								//	対象座標に何も無いなら
-								bool	kallc = true;
+								bool	rebornFlag = true;
 								//	他が居る
 								if( map[lfx][lfy].getMapObject() != null ){
 									if( map[lfx][lfy].getMapObject().typeId == 42 ){
@@ -2850,25 +2850,25 @@ public partial class GameManager : MonoBehaviour
 										mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 										map[lfx][lfy].getMapObject().delete();
 									}else{
-										kallc = false;
+										rebornFlag = false;
 									}
 								}
 								if( map[lfx][lfy].getUnitObject() != null ){
-									kallc = false;
+									rebornFlag = false;
 								}
 								//	復活
-								if( kallc == true ){
+								if( rebornFlag == true ){
 									// A chip is only restored when nothing but a placeholder
 									// stands on it. The old placeholder is replaced by a fresh
 									// one.
 									map[lfx][lfy].RebornSnowMapChip( true );
 									//	罠を置けるオブジェクトを配置
-									MapChipObject	zfmco = map[lfx][lfy];
-									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, zfmco.x, zfmco.y, map );
-									zfmo.setMapChipObject( zfmco );
-									zfmo.setMapObject();
-									zfmo.setMapObjectId(-1);
-									mapObjectList.Add( zfmo );
+									MapChipObject	snowChip = map[lfx][lfy];
+									MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
+									placeholderObject.setMapChipObject( snowChip );
+									placeholderObject.setMapObject();
+									placeholderObject.setMapObjectId(-1);
+									mapObjectList.Add( placeholderObject );
 								}
 							}
 						}
@@ -2899,18 +2899,18 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	202:
 				//	配置チップ取得
-				MapChipObject	mcqo = map[_at[1]][_at[2]];
+				MapChipObject	mineChip = map[_at[1]][_at[2]];
 				//	種類決め
-				MapObject	gndab = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 43, mcqo.x, mcqo.y, map );
-				if( gndab != null ){
-					gndab.setMapChipObject( mcqo );
-					gndab.setMapObject();
-					gndab.setMapObjectId( _at[3] );
-					mapObjectList.Add( gndab );
+				MapObject	mineObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 43, mineChip.x, mineChip.y, map );
+				if( mineObject != null ){
+					mineObject.setMapChipObject( mineChip );
+					mineObject.setMapObject();
+					mineObject.setMapObjectId( _at[3] );
+					mapObjectList.Add( mineObject );
 					//	演出
-					float tecpa = (float)_at[5]/10.0f;
-					Util.set_scale( gndab.gameObject, 0.0f, 0.0f );
-					MyTween.Add( gndab.gameObject, tecpa, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one*5.0f*_at[4], null );
+					float tweenTime = (float)_at[5]/10.0f;
+					Util.set_scale( mineObject.gameObject, 0.0f, 0.0f );
+					MyTween.Add( mineObject.gameObject, tweenTime, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one*5.0f*_at[4], null );
 				}
 				break;
 			//----------
@@ -2918,19 +2918,19 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	203:
 				//	種類決め
-				MapObject	tnd = getMapObjectMapId( _at[1] );
-				if( tnd != null ){
+				MapObject	removeMineObject = getMapObjectMapId( _at[1] );
+				if( removeMineObject != null ){
 					//	レイヤーから除外
-					tnd.deleteMapObject();
+					removeMineObject.deleteMapObject();
 					//	消える演出
-					float tecpa = (float)_at[2]/10.0f;
-					if( 0.0f < tecpa ){
-						MyTween.Add( tnd.gameObject, tecpa, 0f, MyTween.Loop.ONCE ).Scale( Vector3.zero, null );
+					float tweenTime = (float)_at[2]/10.0f;
+					if( 0.0f < tweenTime ){
+						MyTween.Add( removeMineObject.gameObject, tweenTime, 0f, MyTween.Loop.ONCE ).Scale( Vector3.zero, null );
 						// Destruction is delayed 0.1 seconds past the shrink so the tween can
 						// finish.
-						StartCoroutine( Util.DelayDestroy( tnd.gameObject, tecpa+0.1f ) );
+						StartCoroutine( Util.DelayDestroy( removeMineObject.gameObject, tweenTime+0.1f ) );
 					}else{
-						Destroy( tnd.gameObject );
+						Destroy( removeMineObject.gameObject );
 					}
 				}
 				break;
@@ -3127,7 +3127,7 @@ public partial class GameManager : MonoBehaviour
 					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
 						//	雪チップなら
 						if( map[lfx][lfy].onSnowFlag == true ){
-							bool	kallc_2 = true;
+							bool	rebornFlag = true;
 							//	他が居る
 							if( map[lfx][lfy].getMapObject() != null ){
 								if( map[lfx][lfy].getMapObject().typeId == 42 ){
@@ -3135,23 +3135,23 @@ public partial class GameManager : MonoBehaviour
 									mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 									map[lfx][lfy].getMapObject().delete();
 								}else{
-									kallc_2 = false;
+									rebornFlag = false;
 								}
 							}
 							// A unit that affects terrain keeps the chip from being restored.
 							// Other units do not.
 							if( map[lfx][lfy].getUnitObject() != null && map[lfx][lfy].getUnitObject().checkImpactTerainEffect() == true ){
-								kallc_2 = false;
+								rebornFlag = false;
 							}
-							if( kallc_2 == true ){
+							if( rebornFlag == true ){
 								map[lfx][lfy].RebornSnowMapChip( true );
 								//	罠を置けるオブジェクトを配置
-								MapChipObject	zfmco = map[lfx][lfy];
-								MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, zfmco.x, zfmco.y, map );
-								zfmo.setMapChipObject( zfmco );
-								zfmo.setMapObject();
-								zfmo.setMapObjectId(-1);
-								mapObjectList.Add( zfmo );
+								MapChipObject	snowChip = map[lfx][lfy];
+								MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
+								placeholderObject.setMapChipObject( snowChip );
+								placeholderObject.setMapObject();
+								placeholderObject.setMapObjectId(-1);
+								mapObjectList.Add( placeholderObject );
 							}
 						}
 					}
