@@ -913,16 +913,16 @@ public partial class GameManager : MonoBehaviour
 						}
 						if( 0 <= sposl ){
 							//	オブジェクト種類決定
-							int	snaoo = 3;
+							int	chestObjectType = 3;
 							// Chest types 0 and 2 use object type 3, and all others use 4.
 							if( _at[7] == 0 || _at[7] == 2 ){
-								snaoo = 3;
+								chestObjectType = 3;
 							}else{
-								snaoo = 4;
+								chestObjectType = 4;
 							}
 							//	処理
 							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
-							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, snaoo, mapChipObject.x, mapChipObject.y, map );
+							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, chestObjectType, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[8];
 							//	マップオブジェクトデータ設定
@@ -995,50 +995,50 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	39:
 				//	対象マップオブジェクトを参照
-				int	bluo = 0;
+				int	objectType = 0;
 				// 0 and 1 select object types 7 and 8, and any other value selects the
 				// battle-parameter variant.
 				if( _at[3] == 0 ){
-					bluo = 7;
+					objectType = 7;
 				}else if( _at[3] == 1 ){
-					bluo = 8;
+					objectType = 8;
 				}else{
 					//	戦闘パラメータ追加型
-					bluo = 27;
+					objectType = 27;
 				}
-				MapChipObject	lmc = map[_at[1]][_at[2]];
-				MapObject	lchom = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, bluo, lmc.x, lmc.y, "MAP_01", -1, 0, map );
-				lchom.setMapChipObject( lmc );
-				lchom.setMapObject();
-				mapObjectList.Add( lchom );
+				MapChipObject	setupChip = map[_at[1]][_at[2]];
+				MapObject	setupObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, objectType, setupChip.x, setupChip.y, "MAP_01", -1, 0, map );
+				setupObject.setMapChipObject( setupChip );
+				setupObject.setMapObject();
+				mapObjectList.Add( setupObject );
 				break;
 			//----------
 			//	戦闘開始
 			//----------
 			case	40:
-				MapChipObject	lsmc = map[_at[1]][_at[2]];
-				MapObject	lsm;
+				MapChipObject	placeChip = map[_at[1]][_at[2]];
+				MapObject	placeObject;
 				// Types 7 and 8 need the sprite-set overload; all others use the plain creator.
 				if( _at[4] == 7 || _at[4] == 8 ){
-					lsm = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, _at[4], lsmc.x, lsmc.y, "MAP_01", -1, 0, map );
+					placeObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, _at[4], placeChip.x, placeChip.y, "MAP_01", -1, 0, map );
 				}else{
-					lsm = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, _at[4], lsmc.x, lsmc.y, map );
+					placeObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, _at[4], placeChip.x, placeChip.y, map );
 				}
-				lsm.setMapChipObject( lsmc );
-				lsm.setMapObject();
-				lsm.setMapObjectId( _at[3] );
-				mapObjectList.Add( lsm );
-				setHouseObject( lsm );
+				placeObject.setMapChipObject( placeChip );
+				placeObject.setMapObject();
+				placeObject.setMapObjectId( _at[3] );
+				mapObjectList.Add( placeObject );
+				setHouseObject( placeObject );
 				break;
 			//----------
 			//	戦闘開始（マップオブジェクト削除）
 			//----------
 			case	41:
 				//	削除
-				MapObject	crnm_2 = getMapObjectMapId( _at[1] );
-				if( crnm_2 != null ){
-					mapObjectList.Remove( crnm_2 );
-					crnm_2.delete();
+				MapObject	removeObject = getMapObjectMapId( _at[1] );
+				if( removeObject != null ){
+					mapObjectList.Remove( removeObject );
+					removeObject.delete();
 				}
 				break;
 			//----------
