@@ -383,9 +383,9 @@ public partial class GameManager : MonoBehaviour
 			//	作戦を変更
 			//----------
 			case	18:
-				UnitObject	cec = getMapUnitIdObject( _at[1] );
-				if( cec != null ){
-					cec.readStageDataAi( _at[2] );
+				UnitObject	aiChangeUnit = getMapUnitIdObject( _at[1] );
+				if( aiChangeUnit != null ){
+					aiChangeUnit.readStageDataAi( _at[2] );
 				}
 				break;
 
@@ -394,24 +394,24 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	19:
 				//	ユニットデータ作成
-				UnitObject	ulol = loadStageDataUnitObject( _at[3], _at[1], _at[2] );
+				UnitObject	newUnit = loadStageDataUnitObject( _at[3], _at[1], _at[2] );
 				// New units are marked as waiting to appear, and mapEventNewUnit tells later
 				// processing that an appearance is pending.
-				ulol.setAppearWaitFlag( true );
+				newUnit.setAppearWaitFlag( true );
 				mapEventNewUnit = true;
 				// The appear effect only plays outside a skip. 1 and 2 select the two effect
 				// styles, and any other value means no effect.
 				if( mapEventSkipFlag == false ){
 					//	演出
 					if( _at[5] == 1 ){
-						ulol.setState( UnitObject.STATE_SET_EFFECT );
+						newUnit.setState( UnitObject.STATE_SET_EFFECT );
 					}else if( _at[5] == 2 ){
-						ulol.setState( UnitObject.STATE_SET_EFFECT_2 );
+						newUnit.setState( UnitObject.STATE_SET_EFFECT_2 );
 					}
 				}
 				//	マップユニットID登録
-				ulol.setMapUnitId( _at[4] );
-				unitList.Add( ulol );
+				newUnit.setMapUnitId( _at[4] );
+				unitList.Add( newUnit );
 				//	スキル＆略式パラメータ更新
 				updataUnitSkillParam( false );
 				break;
@@ -419,19 +419,19 @@ public partial class GameManager : MonoBehaviour
 			//	ユニット追加
 			//----------
 			case	20:
-				bool	ssos = true;
+				bool	registerFlag = true;
 				// Newer stage data can use _at[9] = 1 to skip units the player already owns. Older
 				// data always adds the unit.
 				if( 22 <= stageData.dataVersion ){
 					//	所持済みユニットなら登録しない
 					if( _at[9] == 1 ){
 						if( UserLegionData.Get().checkUnitId( _at[3] ) == true ){
-							ssos = false;
+							registerFlag = false;
 						}
 					}
 				}
 				UnitObject	uobj = null;
-				if( ssos == true ){
+				if( registerFlag == true ){
 					//	属性判定
 					int	atrId = 0;
 					bool	autoF = true;
@@ -526,8 +526,8 @@ public partial class GameManager : MonoBehaviour
 					if( 0 <= unitId ){
 						// The spawn cell is picked at random inside the area
 						// _at[1],_at[2],_at[3],_at[4].
-						Vector2	imtp = getUnitRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-						origin = createStageDataUnitObject( unitId, (int)imtp.x, (int)imtp.y );
+						Vector2	spawnPosition = getUnitRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+						origin = createStageDataUnitObject( unitId, (int)spawnPosition.x, (int)spawnPosition.y );
 						origin.setAppearWaitFlag( true );
 						mapEventNewUnit = true;
 						if( mapEventSkipFlag == false ){
@@ -574,9 +574,9 @@ public partial class GameManager : MonoBehaviour
 						}else{
 							//	マップ移動（ワープ）
 							mapEventTargetUnitObject.deleteUnitObject();
-							MapChipObject	lsmc2 = map[Mathf.Clamp( _at[1], 0, map.Count-1 )][Mathf.Clamp( _at[2], 0, map[0].Count-1 )];
-							mapEventTargetUnitObject.setXY( lsmc2.x, lsmc2.y );
-							mapEventTargetUnitObject.setNowMapChip( lsmc2 );
+							MapChipObject	warpChip = map[Mathf.Clamp( _at[1], 0, map.Count-1 )][Mathf.Clamp( _at[2], 0, map[0].Count-1 )];
+							mapEventTargetUnitObject.setXY( warpChip.x, warpChip.y );
+							mapEventTargetUnitObject.setNowMapChip( warpChip );
 							mapEventTargetUnitObject.setUnitObject( true );
 						}
 					}
@@ -642,9 +642,9 @@ public partial class GameManager : MonoBehaviour
 						// the move to run later.
 						if( _at[5] == 0 ){
 							//	カメラ誘導
-							MapChipObject	lmce = mapEventTargetUnitObject.getMapChipMoveEnd();
-							if( lmce != null ){
-								setMapMove( lmce.posX, lmce.posY, 2f );
+							MapChipObject	moveEndChip = mapEventTargetUnitObject.getMapChipMoveEnd();
+							if( moveEndChip != null ){
+								setMapMove( moveEndChip.posX, moveEndChip.posY, 2f );
 							}
 							//	カメラ誘導完了待ち
 							setState( STATE_EVENT_MAP_WAIT_UNIT_MOVE );
@@ -861,8 +861,8 @@ public partial class GameManager : MonoBehaviour
 			case	33:
 				// The item is drawn from treasure table _at[2] now, when the token runs, not when
 				// the adventure fires.
-				int	tmws = treasureManager.lotItem( _at[2] );
-				addAdvEventData( _at[1]-1, 2, tmws );
+				int	treasureItemId = treasureManager.lotItem( _at[2] );
+				addAdvEventData( _at[1]-1, 2, treasureItemId );
 				break;
 			//----------
 			//	アイテム追加（カウンター）
@@ -1060,35 +1060,35 @@ public partial class GameManager : MonoBehaviour
 			//	戦闘終了（対象指定）
 			//----------
 			case	43:
-				UnitObject	crn = getMapUnitIdObject( _at[1] );
+				UnitObject	retreatTarget = getMapUnitIdObject( _at[1] );
 				// Dead units are ignored. A living unit is first removed from rescue lose
 				// conditions, so its exit cannot trigger a loss.
-				if( crn != null && crn.checkDead() == false ){
+				if( retreatTarget != null && retreatTarget.checkDead() == false ){
 					//	救出条件削除
 					if( loseConditionsTarget != null && 0 < loseConditionsTarget.Count ){
 						for( int i=loseConditionsTarget.Count-1; 0<=i; i-- ){
-							if( crn.getMapUnitId() == loseConditionsTarget[i] ){
+							if( retreatTarget.getMapUnitId() == loseConditionsTarget[i] ){
 								//	対象のユニットが撤退したので終了
 								loseConditionsTarget.RemoveAt( i );
 							}
 						}
 					}
 					if( mapEventSkipFlag == true ){
-						unitList.Remove( crn );
-						crn.destroyAll();
+						unitList.Remove( retreatTarget );
+						retreatTarget.destroyAll();
 					}else{
 						//	退却演出
 						if( 41 <= stageData.dataVersion ){
 							if( _at[2] == 0 ){
-								unitList.Remove( crn );
-								crn.destroyAll();
+								unitList.Remove( retreatTarget );
+								retreatTarget.destroyAll();
 							}else if( _at[2] == 1 ){
-								crn.setState( UnitObject.STATE_RETREAT );
+								retreatTarget.setState( UnitObject.STATE_RETREAT );
 							}else{
-								crn.setState( UnitObject.STATE_RETREAT_2 );
+								retreatTarget.setState( UnitObject.STATE_RETREAT_2 );
 							}
 						}else{
-							crn.setState( UnitObject.STATE_RETREAT );
+							retreatTarget.setState( UnitObject.STATE_RETREAT );
 						}
 					}
 				}
@@ -1493,40 +1493,40 @@ public partial class GameManager : MonoBehaviour
 			//	対象の名前変更
 			//----------
 			case	73:
-				UnitObject	crrl = getMapUnitIdObject( _at[1] );
-				if( crrl != null && crrl.checkDead() == false ){
+				UnitObject	renameUnit = getMapUnitIdObject( _at[1] );
+				if( renameUnit != null && renameUnit.checkDead() == false ){
 					// The new name is taken from the stage string table at index _at[2], and the
 					// index is passed along too.
-					crrl.setParamName( stageData.strList[_at[2]], _at[2] );
+					renameUnit.setParamName( stageData.strList[_at[2]], _at[2] );
 				}
 				break;
 			//----------
 			//	対象の名前変更解除
 			//----------
 			case	74:
-				UnitObject	crrw = getMapUnitIdObject( _at[1] );
-				if( crrw != null && crrw.checkDead() == false ){
-					crrw.setParamName();
+				UnitObject	nameResetUnit = getMapUnitIdObject( _at[1] );
+				if( nameResetUnit != null && nameResetUnit.checkDead() == false ){
+					nameResetUnit.setParamName();
 				}
 				break;
 			//----------
 			//	昇級制度イベント
 			//----------
 			case	75:
-				UnitObject	uru = getMapUnitIdObject( _at[3] );
-				if( uru != null ){
+				UnitObject	warpUnit = getMapUnitIdObject( _at[3] );
+				if( warpUnit != null ){
 					//	仮登録
-					uru.deleteUnitObject();
-					uru.setNowMapChip( null );
+					warpUnit.deleteUnitObject();
+					warpUnit.setNowMapChip( null );
 					// A position off the map is kept in pixel units (y negated). The unit is
 					// attached to a chip only when the coordinates are inside the map.
-					uru.setXY( _at[1]*DefineData.MAP_CHIP_SIZE, -_at[2]*DefineData.MAP_CHIP_SIZE );
+					warpUnit.setXY( _at[1]*DefineData.MAP_CHIP_SIZE, -_at[2]*DefineData.MAP_CHIP_SIZE );
 					//	マップに存在するなら座標修正
 					if( 0 <= _at[1] && _at[1] < map.Count && 0 <= _at[2] && _at[2] < map[0].Count ){
-						MapChipObject	ursmc = map[_at[1]][_at[2]];
-						uru.setXY( ursmc.x, ursmc.y );
-						uru.setNowMapChip( ursmc );
-						uru.setUnitObject( true );
+						MapChipObject	warpChip = map[_at[1]][_at[2]];
+						warpUnit.setXY( warpChip.x, warpChip.y );
+						warpUnit.setNowMapChip( warpChip );
+						warpUnit.setUnitObject( true );
 					}
 				}
 				break;
@@ -1540,9 +1540,9 @@ public partial class GameManager : MonoBehaviour
 					if( mapEventTargetUnitObject != null ){
 						mapEventTargetUnitObject.deleteUnitObject();
 						if( 0 <= _at[1] && _at[1] < map.Count && 0 <= _at[2] && _at[2] < map[0].Count ){
-							MapChipObject	ursmc = map[_at[1]][_at[2]];
-							mapEventTargetUnitObject.setXY( ursmc.x, ursmc.y );
-							mapEventTargetUnitObject.setNowMapChip( ursmc );
+							MapChipObject	warpChip = map[_at[1]][_at[2]];
+							mapEventTargetUnitObject.setXY( warpChip.x, warpChip.y );
+							mapEventTargetUnitObject.setNowMapChip( warpChip );
 							mapEventTargetUnitObject.setUnitObject( true );
 						}
 					}
@@ -1654,13 +1654,13 @@ public partial class GameManager : MonoBehaviour
 			//	指定ユニットのHPゲージとアクションアイコンを消す
 			//----------
 			case	83:
-				UnitObject	crruo = getMapUnitIdObject( _at[1] );
-				if( crruo != null ){
+				UnitObject	hideUnit = getMapUnitIdObject( _at[1] );
+				if( hideUnit != null ){
 					//	HPゲージを消す
-					crruo.setHpGaugeDraw( false );
+					hideUnit.setHpGaugeDraw( false );
 					//	アクションアイコン削除
-					uiActiveBattleWindow.deleteIcon( crruo.getUiActiveBattleIcon() );
-					crruo.deleteUiActiveBattleIcon();
+					uiActiveBattleWindow.deleteIcon( hideUnit.getUiActiveBattleIcon() );
+					hideUnit.deleteUiActiveBattleIcon();
 				}
 				break;
 			//----------
@@ -3092,9 +3092,9 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	215:
 				//	対象
-				UnitObject	mspd = getMapUnitIdObject( _at[1] );
-				if( mspd != null ){
-					mspd.setMoveSpeed_2( _at[2] );
+				UnitObject	speedUnit = getMapUnitIdObject( _at[1] );
+				if( speedUnit != null ){
+					speedUnit.setMoveSpeed_2( _at[2] );
 				}
 				break;
 			//----------
@@ -3264,15 +3264,15 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	231:
 				//	対象
-				UnitObject	upet_2 = getMapUnitIdObject( persuasionTargetUnitMapId );
-				if( upet_2 != null ){
+				UnitObject	persuasionTarget = getMapUnitIdObject( persuasionTargetUnitMapId );
+				if( persuasionTarget != null ){
 					// Adds the later columns, with adventure ids made 0-based. Nothing is attached
 					// if the target unit does not exist.
 					persuasionEventData.failAfter = _at[1];
 					persuasionEventData.persuasinEventSuccessAdvId_2 = _at[2]-1;
 					persuasionEventData.persuasinEventFailAdvId_2 = _at[3]-1;
 					persuasionEventData.persuasinEventFailAdvId_3 = _at[4]-1;
-					upet_2.setPersuasionEventParcent_3( persuasionEventData );
+					persuasionTarget.setPersuasionEventParcent_3( persuasionEventData );
 				}
 				break;
 			//----------
