@@ -294,8 +294,8 @@ public partial class GameManager : MonoBehaviour
 					// If the adventure has already finished, the wait is cancelled (-1). Otherwise
 					// waitState 2 waits for it. Both paths return true.
 					if( finishAdvIdList != null ){
-						for( int move=0; move<finishAdvIdList.Count; move++ ){
-							if( finishAdvIdList[move] == mapEventWaitAdvId ){
+						for( int i=0; i<finishAdvIdList.Count; i++ ){
+							if( finishAdvIdList[i] == mapEventWaitAdvId ){
 								mapEventWaitAdvId = -1;
 							}
 						}
@@ -1681,8 +1681,8 @@ public partial class GameManager : MonoBehaviour
 				// The loop only goes on while triggerEventId stays non-negative, so each
 				// exeTriggerEvent call has to return true or change triggerEventId.
 				while( 0 <= triggerEventId ){
-					bool	ter = exeTriggerEvent( triggerEventId );
-					if( ter == true ){
+					bool	triggerResult = exeTriggerEvent( triggerEventId );
+					if( triggerResult == true ){
 						setBackState( STATE_EVENT_MAP );
 						// If another trigger is still pending, the trigger state becomes the
 						// return point. This back state overrides the event map set just before.
@@ -1787,12 +1787,12 @@ public partial class GameManager : MonoBehaviour
 			//	マップオブジェクトを調べる時のトリガーイベント
 			//----------
 			case	93:
-				MapObject	cmo = getMapObjectMapId( _at[1] );
-				if( cmo != null ){
+				MapObject	examineObject = getMapObjectMapId( _at[1] );
+				if( examineObject != null ){
 					if( 19 <= stageData.dataVersion ){
-						addTriggerEventExamine( cmo, _at[2], _at[3], _at[4] );
+						addTriggerEventExamine( examineObject, _at[2], _at[3], _at[4] );
 					}else{
-						addTriggerEventExamine( cmo, _at[2], 0, _at[3] );
+						addTriggerEventExamine( examineObject, _at[2], 0, _at[3] );
 					}
 				}
 				break;
@@ -2060,9 +2060,9 @@ public partial class GameManager : MonoBehaviour
 			//	マップオブジェクトの呼び出しトリガーイベント
 			//----------
 			case	128:
-				MapObject	cmobj = getMapObjectMapId( _at[1] );
-				if( cmobj != null ){
-					addTriggerEventCall( cmobj, _at[2], _at[3], _at[4] );
+				MapObject	callObject = getMapObjectMapId( _at[1] );
+				if( callObject != null ){
+					addTriggerEventCall( callObject, _at[2], _at[3], _at[4] );
 				}
 				break;
 			//----------
@@ -2241,7 +2241,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	154:
 				//	有効なダメージ床情報を全て新しい情報に更新
-				bool	mcdfl = false;
+				bool	updateFlag = false;
 				// Every entry for this chip id is updated. A damage value of 0 or less removes the
 				// entry. Only when no entry matched is a new one added.
 				for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
@@ -2252,10 +2252,10 @@ public partial class GameManager : MonoBehaviour
 							mapChipDamageDataList[vdl].damageType = _at[2];
 							mapChipDamageDataList[vdl].damageValue = _at[3];
 						}
-						mcdfl = true;
+						updateFlag = true;
 					}
 				}
-				if( mcdfl == false ){
+				if( updateFlag == false ){
 					mapChipDamageData	mcdd = new mapChipDamageData();
 					mcdd.mapChipId = _at[1];
 					mcdd.damageType = _at[2];
@@ -2268,25 +2268,25 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	163:
 				//	範囲
-				bool	mcdfl_2 = false;
+				bool	rangeUpdateFlag = false;
 				// Same rules applied to every chip id from _at[1] to _at[2] inclusive. For
 				// example, 3..5 updates three ids.
-				for( int vdl0=_at[1]; vdl0<=_at[2]; vdl0++ ){
-					mcdfl_2 = false;
+				for( int chipId=_at[1]; chipId<=_at[2]; chipId++ ){
+					rangeUpdateFlag = false;
 					for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
-						if( mapChipDamageDataList[vdl].mapChipId == vdl0 ){
+						if( mapChipDamageDataList[vdl].mapChipId == chipId ){
 							if( _at[4] <= 0 ){
 								mapChipDamageDataList.RemoveAt( vdl );
 							}else{
 								mapChipDamageDataList[vdl].damageType = _at[3];
 								mapChipDamageDataList[vdl].damageValue = _at[4];
 							}
-							mcdfl_2 = true;
+							rangeUpdateFlag = true;
 						}
 					}
-					if( mcdfl_2 == false ){
+					if( rangeUpdateFlag == false ){
 						mapChipDamageData	mcdd = new mapChipDamageData();
-						mcdd.mapChipId = vdl0;
+						mcdd.mapChipId = chipId;
 						mcdd.damageType = _at[3];
 						mcdd.damageValue = _at[4];
 						mapChipDamageDataList.Add( mcdd );
@@ -2515,30 +2515,30 @@ public partial class GameManager : MonoBehaviour
 			//	マップチップ生成
 			//----------
 			case	178:
-				MapChipObject	mmc = map[_at[1]][_at[2]];
+				MapChipObject	addChip = map[_at[1]][_at[2]];
 				// The new sprite is drawn above everything already on the chip.
-				int	lsr = mmc.getMapChipLastOrder()+1;
-				MapChipSprite	msc = MapChipSprite.CreateObject( mapLayerPanel[MAP_LAYER_6].gameObject, mmc.x, mmc.y, lsr, _at[3] );
-				mmc.setMapChipSprite_2( msc );
+				int	sortOrder = addChip.getMapChipLastOrder()+1;
+				MapChipSprite	addSprite = MapChipSprite.CreateObject( mapLayerPanel[MAP_LAYER_6].gameObject, addChip.x, addChip.y, sortOrder, _at[3] );
+				addChip.setMapChipSprite_2( addSprite );
 				if( mapEventSkipFlag == true || _at[4] == 0 ){
 				}else{
 					if( 45 <= stageData.dataVersion ){
 						// Newer data reads the fade in tenths (5 gives 0.5 seconds). Older data
 						// uses a fixed 0.3 seconds. A value of 0 or a skip shows the sprite at
 						// once.
-						msc.fadeIn( _at[4]*0.1f );
+						addSprite.fadeIn( _at[4]*0.1f );
 					}else{
-						msc.fadeIn( 0.3f );
+						addSprite.fadeIn( 0.3f );
 					}
 				}
 				//	表示チェック（フォグ時は表示を消す）
-				int	mcrfm = MapChipData.Instance.getMapChipDrawFlag( _at[3] );
+				int	drawFlag = MapChipData.Instance.getMapChipDrawFlag( _at[3] );
 				// Draw flags 6 and 7 are fog chips, which start hidden.
-				if( mcrfm == 6 || mcrfm == 7 ){
-					msc.setHide();
+				if( drawFlag == 6 || drawFlag == 7 ){
+					addSprite.setHide();
 				}
 				//	迂回路の再設定
-				mmc.createRouteObject( map );
+				addChip.createRouteObject( map );
 				//	保存用に記録
 				MapChipAddHistoryData	mcah = new MapChipAddHistoryData();
 				// Recorded so the change can be saved and replayed. Token 179 records mapChipId -1
@@ -2552,21 +2552,21 @@ public partial class GameManager : MonoBehaviour
 			//	マップチップ削除
 			//----------
 			case	179:
-				MapChipObject	mmc_2 = map[_at[1]][_at[2]];
-				MapChipSprite	msc_2 = mmc_2.deleteMapChipSprite();
+				MapChipObject	deleteChip = map[_at[1]][_at[2]];
+				MapChipSprite	deleteSprite = deleteChip.deleteMapChipSprite();
 				if( mapEventSkipFlag == true || _at[3] == 0 ){
 					// Without a fade, the sprite is destroyed at once. With a fade, its removal is
 					// left to fadeOut.
-					Destroy( msc_2.gameObject );
+					Destroy( deleteSprite.gameObject );
 				}else{
 					if( 45 <= stageData.dataVersion ){
-						msc_2.fadeOut( _at[3]*0.1f );
+						deleteSprite.fadeOut( _at[3]*0.1f );
 					}else{
-						msc_2.fadeOut( 0.3f );
+						deleteSprite.fadeOut( 0.3f );
 					}
 				}
 				//	迂回路の再設定
-				mmc_2.createRouteObject( map );
+				deleteChip.createRouteObject( map );
 				//	保存用に記録
 				MapChipAddHistoryData	mcah_2 = new MapChipAddHistoryData();
 				mcah_2.x = _at[1];
@@ -2621,18 +2621,18 @@ public partial class GameManager : MonoBehaviour
 			//	ランキング次ステージ候補登録
 			//----------
 			case	185:
-				MapObject	fmo = getMapObjectMapId( _at[1] );
-				if( fmo != null ){
+				MapObject	rankingObject = getMapObjectMapId( _at[1] );
+				if( rankingObject != null ){
 					//	配列確認
-					if( fmo.rankingNextStageData == null ){
-						fmo.rankingNextStageData = new List<MapObject.RankingNextStageData>();
+					if( rankingObject.rankingNextStageData == null ){
+						rankingObject.rankingNextStageData = new List<MapObject.RankingNextStageData>();
 					}
 					MapObject.RankingNextStageData	rnsd = new MapObject.RankingNextStageData();
 					rnsd.lotValue = _at[2];
 					rnsd.stageId = GlobalData.Get().stageData.strList[_at[3]];
 					rnsd.addLevel = _at[4];
 					//	記録
-					fmo.rankingNextStageData.Add( rnsd );
+					rankingObject.rankingNextStageData.Add( rnsd );
 				}
 				break;
 			//----------
@@ -3029,7 +3029,7 @@ public partial class GameManager : MonoBehaviour
 					}
 				}
 				//	設置
-				int	zuj = 0;
+				int	placeCount = 0;
 				int	sx = 0;
 				int	sy = 0;
 				
@@ -3037,10 +3037,10 @@ public partial class GameManager : MonoBehaviour
 					//	味方だけ処理
 					if( unitList[yl].growFlag == true ){
 						//	配置場所
-						sx = x1+zuj%x2;
+						sx = x1+placeCount%x2;
 						// Fills the area row by row with width x2. For example, x1=4, x2=3 and
-						// zuj=5 gives (4+2, y1+1).
-						sy = y1+zuj/x2;
+						// placeCount=5 gives (4+2, y1+1).
+						sy = y1+placeCount/x2;
 						//	移動可能判定
 						if( map[sx][sy].getUnitObject() == null && map[sx][sy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
 							//	配置
@@ -3050,9 +3050,9 @@ public partial class GameManager : MonoBehaviour
 						}
 						
 						//	カウンタ加算
-						zuj++;
+						placeCount++;
 						//	設置エリア数に達せ脱出
-						if( x2*y2 <= zuj ){
+						if( x2*y2 <= placeCount ){
 							break;
 						}
 					}
@@ -3102,10 +3102,10 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	216:
 				//	対象
-				MapObject	alm = getMapObjectMapId( _at[1] );
-				if( alm != null ){
+				MapObject	alphaObject = getMapObjectMapId( _at[1] );
+				if( alphaObject != null ){
 					// _at[2] is a percentage, so 50 gives alpha 0.5.
-					alm.setAlpha( _at[2]/100.0f );
+					alphaObject.setAlpha( _at[2]/100.0f );
 				}
 				break;
 			//----------
@@ -3113,9 +3113,9 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	217:
 				//	対象
-				MapObject	alm2 = getMapObjectMapId( _at[1] );
-				if( alm2 != null ){
-					alm2.setColor( _at[2], _at[3], _at[4] );
+				MapObject	colorObject = getMapObjectMapId( _at[1] );
+				if( colorObject != null ){
+					colorObject.setColor( _at[2], _at[3], _at[4] );
 				}
 				break;
 			//----------
