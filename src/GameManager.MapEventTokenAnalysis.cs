@@ -2908,7 +2908,7 @@ public partial class GameManager : MonoBehaviour
 					mineObject.setMapObjectId( _at[3] );
 					mapObjectList.Add( mineObject );
 					//	演出
-					float tweenTime = (float)_at[5]/10.0f;
+					float tweenTime = _at[5]/10.0f;
 					Util.set_scale( mineObject.gameObject, 0.0f, 0.0f );
 					MyTween.Add( mineObject.gameObject, tweenTime, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one*5.0f*_at[4], null );
 				}
@@ -2923,7 +2923,7 @@ public partial class GameManager : MonoBehaviour
 					//	レイヤーから除外
 					removeMineObject.deleteMapObject();
 					//	消える演出
-					float tweenTime = (float)_at[2]/10.0f;
+					float tweenTime = _at[2]/10.0f;
 					if( 0.0f < tweenTime ){
 						MyTween.Add( removeMineObject.gameObject, tweenTime, 0f, MyTween.Loop.ONCE ).Scale( Vector3.zero, null );
 						// Destruction is delayed 0.1 seconds past the shrink so the tween can
