@@ -1245,7 +1245,7 @@ public partial class GameManager : MonoBehaviour
 						// itself, healable, not objects, and at or below the aiHealParcent HP
 						// percent. The lowest HP percent wins. A non-negative healSearchRange
 						// limits how far the unit searches.
-						if (unitList[i].attribute != actionUnit.attribute || !(actionUnit != unitList[i]) || !unitList[i].checkHealTarget() || unitList[i].checkObject() || !(unitList[i].getParamHpNowPercent() <= (float)actionUnit.aiHealParcent))
+						if (unitList[i].attribute != actionUnit.attribute || !(actionUnit != unitList[i]) || !unitList[i].checkHealTarget() || unitList[i].checkObject() || !(unitList[i].getParamHpNowPercent() <= actionUnit.aiHealParcent))
 						{
 							continue;
 						}
@@ -2100,7 +2100,7 @@ public partial class GameManager : MonoBehaviour
 								// zero, so 7 becomes 10 (10.5 truncated). A result of zero or
 								// below is then treated as a guard: damage is clamped to 0 and
 								// this hit's pending abnormal-status triggers are discarded.
-								attackDamage1 = (int)((float)attackDamage1 * 1.5f);
+								attackDamage1 = (int)(attackDamage1 * 1.5f);
 							}
 							if (attackDamage1 <= 0)
 							{
@@ -2217,7 +2217,7 @@ public partial class GameManager : MonoBehaviour
 							if (MapUtil.checkBattleCriticalSuccess(defenseUnit, attackUnit, !normalOrder))
 							{
 								defenseCritical1 = true;
-								defenseDamage1 = (int)((float)defenseDamage1 * 1.5f);
+								defenseDamage1 = (int)(defenseDamage1 * 1.5f);
 							}
 							if (defenseDamage1 <= 0)
 							{
@@ -2314,7 +2314,7 @@ public partial class GameManager : MonoBehaviour
 								if (MapUtil.checkBattleCriticalSuccess(attackUnit, defenseUnit, normalOrder))
 								{
 									attackCritical2 = true;
-									attackDamage2 = (int)((float)attackDamage2 * 1.5f);
+									attackDamage2 = (int)(attackDamage2 * 1.5f);
 								}
 								if (attackDamage2 <= 0)
 								{
@@ -2418,7 +2418,7 @@ public partial class GameManager : MonoBehaviour
 								if (MapUtil.checkBattleCriticalSuccess(defenseUnit, attackUnit, !normalOrder))
 								{
 									defenseCritical2 = true;
-									defenseDamage2 = (int)((float)defenseDamage2 * 1.5f);
+									defenseDamage2 = (int)(defenseDamage2 * 1.5f);
 								}
 								if (defenseDamage2 <= 0)
 								{
@@ -2943,7 +2943,7 @@ public partial class GameManager : MonoBehaviour
 								}
 								else if (attackUnit.checkLevelMax())
 								{
-									expLearningValue = (int)((float)attackExp * 0.3f) + 1;
+									expLearningValue = (int)(attackExp * 0.3f) + 1;
 								}
 								else if (expLearningUnit.checkLevelMax())
 								{
@@ -2951,8 +2951,8 @@ public partial class GameManager : MonoBehaviour
 								}
 								else
 								{
-									expLearningValue = (int)((float)attackExp * 0.3f) + 1;
-									attackExp = (int)((float)attackExp * 0.7f) + 1;
+									expLearningValue = (int)(attackExp * 0.3f) + 1;
+									attackExp = (int)(attackExp * 0.7f) + 1;
 								}
 							}
 							else
@@ -3042,7 +3042,7 @@ public partial class GameManager : MonoBehaviour
 							}
 							else if (defenseUnit.checkLevelMax())
 							{
-								expLearningValue = (int)((float)defenseExp * 0.3f) + 1;
+								expLearningValue = (int)(defenseExp * 0.3f) + 1;
 							}
 							else if (expLearningUnit.checkLevelMax())
 							{
@@ -3050,8 +3050,8 @@ public partial class GameManager : MonoBehaviour
 							}
 							else
 							{
-								expLearningValue = (int)((float)defenseExp * 0.3f) + 1;
-								defenseExp = (int)((float)defenseExp * 0.7f) + 1;
+								expLearningValue = (int)(defenseExp * 0.3f) + 1;
+								defenseExp = (int)(defenseExp * 0.7f) + 1;
 							}
 						}
 						else
