@@ -250,7 +250,7 @@ public partial class GameManager : MonoBehaviour
 					uiSortieUnitSelect.setSortieNumberMax( sortieNumberMax );
 					//	戦闘準備選択へ
 					setBackState( state );
-					setState( 3 );
+					setState( STATE_SORTIE_UNIT_SELECT );
 				}
 				//	イベントトークンｎ回実行スキップ
 				mapEventOneFlag = true;
@@ -263,7 +263,7 @@ public partial class GameManager : MonoBehaviour
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	移動イベントの待ち
-					mapEventWaitState = 0;
+					mapEventWaitState = MAP_EVENT_WAIT_STATE_TURN;
 					mapEventWaitTurnNumber = _at[1];
 					res = true;
 				}
@@ -271,7 +271,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	移動イベント（待ち時間指定）
 			//----------
-			case	STATE_NEXT_UNIT:
+			case	10:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	移動イベントの待ち
@@ -284,7 +284,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	移動イベント（アドベンチャー指定）
 			//----------
-			case	STATE_MOVE_MAP:
+			case	11:
 				if( mapEventSkipFlag == true ){
 					// Adventure ids in the script are 1-based and are stored 0-based.
 					mapEventSkipAdvAfter( _at[1]-1 );
@@ -294,14 +294,14 @@ public partial class GameManager : MonoBehaviour
 					// If the adventure has already finished, the wait is cancelled (-1). Otherwise
 					// waitState 2 waits for it. Both paths return true.
 					if( finishAdvIdList != null ){
-						for( int move=0; move<finishAdvIdList.Count; move++ ){
-							if( finishAdvIdList[move] == mapEventWaitAdvId ){
+						for( int i=0; i<finishAdvIdList.Count; i++ ){
+							if( finishAdvIdList[i] == mapEventWaitAdvId ){
 								mapEventWaitAdvId = -1;
 							}
 						}
 					}
 					if( 0 <= mapEventWaitAdvId ){
-						mapEventWaitState = 2;
+						mapEventWaitState = MAP_EVENT_WAIT_ADV;
 						res = true;
 					}else{
 						mapEventWaitState = -1;
@@ -312,7 +312,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	味方ユニットの回復時回復ON
 			//----------
-			case	STATE_UNIT_HEALING:
+			case	12:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	演出が終わり次第、戦闘復帰
@@ -326,29 +326,29 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	独自入力待ち
 			//----------
-			case	STATE_INPUT_UNIT:
+			case	13:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	プレイヤー入力待ち
-					mapEventWaitState = 1;
+					mapEventWaitState = MAP_EVENT_WAIT_ENEMY_DESTROY;
 					res = true;
 				}
 				break;
 			//----------
 			//	ユニットが移動を終えるまで待機
 			//----------
-			case	STATE_MOVE_UNIT:
+			case	14:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	ユニットの移動待ち
-					mapEventWaitState = 3;
+					mapEventWaitState = MAP_EVENT_WAIT_WIN_CONDTION_END;
 					res = true;
 				}
 				break;
 			//----------
 			//	リスポーン君
 			//----------
-			case	STATE_MOVE_UNIT_ATTACK:
+			case	15:
 				// Respawn area. The first respawn happens on firstTurn, and rebornCounter starts
 				// at zero. An id of -1 means no unit has been spawned from it yet.
 				RebornEnemyData	red = new RebornEnemyData();
@@ -368,7 +368,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	指定ユニットを基準に攻撃指示
 			//----------
-			case	STATE_COMMAND_ATTACK:
+			case	16:
 				// Argument order differs from the token: _at[5] is passed first, followed by the
 				// area.
 				setAiWaitReleaseArea( _at[5], _at[1], _at[2], _at[3], _at[4] );
@@ -376,62 +376,62 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	作戦を解除し行動順サーチ
 			//----------
-			case	STATE_COMMAND_ACTION_ORDER:
+			case	17:
 				aiWaitRelease( _at[1] );
 				break;
 			//----------
 			//	作戦を変更
 			//----------
-			case	STATE_COMMAND_ORDER_CHANGE:
-				UnitObject	cec = getMapUnitIdObject( _at[1] );
-				if( cec != null ){
-					cec.readStageDataAi( _at[2] );
+			case	18:
+				UnitObject	aiChangeUnit = getMapUnitIdObject( _at[1] );
+				if( aiChangeUnit != null ){
+					aiChangeUnit.readStageDataAi( _at[2] );
 				}
 				break;
 
 			//----------
 			//	ユニット追加
 			//----------
-			case	STATE_ITEM_LIST:
+			case	19:
 				//	ユニットデータ作成
-				UnitObject	ulol = loadStageDataUnitObject( _at[3], _at[1], _at[2] );
+				UnitObject	newUnit = loadStageDataUnitObject( _at[3], _at[1], _at[2] );
 				// New units are marked as waiting to appear, and mapEventNewUnit tells later
 				// processing that an appearance is pending.
-				ulol.setAppearWaitFlag( true );
+				newUnit.setAppearWaitFlag( true );
 				mapEventNewUnit = true;
 				// The appear effect only plays outside a skip. 1 and 2 select the two effect
 				// styles, and any other value means no effect.
 				if( mapEventSkipFlag == false ){
 					//	演出
 					if( _at[5] == 1 ){
-						ulol.setState( UnitObject.STATE_SET_EFFECT );
+						newUnit.setState( UnitObject.STATE_SET_EFFECT );
 					}else if( _at[5] == 2 ){
-						ulol.setState( UnitObject.STATE_SET_EFFECT_2 );
+						newUnit.setState( UnitObject.STATE_SET_EFFECT_2 );
 					}
 				}
 				//	マップユニットID登録
-				ulol.setMapUnitId( _at[4] );
-				unitList.Add( ulol );
+				newUnit.setMapUnitId( _at[4] );
+				unitList.Add( newUnit );
 				//	スキル＆略式パラメータ更新
 				updataUnitSkillParam( false );
 				break;
 			//----------
 			//	ユニット追加
 			//----------
-			case	STATE_ITEM_USE_CONFIRM:
-				bool	ssos = true;
+			case	20:
+				bool	registerFlag = true;
 				// Newer stage data can use _at[9] = 1 to skip units the player already owns. Older
 				// data always adds the unit.
-				if( STATE_ITEM_CHANGE <= stageData.dataVersion ){
+				if( 22 <= stageData.dataVersion ){
 					//	所持済みユニットなら登録しない
 					if( _at[9] == 1 ){
 						if( UserLegionData.Get().checkUnitId( _at[3] ) == true ){
-							ssos = false;
+							registerFlag = false;
 						}
 					}
 				}
 				UnitObject	uobj = null;
-				if( ssos == true ){
+				if( registerFlag == true ){
 					//	属性判定
 					int	atrId = 0;
 					bool	autoF = true;
@@ -469,7 +469,7 @@ public partial class GameManager : MonoBehaviour
 					if( loadUnitList.ContainsKey( "M"+(mapEventTokenIndex-1) ) == true ){
 						uobj = loadUnitList[ "M"+(mapEventTokenIndex-1) ];
 					}else{
-						uobj = UnitObject.CreateObject( mapLayerPanel[7].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
+						uobj = UnitObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
 					}
 					// Init calls run in this order whether the object was reused or newly created,
 					// so a reused object is fully reset.
@@ -517,7 +517,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットを変更対象選択に配置
 			//----------
-			case	STATE_ITEM_CHANGE_SELECT_UNIT:
+			case	21:
 				UnitObject	origin = null;
 				// Spawns with probability _at[5]. The group may produce no unit id (negative), in
 				// which case nothing is created.
@@ -526,8 +526,8 @@ public partial class GameManager : MonoBehaviour
 					if( 0 <= unitId ){
 						// The spawn cell is picked at random inside the area
 						// _at[1],_at[2],_at[3],_at[4].
-						Vector2	imtp = getUnitRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-						origin = createStageDataUnitObject( unitId, (int)imtp.x, (int)imtp.y );
+						Vector2	spawnPosition = getUnitRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+						origin = createStageDataUnitObject( unitId, (int)spawnPosition.x, (int)spawnPosition.y );
 						origin.setAppearWaitFlag( true );
 						mapEventNewUnit = true;
 						if( mapEventSkipFlag == false ){
@@ -550,7 +550,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットを変更
 			//----------
-			case	STATE_ITEM_CHANGE:
+			case	22:
 				if( mapEventSkipFlag == true ){
 					mapEventTargetUnitObject = getMapUnitIdObject( _at[3] );
 					if( mapEventTargetUnitObject != null ){
@@ -574,9 +574,9 @@ public partial class GameManager : MonoBehaviour
 						}else{
 							//	マップ移動（ワープ）
 							mapEventTargetUnitObject.deleteUnitObject();
-							MapChipObject	lsmc2 = map[Mathf.Clamp( _at[1], 0, map.Count-1 )][Mathf.Clamp( _at[2], 0, map[0].Count-1 )];
-							mapEventTargetUnitObject.setXY( lsmc2.x, lsmc2.y );
-							mapEventTargetUnitObject.setNowMapChip( lsmc2 );
+							MapChipObject	warpChip = map[Mathf.Clamp( _at[1], 0, map.Count-1 )][Mathf.Clamp( _at[2], 0, map[0].Count-1 )];
+							mapEventTargetUnitObject.setXY( warpChip.x, warpChip.y );
+							mapEventTargetUnitObject.setNowMapChip( warpChip );
 							mapEventTargetUnitObject.setUnitObject( true );
 						}
 					}
@@ -642,9 +642,9 @@ public partial class GameManager : MonoBehaviour
 						// the move to run later.
 						if( _at[5] == 0 ){
 							//	カメラ誘導
-							MapChipObject	lmce = mapEventTargetUnitObject.getMapChipMoveEnd();
-							if( lmce != null ){
-								setMapMove( lmce.posX, lmce.posY, 2f );
+							MapChipObject	moveEndChip = mapEventTargetUnitObject.getMapChipMoveEnd();
+							if( moveEndChip != null ){
+								setMapMove( moveEndChip.posX, moveEndChip.posY, 2f );
 							}
 							//	カメラ誘導完了待ち
 							setState( STATE_EVENT_MAP_WAIT_UNIT_MOVE );
@@ -665,7 +665,7 @@ public partial class GameManager : MonoBehaviour
 							mapEventTargetUnitObject.moveAfterExecFlag = true;
 						}
 						// Older data has no retreat-after-move column, so 0 is used.
-						if( STATE_ITEM_CHANGE_SELECT_UNIT <= stageData.dataVersion ){
+						if( 21 <= stageData.dataVersion ){
 							mapEventTargetUnitObject.moveAfterRetreat = _at[6];
 						}else{
 							mapEventTargetUnitObject.moveAfterRetreat = 0;
@@ -676,7 +676,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	AIの思考停止演出
 			//----------
-			case	STATE_ENEMY_AI_WAIT:
+			case	23:
 				if( mapEventSkipFlag == true ){
 				}else{
 					UnitObject	effectUnit = getMapUnitIdObject( _at[1] );
@@ -695,7 +695,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敵ユニット：退却
 			//----------
-			case	STATE_ENEMY_AI_MOVE:
+			case	24:
 				if( mapEventSkipFlag == true ){
 					//	全滅に対象が居たら終了判定
 					//	勝利条件と敗退条件に含まれているなら条件を削除
@@ -726,7 +726,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットパラメータ変更
 			//----------
-			case	STATE_ENEMY_AI_MOVE_2:
+			case	25:
 				UnitObject	hpUnit = getMapUnitIdObject( _at[1] );
 				if( hpUnit != null ){
 					hpUnit.setUnitHp( _at[2] );
@@ -735,7 +735,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敵ユニット：AIの攻撃
 			//----------
-			case	STATE_ENEMY_AI_ATTACK:
+			case	26:
 				if( mapEventSkipFlag == true ){
 					mapEventSkipAdvAfter( _at[1]-1 );
 				}else{
@@ -752,7 +752,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敵ユニット：AIの回復
 			//----------
-			case	STATE_ENEMY_AI_HEAL:
+			case	27:
 				// A unit id of 9999 or more, or a negative one, applies the talk event to every
 				// unit.
 				if( _at[1] >= 9999 || _at[1] < 0 ){
@@ -780,19 +780,19 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	宝箱を開ける
 			//----------
-			case	STATE_ENEMY_AI_CHEST_OPEN:
+			case	28:
 				UnitObject	persuasionUnit = getMapUnitIdObject( _at[1] );
 				// Type 2 units are excluded. The newest layout picks the rate from _at[3] for
 				// owned units and _at[2] for others. Older layouts shift the columns or have no
 				// third value.
 				if( persuasionUnit != null && persuasionUnit.dataType != 2 ){
-					if( STATE_ENEMY_AI_ATTACK <= stageData.dataVersion ){
+					if( 26 <= stageData.dataVersion ){
 						if( UserLegionData.Get().checkUnitId( persuasionUnit.getParamUnitId() ) == true ){
 							persuasionUnit.setPersuasionEventParcent( _at[3], _at[4], _at[5] );
 						}else{
 							persuasionUnit.setPersuasionEventParcent( _at[2], _at[4], _at[5] );
 						}
-					}else if( STATE_ITEM_LIST <= stageData.dataVersion ){
+					}else if( 19 <= stageData.dataVersion ){
 						persuasionUnit.setPersuasionEventParcent( _at[2], _at[3], _at[4] );
 					}else{
 						persuasionUnit.setPersuasionEventParcent( _at[2], _at[3], 0 );
@@ -802,7 +802,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	味方ユニット情報
 			//----------
-			case	STATE_UNIT_INFO:
+			case	29:
 				//	戦闘開始時の位置を記録
 				EventMapChipData	emcd = new EventMapChipData();
 				emcd.x = _at[1];
@@ -825,7 +825,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	味方ユニット情報
 			//----------
-			case	STATE_UNIT_INFO_BACK:
+			case	30:
 				//	戦闘開始時の位置を記録
 				EventMapChipData	emcd_2 = new EventMapChipData();
 				emcd_2.x = _at[1];
@@ -848,7 +848,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	武器選択演出
 			//----------
-			case	STATE_UNIT_EQUIP_WEAPON_INFO:
+			case	32:
 				UnitObject	deadAdvUnit = getMapUnitIdObject( _at[1] );
 				if( deadAdvUnit != null ){
 					//	死亡演出のアドベンチャーID
@@ -858,45 +858,45 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	アイテム追加（武器・防具）
 			//----------
-			case	STATE_UNIT_WEAPON_SELECT:
+			case	33:
 				// The item is drawn from treasure table _at[2] now, when the token runs, not when
 				// the adventure fires.
-				int	tmws = treasureManager.lotItem( _at[2] );
-				addAdvEventData( _at[1]-1, 2, tmws );
+				int	treasureItemId = treasureManager.lotItem( _at[2] );
+				addAdvEventData( _at[1]-1, 2, treasureItemId );
 				break;
 			//----------
 			//	アイテム追加（カウンター）
 			//----------
-			case	STATE_UNIT_COUNTER_SELECT:
+			case	34:
 				addAdvEventData( _at[1]-1, 3, _at[2] );
 				break;
 			//----------
 			//	アイテム追加（杖）
 			//----------
-			case	STATE_UNIT_CANE_SELECT:
+			case	35:
 				addAdvEventData( _at[1]-1, 0, _at[2] );
 				break;
 			//----------
 			//	アイテム追加（攻撃アイテム）
 			//----------
-			case	STATE_UNIT_ATTACK_SELECT:
+			case	36:
 				// This token's item id is in column 3, not column 2.
 				addAdvEventData( _at[1]-1, 1, _at[3] );
 				break;
 			//----------
 			//	回復スポット
 			//----------
-			case	STATE_UNIT_HEAL_SELECT:
-				if( STATE_COMMAND_ACTION_ORDER <= stageData.dataVersion ){
+			case	37:
+				if( 17 <= stageData.dataVersion ){
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
 						//	何も無いチップを探す
 						List<Vector2>	spos = new List<Vector2>();
 						// Candidates are chips that hold an existing placeholder object (type
-						// STATE_BATTLE) or are empty and walkable for normal movement.
+						// 42) or are empty and walkable for normal movement.
 						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
 							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
-								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == STATE_BATTLE ){
+								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == 42 ){
 									Vector2	mtp = new Vector2( aix, aiy );
 									spos.Add( mtp );
 								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
@@ -913,16 +913,16 @@ public partial class GameManager : MonoBehaviour
 						}
 						if( 0 <= sposl ){
 							//	オブジェクト種類決定
-							int	snaoo = 3;
+							int	chestObjectType = 3;
 							// Chest types 0 and 2 use object type 3, and all others use 4.
 							if( _at[7] == 0 || _at[7] == 2 ){
-								snaoo = 3;
+								chestObjectType = 3;
 							}else{
-								snaoo = 4;
+								chestObjectType = 4;
 							}
 							//	処理
 							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
-							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[7].gameObject, snaoo, mapChipObject.x, mapChipObject.y, map );
+							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, chestObjectType, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[8];
 							//	マップオブジェクトデータ設定
@@ -948,15 +948,15 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	NPC（襲撃者）
 			//----------
-			case	STATE_NPC_BATTLE_WAIT:
-				if( STATE_COMMAND_ACTION_ORDER <= stageData.dataVersion ){
+			case	38:
+				if( 17 <= stageData.dataVersion ){
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
 						//	何も無いチップを探す
 						List<Vector2>	spos = new List<Vector2>();
 						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
 							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
-								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == STATE_BATTLE ){
+								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == 42 ){
 									Vector2	mtp = new Vector2( aix, aiy );
 									spos.Add( mtp );
 								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
@@ -973,7 +973,7 @@ public partial class GameManager : MonoBehaviour
 						if( 0 <= sposl ){
 							//	処理
 							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
-							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[7].gameObject, 5, mapChipObject.x, mapChipObject.y, map );
+							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 5, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[7];
 							//	マップオブジェクトデータ設定
@@ -993,58 +993,58 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘セットアップ
 			//----------
-			case	STATE_BATTLE_LOADING:
+			case	39:
 				//	対象マップオブジェクトを参照
-				int	bluo = 0;
+				int	objectType = 0;
 				// 0 and 1 select object types 7 and 8, and any other value selects the
 				// battle-parameter variant.
 				if( _at[3] == 0 ){
-					bluo = 7;
+					objectType = 7;
 				}else if( _at[3] == 1 ){
-					bluo = 8;
+					objectType = 8;
 				}else{
 					//	戦闘パラメータ追加型
-					bluo = STATE_ENEMY_AI_HEAL;
+					objectType = 27;
 				}
-				MapChipObject	lmc = map[_at[1]][_at[2]];
-				MapObject	lchom = MapObject.CreateObject( mapLayerPanel[7].gameObject, bluo, lmc.x, lmc.y, "MAP_01", -1, 0, map );
-				lchom.setMapChipObject( lmc );
-				lchom.setMapObject();
-				mapObjectList.Add( lchom );
+				MapChipObject	setupChip = map[_at[1]][_at[2]];
+				MapObject	setupObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, objectType, setupChip.x, setupChip.y, "MAP_01", -1, 0, map );
+				setupObject.setMapChipObject( setupChip );
+				setupObject.setMapObject();
+				mapObjectList.Add( setupObject );
 				break;
 			//----------
 			//	戦闘開始
 			//----------
-			case	STATE_BATTLE_START_WINDOW:
-				MapChipObject	lsmc = map[_at[1]][_at[2]];
-				MapObject	lsm;
+			case	40:
+				MapChipObject	placeChip = map[_at[1]][_at[2]];
+				MapObject	placeObject;
 				// Types 7 and 8 need the sprite-set overload; all others use the plain creator.
 				if( _at[4] == 7 || _at[4] == 8 ){
-					lsm = MapObject.CreateObject( mapLayerPanel[7].gameObject, _at[4], lsmc.x, lsmc.y, "MAP_01", -1, 0, map );
+					placeObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, _at[4], placeChip.x, placeChip.y, "MAP_01", -1, 0, map );
 				}else{
-					lsm = MapObject.CreateObject( mapLayerPanel[7].gameObject, _at[4], lsmc.x, lsmc.y, map );
+					placeObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, _at[4], placeChip.x, placeChip.y, map );
 				}
-				lsm.setMapChipObject( lsmc );
-				lsm.setMapObject();
-				lsm.setMapObjectId( _at[3] );
-				mapObjectList.Add( lsm );
-				setHouseObject( lsm );
+				placeObject.setMapChipObject( placeChip );
+				placeObject.setMapObject();
+				placeObject.setMapObjectId( _at[3] );
+				mapObjectList.Add( placeObject );
+				setHouseObject( placeObject );
 				break;
 			//----------
 			//	戦闘開始（マップオブジェクト削除）
 			//----------
-			case	STATE_BATTLE_START:
+			case	41:
 				//	削除
-				MapObject	crnm_2 = getMapObjectMapId( _at[1] );
-				if( crnm_2 != null ){
-					mapObjectList.Remove( crnm_2 );
-					crnm_2.delete();
+				MapObject	removeObject = getMapObjectMapId( _at[1] );
+				if( removeObject != null ){
+					mapObjectList.Remove( removeObject );
+					removeObject.delete();
 				}
 				break;
 			//----------
 			//	戦闘開始
 			//----------
-			case	STATE_BATTLE:
+			case	42:
 				// Waits until units have left the battle stage, then returns to the event map.
 				if( mapEventSkipFlag == true ){
 				}else{
@@ -1059,36 +1059,36 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了（対象指定）
 			//----------
-			case	STATE_BATTLE_RESULT:
-				UnitObject	crn = getMapUnitIdObject( _at[1] );
+			case	43:
+				UnitObject	retreatTarget = getMapUnitIdObject( _at[1] );
 				// Dead units are ignored. A living unit is first removed from rescue lose
 				// conditions, so its exit cannot trigger a loss.
-				if( crn != null && crn.checkDead() == false ){
+				if( retreatTarget != null && retreatTarget.checkDead() == false ){
 					//	救出条件削除
 					if( loseConditionsTarget != null && 0 < loseConditionsTarget.Count ){
 						for( int i=loseConditionsTarget.Count-1; 0<=i; i-- ){
-							if( crn.getMapUnitId() == loseConditionsTarget[i] ){
+							if( retreatTarget.getMapUnitId() == loseConditionsTarget[i] ){
 								//	対象のユニットが撤退したので終了
 								loseConditionsTarget.RemoveAt( i );
 							}
 						}
 					}
 					if( mapEventSkipFlag == true ){
-						unitList.Remove( crn );
-						crn.destroyAll();
+						unitList.Remove( retreatTarget );
+						retreatTarget.destroyAll();
 					}else{
 						//	退却演出
-						if( STATE_BATTLE_START <= stageData.dataVersion ){
+						if( 41 <= stageData.dataVersion ){
 							if( _at[2] == 0 ){
-								unitList.Remove( crn );
-								crn.destroyAll();
+								unitList.Remove( retreatTarget );
+								retreatTarget.destroyAll();
 							}else if( _at[2] == 1 ){
-								crn.setState( UnitObject.STATE_RETREAT );
+								retreatTarget.setState( UnitObject.STATE_RETREAT );
 							}else{
-								crn.setState( UnitObject.STATE_RETREAT_2 );
+								retreatTarget.setState( UnitObject.STATE_RETREAT_2 );
 							}
 						}else{
-							crn.setState( UnitObject.STATE_RETREAT );
+							retreatTarget.setState( UnitObject.STATE_RETREAT );
 						}
 					}
 				}
@@ -1096,7 +1096,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了（ユーザーユニット孤立）
 			//----------
-			case	STATE_BATTLE_RESULT_EXP_LEARNING:
+			case	44:
 				if( mapEventSkipFlag == true ){
 					// Iterates from the end because units are removed from unitList inside the
 					// loop.
@@ -1110,7 +1110,7 @@ public partial class GameManager : MonoBehaviour
 				}else{
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attributeColorId == UnitObject.ATTRIBUTE_ALLY && unitList[i].checkDead() == false ){
-							if( STATE_BATTLE_START <= stageData.dataVersion ){
+							if( 41 <= stageData.dataVersion ){
 								//	退却演出
 								if( _at[1] == 0 ){
 									UnitObject	crac = unitList[i];
@@ -1131,7 +1131,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了（ドール死亡）
 			//----------
-			case	STATE_BATTLE_DEAD:
+			case	45:
 				for( int i=unitList.Count-1; 0<=i; i-- ){
 					// Only living friend units that are not objects retreat. Each is removed from
 					// rescue lose conditions before it leaves.
@@ -1151,7 +1151,7 @@ public partial class GameManager : MonoBehaviour
 							unitList.Remove( cra );
 							cra.destroyAll();
 						}else{
-							if( STATE_BATTLE_START <= stageData.dataVersion ){
+							if( 41 <= stageData.dataVersion ){
 								if( _at[1] == 0 ){
 									UnitObject	crac = unitList[i];
 									unitList.Remove( crac );
@@ -1171,7 +1171,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了（敵孤立）
 			//----------
-			case	STATE_BATTLE_RESULT_2:
+			case	46:
 				if( mapEventSkipFlag == true ){
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attribute == UnitObject.ATTRIBUTE_ENEMY && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
@@ -1184,7 +1184,7 @@ public partial class GameManager : MonoBehaviour
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attribute == UnitObject.ATTRIBUTE_ENEMY && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
 							//	退却演出
-							if( STATE_BATTLE_START <= stageData.dataVersion ){
+							if( 41 <= stageData.dataVersion ){
 								if( _at[1] == 0 ){
 									UnitObject	crac = unitList[i];
 									unitList.Remove( crac );
@@ -1204,12 +1204,12 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘終了
 			//----------
-			case	STATE_BATTLE_END:
+			case	47:
 				break;
 			//----------
 			//	ステージクリア条件表示
 			//----------
-			case	STATE_BATTLE_KEGA:
+			case	48:
 				if( mapEventSkipFlag == true ){
 				}else{
 					setBackState( STATE_EVENT_MAP );
@@ -1222,13 +1222,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	勝敗条件の初期化
 			//----------
-			case	STATE_BATTLE_KEGA_2:
+			case	49:
 				clearWinLoseCondition();
 				break;
 			//----------
 			//	勝利条件（撃破対象）
 			//----------
-			case	STATE_UNIT_END:
+			case	50:
 				// Win and lose lists are created on first use. clearWinLoseCondition may leave
 				// them null.
 				if( winConditionsTarget == null ){
@@ -1239,7 +1239,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	勝利条件（到達エリア）
 			//----------
-			case	STATE_UNIT_END_CHECK:
+			case	51:
 				if( winConditionsArrive == null ){
 					winConditionsArrive = new List<ConditionsArriveData>();
 				}
@@ -1254,7 +1254,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	勝利条件（段階判定）
 			//----------
-			case	STATE_UNIT_DEAD:
+			case	52:
 				// Step-based win: type from _at[1], with no target unit (-1), and the step starts
 				// as not yet reached.
 				winConditionStep = true;
@@ -1265,7 +1265,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敗北条件（死亡対象）
 			//----------
-			case	STATE_UNIT_GET_UP:
+			case	54:
 				if( loseConditionsTarget == null ){
 					loseConditionsTarget = new List<int>();
 				}
@@ -1274,7 +1274,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敗北条件（到達エリア）
 			//----------
-			case	STATE_UNIT_ITEM_EFFECT:
+			case	55:
 				if( loseConditionsArrive == null ){
 					loseConditionsArrive = new List<ConditionsArriveData>();
 				}
@@ -1289,13 +1289,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敗北条件（ターン）
 			//----------
-			case	STATE_UNIT_OPEN_CHEST:
+			case	56:
 				loseConditionsTurn = _at[1];
 				break;
 			//----------
 			//	ステージ開始へ
 			//----------
-			case	STATE_UNIT_ITEM_HAND_OVER_MESSAGE:
+			case	59:
 				if( mapEventSkipFlag == true ){
 				}else{
 					setState( STATE_STAGE_START );
@@ -1307,7 +1307,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ステージクリアへ
 			//----------
-			case	STATE_UNIT_ITEM_HAND_OVER_MESSAGE_2:
+			case	60:
 				if( mapEventSkipFlag == true ){
 					mapEventSkipFlag = false;
 				}
@@ -1320,7 +1320,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	イベント戦闘
 			//----------
-			case	STATE_UNIT_ITEM_HAND_OVER_WINDOW:
+			case	61:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	戦闘終了処理へ
@@ -1332,7 +1332,7 @@ public partial class GameManager : MonoBehaviour
 					eventBattleEnemyAttackType = _at[6];
 					// Newer data reads the skip choice from _at[7], where 0 skips the battle
 					// scene. Older data always skips it.
-					if( STATE_UNIT_END_CHECK <= stageData.dataVersion ){
+					if( 51 <= stageData.dataVersion ){
 						if( _at[7] == 0 ){
 							eventBattleSkipFlag = true;
 						}else{
@@ -1351,28 +1351,28 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	BGM変更
 			//----------
-			case	STATE_UNIT_ITEM_SEND_STORAGE:
+			case	62:
 				soundManager.playBgmField( _at[1], false );
 				break;
 			//----------
 			//	扉
 			//----------
-			case	STATE_DOOR_OPEN:
+			case	63:
 				soundManager.pauseBgmField( 0.5f );
 				break;
 			//----------
 			//	戦闘BGM変更（アドベンチャーから戦闘画面へ）
 			//----------
-			case	STATE_DOOR_GO_MOVE:
+			case	64:
 				battleBgmSkipOrder = true;
 				break;
 			//----------
 			//	チュートリアル
 			//----------
-			case	STATE_UI_ACTIVE_ICON_WAIT:
+			case	66:
 				// Requires newer data and tutorial data keyed "stageDataId-tutorialId". The script
 				// only waits if setTutorial actually opened one.
-				if( STATE_UNIT_HEALING <= stageData.dataVersion && TutorialWindow.checkTutorialData( GlobalData.Get().selectStageDataId+"-"+_at[1] ) == true ){
+				if( 12 <= stageData.dataVersion && TutorialWindow.checkTutorialData( GlobalData.Get().selectStageDataId+"-"+_at[1] ) == true ){
 					if( setTutorial( _at[1], _at[2] ) == true ){
 						//	イベントトークンｎ回実行スキップ
 						mapEventOneFlag = true;
@@ -1385,7 +1385,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	カットイン入力待ち
 			//----------
-			case	STATE_STAGE_START:
+			case	67:
 				if( mapEventSkipFlag == true ){
 					mapEventSkipFlag = false;
 				}
@@ -1398,7 +1398,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	判定条件（ドロップフラグ消化判定）
 			//----------
-			case	STATE_UNIT_ITEM_DROP_CHECK:
+			case	57:
 				if( winConditionText == null ){
 					winConditionText = new List<int>();
 				}
@@ -1407,7 +1407,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ドロップフラグ
 			//----------
-			case	STATE_UNIT_ITEM_DROP:
+			case	58:
 				if( loseConditionText == null ){
 					loseConditionText = new List<int>();
 				}
@@ -1416,18 +1416,18 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	鬼占拠のシーン移動
 			//----------
-			case	STATE_DOOR_BACK_MOVE:
+			case	65:
 				break;
 			//----------
 			//	勝利条件（ターン）
 			//----------
-			case	STATE_UNIT_DEAD_EVENT:
+			case	53:
 				winConditionsTurn = _at[1];
 				break;
 			//----------
 			//	黒画面からのフェードイン
 			//----------
-			case	STATE_STAGE_CLEAR:
+			case	68:
 				duringFadeFlag = false;
 				if( mapEventSkipFlag == true ){
 					fade.gameObject.SetActive( false );
@@ -1448,7 +1448,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	黒画面へのフェードアウト
 			//----------
-			case	STATE_STAGE_CLEAR_REWARD_GET:
+			case	69:
 				// The flag is set before the fade starts so other code sees the screen as going
 				// dark, even during a skip.
 				duringFadeFlag = true;
@@ -1470,19 +1470,19 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	禁止ユニット
 			//----------
-			case	STATE_STAGE_CLEAR_TURN:
+			case	70:
 				uiSortiePrepareWindow.setSortieBanUnitId( _at[1] );
 				break;
 			//----------
 			//	強制ユニット
 			//----------
-			case	STATE_STAGE_CLEAR_CHECK:
+			case	71:
 				uiSortiePrepareWindow.setSortieForceUnitId( _at[1] );
 				break;
 			//----------
 			//	素材連結
 			//----------
-			case	STATE_STAGE_CLEAR_REWARD_CONNECT:
+			case	72:
 				// The three lists stay in step: id, a zeroed progress counter and the required
 				// count share each index.
 				winConditionItemId.Add( _at[1] );
@@ -1492,57 +1492,57 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	対象の名前変更
 			//----------
-			case	STATE_STAGE_CLEAR_REWARD_LOAD:
-				UnitObject	crrl = getMapUnitIdObject( _at[1] );
-				if( crrl != null && crrl.checkDead() == false ){
+			case	73:
+				UnitObject	renameUnit = getMapUnitIdObject( _at[1] );
+				if( renameUnit != null && renameUnit.checkDead() == false ){
 					// The new name is taken from the stage string table at index _at[2], and the
 					// index is passed along too.
-					crrl.setParamName( stageData.strList[_at[2]], _at[2] );
+					renameUnit.setParamName( stageData.strList[_at[2]], _at[2] );
 				}
 				break;
 			//----------
 			//	対象の名前変更解除
 			//----------
-			case	STATE_STAGE_CLEAR_REWARD_WINDOW:
-				UnitObject	crrw = getMapUnitIdObject( _at[1] );
-				if( crrw != null && crrw.checkDead() == false ){
-					crrw.setParamName();
+			case	74:
+				UnitObject	nameResetUnit = getMapUnitIdObject( _at[1] );
+				if( nameResetUnit != null && nameResetUnit.checkDead() == false ){
+					nameResetUnit.setParamName();
 				}
 				break;
 			//----------
 			//	昇級制度イベント
 			//----------
-			case	STATE_USER_RANK_UP:
-				UnitObject	uru = getMapUnitIdObject( _at[3] );
-				if( uru != null ){
+			case	75:
+				UnitObject	warpUnit = getMapUnitIdObject( _at[3] );
+				if( warpUnit != null ){
 					//	仮登録
-					uru.deleteUnitObject();
-					uru.setNowMapChip( null );
+					warpUnit.deleteUnitObject();
+					warpUnit.setNowMapChip( null );
 					// A position off the map is kept in pixel units (y negated). The unit is
 					// attached to a chip only when the coordinates are inside the map.
-					uru.setXY( _at[1]*DefineData.MAP_CHIP_SIZE, -_at[2]*DefineData.MAP_CHIP_SIZE );
+					warpUnit.setXY( _at[1]*DefineData.MAP_CHIP_SIZE, -_at[2]*DefineData.MAP_CHIP_SIZE );
 					//	マップに存在するなら座標修正
 					if( 0 <= _at[1] && _at[1] < map.Count && 0 <= _at[2] && _at[2] < map[0].Count ){
-						MapChipObject	ursmc = map[_at[1]][_at[2]];
-						uru.setXY( ursmc.x, ursmc.y );
-						uru.setNowMapChip( ursmc );
-						uru.setUnitObject( true );
+						MapChipObject	warpChip = map[_at[1]][_at[2]];
+						warpUnit.setXY( warpChip.x, warpChip.y );
+						warpUnit.setNowMapChip( warpChip );
+						warpUnit.setUnitObject( true );
 					}
 				}
 				break;
 			//----------
 			//	昇級制度イベント
 			//----------
-			case	STATE_USER_RANK_UP_2:
+			case	76:
 				if( mapEventSkipFlag == true ){
 					//	即時
 					mapEventTargetUnitObject = getMapUnitIdObject( _at[3] );
 					if( mapEventTargetUnitObject != null ){
 						mapEventTargetUnitObject.deleteUnitObject();
 						if( 0 <= _at[1] && _at[1] < map.Count && 0 <= _at[2] && _at[2] < map[0].Count ){
-							MapChipObject	ursmc = map[_at[1]][_at[2]];
-							mapEventTargetUnitObject.setXY( ursmc.x, ursmc.y );
-							mapEventTargetUnitObject.setNowMapChip( ursmc );
+							MapChipObject	warpChip = map[_at[1]][_at[2]];
+							mapEventTargetUnitObject.setXY( warpChip.x, warpChip.y );
+							mapEventTargetUnitObject.setNowMapChip( warpChip );
 							mapEventTargetUnitObject.setUnitObject( true );
 						}
 					}
@@ -1580,7 +1580,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	効果音再生
 			//----------
-			case	STATE_GAMEOVER:
+			case	77:
 				if( mapEventSkipFlag == true ){
 				}else{
 					if( GlobalData.Get().soundManager != null ){
@@ -1591,17 +1591,17 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	重要シーン（発言後にゲームオーバー無視）
 			//----------
-			case	STATE_GAMEOVER_2:
+			case	78:
 				break;
 			//----------
 			//	コンティ（データ確保）
 			//----------
-			case	STATE_GAMEOVER_WINDOW:
+			case	79:
 				break;
 			//----------
 			//	連結ステージクリアへ
 			//----------
-			case	STATE_EVENT_ADV_LOAD:
+			case	80:
 				setState( STATE_CONNECT_STAGE_CLEAR_2 );
 				// A next-stage id that is already set is kept. Only the first token sets it.
 				if( continueStageNextStageId == null ){
@@ -1614,14 +1614,14 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘画面のウィンドウを閉じる
 			//----------
-			case	STATE_EVENT_ADV_START:
+			case	81:
 				uiActiveBattleWindow.close();
 				uiActWindow.close();
 				break;
 			//----------
 			//	メッセージ表示
 			//----------
-			case	STATE_EVENT_ADV:
+			case	82:
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	名前と発言を取得
@@ -1653,20 +1653,20 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	指定ユニットのHPゲージとアクションアイコンを消す
 			//----------
-			case	STATE_EVENT_ADV_END:
-				UnitObject	crruo = getMapUnitIdObject( _at[1] );
-				if( crruo != null ){
+			case	83:
+				UnitObject	hideUnit = getMapUnitIdObject( _at[1] );
+				if( hideUnit != null ){
 					//	HPゲージを消す
-					crruo.setHpGaugeDraw( false );
+					hideUnit.setHpGaugeDraw( false );
 					//	アクションアイコン削除
-					uiActiveBattleWindow.deleteIcon( crruo.getUiActiveBattleIcon() );
-					crruo.deleteUiActiveBattleIcon();
+					uiActiveBattleWindow.deleteIcon( hideUnit.getUiActiveBattleIcon() );
+					hideUnit.deleteUiActiveBattleIcon();
 				}
 				break;
 			//----------
 			//	敗北条件を加える
 			//----------
-			case	STATE_EVENT_ADV_END_2:
+			case	84:
 				if( loseConditionsTarget_2 == null ){
 					loseConditionsTarget_2 = new List<int>();
 				}
@@ -1675,14 +1675,14 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	トリガー系イベント実行
 			//----------
-			case	STATE_EVENT_MAP:
+			case	86:
 				//	トリガーイベントｎ回実行スキップ
 				triggerEventId = _at[1];
 				// The loop only goes on while triggerEventId stays non-negative, so each
 				// exeTriggerEvent call has to return true or change triggerEventId.
 				while( 0 <= triggerEventId ){
-					bool	ter = exeTriggerEvent( triggerEventId );
-					if( ter == true ){
+					bool	triggerResult = exeTriggerEvent( triggerEventId );
+					if( triggerResult == true ){
 						setBackState( STATE_EVENT_MAP );
 						// If another trigger is still pending, the trigger state becomes the
 						// return point. This back state overrides the event map set just before.
@@ -1704,7 +1704,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	マップチップにトリガーイベント登録
 			//----------
-			case	STATE_EVENT_MAP_MOVE_CAMERA:
+			case	87:
 				EventMapChipData	emcd_TriggerEvent = new EventMapChipData();
 				emcd_TriggerEvent.x = _at[1];
 				emcd_TriggerEvent.y = _at[2];
@@ -1727,7 +1727,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	マップチップにトリガーイベント登録（２）
 			//----------
-			case	STATE_EVENT_MAP_STAGE_START:
+			case	88:
 				EventMapChipData	emcd_TriggerEvent_2 = new EventMapChipData();
 				emcd_TriggerEvent_2.x = _at[1];
 				emcd_TriggerEvent_2.y = _at[2];
@@ -1749,7 +1749,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニット死亡後のイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_UNIT_SET_EFFECT:
+			case	89:
 				if( deadTriggerEventList == null ){
 					deadTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -1762,22 +1762,22 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットの移動終了後のアドベンチャー
 			//----------
-			case	STATE_EVENT_MAP_WAIT_UNIT_MOVE:
+			case	90:
 				addAdvEventData( _at[1]-1, 4, _at[2] );
 				break;
 			//----------
 			//	指定ターン後のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_UNIT_EFFECT:
+			case	91:
 				// The wait is relative, so _at[1] = 2 on turn 5 fires at turn 7.
 				addTriggerEventWaitTurn( turn+_at[1], _at[2] );
 				break;
 			//----------
 			//	調べる時のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_UNIT_RETREAT:
+			case	92:
 				// Newer data has an extra column. Older data passes 0 in its place.
-				if( STATE_ITEM_LIST <= stageData.dataVersion ){
+				if( 19 <= stageData.dataVersion ){
 					addTriggerEventExamine( _at[1], _at[2], _at[3], _at[4], _at[5], _at[6], _at[7] );
 				}else{
 					addTriggerEventExamine( _at[1], _at[2], _at[3], _at[4], _at[5], 0, _at[6] );
@@ -1786,20 +1786,20 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	マップオブジェクトを調べる時のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_SCREEN_FADE_IN:
-				MapObject	cmo = getMapObjectMapId( _at[1] );
-				if( cmo != null ){
-					if( STATE_ITEM_LIST <= stageData.dataVersion ){
-						addTriggerEventExamine( cmo, _at[2], _at[3], _at[4] );
+			case	93:
+				MapObject	examineObject = getMapObjectMapId( _at[1] );
+				if( examineObject != null ){
+					if( 19 <= stageData.dataVersion ){
+						addTriggerEventExamine( examineObject, _at[2], _at[3], _at[4] );
 					}else{
-						addTriggerEventExamine( cmo, _at[2], 0, _at[3] );
+						addTriggerEventExamine( examineObject, _at[2], 0, _at[3] );
 					}
 				}
 				break;
 			//----------
 			//	宝箱を開けた後のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_SCREEN_FADE_OUT:
+			case	94:
 				if( openChestTriggerEventList == null ){
 					openChestTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -1811,7 +1811,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	戦闘後のトリガーイベント
 			//----------
-			case	STATE_EVENT_MAP_WAIT_TUTORIAL_MESSAGE:
+			case	95:
 				if( battleTriggerEventList == null ){
 					battleTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -1826,7 +1826,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	マップ攻撃演出の終了後のトリガーイベント
 			//----------
-			case	STATE_EVENT_BATTLE_LOADING:
+			case	96:
 				if( battleTriggerEventList == null ){
 					battleTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -1839,7 +1839,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットポップ
 			//----------
-			case	STATE_EVENT_UNIT_POP_MOVE:
+			case	97:
 				// Tokens of this kind store the whole argument list. The key column differs per
 				// token and sometimes by data version.
 				triggerEventList.Add( _at[6], _at );
@@ -1847,8 +1847,8 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットポップ終了待ち
 			//----------
-			case	STATE_EVENT_UNIT_POP_WAIT:
-				if( STATE_ITEM_LIST <= stageData.dataVersion ){
+			case	98:
+				if( 19 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[7], _at );
 				}else{
 					triggerEventList.Add( _at[5], _at );
@@ -1857,56 +1857,56 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニット蘇生
 			//----------
-			case	STATE_EVENT_UNIT_RESURRECTION_MOVE:
+			case	99:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ユニット蘇生終了待ち
 			//----------
-			case	STATE_EVENT_UNIT_RESURRECTION_WAIT:
+			case	100:
 				triggerEventList.Add( _at[9], _at );
 				break;
 			//----------
 			//	ユニット蘇生終了待ち
 			//----------
-			case	STATE_EVENT_UNIT_RESURRECTION_WAIT_2:
+			case	101:
 				triggerEventList.Add( _at[8], _at );
 				break;
 			//----------
 			//	説得演出窓
 			//----------
-			case	STATE_EVENT_PERSUASION_WINDOW:
+			case	102:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	説得演出窓
 			//----------
-			case	STATE_EVENT_PERSUASION_START:
+			case	103:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	説得演出窓（成功）
 			//----------
-			case	STATE_EVENT_PERSUASION_SUCCESS:
+			case	104:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	説得演出窓（失敗1）
 			//----------
-			case	STATE_EVENT_PERSUASION_FAIL_1:
+			case	105:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	説得演出窓（失敗2）
 			//----------
-			case	STATE_EVENT_PERSUASION_FAIL_2:
+			case	106:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	説得演出窓（失敗3）
 			//----------
-			case	STATE_EVENT_PERSUASION_FAIL_3:
-				if( STATE_ENEMY_AI_MOVE_2 <= stageData.dataVersion ){
+			case	107:
+				if( 25 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[3], _at );
 				}else{
 					triggerEventList.Add( _at[2], _at );
@@ -1915,50 +1915,50 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	説得演出窓（失敗4）
 			//----------
-			case	STATE_EVENT_PERSUASION_FAIL_4:
+			case	108:
 				triggerEventList.Add( _at[4], _at );
 				break;
 			//----------
 			//	説得演出窓（去る）
 			//----------
-			case	STATE_EVENT_PERSUASION_LEAVE:
+			case	109:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	説得演出窓（対象照準）
 			//----------
-			case	STATE_EVENT_PERSUASION_SELECT_TARGET:
+			case	110:
 				triggerEventList.Add( _at[4], _at );
 				break;
 			//----------
 			//	マップ設置になりました
 			//----------
-			case	STATE_EVENT_DIALOG_STAGE_CONTINUE_1:
+			case	111:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	続行しますか（YES）
 			//----------
-			case	STATE_EVENT_DIALOG_STAGE_CONTINUE_2:
+			case	112:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ステージクリアヒストリーに登録
 			//----------
-			case	STATE_STAGE_CLEAR_CONDITION:
+			case	113:
 				triggerEventList.Add( _at[9], _at );
 				break;
 			//----------
 			//	コンティニューポップ
 			//----------
-			case	STATE_CONTIUNE_DIALOG_1:
+			case	114:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	コンティニューポップ（YES）
 			//----------
-			case	STATE_CONTIUNE_DIALOG_2:
-				if( STATE_ITEM_USE_CONFIRM <= stageData.dataVersion ){
+			case	115:
+				if( 20 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[3], _at );
 				}else{
 					triggerEventList.Add( _at[2], _at );
@@ -1967,22 +1967,22 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	コンティニュー演出
 			//----------
-			case	STATE_CONTIUNE_EFFECT:
+			case	116:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	トリガーイベント終了待ち
 			//----------
-			case	STATE_GAMEOVER_CONTINUE_DIALOG:
+			case	117:
 				// Wait state 4 holds the script until trigger _at[1] finishes.
-				mapEventWaitState = 4;
+				mapEventWaitState = MAP_EVENT_WAIT_TRIGGER_EVENT;
 				mapEventWaitTriggerEventId = _at[1];
 				res = true;
 				break;
 			//----------
 			//	出撃条件登録
 			//----------
-			case	STATE_GAMEOVER_GIVEUP_DIALOG:
+			case	118:
 				if( setSortieConditionList == null ){
 					setSortieConditionList = new List<int>();
 				}
@@ -1991,7 +1991,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	環境音オブジェクト生成
 			//----------
-			case	STATE_CONNECT_STAGE_CLEAR:
+			case	119:
 				if( _at[1] == 2 ){
 					if( environSoundObject == null ){
 						environSoundObject = EnvironSoundObject.CreateObject( gameObject, 0 );
@@ -2001,38 +2001,38 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	連結ステージクリア（勝利条件判定を有効にする）
 			//----------
-			case	STATE_CONNECT_STAGE_CLEAR_2:
+			case	120:
 				winConditionTrigger = true;
 				triggerEventList.Add( _at[1], _at );
 				break;
 			//----------
 			//	連結ステージセーブ
 			//----------
-			case	STATE_CONNECT_STAGE_CLEAR_3:
+			case	121:
 				triggerEventList.Add( _at[1], _at );
 				break;
 			//----------
 			//	マップコンティニュー
 			//----------
-			case	STATE_CONNECT_CONTINUE:
+			case	122:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	マップ説得（お金を使うかい？）
 			//----------
-			case	STATE_CONNECT_PERSUATION_GOLD_USE:
+			case	123:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	気力回復スポット
 			//----------
-			case	STATE_CONNECT_ACT_PAY:
+			case	124:
 				triggerEventList.Add( _at[1], _at );
 				break;
 			//----------
 			//	回復スポット
 			//----------
-			case	STATE_CONNECT_ACT_RECOVERY:
+			case	125:
 				if( openChestTriggerEventList == null ){
 					openChestTriggerEventList = new List<triggerUnitEventData>();
 				}
@@ -2045,7 +2045,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	HP割合によるトリガーイベント
 			//----------
-			case	STATE_CONNECT_ACT_PAY_SCENE_END:
+			case	126:
 				unitHpParcentTriggerEventId = _at[3];
 				unitHpParcentTriggerEventUnitId = _at[1];
 				unitHpParcentTriggerEventHpParcent = _at[2];
@@ -2053,64 +2053,64 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	呼び出しトリガーイベント
 			//----------
-			case	STATE_ACT_NOT_ENOUGH:
+			case	127:
 				addTriggerEventCall( _at[1], _at[2], _at[3], _at[4], _at[5], _at[6], _at[7] );
 				break;
 			//----------
 			//	マップオブジェクトの呼び出しトリガーイベント
 			//----------
-			case	STATE_ACT_NOT_ENOUGH_DIALOG_1:
-				MapObject	cmobj = getMapObjectMapId( _at[1] );
-				if( cmobj != null ){
-					addTriggerEventCall( cmobj, _at[2], _at[3], _at[4] );
+			case	128:
+				MapObject	callObject = getMapObjectMapId( _at[1] );
+				if( callObject != null ){
+					addTriggerEventCall( callObject, _at[2], _at[3], _at[4] );
 				}
 				break;
 			//----------
 			//	左回復スポットのポップアップ
 			//----------
-			case	STATE_ACT_NOT_ENOUGH_DIALOG_2:
+			case	129:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	左回復スポットのポップアップ
 			//----------
-			case	STATE_ACT_NOT_ENOUGH_USE_GOLD_DIALOG:
+			case	130:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	動画を見ますか
 			//----------
-			case	STATE_AD_MOVIE_WINDOW:
+			case	131:
 				triggerEventList.Add( _at[4], _at );
 				break;
 			//----------
 			//	会話割り込み
 			//----------
-			case	STATE_DIALOG_INTERRUPT:
+			case	132:
 				triggerEventList.Add( _at[6], _at );
 				break;
 			//----------
 			//	会話割り込み
 			//----------
-			case	STATE_MESSAGE_INTERRUPT:
+			case	133:
 				triggerEventList.Add( _at[6], _at );
 				break;
 			//----------
 			//	宝石の購入
 			//----------
-			case	STATE_JEM_BUY:
+			case	134:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	メッセージウィンドウ表示
 			//----------
-			case	STATE_WAIT_MAP_OBJECT_INFO_WINDOW:
+			case	135:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	会話条件
 			//----------
-			case	STATE_WAIT_MESSAGE:
+			case	136:
 				//	condition 表示したメッセージ主が死亡したら条件解除判定
 				winConditionTalkUnitId = _at[1];
 				//	condition 指定したターゲットが死亡したら条件解除判定
@@ -2120,33 +2120,33 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	敵全滅でクリア
 			//----------
-			case	STATE_RESUME_CONNECT_START:
+			case	137:
 				//	味方が全滅してもクリア判定を有効にする
 				winConditionEnemyAllDeadFlag = true;
 				break;
 			//----------
 			//	つづきからのリトライ
 			//----------
-			case	STATE_RESUME_CONNECT_RETRY:
+			case	138:
 				triggerEventList.Add( _at[4], _at );
 				break;
 			//----------
 			//	マップ揺れ
 			//----------
-			case	STATE_MAP_SHAKE:
+			case	139:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	カメラを対象へ移動(ロスト道中の罠演出で使用）
 			//----------
-			case	STATE_UNIT_MAP_REPAIR_CAMERA_MOVE:
+			case	140:
 				//	戻るイベントを追加
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	雲設定
 			//----------
-			case	STATE_UNIT_MAP_WARP_CAMERA_MOVE:
+			case	141:
 				//	雲設定
 				cloudSpeed = _at[1];
 				cloudKakudo = _at[2];
@@ -2160,14 +2160,14 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	エリアワープの開始
 			//----------
-			case	STATE_UNIT_MAP_WARP_START:
+			case	142:
 				triggerEventList.Add( _at[1], _at );
 				break;
 			//----------
 			//	エリアワープの終了
 			//----------
-			case	STATE_UNIT_MAP_WARP_END:
-				if( STATE_ENEMY_AI_ATTACK <= stageData.dataVersion ){
+			case	143:
+				if( 26 <= stageData.dataVersion ){
 					triggerEventList.Add( _at[6], _at );
 				}else{
 					triggerEventList.Add( _at[5], _at );
@@ -2176,72 +2176,72 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	コンティニュー称号セット
 			//----------
-			case	STATE_UNIT_DEAD_CONTINUE:
+			case	144:
 				uniqueTitleMessageSetId = _at[1];
 				break;
 			//----------
 			//	ロスト表記変更セット
 			//----------
-			case	STATE_UNIT_TRAP_ON:
+			case	145:
 				uniqueLoseMessageSetId = _at[1];
 				break;
 			//----------
 			//	抽選接戦演出
 			//----------
-			case	STATE_DRAW_BATTLE_SKIP:
+			case	146:
 				//	戻るイベントを追加
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ターン終了時にポップアップ
 			//----------
-			case	STATE_DIALOG_TURN_END:
+			case	147:
 				//	戻るイベントを追加
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ターン終了時に指定MapIDが存在したら待ち
 			//----------
-			case	STATE_WAIT_TURN_END:
+			case	148:
 				//	戻るイベントを追加
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ターン終了時に指定MapIDのユニット移動デモ後にセリフスタート
 			//----------
-			case	STATE_DEMO_START:
+			case	149:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	ターン終了時にポップアップ
 			//----------
-			case	STATE_DEMO_END:
+			case	150:
 				triggerEventList.Add( _at[6], _at );
 				break;
 			//----------
 			//	ADVを発言のみで開始（未操作なら破棄処理だけ）
 			//----------
-			case	STATE_ADV_START_MESSAGE_ONLY:
+			case	151:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	トリガーイベントを実行（戻るイベトなどをセット可能）
 			//----------
-			case	STATE_TRIGGER_EVENT:
+			case	152:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	トリガーイベントを実行（戻るイベトなどをセット可能）
 			//----------
-			case	STATE_BACK_STATE:
+			case	153:
 				triggerEventList.Add( _at[3], _at );
 				break;
 			//----------
 			//	ダメージ床
 			//----------
-			case	STATE_WAIT_TIME:
+			case	154:
 				//	有効なダメージ床情報を全て新しい情報に更新
-				bool	mcdfl = false;
+				bool	updateFlag = false;
 				// Every entry for this chip id is updated. A damage value of 0 or less removes the
 				// entry. Only when no entry matched is a new one added.
 				for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
@@ -2252,10 +2252,10 @@ public partial class GameManager : MonoBehaviour
 							mapChipDamageDataList[vdl].damageType = _at[2];
 							mapChipDamageDataList[vdl].damageValue = _at[3];
 						}
-						mcdfl = true;
+						updateFlag = true;
 					}
 				}
-				if( mcdfl == false ){
+				if( updateFlag == false ){
 					mapChipDamageData	mcdd = new mapChipDamageData();
 					mcdd.mapChipId = _at[1];
 					mcdd.damageType = _at[2];
@@ -2266,27 +2266,27 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	範囲
 			//----------
-			case	STATE_VS_SORTIE_WAIT:
+			case	163:
 				//	範囲
-				bool	mcdfl_2 = false;
+				bool	rangeUpdateFlag = false;
 				// Same rules applied to every chip id from _at[1] to _at[2] inclusive. For
 				// example, 3..5 updates three ids.
-				for( int vdl0=_at[1]; vdl0<=_at[2]; vdl0++ ){
-					mcdfl_2 = false;
+				for( int chipId=_at[1]; chipId<=_at[2]; chipId++ ){
+					rangeUpdateFlag = false;
 					for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
-						if( mapChipDamageDataList[vdl].mapChipId == vdl0 ){
+						if( mapChipDamageDataList[vdl].mapChipId == chipId ){
 							if( _at[4] <= 0 ){
 								mapChipDamageDataList.RemoveAt( vdl );
 							}else{
 								mapChipDamageDataList[vdl].damageType = _at[3];
 								mapChipDamageDataList[vdl].damageValue = _at[4];
 							}
-							mcdfl_2 = true;
+							rangeUpdateFlag = true;
 						}
 					}
-					if( mcdfl_2 == false ){
+					if( rangeUpdateFlag == false ){
 						mapChipDamageData	mcdd = new mapChipDamageData();
-						mcdd.mapChipId = vdl0;
+						mcdd.mapChipId = chipId;
 						mcdd.damageType = _at[3];
 						mcdd.damageValue = _at[4];
 						mapChipDamageDataList.Add( mcdd );
@@ -2296,7 +2296,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ユニットがワープ可能エリア
 			//----------
-			case	STATE_WAIT_TIME_2:
+			case	155:
 				//	範囲
 				mapWarpArea	mwaa = new mapWarpArea();
 				mwaa.id = _at[1];
@@ -2311,7 +2311,7 @@ public partial class GameManager : MonoBehaviour
 			//	ワープエリア削除
 			//	EVENT_ID
 			//----------
-			case	STATE_WAIT_LOAD_CONTINUE:
+			case	156:
 				// Iterates backwards so that removing entries does not skip any.
 				for( int loc=mapWarpAreaList.Count-1; 0<=loc; loc-- ){
 					if( mapWarpAreaList[loc].id == _at[1] ){
@@ -2324,7 +2324,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_WAIT_LOAD_ALLY_MAP_UNIT:
+			case	157:
 				mapWarpCounterTriggerData	mwacd = new mapWarpCounterTriggerData();
 				mwacd.id = _at[1];
 				mwacd.counter = _at[2];
@@ -2336,7 +2336,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_WAIT_LOAD_ALLY_BATTLE_UNIT:
+			case	158:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[4], _at );
 				break;
@@ -2345,7 +2345,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_VS_WAIT_LOAD_BATTLE_UNIT:
+			case	164:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[5], _at );
 				break;
@@ -2354,7 +2354,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_WAIT_SCENE_OUT:
+			case	159:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[7], _at );
 				break;
@@ -2363,7 +2363,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_VS_PLAYER_WAIT_1:
+			case	160:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[2], _at );
 				break;
@@ -2372,7 +2372,7 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_VS_PLAYER_WAIT_2:
+			case	161:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[4], _at );
 				break;
@@ -2381,7 +2381,7 @@ public partial class GameManager : MonoBehaviour
 			//	MapID
 			//	TYPE
 			//----------
-			case	STATE_VS_PLAYER_DRAW:
+			case	162:
 				winConditionStep = true;
 				winStepFlag = false;
 				winStepTargetUnitMapId = _at[1];
@@ -2392,19 +2392,19 @@ public partial class GameManager : MonoBehaviour
 			//	EVENT_ID
 			//	TRIGGER_ID
 			//----------
-			case	STATE_VS_ACTION_WAIT:
+			case	165:
 				//	トリガーイベントに登録
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
 			//	勝利時（処理なし）
 			//----------
-			case	STATE_VS_WIN:
+			case	166:
 				break;
 			//----------
 			//	バック
 			//----------
-			case	STATE_VS_BACK_SCENE:
+			case	167:
 				// Jumps back to the index saved for sub-routine _at[1] and returns true so that
 				// execution resumes from there.
 				mapEventTokenIndex = subRoutineExecBackIndexList[_at[1]];
@@ -2414,7 +2414,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	爆発罠
 			//----------
-			case	STATE_RANKING_DRAW:
+			case	168:
 				//	オブジェクト種類決定
 				Vector2	trtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
 				TrapObject	rdto = new TrapObject();
@@ -2428,7 +2428,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	毒罠
 			//----------
-			case	STATE_CONNECT_ERROR:
+			case	169:
 				//	オブジェクト種類決定
 				Vector2	ctrtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
 				TrapObject	crrto = new TrapObject();
@@ -2443,7 +2443,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	ステータスダウン
 			//----------
-			case	STATE_QUEST_STATUS_NG:
+			case	170:
 				//	オブジェクト種類決定
 				Vector2	tttp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
 				TrapObject	rrflto = new TrapObject();
@@ -2458,7 +2458,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	スタン罠
 			//----------
-			case	STATE_QUEST_STATUS_NG_RESET:
+			case	171:
 				//	オブジェクト種類決定
 				Vector2	trt = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
 				TrapObject	trnr = new TrapObject();
@@ -2472,7 +2472,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			//	トリガーイベント登録
 			//----------
-			case	STATE_QUEST_STATUS_NG_SAVE:
+			case	172:
 				triggerEventList.Add( _at[2], _at );
 				break;
 			//----------
@@ -2515,30 +2515,30 @@ public partial class GameManager : MonoBehaviour
 			//	マップチップ生成
 			//----------
 			case	178:
-				MapChipObject	mmc = map[_at[1]][_at[2]];
+				MapChipObject	addChip = map[_at[1]][_at[2]];
 				// The new sprite is drawn above everything already on the chip.
-				int	lsr = mmc.getMapChipLastOrder()+1;
-				MapChipSprite	msc = MapChipSprite.CreateObject( mapLayerPanel[5].gameObject, mmc.x, mmc.y, lsr, _at[3] );
-				mmc.addMapChipSprite( msc );
+				int	sortOrder = addChip.getMapChipLastOrder()+1;
+				MapChipSprite	addSprite = MapChipSprite.CreateObject( mapLayerPanel[MAP_LAYER_6].gameObject, addChip.x, addChip.y, sortOrder, _at[3] );
+				addChip.addMapChipSprite( addSprite );
 				if( mapEventSkipFlag == true || _at[4] == 0 ){
 				}else{
-					if( STATE_BATTLE_DEAD <= stageData.dataVersion ){
+					if( 45 <= stageData.dataVersion ){
 						// Newer data reads the fade in tenths (5 gives 0.5 seconds). Older data
 						// uses a fixed 0.3 seconds. A value of 0 or a skip shows the sprite at
 						// once.
-						msc.fadeIn( _at[4]*0.1f );
+						addSprite.fadeIn( _at[4]*0.1f );
 					}else{
-						msc.fadeIn( 0.3f );
+						addSprite.fadeIn( 0.3f );
 					}
 				}
 				//	表示チェック（フォグ時は表示を消す）
-				int	mcrfm = MapChipData.Instance.getMapChipDrawFlag( _at[3] );
+				int	drawFlag = MapChipData.Instance.getMapChipDrawFlag( _at[3] );
 				// Draw flags 6 and 7 are fog chips, which start hidden.
-				if( mcrfm == 6 || mcrfm == 7 ){
-					msc.setHide();
+				if( drawFlag == 6 || drawFlag == 7 ){
+					addSprite.setHide();
 				}
 				//	迂回路の再設定
-				mmc.createRouteObject( map );
+				addChip.createRouteObject( map );
 				//	保存用に記録
 				MapChipAddHistoryData	mcah = new MapChipAddHistoryData();
 				// Recorded so the change can be saved and replayed. Token 179 records mapChipId -1
@@ -2552,21 +2552,21 @@ public partial class GameManager : MonoBehaviour
 			//	マップチップ削除
 			//----------
 			case	179:
-				MapChipObject	mmc_2 = map[_at[1]][_at[2]];
-				MapChipSprite	msc_2 = mmc_2.deleteMapChipSprite();
+				MapChipObject	deleteChip = map[_at[1]][_at[2]];
+				MapChipSprite	deleteSprite = deleteChip.deleteMapChipSprite();
 				if( mapEventSkipFlag == true || _at[3] == 0 ){
 					// Without a fade, the sprite is destroyed at once. With a fade, its removal is
 					// left to fadeOut.
-					Destroy( msc_2.gameObject );
+					Destroy( deleteSprite.gameObject );
 				}else{
-					if( STATE_BATTLE_DEAD <= stageData.dataVersion ){
-						msc_2.fadeOut( _at[3]*0.1f );
+					if( 45 <= stageData.dataVersion ){
+						deleteSprite.fadeOut( _at[3]*0.1f );
 					}else{
-						msc_2.fadeOut( 0.3f );
+						deleteSprite.fadeOut( 0.3f );
 					}
 				}
 				//	迂回路の再設定
-				mmc_2.createRouteObject( map );
+				deleteChip.createRouteObject( map );
 				//	保存用に記録
 				MapChipAddHistoryData	mcah_2 = new MapChipAddHistoryData();
 				mcah_2.x = _at[1];
@@ -2621,18 +2621,18 @@ public partial class GameManager : MonoBehaviour
 			//	ランキング次ステージ候補登録
 			//----------
 			case	185:
-				MapObject	fmo = getMapObjectMapId( _at[1] );
-				if( fmo != null ){
+				MapObject	rankingObject = getMapObjectMapId( _at[1] );
+				if( rankingObject != null ){
 					//	配列確認
-					if( fmo.rankingNextStageData == null ){
-						fmo.rankingNextStageData = new List<MapObject.RankingNextStageData>();
+					if( rankingObject.rankingNextStageData == null ){
+						rankingObject.rankingNextStageData = new List<MapObject.RankingNextStageData>();
 					}
 					MapObject.RankingNextStageData	rnsd = new MapObject.RankingNextStageData();
 					rnsd.lotValue = _at[2];
 					rnsd.stageId = GlobalData.Get().stageData.strList[_at[3]];
 					rnsd.addLevel = _at[4];
 					//	記録
-					fmo.rankingNextStageData.Add( rnsd );
+					rankingObject.rankingNextStageData.Add( rnsd );
 				}
 				break;
 			//----------
@@ -2802,7 +2802,7 @@ public partial class GameManager : MonoBehaviour
 							if( zfcmcd.checkSnowId( map[lfx][lfy].getMapChipLastId() ) == true ){
 								//	オブジェクトがあるなら
 								if( map[lfx][lfy].getMapObject() != null ){
-									if( map[lfx][lfy].getMapObject().getTypeId() != STATE_BATTLE ){
+									if( map[lfx][lfy].getMapObject().getTypeId() != 42 ){
 										//	雪を除去して通行可へ
 										map[lfx][lfy].OnSnowMapChip();
 									}
@@ -2815,14 +2815,14 @@ public partial class GameManager : MonoBehaviour
 									}
 								}else{
 									//	エフェクトもUnitもないので復活（罠を置ける場所にする為）
-									MapChipObject	zfmco = map[lfx][lfy];
+									MapChipObject	snowChip = map[lfx][lfy];
 									// Empty snow chips get a placeholder object of type
-									// STATE_BATTLE, which marks them as places where traps can go.
-									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
-									zfmo.setMapChipObject( zfmco );
-									zfmo.setMapObject();
-									zfmo.setMapObjectId(-1);
-									mapObjectList.Add( zfmo );
+									// 42, which marks them as places where traps can go.
+									MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
+									placeholderObject.setMapChipObject( snowChip );
+									placeholderObject.setMapObject();
+									placeholderObject.setMapObjectId(-1);
+									mapObjectList.Add( placeholderObject );
 								}
 							}
 						}
@@ -2842,33 +2842,33 @@ public partial class GameManager : MonoBehaviour
 							//	復活可能
 							if( map[lfx][lfy].onSnowFlag == true ){
 								//	対象座標に何も無いなら
-								bool	kallc = true;
+								bool	rebornFlag = true;
 								//	他が居る
 								if( map[lfx][lfy].getMapObject() != null ){
-									if( map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+									if( map[lfx][lfy].getMapObject().typeId == 42 ){
 										//	仮のオブジェクトを削除
 										mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 										map[lfx][lfy].getMapObject().delete();
 									}else{
-										kallc = false;
+										rebornFlag = false;
 									}
 								}
 								if( map[lfx][lfy].getUnitObject() != null ){
-									kallc = false;
+									rebornFlag = false;
 								}
 								//	復活
-								if( kallc == true ){
+								if( rebornFlag == true ){
 									// A chip is only restored when nothing but a placeholder
 									// stands on it. The old placeholder is replaced by a fresh
 									// one.
 									map[lfx][lfy].RebornSnowMapChip( true );
 									//	罠を置けるオブジェクトを配置
-									MapChipObject	zfmco = map[lfx][lfy];
-									MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
-									zfmo.setMapChipObject( zfmco );
-									zfmo.setMapObject();
-									zfmo.setMapObjectId(-1);
-									mapObjectList.Add( zfmo );
+									MapChipObject	snowChip = map[lfx][lfy];
+									MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
+									placeholderObject.setMapChipObject( snowChip );
+									placeholderObject.setMapObject();
+									placeholderObject.setMapObjectId(-1);
+									mapObjectList.Add( placeholderObject );
 								}
 							}
 						}
@@ -2885,7 +2885,7 @@ public partial class GameManager : MonoBehaviour
 					for( int lfx=0; lfx<zfmsd_3.mapChipNumber_w; lfx++ ){
 						for( int lfy=0; lfy<zfmsd_3.mapChipNumber_h; lfy++ ){
 							//	罠を消す
-							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == 42 ){
 								//	仮のオブジェクトを削除
 								mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 								map[lfx][lfy].getMapObject().delete();
@@ -2899,18 +2899,18 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	202:
 				//	配置チップ取得
-				MapChipObject	mcqo = map[_at[1]][_at[2]];
+				MapChipObject	mineChip = map[_at[1]][_at[2]];
 				//	種類決め
-				MapObject	gndab = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE_RESULT, mcqo.x, mcqo.y, map );
-				if( gndab != null ){
-					gndab.setMapChipObject( mcqo );
-					gndab.setMapObject();
-					gndab.setMapObjectId( _at[3] );
-					mapObjectList.Add( gndab );
+				MapObject	mineObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 43, mineChip.x, mineChip.y, map );
+				if( mineObject != null ){
+					mineObject.setMapChipObject( mineChip );
+					mineObject.setMapObject();
+					mineObject.setMapObjectId( _at[3] );
+					mapObjectList.Add( mineObject );
 					//	演出
-					float tecpa = (float)_at[5]/10.0f;
-					Util.set_scale( gndab.gameObject, 0.0f, 0.0f );
-					MyTween.Add( gndab.gameObject, tecpa, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one*5.0f*_at[4], null );
+					float tweenTime = _at[5]/10.0f;
+					Util.set_scale( mineObject.gameObject, 0.0f, 0.0f );
+					MyTween.Add( mineObject.gameObject, tweenTime, 0f, MyTween.Loop.ONCE ).Scale( Vector3.one*5.0f*_at[4], null );
 				}
 				break;
 			//----------
@@ -2918,19 +2918,19 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	203:
 				//	種類決め
-				MapObject	tnd = getMapObjectMapId( _at[1] );
-				if( tnd != null ){
+				MapObject	removeMineObject = getMapObjectMapId( _at[1] );
+				if( removeMineObject != null ){
 					//	レイヤーから除外
-					tnd.deleteMapObject();
+					removeMineObject.deleteMapObject();
 					//	消える演出
-					float tecpa = (float)_at[2]/10.0f;
-					if( 0.0f < tecpa ){
-						MyTween.Add( tnd.gameObject, tecpa, 0f, MyTween.Loop.ONCE ).Scale( Vector3.zero, null );
+					float tweenTime = _at[2]/10.0f;
+					if( 0.0f < tweenTime ){
+						MyTween.Add( removeMineObject.gameObject, tweenTime, 0f, MyTween.Loop.ONCE ).Scale( Vector3.zero, null );
 						// Destruction is delayed 0.1 seconds past the shrink so the tween can
 						// finish.
-						StartCoroutine( Util.DelayDestroy( tnd.gameObject, tecpa+0.1f ) );
+						StartCoroutine( Util.DelayDestroy( removeMineObject.gameObject, tweenTime+0.1f ) );
 					}else{
-						Destroy( tnd.gameObject );
+						Destroy( removeMineObject.gameObject );
 					}
 				}
 				break;
@@ -3029,7 +3029,7 @@ public partial class GameManager : MonoBehaviour
 					}
 				}
 				//	設置
-				int	zuj = 0;
+				int	placeCount = 0;
 				int	sx = 0;
 				int	sy = 0;
 				
@@ -3037,10 +3037,10 @@ public partial class GameManager : MonoBehaviour
 					//	味方だけ処理
 					if( unitList[yl].growFlag == true ){
 						//	配置場所
-						sx = x1+zuj%x2;
+						sx = x1+placeCount%x2;
 						// Fills the area row by row with width x2. For example, x1=4, x2=3 and
-						// zuj=5 gives (4+2, y1+1).
-						sy = y1+zuj/x2;
+						// placeCount=5 gives (4+2, y1+1).
+						sy = y1+placeCount/x2;
 						//	移動可能判定
 						if( map[sx][sy].getUnitObject() == null && map[sx][sy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
 							//	配置
@@ -3050,9 +3050,9 @@ public partial class GameManager : MonoBehaviour
 						}
 						
 						//	カウンタ加算
-						zuj++;
+						placeCount++;
 						//	設置エリア数に達せ脱出
-						if( x2*y2 <= zuj ){
+						if( x2*y2 <= placeCount ){
 							break;
 						}
 					}
@@ -3066,7 +3066,7 @@ public partial class GameManager : MonoBehaviour
 				for( int lfx=_at[1]; lfx<_at[1]+_at[3]; lfx++ ){
 					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
 						//	罠
-						if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().getTypeId() == STATE_BATTLE ){
+						if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().getTypeId() == 42 ){
 							//	罠を消す
 							deleteMapObject( map[lfx][lfy].getMapObject() );
 							map[lfx][lfy].OnSnowMapChip();
@@ -3092,9 +3092,9 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	215:
 				//	対象
-				UnitObject	mspd = getMapUnitIdObject( _at[1] );
-				if( mspd != null ){
-					mspd.setMoveSpeedDefault( _at[2] );
+				UnitObject	speedUnit = getMapUnitIdObject( _at[1] );
+				if( speedUnit != null ){
+					speedUnit.setMoveSpeedDefault( _at[2] );
 				}
 				break;
 			//----------
@@ -3102,10 +3102,10 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	216:
 				//	対象
-				MapObject	alm = getMapObjectMapId( _at[1] );
-				if( alm != null ){
+				MapObject	alphaObject = getMapObjectMapId( _at[1] );
+				if( alphaObject != null ){
 					// _at[2] is a percentage, so 50 gives alpha 0.5.
-					alm.setAlpha( _at[2]/100.0f );
+					alphaObject.setAlpha( _at[2]/100.0f );
 				}
 				break;
 			//----------
@@ -3113,9 +3113,9 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	217:
 				//	対象
-				MapObject	alm2 = getMapObjectMapId( _at[1] );
-				if( alm2 != null ){
-					alm2.setColor( _at[2], _at[3], _at[4] );
+				MapObject	colorObject = getMapObjectMapId( _at[1] );
+				if( colorObject != null ){
+					colorObject.setColor( _at[2], _at[3], _at[4] );
 				}
 				break;
 			//----------
@@ -3127,31 +3127,31 @@ public partial class GameManager : MonoBehaviour
 					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
 						//	雪チップなら
 						if( map[lfx][lfy].onSnowFlag == true ){
-							bool	kallc_2 = true;
+							bool	rebornFlag = true;
 							//	他が居る
 							if( map[lfx][lfy].getMapObject() != null ){
-								if( map[lfx][lfy].getMapObject().typeId == STATE_BATTLE ){
+								if( map[lfx][lfy].getMapObject().typeId == 42 ){
 									//	仮のオブジェクトを削除
 									mapObjectList.Remove( map[lfx][lfy].getMapObject() );
 									map[lfx][lfy].getMapObject().delete();
 								}else{
-									kallc_2 = false;
+									rebornFlag = false;
 								}
 							}
 							// A unit that affects terrain keeps the chip from being restored.
 							// Other units do not.
 							if( map[lfx][lfy].getUnitObject() != null && map[lfx][lfy].getUnitObject().checkImpactTerainEffect() == true ){
-								kallc_2 = false;
+								rebornFlag = false;
 							}
-							if( kallc_2 == true ){
+							if( rebornFlag == true ){
 								map[lfx][lfy].RebornSnowMapChip( true );
 								//	罠を置けるオブジェクトを配置
-								MapChipObject	zfmco = map[lfx][lfy];
-								MapObject	zfmo = MapObject.CreateObject( mapLayerPanel[7].gameObject, STATE_BATTLE, zfmco.x, zfmco.y, map );
-								zfmo.setMapChipObject( zfmco );
-								zfmo.setMapObject();
-								zfmo.setMapObjectId(-1);
-								mapObjectList.Add( zfmo );
+								MapChipObject	snowChip = map[lfx][lfy];
+								MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
+								placeholderObject.setMapChipObject( snowChip );
+								placeholderObject.setMapObject();
+								placeholderObject.setMapObjectId(-1);
+								mapObjectList.Add( placeholderObject );
 							}
 						}
 					}
@@ -3264,15 +3264,15 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	231:
 				//	対象
-				UnitObject	upet_2 = getMapUnitIdObject( persuasionTargetUnitMapId );
-				if( upet_2 != null ){
+				UnitObject	persuasionTarget = getMapUnitIdObject( persuasionTargetUnitMapId );
+				if( persuasionTarget != null ){
 					// Adds the later columns, with adventure ids made 0-based. Nothing is attached
 					// if the target unit does not exist.
 					persuasionEventData.failAfter = _at[1];
 					persuasionEventData.persuasinEventSuccessAdvId_2 = _at[2]-1;
 					persuasionEventData.persuasinEventFailAdvId_2 = _at[3]-1;
 					persuasionEventData.persuasinEventFailAdvId_3 = _at[4]-1;
-					upet_2.addPersuasionEvent( persuasionEventData );
+					persuasionTarget.addPersuasionEvent( persuasionEventData );
 				}
 				break;
 			//----------
@@ -3284,7 +3284,7 @@ public partial class GameManager : MonoBehaviour
 					deadTriggerEventList = new List<triggerUnitEventData>();
 				}
 				triggerUnitEventData	tued_2 = default( triggerUnitEventData );
-				// State 1 with a map id, unlike token STATE_EVENT_MAP_WAIT_UNIT_SET_EFFECT, which
+				// State 1 with a map id, unlike token 89, which
 				// uses state 0 and no map id.
 				tued_2.state = 1;
 				tued_2.unitId = _at[1];
@@ -3320,7 +3320,7 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	235:
 				// Wait state 6 holds the script until at most _at[1] enemies remain.
-				mapEventWaitState = 6;
+				mapEventWaitState = MAP_EVENT_WAIT_ENEMY_NUMBER_LESS;
 				waitEnemyNumberLess = _at[1];
 				res = true;
 				break;
