@@ -879,7 +879,7 @@ public partial class GameManager : MonoBehaviour {
         }
 
         //見つけ出すマップチップ
-        MapChipObject rccMapChip = null;
+        MapChipObject resultMapChip = null;
 
         //防御者が何チップ幅をとっているかでループする
         for ( int wCount = 0; wCount < _targetUnit.sizeWidth; wCount++ )
@@ -887,7 +887,7 @@ public partial class GameManager : MonoBehaviour {
             for ( int hCount = 0; hCount < _targetUnit.sizeHeight; hCount++ )
             {
                 //今見つかったマップチップ
-                MapChipObject rccMapChip_2 = null;
+                MapChipObject foundMapChip = null;
                 MapChipObject parameterMapChip = map[targetChip.posX + wCount][targetChip.posY + hCount];
 
                 //攻撃側の最少、攻撃距離
@@ -961,14 +961,14 @@ public partial class GameManager : MonoBehaviour {
                         for ( int j = tmp_y_min; j <= tmp_y_max; j++ )
                         {
                             //ユニットの攻撃範囲内か？
-                            int tmp = Mathf.Abs( i - parameterMapChip.posX ) + Mathf.Abs( j - parameterMapChip.posY );
-                            if ( unitMinRange <= tmp && unitMaxRange >= tmp )
+                            int distance = Mathf.Abs( i - parameterMapChip.posX ) + Mathf.Abs( j - parameterMapChip.posY );
+                            if ( unitMinRange <= distance && unitMaxRange >= distance )
                             {
                                 //ユニットがその場所にいるならその位置を探索結果に格納
                                 if ( map[i][j].getUnitObject() == _actionUnit )
                                 {
-                                    rccMapChip_2 = map[i][j];
-                                    return rccMapChip_2;
+                                    foundMapChip = map[i][j];
+                                    return foundMapChip;
                                 }
 
                                 // A tile is skipped if it has no route predecessor, is impassable
@@ -979,22 +979,22 @@ public partial class GameManager : MonoBehaviour {
                                 }
 
                                 //なにも見つけていないなら、登録する
-                                if ( rccMapChip_2 == null )
+                                if ( foundMapChip == null )
                                 {
-                                    rccMapChip_2 = map[i][j];
+                                    foundMapChip = map[i][j];
                                 }
                                 else
                                 {
                                     //見つけているものより、移動力が大きいなら、交代する
-                                    if ( rccMapChip_2.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
+                                    if ( foundMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
                                     {
-                                        rccMapChip_2 = map[i][j];
+                                        foundMapChip = map[i][j];
                                     }
                                     //移動力が同じだったら
-                                    else if ( rccMapChip_2.getRouteObject(0).movePower == map[i][j].getRouteObject(0).movePower &&
-                                        rccMapChip_2.getRouteObject( 0 ).moveNumber <= map[i][j].getRouteObject( 0 ).moveNumber )
+                                    else if ( foundMapChip.getRouteObject(0).movePower == map[i][j].getRouteObject(0).movePower &&
+                                        foundMapChip.getRouteObject( 0 ).moveNumber <= map[i][j].getRouteObject( 0 ).moveNumber )
                                     {
-                                        rccMapChip_2 = map[i][j];
+                                        foundMapChip = map[i][j];
                                     }
                                 }
                             }
@@ -1004,7 +1004,7 @@ public partial class GameManager : MonoBehaviour {
 
                 //===動かす方のユニットに対して行う処理 end===
 
-                if ( rccMapChip_2 == null )
+                if ( foundMapChip == null )
                 {
                     //ゴーレムを考慮しないようにして、もう一度同じ処理を行う。
                     for ( int i = tmp_x_min; i <= tmp_x_max; i++ )
@@ -1012,14 +1012,14 @@ public partial class GameManager : MonoBehaviour {
                         for ( int j = tmp_y_min; j <= tmp_y_max; j++ )
                         {
                             //ユニットの攻撃範囲内か？
-                            int tmp = Mathf.Abs( i - parameterMapChip.posX ) + Mathf.Abs( j - parameterMapChip.posY );
-                            if ( minRange <= tmp && tmp <= maxRange )
+                            int distance = Mathf.Abs( i - parameterMapChip.posX ) + Mathf.Abs( j - parameterMapChip.posY );
+                            if ( minRange <= distance && distance <= maxRange )
                             {
                                 //ユニットがその場所にいるならその位置を探索結果に格納
                                 if ( map[i][j].getUnitObject() == _actionUnit )
                                 {
-                                    rccMapChip_2 = map[i][j];
-                                    return rccMapChip_2;
+                                    foundMapChip = map[i][j];
+                                    return foundMapChip;
                                 }
 
                                 // Unlike the first pass, this pass does not require positive move
@@ -1030,22 +1030,22 @@ public partial class GameManager : MonoBehaviour {
                                 }
 
                                 //なにも見つけていないなら、登録する
-                                if ( rccMapChip_2 == null )
+                                if ( foundMapChip == null )
                                 {
-                                    rccMapChip_2 = map[i][j];
+                                    foundMapChip = map[i][j];
                                 }
                                 else
                                 {
                                     //見つけているものより、移動力が大きいなら、交代する
-                                    if ( rccMapChip_2.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
+                                    if ( foundMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
                                     {
-                                        rccMapChip_2 = map[i][j];
+                                        foundMapChip = map[i][j];
                                     }
                                     //移動力が同じだったら
-                                    else if ( rccMapChip_2.getRouteObject(0).movePower == map[i][j].getRouteObject(0).movePower &&
-                                        rccMapChip_2.getRouteObject( 0 ).moveNumber <= map[i][j].getRouteObject( 0 ).moveNumber )
+                                    else if ( foundMapChip.getRouteObject(0).movePower == map[i][j].getRouteObject(0).movePower &&
+                                        foundMapChip.getRouteObject( 0 ).moveNumber <= map[i][j].getRouteObject( 0 ).moveNumber )
                                     {
-                                        rccMapChip_2 = map[i][j];
+                                        foundMapChip = map[i][j];
                                     }
                                 }
                             }
@@ -1054,19 +1054,19 @@ public partial class GameManager : MonoBehaviour {
                 }
 
                 //見つけているものがない
-                if ( rccMapChip == null )
+                if ( resultMapChip == null )
                 {
-                    rccMapChip = rccMapChip_2;
+                    resultMapChip = foundMapChip;
                 }
-                //見つけたもの(rccMapChip)より、移動力が大きいなら、rccMapChipチェンジ
-                else if ( rccMapChip_2 != null && rccMapChip.getRouteObject(0).getMovePower() < rccMapChip_2.getRouteObject(0).getMovePower() )
+                //見つけたもの(resultMapChip)より、移動力が大きいなら、resultMapChipチェンジ
+                else if ( foundMapChip != null && resultMapChip.getRouteObject(0).getMovePower() < foundMapChip.getRouteObject(0).getMovePower() )
                 {
-                    rccMapChip = rccMapChip_2;
+                    resultMapChip = foundMapChip;
                 }
             }
         }
 
-        return rccMapChip;
+        return resultMapChip;
     }
     //回復位置を求める関数
 
@@ -1090,8 +1090,8 @@ public partial class GameManager : MonoBehaviour {
         int maxRange = _actionUnit.getHealRangeMax();
 
         //見つけ出すマップチップ
-        MapChipObject rccMapChip = null;
-        MapChipObject rccMapChip_2 = null;
+        MapChipObject resultMapChip = null;
+        MapChipObject foundMapChip = null;
 
         //不要なループを減らすために、チェックするマップチップの範囲を絞る
         int tmp_x_min, tmp_x_max, tmp_y_min, tmp_y_max;
@@ -1121,14 +1121,14 @@ public partial class GameManager : MonoBehaviour {
             for ( int j = tmp_y_min; j <= tmp_y_max; j++ )
             {
                 //ユニットの攻撃範囲内か？
-                int tmp = Mathf.Abs( i - mtChip.posX ) + Mathf.Abs( j - mtChip.posY );
-                if ( minRange <= tmp && tmp <= maxRange )
+                int distance = Mathf.Abs( i - mtChip.posX ) + Mathf.Abs( j - mtChip.posY );
+                if ( minRange <= distance && distance <= maxRange )
                 {
                     //ユニットがその場所にいるならその位置を探索結果に格納
                         if ( map[i][j].getUnitObject() == _actionUnit )
                         {
-                            rccMapChip_2 = map[i][j];
-                            return rccMapChip_2;
+                            foundMapChip = map[i][j];
+                            return foundMapChip;
                         }
 
                         //経路のないマスは飛ばす
@@ -1145,16 +1145,16 @@ public partial class GameManager : MonoBehaviour {
 							}
 
 	                        //なにも見つけていないなら、登録する
-	                        if ( rccMapChip == null )
+	                        if ( resultMapChip == null )
 	                        {
-	                            rccMapChip = map[i][j];
+	                            resultMapChip = map[i][j];
 				    		}
 							else
 							{
 								//見つけているものより、移動力が大きいなら、交代する
-								if ( rccMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
+								if ( resultMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
 								{
-									rccMapChip = map[i][j];
+									resultMapChip = map[i][j];
 								}
 							}
     	                }
@@ -1166,16 +1166,16 @@ public partial class GameManager : MonoBehaviour {
     	                    }
 
     	                    //なにも見つけていないなら、登録する
-    	                    if ( rccMapChip_2 == null )
+    	                    if ( foundMapChip == null )
     	                    {
-    	                        rccMapChip_2 = map[i][j];
+    	                        foundMapChip = map[i][j];
     	                    }
     	                    else
     	                    {
     	                        //見つけているものより、移動力が大きいなら、交代する
-    	                        if ( rccMapChip_2.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
+    	                        if ( foundMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
     	                        {
-    	                            rccMapChip_2 = map[i][j];
+    	                            foundMapChip = map[i][j];
     	                        }
     	                    }
     	                }
@@ -1183,7 +1183,7 @@ public partial class GameManager : MonoBehaviour {
             }
         }
 
-        return rccMapChip;
+        return resultMapChip;
     }
     
     /// <summary>
