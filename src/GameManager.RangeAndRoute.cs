@@ -1072,9 +1072,7 @@ public partial class GameManager : MonoBehaviour {
 
     private MapChipObject    getNearHealPosition( UnitObject _actionUnit, UnitObject _targetUnit )
     {
-        MapChipObject mtChip = _targetUnit.getNowMapChip();
-
-        return (getNearHealPosition(_actionUnit, mtChip));
+        return getNearHealPosition(_actionUnit, _targetUnit.getNowMapChip());
     }
 
     /// <summary>

@@ -2941,8 +2941,7 @@ public partial class GameManager : MonoBehaviour
 			if(uiVictoryCondition.checkFinish() == true)
 			{
 				uiVictoryCondition = null;
-				int tmpState =  getBackState();
-				setState(tmpState);
+				setState(getBackState());
 			}
 		}
 		else if(state == STATE_EVENT_MAP_WAIT_UNIT_MOVE)
