@@ -2146,7 +2146,7 @@ public partial class GameManager : MonoBehaviour
 				{
 					if(tmpMapObject.getTypeId() == 7 || 
                         tmpMapObject.getTypeId() == 8 || 
-                        tmpMapObject.getTypeId() == STATE_ENEMY_AI_HEAL)
+                        tmpMapObject.getTypeId() == 27)
 					{
 						actionUnit.winConditionStepFlag = true;
 						setBackState(state);
@@ -2206,7 +2206,7 @@ public partial class GameManager : MonoBehaviour
                     {
 						// 宝箱から取得したアイテム
 						if(0 <= deadUnit.chestGetItemIndex &&
-							Util.RandamManagementLots(deadUnit.chestGetItemDropPercent, STATE_EVENT_UNIT_RESURRECTION_WAIT, ref itemDropAmountHitPoint, ref itemDropAmount) == true)
+							Util.RandamManagementLots(deadUnit.chestGetItemDropPercent, 100, ref itemDropAmountHitPoint, ref itemDropAmount) == true)
 						{
 							tmpDropFlag = true;
 							ItemData tmpItem = deadUnit.getHandItem(deadUnit.chestGetItemIndex);
@@ -2227,12 +2227,12 @@ public partial class GameManager : MonoBehaviour
 									if(tmpDropItemUpSkillMasterData.type == SkillTypeDefine.SKILL_TYPE_ATTACK_UP_ITEM_DROP)
 									{
 										// The drop-up skill adds a percentage to the drop rate.
-										tmpDropItemPercent += tmpDropItemPercent * tmpDropItemUpSkillMasterData.param[0] / STATE_EVENT_UNIT_RESURRECTION_WAIT;
+										tmpDropItemPercent += tmpDropItemPercent * tmpDropItemUpSkillMasterData.param[0] / 100;
 									}
 								}
 
 								// 確率による抽選
-								if(Util.RandamManagementLots(tmpDropItemPercent, STATE_EVENT_UNIT_RESURRECTION_WAIT, ref itemDropAmountHitPoint, ref itemDropAmount) == true)
+								if(Util.RandamManagementLots(tmpDropItemPercent, 100, ref itemDropAmountHitPoint, ref itemDropAmount) == true)
 								{
 									tmpDropFlag = true;
 									dropItemTreasureId = deadUnit.getUnitData().dropItemTreasureId;
@@ -2751,7 +2751,7 @@ public partial class GameManager : MonoBehaviour
 						{
 							// ユーザーログ
 							UserLegionData.Get().logAddGetItem(
-                                STATE_NEXT_UNIT,
+                                10,
                                 6,
                                 tmpUnitObject.getParamUnitId(),
                                 null);
@@ -2767,7 +2767,7 @@ public partial class GameManager : MonoBehaviour
 									{
 										// ユーザーログ
 										UserLegionData.Get().logAddGetItem(
-                                            STATE_NEXT_UNIT,
+                                            10,
                                             tmpUnitObject.getHandItemType(i),
 											tmpUnitObject.getHandItemId(i),
                                             null);
@@ -3518,7 +3518,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 					// AP不足
-					else if(connectObject.getResultState() == STATE_UNIT_HEALING)
+					else if(connectObject.getResultState() == 12)
 					{
 						setState(STATE_ACT_NOT_ENOUGH);
 					}
@@ -3821,7 +3821,7 @@ public partial class GameManager : MonoBehaviour
 
 				itemResultTargetUnit = actionUnit;
 				itemResultType = DefineData.ITEM_RESULT_USE_REPAIR;
-				itemResultValue = STATE_EVENT_UNIT_RESURRECTION_WAIT;
+				itemResultValue = 100;
 				setState(STATE_UNIT_ITEM_EFFECT);
 			}
 		}
@@ -4283,7 +4283,7 @@ public partial class GameManager : MonoBehaviour
 				{
 					messageWindow = MessageWindow.CreateObject(GlobalData.Get().uiPanel.gameObject,
 																UserLegionData.Get().questStatusText,
-																MessageWindow.getHeight((UserLegionData.Get().questStatusText.Length/STATE_ITEM_LIST)+1),
+																MessageWindow.getHeight((UserLegionData.Get().questStatusText.Length/19)+1),
 																true);
 					setBackState(STATE_QUEST_STATUS_NG_SAVE);
 					setState(STATE_WAIT_MESSAGE);
@@ -4389,7 +4389,7 @@ public partial class GameManager : MonoBehaviour
 				}
 				else
 				{
-					payActConnectCounter = STATE_NEXT_UNIT;
+					payActConnectCounter = 10;
 				}
 			}
 			else
