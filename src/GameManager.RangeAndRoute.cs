@@ -681,21 +681,21 @@ public partial class GameManager : MonoBehaviour {
     {
         if ( mapChipAreaOutSprite_1 == null )
         {
-            mapChipAreaOutSprite_1    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[6].gameObject, 0, 0 );
+            mapChipAreaOutSprite_1    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
         }
         if ( mapChipAreaOutSprite_2 == null )
         {
-            mapChipAreaOutSprite_2    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[6].gameObject, 0, 0 );
+            mapChipAreaOutSprite_2    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
             Util.setRotation( mapChipAreaOutSprite_2.gameObject, 180 );
         }
         if ( mapChipAreaOutSprite_3 == null )
         {
-            mapChipAreaOutSprite_3    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[6].gameObject, 0, 0 );
+            mapChipAreaOutSprite_3    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
             Util.setRotation( mapChipAreaOutSprite_3.gameObject, 270 );
         }
         if ( mapChipAreaOutSprite_4 == null )
         {
-            mapChipAreaOutSprite_4    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[6].gameObject, 0, 0 );
+            mapChipAreaOutSprite_4    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
             Util.setRotation( mapChipAreaOutSprite_4.gameObject, 90 );
         }
 
