@@ -157,13 +157,13 @@ public partial class GameManager : UnityEngine.MonoBehaviour
         //共通：動的発生イベント 
         int triggerEventListCounter = 0;
         foreach (int key in triggerEventList.Keys) {
-            List<int> inventory = triggerEventList[key];
+            List<int> eventToken = triggerEventList[key];
             for (int mapEventIndex=0;mapEventIndex<stageData.mapEventData.Count;mapEventIndex++) {
                 // This compares list references, not contents. A trigger entry is saved only when
                 // its list is the very instance held in stageData.mapEventData, and it is stored
                 // as that index so it can be re-linked on load. Entries with no such instance are
                 // dropped, so the counter counts only the saved ones.
-                if (inventory == stageData.mapEventData[mapEventIndex]) {
+                if (eventToken == stageData.mapEventData[mapEventIndex]) {
                     _JSONObject.AddField("triggerEventListId_" + triggerEventListCounter, key);
 					_JSONObject.AddField("triggerEventListIndex_" + triggerEventListCounter, mapEventIndex);
                     
@@ -664,28 +664,28 @@ public partial class GameManager : UnityEngine.MonoBehaviour
 		//テンポラリアイテムデータの保存
 		List<ItemData> tempItemList = UserLegionData.Get().getTempItemList();
 		_JSONObject.AddField("tempItemListC", tempItemList.Count);
-		int actBreak;
+		int skillIndex;
 		for (i = 0; i < tempItemList.Count; i++){
 			_JSONObject.AddField("tempItemListType_" + i, tempItemList[i].type);
 			_JSONObject.AddField("tempItemListId_" + i, tempItemList[i].id);
 			_JSONObject.AddField("tempItemListNumber_" + i, tempItemList[i].number);
 			
-			int forNumber2 = 0;
+			int skillCount = 0;
 			if (tempItemList[i].addSkillList != null) {
-				forNumber2 = tempItemList[i].addSkillList.Count;
+				skillCount = tempItemList[i].addSkillList.Count;
 			}
 			
 			// Skill keys nest the item index and skill index. Item 2, skill 0, param 3 becomes
 			// "tempItemListSk2_p0_3". Zero-valued params are skipped, so a missing param key means
 			// 0, while "_no" still gives the full param count.
-			_JSONObject.AddField("tempItemListSk" + i + "No", forNumber2);
-			if (0 < forNumber2){
-				for (actBreak = 0; actBreak < forNumber2; actBreak++) {
-					_JSONObject.AddField("tempItemListSk" + i + "_Id" + actBreak, tempItemList[i].addSkillList[actBreak].id);
-					_JSONObject.AddField("tempItemListSk" + i + "_no" + actBreak, tempItemList[i].addSkillList[actBreak].param.Count);
-					for (int addBreak = 0; addBreak < tempItemList[i].addSkillList[actBreak].param.Count; addBreak++) {
-						if (tempItemList[i].addSkillList[actBreak].param[addBreak] != 0){
-							_JSONObject.AddField("tempItemListSk" + i + "_p" + actBreak + "_" + addBreak, tempItemList[i].addSkillList[actBreak].param[addBreak]);
+			_JSONObject.AddField("tempItemListSk" + i + "No", skillCount);
+			if (0 < skillCount){
+				for (skillIndex = 0; skillIndex < skillCount; skillIndex++) {
+					_JSONObject.AddField("tempItemListSk" + i + "_Id" + skillIndex, tempItemList[i].addSkillList[skillIndex].id);
+					_JSONObject.AddField("tempItemListSk" + i + "_no" + skillIndex, tempItemList[i].addSkillList[skillIndex].param.Count);
+					for (int paramIndex = 0; paramIndex < tempItemList[i].addSkillList[skillIndex].param.Count; paramIndex++) {
+						if (tempItemList[i].addSkillList[skillIndex].param[paramIndex] != 0){
+							_JSONObject.AddField("tempItemListSk" + i + "_p" + skillIndex + "_" + paramIndex, tempItemList[i].addSkillList[skillIndex].param[paramIndex]);
 						}
 					}
 				}
