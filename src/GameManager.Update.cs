@@ -247,16 +247,16 @@ public partial class GameManager : MonoBehaviour
 								}
 							}
 
-							int bunshi = 0;
+							int tmpIndex = 0;
 							// With no free cell nothing spawns, but doFlag is already set, so the
 							// entry waits until the next turn.
 							if(0 <= tmpPop && 0 < tmpSpList.Count)
 							{
 								// The random index is drawn over the candidate count, so any index
 								// from the list can be chosen.
-								bunshi = GlobalData.Get().getRandom(0,tmpSpList.Count);
+								tmpIndex = GlobalData.Get().getRandom(0,tmpSpList.Count);
 
-								UnitObject tmpPopUnitObject = createStageDataUnitObject(tmpPop,(int)tmpSpList[bunshi].x,(int)tmpSpList[bunshi].y);
+								UnitObject tmpPopUnitObject = createStageDataUnitObject(tmpPop,(int)tmpSpList[tmpIndex].x,(int)tmpSpList[tmpIndex].y);
 								mapEventNewUnit = true;
 
 								// The new unit starts invisible, plays the set effect after one
@@ -1911,7 +1911,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			
 			// トリガーイベント調査
-			int tmpWaitState = -1;
+			int tmpTriggerEventId = -1;
 
 			// ユニット死亡トリガー
 			if(0 <= unitDeadTriggerEventId)
@@ -1962,13 +1962,13 @@ public partial class GameManager : MonoBehaviour
 				int tmpUnitId = actionUnit.getNowMapChip().mapChipTriggerEventUnitId_1;
 				if(tmpUnitId < 0 || actionUnit.checkUnitId(tmpUnitId) == true)
 				{
-					tmpWaitState = actionUnit.getNowMapChip().mapChipTriggerEventId_1;
+					tmpTriggerEventId = actionUnit.getNowMapChip().mapChipTriggerEventId_1;
 
 					for(int i = GlobalData.Get().mapMovePossible_x;i < GlobalData.Get().mapMovePossible_w;i++)
 					{
 						for(int j = GlobalData.Get().mapMovePossible_y;j < GlobalData.Get().mapMovePossible_h;j++)
 						{
-							if(tmpWaitState == map[i][j].mapChipTriggerEventId_1)
+							if(tmpTriggerEventId == map[i][j].mapChipTriggerEventId_1)
 							{
 								map[i][j].mapChipTriggerEventId_1 = -1;
 							}
@@ -1977,15 +1977,15 @@ public partial class GameManager : MonoBehaviour
 
 					for(int i = eventMapChipDataList.Count - 1;0 <= i;i--)
 					{
-						if(tmpWaitState == eventMapChipDataList[i].mapChipTriggerEventId_1)
+						if(tmpTriggerEventId == eventMapChipDataList[i].mapChipTriggerEventId_1)
 						{
 							eventMapChipDataList.RemoveAt(i);
 						}
 					}
 
-					if(0 <= tmpWaitState)
+					if(0 <= tmpTriggerEventId)
 					{
-						triggerEventId = tmpWaitState;
+						triggerEventId = tmpTriggerEventId;
 						while(0 <= triggerEventId)
 						{
 							if(exeTriggerEvent(triggerEventId) == true)
@@ -2011,13 +2011,13 @@ public partial class GameManager : MonoBehaviour
 				int tmpUnitId = actionUnit.getNowMapChip().mapChipTriggerEventUnitId_2;
 				if(tmpUnitId == actionUnit.getMapUnitId())
 				{
-					tmpWaitState = actionUnit.getNowMapChip().mapChipTriggerEventId_2;
+					tmpTriggerEventId = actionUnit.getNowMapChip().mapChipTriggerEventId_2;
 
 					for(int i = GlobalData.Get().mapMovePossible_x;i < GlobalData.Get().mapMovePossible_w;i++)
 					{
 						for(int j = GlobalData.Get().mapMovePossible_y;j < GlobalData.Get().mapMovePossible_h;j++)
 						{
-							if(tmpWaitState == map[i][j].mapChipTriggerEventId_2)
+							if(tmpTriggerEventId == map[i][j].mapChipTriggerEventId_2)
 							{
 								map[i][j].mapChipTriggerEventId_2 = -1;
 							}
@@ -2025,15 +2025,15 @@ public partial class GameManager : MonoBehaviour
 					}
 					for(int i = eventMapChipDataList.Count-1;0 <= i;i--)
 					{
-						if(tmpWaitState == eventMapChipDataList[i].mapChipTriggerEventId_2)
+						if(tmpTriggerEventId == eventMapChipDataList[i].mapChipTriggerEventId_2)
 						{
 							eventMapChipDataList.RemoveAt(i);
 						}
 					}
 
-					if(0 <= tmpWaitState)
+					if(0 <= tmpTriggerEventId)
 					{
-						triggerEventId = tmpWaitState;
+						triggerEventId = tmpTriggerEventId;
 						while(0 <= triggerEventId)
 						{
 							if(exeTriggerEvent(triggerEventId) == true)
@@ -2958,22 +2958,22 @@ public partial class GameManager : MonoBehaviour
 					int tmpUnitId = mapEventTargetUnitObject.getNowMapChip().mapChipTriggerEventUnitId_2;
 					if(tmpUnitId == mapEventTargetUnitObject.getMapUnitId())
 					{
-						int tmpWaitState = mapEventTargetUnitObject.getNowMapChip().mapChipTriggerEventId_2;
+						int tmpTriggerEventId = mapEventTargetUnitObject.getNowMapChip().mapChipTriggerEventId_2;
 
 						for(int i = GlobalData.Get().mapMovePossible_x;i < GlobalData.Get().mapMovePossible_w;i++)
 						{
 							for(int j = GlobalData.Get().mapMovePossible_y;j < GlobalData.Get().mapMovePossible_h;j++)
 							{
-								if(tmpWaitState == map[i][j].mapChipTriggerEventId_2)
+								if(tmpTriggerEventId == map[i][j].mapChipTriggerEventId_2)
 								{
 									map[i][j].mapChipTriggerEventId_2 = -1;
 								}
 							}
 						}
 
-						if(0 <= tmpWaitState)
+						if(0 <= tmpTriggerEventId)
 						{
-							triggerEventId = tmpWaitState;
+							triggerEventId = tmpTriggerEventId;
 							while(0 <= triggerEventId)
 							{
 								if(exeTriggerEvent(triggerEventId) == true)
@@ -3807,10 +3807,10 @@ public partial class GameManager : MonoBehaviour
 			}
 
 			// 揺れの位置調査
-			float tmpTimeVar = GlobalData.Get().screenShakeHeight * (GlobalData.Get().screenShakeeTimeEnd - GlobalData.Get().screenShakeeTimeNow) / GlobalData.Get().screenShakeeTimeEnd;
-			float tmpKakudo = Mathf.Sin(GlobalData.Get().kakudo_now *Mathf.Deg2Rad) * tmpTimeVar;
+			float tmpShakeHeight = GlobalData.Get().screenShakeHeight * (GlobalData.Get().screenShakeeTimeEnd - GlobalData.Get().screenShakeeTimeNow) / GlobalData.Get().screenShakeeTimeEnd;
+			float tmpShakeY = Mathf.Sin(GlobalData.Get().kakudo_now *Mathf.Deg2Rad) * tmpShakeHeight;
 
-			Util.set_y(panelMap, cameraYNow + tmpKakudo);
+			Util.set_y(panelMap, cameraYNow + tmpShakeY);
 		}
 		// 修理地点
 		else if(state == STATE_UNIT_MAP_REPAIR_CAMERA_MOVE)
@@ -4430,8 +4430,8 @@ public partial class GameManager : MonoBehaviour
 			if(screenShakeState == 1)
 			{
 				screenShakeKakudo += screenShakeSpeed * Time.deltaTime;
-				float tmpKakudo = Mathf.Sin(screenShakeKakudo *Mathf.Deg2Rad) * screenShakeHeight;
-				Util.set_y(panelMap, cameraYNow + tmpKakudo);
+				float tmpShakeY = Mathf.Sin(screenShakeKakudo *Mathf.Deg2Rad) * screenShakeHeight;
+				Util.set_y(panelMap, cameraYNow + tmpShakeY);
 			}
 			else
 			{
