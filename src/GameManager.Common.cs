@@ -168,8 +168,8 @@ public partial class GameManager : MonoBehaviour
 	private void unitListSort_1()
 	{
 		List<UnitObject> tmpBefore = new List<UnitObject>(unitList);
-		re = (a, b) => (a.getParamSpeed() != b.getParamSpeed()) ? b.getParamSpeed() - a.getParamSpeed() : tmpBefore.IndexOf(a) - tmpBefore.IndexOf(b);
-		unitList.Sort(re);
+		unitListComparison = (a, b) => (a.getParamSpeed() != b.getParamSpeed()) ? b.getParamSpeed() - a.getParamSpeed() : tmpBefore.IndexOf(a) - tmpBefore.IndexOf(b);
+		unitList.Sort(unitListComparison);
 	}
 
 	/// <summary>
@@ -179,8 +179,8 @@ public partial class GameManager : MonoBehaviour
 	private void unitListSort_2()
 	{
 		List<UnitObject> tmpBefore = new List<UnitObject>(unitList);
-		re = (a, b) => (a.doFlag != b.doFlag) ? (a.doFlag ? -1 : 1) : tmpBefore.IndexOf(a) - tmpBefore.IndexOf(b);
-		unitList.Sort(re);
+		unitListComparison = (a, b) => (a.doFlag != b.doFlag) ? (a.doFlag ? -1 : 1) : tmpBefore.IndexOf(a) - tmpBefore.IndexOf(b);
+		unitList.Sort(unitListComparison);
 	}
 
 	//======================================================================

@@ -761,5 +761,5 @@ public partial class GameManager : MonoBehaviour
 	/// Static, so one comparison is shared by every GameManager instance, and it stays alive across
 	/// scene loads for as long as the class is loaded.
 	/// </summary>
-	static Comparison<UnitObject> re;
+	static Comparison<UnitObject> unitListComparison;
 }
