@@ -263,14 +263,14 @@ public partial class GameManager : MonoBehaviour {
     {
         bool    rtnFlag        = true;
 
-        int xw = _x;
-        int yh = _y;
+        int goalX = _x;
+        int goalY = _y;
 
         // 相手ユニットの移動先データ
         List<MapChipObject>    mapChipList            = new List<MapChipObject>();
-        // Fills the list with the stored route to (xw, yh). The walk below reads it from the last
+        // Fills the list with the stored route to (goalX, goalY). The walk below reads it from the last
         // index down and takes consecutive entries as neighbouring steps.
-        map[xw][yh].getRouteObject(0).getMoveList(mapChipList);
+        map[goalX][goalY].getRouteObject(0).getMoveList(mapChipList);
 
         // A route of one or two tiles has no middle tiles that could be blocked by allies, so the
         // side-tile search is skipped.
@@ -370,10 +370,10 @@ public partial class GameManager : MonoBehaviour {
                 // check at the end compares against it.
                 if ( null != anchorMapChip )
                 {
-                    xw = anchorMapChip.posX;
-                    yh = anchorMapChip.posY;
+                    goalX = anchorMapChip.posX;
+                    goalY = anchorMapChip.posY;
                     mapChipList.Clear();
-                    map[xw][yh].getRouteObject(0).getMoveList(mapChipList);
+                    map[goalX][goalY].getRouteObject(0).getMoveList(mapChipList);
                 }
             }
         }
@@ -387,16 +387,16 @@ public partial class GameManager : MonoBehaviour {
         int                findFlag    = 0;    // 0: 検索開始  1:X方向から  2:Y方向から
 
         int                startNum    = mapChipList.Count-1;
-        bool            analogFlag    = false;
+        bool            endFlag    = false;
 
         // Zero or one entry means there is no pair of neighbouring steps to compare. The loop is
         // skipped, so no waypoints are added and the goal check below decides the result.
         if ( mapChipList.Count < 2 )
         {
-            analogFlag    = true;
+            endFlag    = true;
         }
 
-        while ( analogFlag == false )
+        while ( endFlag == false )
         {
             // cursor is the tile at startNum and bef is the one just before it in the list.
             // startNum reaching 1 ends the loop before bef could index -1.
@@ -469,7 +469,7 @@ public partial class GameManager : MonoBehaviour {
             // 列の終わりを見つけたら
             if ( bef.getActiveFlashType() == 1 )
             {
-                analogFlag = true;
+                endFlag = true;
                 if ( tmpMapChip != null )
                 {
                     _targetUnit.addNextMapChip( tmpMapChip );
@@ -482,7 +482,7 @@ public partial class GameManager : MonoBehaviour {
                 // ユニットがあるなら
                 if ( cursor.getUnitObject() != null )
                 {
-                    analogFlag = true;
+                    endFlag = true;
                     if ( tmpMapChip != null )
                     {
                         _targetUnit.addNextMapChip( tmpMapChip );
@@ -491,7 +491,7 @@ public partial class GameManager : MonoBehaviour {
                 }
                 else
                 {
-                    analogFlag = true;
+                    endFlag = true;
                     if ( 0 < retMapChip.Count )
                     {
                         for( int i = 0; i < retMapChip.Count; i++ )
@@ -506,7 +506,7 @@ public partial class GameManager : MonoBehaviour {
             // リストの始まりなら
             else if ( startNum == 1 )
             {
-                analogFlag = true;
+                endFlag = true;
                 // マップチップをつなげる
                 if ( bef.getUnitObject() == null )
                 {
@@ -533,7 +533,7 @@ public partial class GameManager : MonoBehaviour {
         MapChipObject    gole    = _targetUnit.getMoveEndMapChip();
         // Success means the unit's queued path ends exactly on the goal, which is the anchor if
         // one was chosen. A null end, meaning nothing was queued, counts as failure.
-        if ( null == gole || gole.posX != xw || gole.posY != yh )
+        if ( null == gole || gole.posX != goalX || gole.posY != goalY )
         {
             rtnFlag    = false;
         }
@@ -888,7 +888,7 @@ public partial class GameManager : MonoBehaviour {
             {
                 //今見つかったマップチップ
                 MapChipObject foundMapChip = null;
-                MapChipObject parameterMapChip = map[targetChip.posX + wCount][targetChip.posY + hCount];
+                MapChipObject targetCellMapChip = map[targetChip.posX + wCount][targetChip.posY + hCount];
 
                 //攻撃側の最少、攻撃距離
                 int minRange = _actionUnit.getAttackRangeMin_2();
@@ -911,10 +911,10 @@ public partial class GameManager : MonoBehaviour {
 
                 //不要なループを減らすために、チェックするマップチップの範囲を絞る
                 int tmp_x_min, tmp_x_max, tmp_y_min, tmp_y_max;
-                tmp_x_min = parameterMapChip.posX - unitMaxRange;
-                tmp_x_max = parameterMapChip.posX + unitMaxRange;
-                tmp_y_min = parameterMapChip.posY - unitMaxRange;
-                tmp_y_max = parameterMapChip.posY + unitMaxRange;
+                tmp_x_min = targetCellMapChip.posX - unitMaxRange;
+                tmp_x_max = targetCellMapChip.posX + unitMaxRange;
+                tmp_y_min = targetCellMapChip.posY - unitMaxRange;
+                tmp_y_max = targetCellMapChip.posY + unitMaxRange;
                 if ( tmp_x_min < GlobalData.Get().mapMovePossible_x )
                 {
                     tmp_x_min = GlobalData.Get().mapMovePossible_x;
@@ -961,7 +961,7 @@ public partial class GameManager : MonoBehaviour {
                         for ( int j = tmp_y_min; j <= tmp_y_max; j++ )
                         {
                             //ユニットの攻撃範囲内か？
-                            int distance = Mathf.Abs( i - parameterMapChip.posX ) + Mathf.Abs( j - parameterMapChip.posY );
+                            int distance = Mathf.Abs( i - targetCellMapChip.posX ) + Mathf.Abs( j - targetCellMapChip.posY );
                             if ( unitMinRange <= distance && unitMaxRange >= distance )
                             {
                                 //ユニットがその場所にいるならその位置を探索結果に格納
@@ -1012,7 +1012,7 @@ public partial class GameManager : MonoBehaviour {
                         for ( int j = tmp_y_min; j <= tmp_y_max; j++ )
                         {
                             //ユニットの攻撃範囲内か？
-                            int distance = Mathf.Abs( i - parameterMapChip.posX ) + Mathf.Abs( j - parameterMapChip.posY );
+                            int distance = Mathf.Abs( i - targetCellMapChip.posX ) + Mathf.Abs( j - targetCellMapChip.posY );
                             if ( minRange <= distance && distance <= maxRange )
                             {
                                 //ユニットがその場所にいるならその位置を探索結果に格納
