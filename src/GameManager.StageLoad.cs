@@ -210,8 +210,8 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asset bundles don't exist here: the stage's pictures are blank placeholders that
-	/// Resources gives by name, so the load is done on the next frame.
+	/// The stage's pictures load through Resources by name, so the load is done on the next
+	/// frame.
 	/// </summary>
 	private IEnumerator LoadAssetBundleBattleField()
 	{
@@ -430,8 +430,8 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Drops the pictures of a class and character. Nothing is held apart from Resources here, so
-	/// the unused ones are let go.
+	/// Drops the pictures of a class and character: the ones that Resources holds and nothing
+	/// uses any more are let go.
 	/// </summary>
 	private void unloadAssetBundleUnit(int _classId, int _charaId)
 	{
