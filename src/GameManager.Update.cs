@@ -241,8 +241,7 @@ public partial class GameManager : MonoBehaviour
 								{
 									if(map[i][k].getUnitObject() == null &&  map[i][k].checkMoveCost(tmpMoveType) == true)
 									{
-										Vector2 tmpMapPos = new Vector2(i,k);
-										tmpSpList.Add(tmpMapPos);
+										tmpSpList.Add(new Vector2(i,k));
 									}
 								}
 							}
