@@ -283,8 +283,7 @@ public partial class GameManager : MonoBehaviour
 		tmpUnit.payExp = ExpTableMasterData.Instance.getHealExpTable(tmpSet.level);
 		tmpUnit.readStageDataAi(tmpSet.aiId);
 		tmpUnit.updateAttackRange();
-		UiActiveBattleIcon tmpIcon = uiActiveBattleWindow.createIcon(tmpUnit, 0);
-		tmpUnit.setUiActiveBattleIcon(tmpIcon);
+		tmpUnit.setUiActiveBattleIcon(uiActiveBattleWindow.createIcon(tmpUnit, 0));
 		setHouseObject(tmpUnit);
 		return tmpUnit;
 	}
@@ -421,8 +420,7 @@ public partial class GameManager : MonoBehaviour
 				unitList[i].gameObject.SetActive(true);
 				unitList[i].setHpGaugeDraw(true);
 				unitList[i].setDirectionDefault();
-				UiActiveBattleIcon tmpIcon = uiActiveBattleWindow.createIcon(unitList[i], 0);
-				unitList[i].setUiActiveBattleIcon(tmpIcon);
+				unitList[i].setUiActiveBattleIcon(uiActiveBattleWindow.createIcon(unitList[i], 0));
 			}
 		}
 		updataUnitSkillParam(true);
