@@ -500,7 +500,7 @@ public partial class GameManager : MonoBehaviour
 			else
 			{
 				// 指定したターン数生き残る状態
-				if(mapEventWaitState == 0)
+				if(mapEventWaitState == MAP_EVENT_WAIT_STATE_TURN)
 				{
 					mapEventWaitTurnNumber--;
 					if(mapEventWaitTurnNumber <= 0)
@@ -1771,12 +1771,12 @@ public partial class GameManager : MonoBehaviour
 			// mapEventWaitState 5 clears at once, 1 needs all enemies defeated, 6 needs at most
 			// waitEnemyNumberLess enemies left, 3 the stage win condition, and 4 clears when no
 			// trigger event is pending.
-			if(mapEventWaitState == 5)
+			if(mapEventWaitState == MAP_EVENT_WIN)
 			{
 				tmpClearFlag = true;
 			}
 			// 敵全滅
-			else if(mapEventWaitState == 1)
+			else if(mapEventWaitState == MAP_EVENT_WAIT_ENEMY_DESTROY)
 			{
 				// In versus mode the server decides the result.
 				if(gameModeType == 1)
@@ -1788,7 +1788,7 @@ public partial class GameManager : MonoBehaviour
 				tmpClearFlag = checkEnemyAnnihilation();
 			}
 			// 敵を残りn体まで減らす
-			else if(mapEventWaitState == 6)
+			else if(mapEventWaitState == MAP_EVENT_WAIT_ENEMY_NUMBER_LESS)
 			{
 				// デバッグで勝利させる
 				if(debugWinFlag == true && Debug.isDebugBuild == true && DebugDefine.postUrlFlag != DebugDefine.POST_URL_FLAG_RELEASE)
@@ -1819,7 +1819,7 @@ public partial class GameManager : MonoBehaviour
 				}
 			}
 			// 勝利条件判定
-			else if(mapEventWaitState == 3)
+			else if(mapEventWaitState == MAP_EVENT_WAIT_WIN_CONDTION_END)
 			{
 				if(gameModeType == 1)
 				{
@@ -1830,7 +1830,7 @@ public partial class GameManager : MonoBehaviour
 				tmpClearFlag = checkWinCondition();
 			}
 			// 終了条件がない場合はクリア
-			else if(mapEventWaitState == 4 && mapEventWaitTriggerEventId < 0)
+			else if(mapEventWaitState == MAP_EVENT_WAIT_TRIGGER_EVENT && mapEventWaitTriggerEventId < 0)
 			{
 				tmpClearFlag = true;
 			}
@@ -2834,7 +2834,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 				}
-				else if(mapEventWaitState == 2 && mapEventWaitAdvId == advId)
+				else if(mapEventWaitState == MAP_EVENT_WAIT_ADV && mapEventWaitAdvId == advId)
 				{
 					mapEventFinishState = getBackState();
 					setState(STATE_EVENT_MAP);
