@@ -444,7 +444,7 @@ public partial class GameManager : UnityEngine.MonoBehaviour
 			if (itemResultTargetUnit == unitList[i]){itemResultTargetUnitIndex = i;}
 			// The persuasion target is recorded only for interrupt types 1 and 2. For other types
 			// persuasionUnitIndex stays -1 and the persuasion keys below are omitted.
-			if (_type == 2 || _type == 1) {
+			if (_type == INTERRUPT_TYPE_PERSUASION || _type == INTERRUPT_TYPE_BATTLE) {
 				if (persuasionUnit == unitList[i]) {
 					persuasionUnitIndex = i;
 					persuasionDataIndex = persuasionUnit.getPersuasionEventIndex(persuasionData);
@@ -725,7 +725,7 @@ public partial class GameManager : UnityEngine.MonoBehaviour
 		_JSONObject.AddField("interruptTypeFlag", _type);
 		// These damage, drain and battleManager values describe a battle about to start, so they
 		// are saved only for type 1.
-		if (_type == 1) {
+		if (_type == INTERRUPT_TYPE_BATTLE) {
 			
 			//状態に応じてキー保存
 			if (firstAttackFlag){_JSONObject.AddField("firstAttackFlag", firstAttackFlag);}

@@ -2760,7 +2760,7 @@ public partial class GameManager : MonoBehaviour
 							{
 								// A non-monster joining unit logs each of its five hand item slots
 								// that hold an item.
-								for(int i = 0;i < 5;i++)
+								for(int i = 0;i < UnitData.EQUIP_ITEM_MAX;i++)
 								{
 									if(tmpUnitObject.getHandItemType(i) != 0)
 									{
@@ -3059,7 +3059,7 @@ public partial class GameManager : MonoBehaviour
 				persuasionSuccessFlag=uiPersuasionWindow.checkPersuasionSuccess();
 				
 				// 中断データ保存
-				saveInterruptData(2,false);
+				saveInterruptData(INTERRUPT_TYPE_PERSUASION,false);
 			}
 
 			interruptSaveFlag = true;
