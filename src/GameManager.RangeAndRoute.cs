@@ -674,29 +674,29 @@ public partial class GameManager : MonoBehaviour {
 
     /// <summary>
     /// Shades the strips between the camera area and the playable area on each side. The four
-    /// sprites are created once and reused: 1 for the left, 2 rotated 180 for the right, 3 rotated
-    /// 270 for the top and 4 rotated 90 for the bottom.
+    /// sprites are created once and reused: the left one, the right one rotated 180, the top one
+    /// rotated 270 and the bottom one rotated 90.
     /// </summary>
     private void setMapChipAreaOutSprite()
     {
-        if ( mapChipAreaOutSprite_1 == null )
+        if ( mapChipAreaOutSpriteLeft == null )
         {
-            mapChipAreaOutSprite_1    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
+            mapChipAreaOutSpriteLeft    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
         }
-        if ( mapChipAreaOutSprite_2 == null )
+        if ( mapChipAreaOutSpriteRight == null )
         {
-            mapChipAreaOutSprite_2    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
-            Util.setRotation( mapChipAreaOutSprite_2.gameObject, 180 );
+            mapChipAreaOutSpriteRight    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
+            Util.setRotation( mapChipAreaOutSpriteRight.gameObject, 180 );
         }
-        if ( mapChipAreaOutSprite_3 == null )
+        if ( mapChipAreaOutSpriteTop == null )
         {
-            mapChipAreaOutSprite_3    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
-            Util.setRotation( mapChipAreaOutSprite_3.gameObject, 270 );
+            mapChipAreaOutSpriteTop    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
+            Util.setRotation( mapChipAreaOutSpriteTop.gameObject, 270 );
         }
-        if ( mapChipAreaOutSprite_4 == null )
+        if ( mapChipAreaOutSpriteBottom == null )
         {
-            mapChipAreaOutSprite_4    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
-            Util.setRotation( mapChipAreaOutSprite_4.gameObject, 90 );
+            mapChipAreaOutSpriteBottom    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
+            Util.setRotation( mapChipAreaOutSpriteBottom.gameObject, 90 );
         }
 
         int             mx    = GlobalData.Get().mapMovePossible_x;
@@ -728,48 +728,48 @@ public partial class GameManager : MonoBehaviour {
 
         if ( 0 < d1 )
         {
-            mapChipAreaOutSprite_1.gameObject.SetActive( true );
+            mapChipAreaOutSpriteLeft.gameObject.SetActive( true );
             // Scale is in tiles. The extra 1 on the long side makes the strip cover the full
             // height or width with margin.
-            Util.set_scale( mapChipAreaOutSprite_1.gameObject, d1, GlobalData.Get().mapChipNumber_h + 1.0f );
-            Util.set_xy( mapChipAreaOutSprite_1.gameObject, p1, -GlobalData.Get().mapChipNumber_h * DefineData.MAP_CHIP_SIZE / 2.0f + DefineData.MAP_CHIP_SIZE / 2.0f );
+            Util.set_scale( mapChipAreaOutSpriteLeft.gameObject, d1, GlobalData.Get().mapChipNumber_h + 1.0f );
+            Util.set_xy( mapChipAreaOutSpriteLeft.gameObject, p1, -GlobalData.Get().mapChipNumber_h * DefineData.MAP_CHIP_SIZE / 2.0f + DefineData.MAP_CHIP_SIZE / 2.0f );
         }
         else
         {
-            mapChipAreaOutSprite_1.gameObject.SetActive( false );
+            mapChipAreaOutSpriteLeft.gameObject.SetActive( false );
         }
 
         if ( 0 < d2 )
         {
-            mapChipAreaOutSprite_2.gameObject.SetActive( true );
-            Util.set_scale( mapChipAreaOutSprite_2.gameObject, d2, GlobalData.Get().mapChipNumber_h + 1.0f );
-            Util.set_xy( mapChipAreaOutSprite_2.gameObject, p2, -GlobalData.Get().mapChipNumber_h * DefineData.MAP_CHIP_SIZE / 2.0f + DefineData.MAP_CHIP_SIZE / 2.0f );
+            mapChipAreaOutSpriteRight.gameObject.SetActive( true );
+            Util.set_scale( mapChipAreaOutSpriteRight.gameObject, d2, GlobalData.Get().mapChipNumber_h + 1.0f );
+            Util.set_xy( mapChipAreaOutSpriteRight.gameObject, p2, -GlobalData.Get().mapChipNumber_h * DefineData.MAP_CHIP_SIZE / 2.0f + DefineData.MAP_CHIP_SIZE / 2.0f );
         }
         else
         {
-            mapChipAreaOutSprite_2.gameObject.SetActive( false );
+            mapChipAreaOutSpriteRight.gameObject.SetActive( false );
         }
 
         if ( 0 < d3 )
         {
-            mapChipAreaOutSprite_3.gameObject.SetActive( true );
-            Util.set_scale( mapChipAreaOutSprite_3.gameObject, d3, GlobalData.Get().mapChipNumber_w + 1.0f );
-            Util.set_xy( mapChipAreaOutSprite_3.gameObject, ( GlobalData.Get().mapChipNumber_w - 1 ) * DefineData.MAP_CHIP_SIZE / 2.0f, p3 );
+            mapChipAreaOutSpriteTop.gameObject.SetActive( true );
+            Util.set_scale( mapChipAreaOutSpriteTop.gameObject, d3, GlobalData.Get().mapChipNumber_w + 1.0f );
+            Util.set_xy( mapChipAreaOutSpriteTop.gameObject, ( GlobalData.Get().mapChipNumber_w - 1 ) * DefineData.MAP_CHIP_SIZE / 2.0f, p3 );
         }
         else
         {
-            mapChipAreaOutSprite_3.gameObject.SetActive( false );
+            mapChipAreaOutSpriteTop.gameObject.SetActive( false );
         }
 
         if ( 0 < d4 )
         {
-            mapChipAreaOutSprite_4.gameObject.SetActive( true );
-            Util.set_scale( mapChipAreaOutSprite_4.gameObject, d4, GlobalData.Get().mapChipNumber_w + 1.0f );
-            Util.set_xy( mapChipAreaOutSprite_4.gameObject, ( GlobalData.Get().mapChipNumber_w - 1 ) * DefineData.MAP_CHIP_SIZE / 2.0f, p4 );
+            mapChipAreaOutSpriteBottom.gameObject.SetActive( true );
+            Util.set_scale( mapChipAreaOutSpriteBottom.gameObject, d4, GlobalData.Get().mapChipNumber_w + 1.0f );
+            Util.set_xy( mapChipAreaOutSpriteBottom.gameObject, ( GlobalData.Get().mapChipNumber_w - 1 ) * DefineData.MAP_CHIP_SIZE / 2.0f, p4 );
         }
         else
         {
-            mapChipAreaOutSprite_4.gameObject.SetActive( false );
+            mapChipAreaOutSpriteBottom.gameObject.SetActive( false );
         }
     }
 

@@ -353,10 +353,10 @@ public partial class GameManager : MonoBehaviour
 	
 
 	MapChipObject selectMapObject;
-	MapChipAreaOutSprite mapChipAreaOutSprite_1;
-	MapChipAreaOutSprite mapChipAreaOutSprite_2;
-	MapChipAreaOutSprite mapChipAreaOutSprite_3;
-	MapChipAreaOutSprite mapChipAreaOutSprite_4;
+	MapChipAreaOutSprite mapChipAreaOutSpriteLeft;
+	MapChipAreaOutSprite mapChipAreaOutSpriteRight;
+	MapChipAreaOutSprite mapChipAreaOutSpriteTop;
+	MapChipAreaOutSprite mapChipAreaOutSpriteBottom;
 	public GameObject rootMapEffect3D;
 	public MapFilterObject mapFilterObject;
 	public MapCloudManager mapCloudManager;
