@@ -263,14 +263,14 @@ public partial class GameManager : MonoBehaviour {
     {
         bool    rtnFlag        = true;
 
-        int xw = _x;
-        int yh = _y;
+        int goalX = _x;
+        int goalY = _y;
 
         // 相手ユニットの移動先データ
         List<MapChipObject>    mapChipList            = new List<MapChipObject>();
-        // Fills the list with the stored route to (xw, yh). The walk below reads it from the last
+        // Fills the list with the stored route to (goalX, goalY). The walk below reads it from the last
         // index down and takes consecutive entries as neighbouring steps.
-        map[xw][yh].getRouteObject(0).getMoveList(mapChipList);
+        map[goalX][goalY].getRouteObject(0).getMoveList(mapChipList);
 
         // A route of one or two tiles has no middle tiles that could be blocked by allies, so the
         // side-tile search is skipped.
@@ -370,10 +370,10 @@ public partial class GameManager : MonoBehaviour {
                 // check at the end compares against it.
                 if ( null != anchorMapChip )
                 {
-                    xw = anchorMapChip.posX;
-                    yh = anchorMapChip.posY;
+                    goalX = anchorMapChip.posX;
+                    goalY = anchorMapChip.posY;
                     mapChipList.Clear();
-                    map[xw][yh].getRouteObject(0).getMoveList(mapChipList);
+                    map[goalX][goalY].getRouteObject(0).getMoveList(mapChipList);
                 }
             }
         }
@@ -387,16 +387,16 @@ public partial class GameManager : MonoBehaviour {
         int                findFlag    = 0;    // 0: 検索開始  1:X方向から  2:Y方向から
 
         int                startNum    = mapChipList.Count-1;
-        bool            analogFlag    = false;
+        bool            endFlag    = false;
 
         // Zero or one entry means there is no pair of neighbouring steps to compare. The loop is
         // skipped, so no waypoints are added and the goal check below decides the result.
         if ( mapChipList.Count < 2 )
         {
-            analogFlag    = true;
+            endFlag    = true;
         }
 
-        while ( analogFlag == false )
+        while ( endFlag == false )
         {
             // cursor is the tile at startNum and bef is the one just before it in the list.
             // startNum reaching 1 ends the loop before bef could index -1.
@@ -469,7 +469,7 @@ public partial class GameManager : MonoBehaviour {
             // 列の終わりを見つけたら
             if ( bef.getActiveFlashType() == 1 )
             {
-                analogFlag = true;
+                endFlag = true;
                 if ( tmpMapChip != null )
                 {
                     _targetUnit.addNextMapChip( tmpMapChip );
@@ -482,7 +482,7 @@ public partial class GameManager : MonoBehaviour {
                 // ユニットがあるなら
                 if ( cursor.getUnitObject() != null )
                 {
-                    analogFlag = true;
+                    endFlag = true;
                     if ( tmpMapChip != null )
                     {
                         _targetUnit.addNextMapChip( tmpMapChip );
@@ -491,7 +491,7 @@ public partial class GameManager : MonoBehaviour {
                 }
                 else
                 {
-                    analogFlag = true;
+                    endFlag = true;
                     if ( 0 < retMapChip.Count )
                     {
                         for( int i = 0; i < retMapChip.Count; i++ )
@@ -506,7 +506,7 @@ public partial class GameManager : MonoBehaviour {
             // リストの始まりなら
             else if ( startNum == 1 )
             {
-                analogFlag = true;
+                endFlag = true;
                 // マップチップをつなげる
                 if ( bef.getUnitObject() == null )
                 {
@@ -533,7 +533,7 @@ public partial class GameManager : MonoBehaviour {
         MapChipObject    gole    = _targetUnit.getMoveEndMapChip();
         // Success means the unit's queued path ends exactly on the goal, which is the anchor if
         // one was chosen. A null end, meaning nothing was queued, counts as failure.
-        if ( null == gole || gole.posX != xw || gole.posY != yh )
+        if ( null == gole || gole.posX != goalX || gole.posY != goalY )
         {
             rtnFlag    = false;
         }
@@ -674,29 +674,29 @@ public partial class GameManager : MonoBehaviour {
 
     /// <summary>
     /// Shades the strips between the camera area and the playable area on each side. The four
-    /// sprites are created once and reused: 1 for the left, 2 rotated 180 for the right, 3 rotated
-    /// 270 for the top and 4 rotated 90 for the bottom.
+    /// sprites are created once and reused: the left one, the right one rotated 180, the top one
+    /// rotated 270 and the bottom one rotated 90.
     /// </summary>
     private void setMapChipAreaOutSprite()
     {
-        if ( mapChipAreaOutSprite_1 == null )
+        if ( mapChipAreaOutSpriteLeft == null )
         {
-            mapChipAreaOutSprite_1    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[6].gameObject, 0, 0 );
+            mapChipAreaOutSpriteLeft    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
         }
-        if ( mapChipAreaOutSprite_2 == null )
+        if ( mapChipAreaOutSpriteRight == null )
         {
-            mapChipAreaOutSprite_2    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[6].gameObject, 0, 0 );
-            Util.setRotation( mapChipAreaOutSprite_2.gameObject, 180 );
+            mapChipAreaOutSpriteRight    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
+            Util.setRotation( mapChipAreaOutSpriteRight.gameObject, 180 );
         }
-        if ( mapChipAreaOutSprite_3 == null )
+        if ( mapChipAreaOutSpriteTop == null )
         {
-            mapChipAreaOutSprite_3    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[6].gameObject, 0, 0 );
-            Util.setRotation( mapChipAreaOutSprite_3.gameObject, 270 );
+            mapChipAreaOutSpriteTop    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
+            Util.setRotation( mapChipAreaOutSpriteTop.gameObject, 270 );
         }
-        if ( mapChipAreaOutSprite_4 == null )
+        if ( mapChipAreaOutSpriteBottom == null )
         {
-            mapChipAreaOutSprite_4    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[6].gameObject, 0, 0 );
-            Util.setRotation( mapChipAreaOutSprite_4.gameObject, 90 );
+            mapChipAreaOutSpriteBottom    = MapChipAreaOutSprite.CreateObject( mapLayerPanel[MAP_LAYER_EFFECT].gameObject, 0, 0 );
+            Util.setRotation( mapChipAreaOutSpriteBottom.gameObject, 90 );
         }
 
         int             mx    = GlobalData.Get().mapMovePossible_x;
@@ -728,48 +728,48 @@ public partial class GameManager : MonoBehaviour {
 
         if ( 0 < d1 )
         {
-            mapChipAreaOutSprite_1.gameObject.SetActive( true );
+            mapChipAreaOutSpriteLeft.gameObject.SetActive( true );
             // Scale is in tiles. The extra 1 on the long side makes the strip cover the full
             // height or width with margin.
-            Util.set_scale( mapChipAreaOutSprite_1.gameObject, d1, GlobalData.Get().mapChipNumber_h + 1.0f );
-            Util.set_xy( mapChipAreaOutSprite_1.gameObject, p1, -GlobalData.Get().mapChipNumber_h * DefineData.MAP_CHIP_SIZE / 2.0f + DefineData.MAP_CHIP_SIZE / 2.0f );
+            Util.set_scale( mapChipAreaOutSpriteLeft.gameObject, d1, GlobalData.Get().mapChipNumber_h + 1.0f );
+            Util.set_xy( mapChipAreaOutSpriteLeft.gameObject, p1, -GlobalData.Get().mapChipNumber_h * DefineData.MAP_CHIP_SIZE / 2.0f + DefineData.MAP_CHIP_SIZE / 2.0f );
         }
         else
         {
-            mapChipAreaOutSprite_1.gameObject.SetActive( false );
+            mapChipAreaOutSpriteLeft.gameObject.SetActive( false );
         }
 
         if ( 0 < d2 )
         {
-            mapChipAreaOutSprite_2.gameObject.SetActive( true );
-            Util.set_scale( mapChipAreaOutSprite_2.gameObject, d2, GlobalData.Get().mapChipNumber_h + 1.0f );
-            Util.set_xy( mapChipAreaOutSprite_2.gameObject, p2, -GlobalData.Get().mapChipNumber_h * DefineData.MAP_CHIP_SIZE / 2.0f + DefineData.MAP_CHIP_SIZE / 2.0f );
+            mapChipAreaOutSpriteRight.gameObject.SetActive( true );
+            Util.set_scale( mapChipAreaOutSpriteRight.gameObject, d2, GlobalData.Get().mapChipNumber_h + 1.0f );
+            Util.set_xy( mapChipAreaOutSpriteRight.gameObject, p2, -GlobalData.Get().mapChipNumber_h * DefineData.MAP_CHIP_SIZE / 2.0f + DefineData.MAP_CHIP_SIZE / 2.0f );
         }
         else
         {
-            mapChipAreaOutSprite_2.gameObject.SetActive( false );
+            mapChipAreaOutSpriteRight.gameObject.SetActive( false );
         }
 
         if ( 0 < d3 )
         {
-            mapChipAreaOutSprite_3.gameObject.SetActive( true );
-            Util.set_scale( mapChipAreaOutSprite_3.gameObject, d3, GlobalData.Get().mapChipNumber_w + 1.0f );
-            Util.set_xy( mapChipAreaOutSprite_3.gameObject, ( GlobalData.Get().mapChipNumber_w - 1 ) * DefineData.MAP_CHIP_SIZE / 2.0f, p3 );
+            mapChipAreaOutSpriteTop.gameObject.SetActive( true );
+            Util.set_scale( mapChipAreaOutSpriteTop.gameObject, d3, GlobalData.Get().mapChipNumber_w + 1.0f );
+            Util.set_xy( mapChipAreaOutSpriteTop.gameObject, ( GlobalData.Get().mapChipNumber_w - 1 ) * DefineData.MAP_CHIP_SIZE / 2.0f, p3 );
         }
         else
         {
-            mapChipAreaOutSprite_3.gameObject.SetActive( false );
+            mapChipAreaOutSpriteTop.gameObject.SetActive( false );
         }
 
         if ( 0 < d4 )
         {
-            mapChipAreaOutSprite_4.gameObject.SetActive( true );
-            Util.set_scale( mapChipAreaOutSprite_4.gameObject, d4, GlobalData.Get().mapChipNumber_w + 1.0f );
-            Util.set_xy( mapChipAreaOutSprite_4.gameObject, ( GlobalData.Get().mapChipNumber_w - 1 ) * DefineData.MAP_CHIP_SIZE / 2.0f, p4 );
+            mapChipAreaOutSpriteBottom.gameObject.SetActive( true );
+            Util.set_scale( mapChipAreaOutSpriteBottom.gameObject, d4, GlobalData.Get().mapChipNumber_w + 1.0f );
+            Util.set_xy( mapChipAreaOutSpriteBottom.gameObject, ( GlobalData.Get().mapChipNumber_w - 1 ) * DefineData.MAP_CHIP_SIZE / 2.0f, p4 );
         }
         else
         {
-            mapChipAreaOutSprite_4.gameObject.SetActive( false );
+            mapChipAreaOutSpriteBottom.gameObject.SetActive( false );
         }
     }
 
@@ -879,7 +879,7 @@ public partial class GameManager : MonoBehaviour {
         }
 
         //見つけ出すマップチップ
-        MapChipObject rccMapChip = null;
+        MapChipObject resultMapChip = null;
 
         //防御者が何チップ幅をとっているかでループする
         for ( int wCount = 0; wCount < _targetUnit.sizeWidth; wCount++ )
@@ -887,8 +887,8 @@ public partial class GameManager : MonoBehaviour {
             for ( int hCount = 0; hCount < _targetUnit.sizeHeight; hCount++ )
             {
                 //今見つかったマップチップ
-                MapChipObject rccMapChip_2 = null;
-                MapChipObject parameterMapChip = map[targetChip.posX + wCount][targetChip.posY + hCount];
+                MapChipObject foundMapChip = null;
+                MapChipObject targetCellMapChip = map[targetChip.posX + wCount][targetChip.posY + hCount];
 
                 //攻撃側の最少、攻撃距離
                 int minRange = _actionUnit.getAttackRangeMin_2();
@@ -911,10 +911,10 @@ public partial class GameManager : MonoBehaviour {
 
                 //不要なループを減らすために、チェックするマップチップの範囲を絞る
                 int tmp_x_min, tmp_x_max, tmp_y_min, tmp_y_max;
-                tmp_x_min = parameterMapChip.posX - unitMaxRange;
-                tmp_x_max = parameterMapChip.posX + unitMaxRange;
-                tmp_y_min = parameterMapChip.posY - unitMaxRange;
-                tmp_y_max = parameterMapChip.posY + unitMaxRange;
+                tmp_x_min = targetCellMapChip.posX - unitMaxRange;
+                tmp_x_max = targetCellMapChip.posX + unitMaxRange;
+                tmp_y_min = targetCellMapChip.posY - unitMaxRange;
+                tmp_y_max = targetCellMapChip.posY + unitMaxRange;
                 if ( tmp_x_min < GlobalData.Get().mapMovePossible_x )
                 {
                     tmp_x_min = GlobalData.Get().mapMovePossible_x;
@@ -961,14 +961,14 @@ public partial class GameManager : MonoBehaviour {
                         for ( int j = tmp_y_min; j <= tmp_y_max; j++ )
                         {
                             //ユニットの攻撃範囲内か？
-                            int tmp = Mathf.Abs( i - parameterMapChip.posX ) + Mathf.Abs( j - parameterMapChip.posY );
-                            if ( unitMinRange <= tmp && unitMaxRange >= tmp )
+                            int distance = Mathf.Abs( i - targetCellMapChip.posX ) + Mathf.Abs( j - targetCellMapChip.posY );
+                            if ( unitMinRange <= distance && unitMaxRange >= distance )
                             {
                                 //ユニットがその場所にいるならその位置を探索結果に格納
                                 if ( map[i][j].getUnitObject() == _actionUnit )
                                 {
-                                    rccMapChip_2 = map[i][j];
-                                    return rccMapChip_2;
+                                    foundMapChip = map[i][j];
+                                    return foundMapChip;
                                 }
 
                                 // A tile is skipped if it has no route predecessor, is impassable
@@ -979,22 +979,22 @@ public partial class GameManager : MonoBehaviour {
                                 }
 
                                 //なにも見つけていないなら、登録する
-                                if ( rccMapChip_2 == null )
+                                if ( foundMapChip == null )
                                 {
-                                    rccMapChip_2 = map[i][j];
+                                    foundMapChip = map[i][j];
                                 }
                                 else
                                 {
                                     //見つけているものより、移動力が大きいなら、交代する
-                                    if ( rccMapChip_2.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
+                                    if ( foundMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
                                     {
-                                        rccMapChip_2 = map[i][j];
+                                        foundMapChip = map[i][j];
                                     }
                                     //移動力が同じだったら
-                                    else if ( rccMapChip_2.getRouteObject(0).movePower == map[i][j].getRouteObject(0).movePower &&
-                                        rccMapChip_2.getRouteObject( 0 ).moveNumber <= map[i][j].getRouteObject( 0 ).moveNumber )
+                                    else if ( foundMapChip.getRouteObject(0).movePower == map[i][j].getRouteObject(0).movePower &&
+                                        foundMapChip.getRouteObject( 0 ).moveNumber <= map[i][j].getRouteObject( 0 ).moveNumber )
                                     {
-                                        rccMapChip_2 = map[i][j];
+                                        foundMapChip = map[i][j];
                                     }
                                 }
                             }
@@ -1004,7 +1004,7 @@ public partial class GameManager : MonoBehaviour {
 
                 //===動かす方のユニットに対して行う処理 end===
 
-                if ( rccMapChip_2 == null )
+                if ( foundMapChip == null )
                 {
                     //ゴーレムを考慮しないようにして、もう一度同じ処理を行う。
                     for ( int i = tmp_x_min; i <= tmp_x_max; i++ )
@@ -1012,14 +1012,14 @@ public partial class GameManager : MonoBehaviour {
                         for ( int j = tmp_y_min; j <= tmp_y_max; j++ )
                         {
                             //ユニットの攻撃範囲内か？
-                            int tmp = Mathf.Abs( i - parameterMapChip.posX ) + Mathf.Abs( j - parameterMapChip.posY );
-                            if ( minRange <= tmp && tmp <= maxRange )
+                            int distance = Mathf.Abs( i - targetCellMapChip.posX ) + Mathf.Abs( j - targetCellMapChip.posY );
+                            if ( minRange <= distance && distance <= maxRange )
                             {
                                 //ユニットがその場所にいるならその位置を探索結果に格納
                                 if ( map[i][j].getUnitObject() == _actionUnit )
                                 {
-                                    rccMapChip_2 = map[i][j];
-                                    return rccMapChip_2;
+                                    foundMapChip = map[i][j];
+                                    return foundMapChip;
                                 }
 
                                 // Unlike the first pass, this pass does not require positive move
@@ -1030,22 +1030,22 @@ public partial class GameManager : MonoBehaviour {
                                 }
 
                                 //なにも見つけていないなら、登録する
-                                if ( rccMapChip_2 == null )
+                                if ( foundMapChip == null )
                                 {
-                                    rccMapChip_2 = map[i][j];
+                                    foundMapChip = map[i][j];
                                 }
                                 else
                                 {
                                     //見つけているものより、移動力が大きいなら、交代する
-                                    if ( rccMapChip_2.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
+                                    if ( foundMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
                                     {
-                                        rccMapChip_2 = map[i][j];
+                                        foundMapChip = map[i][j];
                                     }
                                     //移動力が同じだったら
-                                    else if ( rccMapChip_2.getRouteObject(0).movePower == map[i][j].getRouteObject(0).movePower &&
-                                        rccMapChip_2.getRouteObject( 0 ).moveNumber <= map[i][j].getRouteObject( 0 ).moveNumber )
+                                    else if ( foundMapChip.getRouteObject(0).movePower == map[i][j].getRouteObject(0).movePower &&
+                                        foundMapChip.getRouteObject( 0 ).moveNumber <= map[i][j].getRouteObject( 0 ).moveNumber )
                                     {
-                                        rccMapChip_2 = map[i][j];
+                                        foundMapChip = map[i][j];
                                     }
                                 }
                             }
@@ -1054,27 +1054,25 @@ public partial class GameManager : MonoBehaviour {
                 }
 
                 //見つけているものがない
-                if ( rccMapChip == null )
+                if ( resultMapChip == null )
                 {
-                    rccMapChip = rccMapChip_2;
+                    resultMapChip = foundMapChip;
                 }
-                //見つけたもの(rccMapChip)より、移動力が大きいなら、rccMapChipチェンジ
-                else if ( rccMapChip_2 != null && rccMapChip.getRouteObject(0).getMovePower() < rccMapChip_2.getRouteObject(0).getMovePower() )
+                //見つけたもの(resultMapChip)より、移動力が大きいなら、resultMapChipチェンジ
+                else if ( foundMapChip != null && resultMapChip.getRouteObject(0).getMovePower() < foundMapChip.getRouteObject(0).getMovePower() )
                 {
-                    rccMapChip = rccMapChip_2;
+                    resultMapChip = foundMapChip;
                 }
             }
         }
 
-        return rccMapChip;
+        return resultMapChip;
     }
     //回復位置を求める関数
 
     private MapChipObject    getNearHealPosition( UnitObject _actionUnit, UnitObject _targetUnit )
     {
-        MapChipObject mtChip = _targetUnit.getNowMapChip();
-
-        return (getNearHealPosition(_actionUnit, mtChip));
+        return getNearHealPosition(_actionUnit, _targetUnit.getNowMapChip());
     }
 
     /// <summary>
@@ -1090,8 +1088,8 @@ public partial class GameManager : MonoBehaviour {
         int maxRange = _actionUnit.getHealRangeMax();
 
         //見つけ出すマップチップ
-        MapChipObject rccMapChip = null;
-        MapChipObject rccMapChip_2 = null;
+        MapChipObject resultMapChip = null;
+        MapChipObject foundMapChip = null;
 
         //不要なループを減らすために、チェックするマップチップの範囲を絞る
         int tmp_x_min, tmp_x_max, tmp_y_min, tmp_y_max;
@@ -1121,14 +1119,14 @@ public partial class GameManager : MonoBehaviour {
             for ( int j = tmp_y_min; j <= tmp_y_max; j++ )
             {
                 //ユニットの攻撃範囲内か？
-                int tmp = Mathf.Abs( i - mtChip.posX ) + Mathf.Abs( j - mtChip.posY );
-                if ( minRange <= tmp && tmp <= maxRange )
+                int distance = Mathf.Abs( i - mtChip.posX ) + Mathf.Abs( j - mtChip.posY );
+                if ( minRange <= distance && distance <= maxRange )
                 {
                     //ユニットがその場所にいるならその位置を探索結果に格納
                         if ( map[i][j].getUnitObject() == _actionUnit )
                         {
-                            rccMapChip_2 = map[i][j];
-                            return rccMapChip_2;
+                            foundMapChip = map[i][j];
+                            return foundMapChip;
                         }
 
                         //経路のないマスは飛ばす
@@ -1145,16 +1143,16 @@ public partial class GameManager : MonoBehaviour {
 							}
 
 	                        //なにも見つけていないなら、登録する
-	                        if ( rccMapChip == null )
+	                        if ( resultMapChip == null )
 	                        {
-	                            rccMapChip = map[i][j];
+	                            resultMapChip = map[i][j];
 				    		}
 							else
 							{
 								//見つけているものより、移動力が大きいなら、交代する
-								if ( rccMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
+								if ( resultMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
 								{
-									rccMapChip = map[i][j];
+									resultMapChip = map[i][j];
 								}
 							}
     	                }
@@ -1166,16 +1164,16 @@ public partial class GameManager : MonoBehaviour {
     	                    }
 
     	                    //なにも見つけていないなら、登録する
-    	                    if ( rccMapChip_2 == null )
+    	                    if ( foundMapChip == null )
     	                    {
-    	                        rccMapChip_2 = map[i][j];
+    	                        foundMapChip = map[i][j];
     	                    }
     	                    else
     	                    {
     	                        //見つけているものより、移動力が大きいなら、交代する
-    	                        if ( rccMapChip_2.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
+    	                        if ( foundMapChip.getRouteObject(0).movePower < map[i][j].getRouteObject(0).movePower )
     	                        {
-    	                            rccMapChip_2 = map[i][j];
+    	                            foundMapChip = map[i][j];
     	                        }
     	                    }
     	                }
@@ -1183,7 +1181,7 @@ public partial class GameManager : MonoBehaviour {
             }
         }
 
-        return rccMapChip;
+        return resultMapChip;
     }
     
     /// <summary>

@@ -210,8 +210,8 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asset bundles don't exist here: the stage's pictures are blank placeholders that
-	/// Resources gives by name, so the load is done on the next frame.
+	/// The stage's pictures load through Resources by name, so the load is done on the next
+	/// frame.
 	/// </summary>
 	private IEnumerator LoadAssetBundleBattleField()
 	{
@@ -283,8 +283,7 @@ public partial class GameManager : MonoBehaviour
 		tmpUnit.payExp = ExpTableMasterData.Instance.getHealExpTable(tmpSet.level);
 		tmpUnit.readStageDataAi(tmpSet.aiId);
 		tmpUnit.updateAttackRange();
-		UiActiveBattleIcon tmpIcon = uiActiveBattleWindow.createIcon(tmpUnit, 0);
-		tmpUnit.setUiActiveBattleIcon(tmpIcon);
+		tmpUnit.setUiActiveBattleIcon(uiActiveBattleWindow.createIcon(tmpUnit, 0));
 		setHouseObject(tmpUnit);
 		return tmpUnit;
 	}
@@ -421,8 +420,7 @@ public partial class GameManager : MonoBehaviour
 				unitList[i].gameObject.SetActive(true);
 				unitList[i].setHpGaugeDraw(true);
 				unitList[i].setDirectionDefault();
-				UiActiveBattleIcon tmpIcon = uiActiveBattleWindow.createIcon(unitList[i], 0);
-				unitList[i].setUiActiveBattleIcon(tmpIcon);
+				unitList[i].setUiActiveBattleIcon(uiActiveBattleWindow.createIcon(unitList[i], 0));
 			}
 		}
 		updataUnitSkillParam(true);
@@ -430,8 +428,8 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Drops the pictures of a class and character. Nothing is held apart from Resources here, so
-	/// the unused ones are let go.
+	/// Drops the pictures of a class and character: the ones that Resources holds and nothing
+	/// uses any more are let go.
 	/// </summary>
 	private void unloadAssetBundleUnit(int _classId, int _charaId)
 	{

@@ -241,22 +241,21 @@ public partial class GameManager : MonoBehaviour
 								{
 									if(map[i][k].getUnitObject() == null &&  map[i][k].checkMoveCost(tmpMoveType) == true)
 									{
-										Vector2 tmpMapPos = new Vector2(i,k);
-										tmpSpList.Add(tmpMapPos);
+										tmpSpList.Add(new Vector2(i,k));
 									}
 								}
 							}
 
-							int bunshi = 0;
+							int tmpIndex = 0;
 							// With no free cell nothing spawns, but doFlag is already set, so the
 							// entry waits until the next turn.
 							if(0 <= tmpPop && 0 < tmpSpList.Count)
 							{
 								// The random index is drawn over the candidate count, so any index
 								// from the list can be chosen.
-								bunshi = GlobalData.Get().getRandom(0,tmpSpList.Count);
+								tmpIndex = GlobalData.Get().getRandom(0,tmpSpList.Count);
 
-								UnitObject tmpPopUnitObject = createStageDataUnitObject(tmpPop,(int)tmpSpList[bunshi].x,(int)tmpSpList[bunshi].y);
+								UnitObject tmpPopUnitObject = createStageDataUnitObject(tmpPop,(int)tmpSpList[tmpIndex].x,(int)tmpSpList[tmpIndex].y);
 								mapEventNewUnit = true;
 
 								// The new unit starts invisible, plays the set effect after one
@@ -501,7 +500,7 @@ public partial class GameManager : MonoBehaviour
 			else
 			{
 				// 指定したターン数生き残る状態
-				if(mapEventWaitState == 0)
+				if(mapEventWaitState == MAP_EVENT_WAIT_STATE_TURN)
 				{
 					mapEventWaitTurnNumber--;
 					if(mapEventWaitTurnNumber <= 0)
@@ -1772,12 +1771,12 @@ public partial class GameManager : MonoBehaviour
 			// mapEventWaitState 5 clears at once, 1 needs all enemies defeated, 6 needs at most
 			// waitEnemyNumberLess enemies left, 3 the stage win condition, and 4 clears when no
 			// trigger event is pending.
-			if(mapEventWaitState == 5)
+			if(mapEventWaitState == MAP_EVENT_WIN)
 			{
 				tmpClearFlag = true;
 			}
 			// 敵全滅
-			else if(mapEventWaitState == 1)
+			else if(mapEventWaitState == MAP_EVENT_WAIT_ENEMY_DESTROY)
 			{
 				// In versus mode the server decides the result.
 				if(gameModeType == 1)
@@ -1789,7 +1788,7 @@ public partial class GameManager : MonoBehaviour
 				tmpClearFlag = checkEnemyAnnihilation();
 			}
 			// 敵を残りn体まで減らす
-			else if(mapEventWaitState == 6)
+			else if(mapEventWaitState == MAP_EVENT_WAIT_ENEMY_NUMBER_LESS)
 			{
 				// デバッグで勝利させる
 				if(debugWinFlag == true && Debug.isDebugBuild == true && DebugDefine.postUrlFlag != DebugDefine.POST_URL_FLAG_RELEASE)
@@ -1820,7 +1819,7 @@ public partial class GameManager : MonoBehaviour
 				}
 			}
 			// 勝利条件判定
-			else if(mapEventWaitState == 3)
+			else if(mapEventWaitState == MAP_EVENT_WAIT_WIN_CONDTION_END)
 			{
 				if(gameModeType == 1)
 				{
@@ -1831,7 +1830,7 @@ public partial class GameManager : MonoBehaviour
 				tmpClearFlag = checkWinCondition();
 			}
 			// 終了条件がない場合はクリア
-			else if(mapEventWaitState == 4 && mapEventWaitTriggerEventId < 0)
+			else if(mapEventWaitState == MAP_EVENT_WAIT_TRIGGER_EVENT && mapEventWaitTriggerEventId < 0)
 			{
 				tmpClearFlag = true;
 			}
@@ -1911,7 +1910,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			
 			// トリガーイベント調査
-			int tmpWaitState = -1;
+			int tmpTriggerEventId = -1;
 
 			// ユニット死亡トリガー
 			if(0 <= unitDeadTriggerEventId)
@@ -1962,13 +1961,13 @@ public partial class GameManager : MonoBehaviour
 				int tmpUnitId = actionUnit.getNowMapChip().mapChipTriggerEventUnitId_1;
 				if(tmpUnitId < 0 || actionUnit.checkUnitId(tmpUnitId) == true)
 				{
-					tmpWaitState = actionUnit.getNowMapChip().mapChipTriggerEventId_1;
+					tmpTriggerEventId = actionUnit.getNowMapChip().mapChipTriggerEventId_1;
 
 					for(int i = GlobalData.Get().mapMovePossible_x;i < GlobalData.Get().mapMovePossible_w;i++)
 					{
 						for(int j = GlobalData.Get().mapMovePossible_y;j < GlobalData.Get().mapMovePossible_h;j++)
 						{
-							if(tmpWaitState == map[i][j].mapChipTriggerEventId_1)
+							if(tmpTriggerEventId == map[i][j].mapChipTriggerEventId_1)
 							{
 								map[i][j].mapChipTriggerEventId_1 = -1;
 							}
@@ -1977,15 +1976,15 @@ public partial class GameManager : MonoBehaviour
 
 					for(int i = eventMapChipDataList.Count - 1;0 <= i;i--)
 					{
-						if(tmpWaitState == eventMapChipDataList[i].mapChipTriggerEventId_1)
+						if(tmpTriggerEventId == eventMapChipDataList[i].mapChipTriggerEventId_1)
 						{
 							eventMapChipDataList.RemoveAt(i);
 						}
 					}
 
-					if(0 <= tmpWaitState)
+					if(0 <= tmpTriggerEventId)
 					{
-						triggerEventId = tmpWaitState;
+						triggerEventId = tmpTriggerEventId;
 						while(0 <= triggerEventId)
 						{
 							if(exeTriggerEvent(triggerEventId) == true)
@@ -2011,13 +2010,13 @@ public partial class GameManager : MonoBehaviour
 				int tmpUnitId = actionUnit.getNowMapChip().mapChipTriggerEventUnitId_2;
 				if(tmpUnitId == actionUnit.getMapUnitId())
 				{
-					tmpWaitState = actionUnit.getNowMapChip().mapChipTriggerEventId_2;
+					tmpTriggerEventId = actionUnit.getNowMapChip().mapChipTriggerEventId_2;
 
 					for(int i = GlobalData.Get().mapMovePossible_x;i < GlobalData.Get().mapMovePossible_w;i++)
 					{
 						for(int j = GlobalData.Get().mapMovePossible_y;j < GlobalData.Get().mapMovePossible_h;j++)
 						{
-							if(tmpWaitState == map[i][j].mapChipTriggerEventId_2)
+							if(tmpTriggerEventId == map[i][j].mapChipTriggerEventId_2)
 							{
 								map[i][j].mapChipTriggerEventId_2 = -1;
 							}
@@ -2025,15 +2024,15 @@ public partial class GameManager : MonoBehaviour
 					}
 					for(int i = eventMapChipDataList.Count-1;0 <= i;i--)
 					{
-						if(tmpWaitState == eventMapChipDataList[i].mapChipTriggerEventId_2)
+						if(tmpTriggerEventId == eventMapChipDataList[i].mapChipTriggerEventId_2)
 						{
 							eventMapChipDataList.RemoveAt(i);
 						}
 					}
 
-					if(0 <= tmpWaitState)
+					if(0 <= tmpTriggerEventId)
 					{
-						triggerEventId = tmpWaitState;
+						triggerEventId = tmpTriggerEventId;
 						while(0 <= triggerEventId)
 						{
 							if(exeTriggerEvent(triggerEventId) == true)
@@ -2146,7 +2145,7 @@ public partial class GameManager : MonoBehaviour
 				{
 					if(tmpMapObject.getTypeId() == 7 || 
                         tmpMapObject.getTypeId() == 8 || 
-                        tmpMapObject.getTypeId() == STATE_ENEMY_AI_HEAL)
+                        tmpMapObject.getTypeId() == 27)
 					{
 						actionUnit.winConditionStepFlag = true;
 						setBackState(state);
@@ -2206,7 +2205,7 @@ public partial class GameManager : MonoBehaviour
                     {
 						// 宝箱から取得したアイテム
 						if(0 <= deadUnit.chestGetItemIndex &&
-							Util.RandamManagementLots(deadUnit.chestGetItemDropPercent, STATE_EVENT_UNIT_RESURRECTION_WAIT, ref itemDropAmountHitPoint, ref itemDropAmount) == true)
+							Util.RandamManagementLots(deadUnit.chestGetItemDropPercent, 100, ref itemDropAmountHitPoint, ref itemDropAmount) == true)
 						{
 							tmpDropFlag = true;
 							ItemData tmpItem = deadUnit.getHandItem(deadUnit.chestGetItemIndex);
@@ -2227,12 +2226,12 @@ public partial class GameManager : MonoBehaviour
 									if(tmpDropItemUpSkillMasterData.type == SkillTypeDefine.SKILL_TYPE_ATTACK_UP_ITEM_DROP)
 									{
 										// The drop-up skill adds a percentage to the drop rate.
-										tmpDropItemPercent += tmpDropItemPercent * tmpDropItemUpSkillMasterData.param[0] / STATE_EVENT_UNIT_RESURRECTION_WAIT;
+										tmpDropItemPercent += tmpDropItemPercent * tmpDropItemUpSkillMasterData.param[0] / 100;
 									}
 								}
 
 								// 確率による抽選
-								if(Util.RandamManagementLots(tmpDropItemPercent, STATE_EVENT_UNIT_RESURRECTION_WAIT, ref itemDropAmountHitPoint, ref itemDropAmount) == true)
+								if(Util.RandamManagementLots(tmpDropItemPercent, 100, ref itemDropAmountHitPoint, ref itemDropAmount) == true)
 								{
 									tmpDropFlag = true;
 									dropItemTreasureId = deadUnit.getUnitData().dropItemTreasureId;
@@ -2751,7 +2750,7 @@ public partial class GameManager : MonoBehaviour
 						{
 							// ユーザーログ
 							UserLegionData.Get().logAddGetItem(
-                                STATE_NEXT_UNIT,
+                                10,
                                 6,
                                 tmpUnitObject.getParamUnitId(),
                                 null);
@@ -2761,13 +2760,13 @@ public partial class GameManager : MonoBehaviour
 							{
 								// A non-monster joining unit logs each of its five hand item slots
 								// that hold an item.
-								for(int i = 0;i < 5;i++)
+								for(int i = 0;i < UnitData.EQUIP_ITEM_MAX;i++)
 								{
 									if(tmpUnitObject.getHandItemType(i) != 0)
 									{
 										// ユーザーログ
 										UserLegionData.Get().logAddGetItem(
-                                            STATE_NEXT_UNIT,
+                                            10,
                                             tmpUnitObject.getHandItemType(i),
 											tmpUnitObject.getHandItemId(i),
                                             null);
@@ -2835,7 +2834,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 				}
-				else if(mapEventWaitState == 2 && mapEventWaitAdvId == advId)
+				else if(mapEventWaitState == MAP_EVENT_WAIT_ADV && mapEventWaitAdvId == advId)
 				{
 					mapEventFinishState = getBackState();
 					setState(STATE_EVENT_MAP);
@@ -2941,8 +2940,7 @@ public partial class GameManager : MonoBehaviour
 			if(uiVictoryCondition.checkFinish() == true)
 			{
 				uiVictoryCondition = null;
-				int tmpState =  getBackState();
-				setState(tmpState);
+				setState(getBackState());
 			}
 		}
 		else if(state == STATE_EVENT_MAP_WAIT_UNIT_MOVE)
@@ -2959,22 +2957,22 @@ public partial class GameManager : MonoBehaviour
 					int tmpUnitId = mapEventTargetUnitObject.getNowMapChip().mapChipTriggerEventUnitId_2;
 					if(tmpUnitId == mapEventTargetUnitObject.getMapUnitId())
 					{
-						int tmpWaitState = mapEventTargetUnitObject.getNowMapChip().mapChipTriggerEventId_2;
+						int tmpTriggerEventId = mapEventTargetUnitObject.getNowMapChip().mapChipTriggerEventId_2;
 
 						for(int i = GlobalData.Get().mapMovePossible_x;i < GlobalData.Get().mapMovePossible_w;i++)
 						{
 							for(int j = GlobalData.Get().mapMovePossible_y;j < GlobalData.Get().mapMovePossible_h;j++)
 							{
-								if(tmpWaitState == map[i][j].mapChipTriggerEventId_2)
+								if(tmpTriggerEventId == map[i][j].mapChipTriggerEventId_2)
 								{
 									map[i][j].mapChipTriggerEventId_2 = -1;
 								}
 							}
 						}
 
-						if(0 <= tmpWaitState)
+						if(0 <= tmpTriggerEventId)
 						{
-							triggerEventId = tmpWaitState;
+							triggerEventId = tmpTriggerEventId;
 							while(0 <= triggerEventId)
 							{
 								if(exeTriggerEvent(triggerEventId) == true)
@@ -3061,7 +3059,7 @@ public partial class GameManager : MonoBehaviour
 				persuasionSuccessFlag=uiPersuasionWindow.checkPersuasionSuccess();
 				
 				// 中断データ保存
-				saveInterruptData(2,false);
+				saveInterruptData(INTERRUPT_TYPE_PERSUASION,false);
 			}
 
 			interruptSaveFlag = true;
@@ -3519,7 +3517,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 					// AP不足
-					else if(connectObject.getResultState() == STATE_UNIT_HEALING)
+					else if(connectObject.getResultState() == 12)
 					{
 						setState(STATE_ACT_NOT_ENOUGH);
 					}
@@ -3808,10 +3806,10 @@ public partial class GameManager : MonoBehaviour
 			}
 
 			// 揺れの位置調査
-			float tmpTimeVar = GlobalData.Get().screenShakeHeight * (GlobalData.Get().screenShakeeTimeEnd - GlobalData.Get().screenShakeeTimeNow) / GlobalData.Get().screenShakeeTimeEnd;
-			float tmpKakudo = Mathf.Sin(GlobalData.Get().kakudo_now *Mathf.Deg2Rad) * tmpTimeVar;
+			float tmpShakeHeight = GlobalData.Get().screenShakeHeight * (GlobalData.Get().screenShakeeTimeEnd - GlobalData.Get().screenShakeeTimeNow) / GlobalData.Get().screenShakeeTimeEnd;
+			float tmpShakeY = Mathf.Sin(GlobalData.Get().kakudo_now *Mathf.Deg2Rad) * tmpShakeHeight;
 
-			Util.set_y(panelMap, cameraYNow + tmpKakudo);
+			Util.set_y(panelMap, cameraYNow + tmpShakeY);
 		}
 		// 修理地点
 		else if(state == STATE_UNIT_MAP_REPAIR_CAMERA_MOVE)
@@ -3822,7 +3820,7 @@ public partial class GameManager : MonoBehaviour
 
 				itemResultTargetUnit = actionUnit;
 				itemResultType = DefineData.ITEM_RESULT_USE_REPAIR;
-				itemResultValue = STATE_EVENT_UNIT_RESURRECTION_WAIT;
+				itemResultValue = 100;
 				setState(STATE_UNIT_ITEM_EFFECT);
 			}
 		}
@@ -4284,7 +4282,7 @@ public partial class GameManager : MonoBehaviour
 				{
 					messageWindow = MessageWindow.CreateObject(GlobalData.Get().uiPanel.gameObject,
 																UserLegionData.Get().questStatusText,
-																MessageWindow.getHeight((UserLegionData.Get().questStatusText.Length/STATE_ITEM_LIST)+1),
+																MessageWindow.getHeight((UserLegionData.Get().questStatusText.Length/19)+1),
 																true);
 					setBackState(STATE_QUEST_STATUS_NG_SAVE);
 					setState(STATE_WAIT_MESSAGE);
@@ -4390,7 +4388,7 @@ public partial class GameManager : MonoBehaviour
 				}
 				else
 				{
-					payActConnectCounter = STATE_NEXT_UNIT;
+					payActConnectCounter = 10;
 				}
 			}
 			else
@@ -4431,8 +4429,8 @@ public partial class GameManager : MonoBehaviour
 			if(screenShakeState == 1)
 			{
 				screenShakeKakudo += screenShakeSpeed * Time.deltaTime;
-				float tmpKakudo = Mathf.Sin(screenShakeKakudo *Mathf.Deg2Rad) * screenShakeHeight;
-				Util.set_y(panelMap, cameraYNow + tmpKakudo);
+				float tmpShakeY = Mathf.Sin(screenShakeKakudo *Mathf.Deg2Rad) * screenShakeHeight;
+				Util.set_y(panelMap, cameraYNow + tmpShakeY);
 			}
 			else
 			{
