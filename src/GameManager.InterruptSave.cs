@@ -513,9 +513,9 @@ public partial class GameManager : UnityEngine.MonoBehaviour
 				_JSONObject3.AddField("X", mapObjectList[i].getMapChipObject().posX);//共通
 				_JSONObject3.AddField("Y", mapObjectList[i].getMapChipObject().posY);//共通
 				
-				// Only objects whose typeId differs from STATE_BATTLE get the treasure, chest,
+				// Only objects whose typeId is not 42 (a placeholder) get the treasure, chest,
 				// door and ranking fields.
-				if (mapObjectList[i].typeId != GameManager.STATE_BATTLE){
+				if (mapObjectList[i].typeId != 42){
 				_JSONObject3.AddField("TrId", mapObjectList[i].treasureId);//宝箱用
 				_JSONObject3.AddField("CTy", mapObjectList[i].chestType);//宝箱用
 				_JSONObject3.AddField("DFl", mapObjectList[i].openDoorFlag);//扉用

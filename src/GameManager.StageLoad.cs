@@ -239,7 +239,7 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Makes ahead, hidden, the units that the script's unit tokens (STATE_ITEM_USE_CONFIRM) will
+	/// Makes ahead, hidden, the units that the script's unit tokens (token 20) will
 	/// put on the map, keyed "M" and the token's index as the token looks them up.
 	/// </summary>
 	private void LoadMapUnitObject()
@@ -247,7 +247,7 @@ public partial class GameManager : MonoBehaviour
 		for(int i = 0;i < stageData.mapEventData.Count;i++)
 		{
 			List<int> tmpToken = stageData.mapEventData[i];
-			if(tmpToken[0] == STATE_ITEM_USE_CONFIRM)
+			if(tmpToken[0] == 20)
 			{
 				UnitData tmpUnitData = new UnitData();
 				tmpUnitData.createUnitData(tmpToken[3]);
