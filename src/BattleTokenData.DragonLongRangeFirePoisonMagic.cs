@@ -13,15 +13,15 @@ public partial class BattleTokenData {
 	public static void attackDoragonLongRange(List<BattleToken> battleToken,int _attribute,bool _deadFlag , bool _missFlag, bool _criticalFlag, bool _guardFlag, int _abnormalStateId, int _attackWeaponEffectId)
 	{
 		// 敵の攻撃時はX座標を反転する
-		float depthX = 1f;
-		float shrinkX = 1f;
-		// Only ATTRIBUTE_ENEMY mirrors the scene. Any other attribute value keeps depthX at 1 and
+		float direction = 1f;
+		float effectDirection = 1f;
+		// Only ATTRIBUTE_ENEMY mirrors the scene. Any other attribute value keeps direction at 1 and
 		// plays as an ally attack.
 		if (_attribute == BattleUnitObject.ATTRIBUTE_ALLY) {
 			// ATTRIBUTE_ALLYと等しいならそのままでOK
 		} else if (_attribute == BattleUnitObject.ATTRIBUTE_ENEMY) {
-			depthX = -1f;
-			shrinkX = -1f;
+			direction = -1f;
+			effectDirection = -1f;
 		}
 		
 		// 攻撃者 防御側
@@ -57,7 +57,7 @@ public partial class BattleTokenData {
 		}
 		
 		// 待機
-		battleToken.Add(BattleToken.unitMove_1(attack, attackX *depthX, 1f));	// 手前に移動
+		battleToken.Add(BattleToken.unitMove_1(attack, attackX *direction, 1f));	// 手前に移動
 		battleToken.Add(BattleToken.waitTime(1f));
 		
 		// 黒画面
@@ -65,25 +65,25 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.animePlay(5, attack,true));	// ドラゴン浮く
 		battleToken.Add(BattleToken.waitTime(0.1f));
 		// カメラ補正
-		battleToken.Add(BattleToken.cameraMove(1.25f, 30f*depthX, -60f, 12f));
+		battleToken.Add(BattleToken.cameraMove(1.25f, 30f*direction, -60f, 12f));
 		// SE
-		battleToken.Add(BattleToken.playSe(SoundManager.SE_DRAGON_VOICE,0.9f*depthX,0.9f*depthX));
+		battleToken.Add(BattleToken.playSe(SoundManager.SE_DRAGON_VOICE,0.9f*direction,0.9f*direction));
 		// ドラゴンバンク
 		battleToken.Add(BattleToken.waitAnime(attack));
 		
 		// カメラ補正2
-		battleToken.Add(BattleToken.cameraMove(1f, (-3*50f)*depthX, 180, 4));
+		battleToken.Add(BattleToken.cameraMove(1f, (-3*50f)*direction, 180, 4));
 		battleToken.Add(BattleToken.waitAnime(attack));
 		// The 150 offset is added before mirroring. With attackX = 100 the unit moves to 250 for
 		// an ally and to -250 for an enemy.
-		battleToken.Add(BattleToken.unitMove_1(attack, (attackX+150f)*depthX, 2f));	// 後ろに突っ込む
-		battleToken.Add(BattleToken.playSe(SoundManager.SE_DRAGONFIRE,0.9f*depthX,-0.6f*depthX,0.5f,0.2f));
+		battleToken.Add(BattleToken.unitMove_1(attack, (attackX+150f)*direction, 2f));	// 後ろに突っ込む
+		battleToken.Add(BattleToken.playSe(SoundManager.SE_DRAGONFIRE,0.9f*direction,-0.6f*direction,0.5f,0.2f));
 		// Effect slot 20 is also the target of effectMove_1 on the next line, so the two values
 		// must stay equal or the flame will not move.
-		battleToken.Add(BattleToken.effectCreate(attack, 66, 20, -178*depthX, 165, 1.0f, false, 1.0f, 2));	// 龍の炎
+		battleToken.Add(BattleToken.effectCreate(attack, 66, 20, -178*direction, 165, 1.0f, false, 1.0f, 2));	// 龍の炎
 		// For an ally attack this sends the flame to x = -506*3 = -1518. For an enemy attack it
 		// goes to +1518.
-		battleToken.Add(BattleToken.effectMove_1(20, -506*3*depthX, 725, 3f));	// 龍の炎が突っ込む
+		battleToken.Add(BattleToken.effectMove_1(20, -506*3*direction, 725, 3f));	// 龍の炎が突っ込む
 		battleToken.Add(BattleToken.screenShake(30.0f, 0.7f, 12));
 		battleToken.Add(BattleToken.waitTime(0.7f));
 
@@ -101,7 +101,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.unitActive(defense, true));		// 防御ユニット表示
 		// Negated and then mirrored. With defenseX_2 = 300 the defender is placed at -300 for an
 		// ally attack and +300 for an enemy attack.
-		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*depthX, defenseY_2));	// 防御ユニットを画面外に配置
+		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*direction, defenseY_2));	// 防御ユニットを画面外に配置
 		battleToken.Add(BattleToken.animePlay(0, defense, true));		// 防御ユニットポーズ0
 		
 		// シーンライト切り替え
@@ -115,22 +115,22 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.waitTime(0.3f));
 
 		// ドラゴン
-		battleToken.Add(BattleToken.effectCreate(attack, 9, 24, 244*depthX, -90, 1.2f, true, 1.0f, 2));	// ドラゴン
+		battleToken.Add(BattleToken.effectCreate(attack, 9, 24, 244*direction, -90, 1.2f, true, 1.0f, 2));	// ドラゴン
 		battleToken.Add(BattleToken.waitTime(0.2f));
 		battleToken.Add(BattleToken.screenShake(6.66666651f, 0.8f, 10));
-		battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, -0.4f*depthX,-1*depthX, 0.6f));
+		battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, -0.4f*direction,-1*direction, 0.6f));
 		battleToken.Add(BattleToken.waitTime(0.02f));
 		// 目
-		battleToken.Add(BattleToken.effectCreate(attack, 9, 25, 149*depthX, -173f, 1.2f, false, 1.0f, 2));	// 目
+		battleToken.Add(BattleToken.effectCreate(attack, 9, 25, 149*direction, -173f, 1.2f, false, 1.0f, 2));	// 目
 		battleToken.Add(BattleToken.waitTime(0.2f));
 		battleToken.Add(BattleToken.screenShake(6.66666651f, 0.8f, 10));
-		battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, -0.4f*depthX,-1*depthX, 0.6f));
+		battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, -0.4f*direction,-1*direction, 0.6f));
 		// 爪
 		battleToken.Add(BattleToken.waitTime(0.1f));
-		battleToken.Add(BattleToken.effectCreate(attack, 9, 26, 10*depthX, -143f, 1.2f, false, 1.0f, 2));	// 爪
+		battleToken.Add(BattleToken.effectCreate(attack, 9, 26, 10*direction, -143f, 1.2f, false, 1.0f, 2));	// 爪
 		battleToken.Add(BattleToken.waitTime(0.2f));
 		battleToken.Add(BattleToken.screenShake(13.3333330f, 1f, 20));
-		battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, -0.4f*depthX,-1*depthX, 0.6f));
+		battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, -0.4f*direction,-1*direction, 0.6f));
 
 		battleToken.Add(BattleToken.waitTime(0.1f));
 		
@@ -150,7 +150,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 			// Moves 40 beyond the start position on the defender's side. With defenseX_2 = 300 and
 			// an ally attacker the target is -340.
-			battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*depthX, 0.3f));	// 衝撃のため前進
+			battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 		}
 		else
 		{
@@ -188,17 +188,17 @@ public partial class BattleTokenData {
 			// 状態異常のエフェクトを追加
 			if(_abnormalStateId == DefineData.ABNORMAL_STATE_POISON)			// 毒状態
 			{
-				// The ailment offset is mirrored by depthX so it sits on the same side of the
+				// The ailment offset is mirrored by direction so it sits on the same side of the
 				// defender for either attacker.
-				drawPoison(battleToken, defense, 100, -60*depthX, -60);
+				drawPoison(battleToken, defense, 100, -60*direction, -60);
 			}
 			else if(_abnormalStateId == DefineData.ABNORMAL_STATE_STAN)		// スタン状態
 			{
-				drawStan(battleToken, defense, 100, -60*depthX, -60);
+				drawStan(battleToken, defense, 100, -60*direction, -60);
 			}
 			else if(_abnormalStateId == DefineData.ABNORMAL_STATE_DARK)		// エスナ(目眩状態)
 			{
-				drawDark(battleToken, defense, 100, -60*depthX, -60);
+				drawDark(battleToken, defense, 100, -60*direction, -60);
 			}
 		}
 		
@@ -275,15 +275,15 @@ public partial class BattleTokenData {
 	public static void attackFireMagic(List<BattleToken> battleToken,int _attribute,bool _deadFlag , bool _missFlag, bool _criticalFlag, bool _guardFlag, int _abnormalStateId)
 	{
 		// 敵の攻撃時はX座標を反転する
-		float depthX = 1.0f;
-		// shrinkX mirrors the fireball offsets and sound pans in the critical branch, while depthX
-		// mirrors unit and ailment positions.
-		float shrinkX = 1.0f;
+		float direction = 1.0f;
+		// effectDirection mirrors the fireball offsets and sound pans in the critical branch,
+		// while direction mirrors unit and ailment positions.
+		float effectDirection = 1.0f;
 		if (_attribute == BattleUnitObject.ATTRIBUTE_ALLY) {
 			// ATTRIBUTE_ALLYと等しいならそのままでOK
 		} else if (_attribute == BattleUnitObject.ATTRIBUTE_ENEMY) {
-			depthX = -1f;
-			shrinkX = -1f;
+			direction = -1f;
+			effectDirection = -1f;
 		}
 
 		// 攻撃者 防御側
@@ -323,7 +323,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.backgroundSpeed(0));// BGスクロール停止
 		battleToken.Add(BattleToken.unitActive(attack,false));		// 攻撃ユニット非表示
 		battleToken.Add(BattleToken.unitActive(defense, true));		// 防御ユニット表示
-		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*depthX, defenseY_2));	// 防御ユニットを画面外に配置
+		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*direction, defenseY_2));	// 防御ユニットを画面外に配置
 		battleToken.Add(BattleToken.animePlay(0,defense,true));		// 防御ユニットポーズ0
 		
 		// シーンライト切り替え
@@ -365,18 +365,18 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.waitTime(0.05f));
 			battleToken.Add(BattleToken.effectCreate(attack, 63, 20, 0, 0, 2, true, 1.0f, 2));	// 火球チャージ
 			// Each of the three critical fireballs uses its own slot (20, 21, 22), so the earlier
-			// ones are not replaced. Their X offsets use shrinkX so they mirror for an enemy
+			// ones are not replaced. Their X offsets use effectDirection so they mirror for an enemy
 			// attacker.
-			battleToken.Add(BattleToken.effectCreate3D(attack, 61, 20, 204*shrinkX, -114, -332f, 2.0f, 1.0f, 0));
+			battleToken.Add(BattleToken.effectCreate3D(attack, 61, 20, 204*effectDirection, -114, -332f, 2.0f, 1.0f, 0));
 			battleToken.Add(BattleToken.waitTime(0.4f));
 
-			// Panned with shrinkX toward the side of the first fireball at +204.
-			battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, 1 * shrinkX, 1 * shrinkX));
+			// Panned with effectDirection toward the side of the first fireball at +204.
+			battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, 1 * effectDirection, 1 * effectDirection));
 			
-			battleToken.Add(BattleToken.effectCreate3D(attack, 61, 21, -282*shrinkX, -43, -291, 2.0f, 1.0f, 0));
+			battleToken.Add(BattleToken.effectCreate3D(attack, 61, 21, -282*effectDirection, -43, -291, 2.0f, 1.0f, 0));
 			battleToken.Add(BattleToken.waitTime(0.4f));
 			// Panned negative to follow the second fireball at -282.
-			battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, -0.8f * shrinkX, -0.8f * shrinkX));
+			battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04, -0.8f * effectDirection, -0.8f * effectDirection));
 			
 			battleToken.Add(BattleToken.waitTime(0.4f));
 			battleToken.Add(BattleToken.effectCreate3D(attack, 61, 22, 0, -20, -500, 2.0f, 1.0f, 0));
@@ -396,7 +396,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
 				// A guarded critical pushes 60 in 0.2 s, against 40 in 0.3 s on a normal guard.
-				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-60)*depthX, 0.2f));	// 衝撃のため前進
+				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-60)*direction, 0.2f));	// 衝撃のため前進
 			}
 			else
 			{
@@ -437,7 +437,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.drawGuard(defense));
 				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
-				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*depthX, 0.3f));	// 衝撃のため前進
+				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{
@@ -473,20 +473,20 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.waitTime(0.3f));
 				// On a critical the ailment effect is offset to -120 instead of -90. The unitBlow
 				// call in the critical branch uses 140/110 instead of 133/90.
-				if(!_criticalFlag)	drawPoison(battleToken, defense, 100, -90*depthX, -60);
-				else				drawPoison(battleToken, defense, 100, -120*depthX, -60);
+				if(!_criticalFlag)	drawPoison(battleToken, defense, 100, -90*direction, -60);
+				else				drawPoison(battleToken, defense, 100, -120*direction, -60);
 			}
 			else if(_abnormalStateId == DefineData.ABNORMAL_STATE_STAN)		// スタン状態
 			{
 				battleToken.Add(BattleToken.waitTime(0.3f));
-				if(!_criticalFlag)	drawStan(battleToken, defense, 100, -90*depthX, -60);
-				else					drawStan(battleToken, defense, 100, -120*depthX, -60);
+				if(!_criticalFlag)	drawStan(battleToken, defense, 100, -90*direction, -60);
+				else					drawStan(battleToken, defense, 100, -120*direction, -60);
 			}
 			else if(_abnormalStateId == DefineData.ABNORMAL_STATE_DARK)		// エスナ(目眩状態)
 			{
 				battleToken.Add(BattleToken.waitTime(0.3f));
-				if(!_criticalFlag)	drawDark(battleToken, defense, 100, -90*depthX, -60);
-				else					drawDark(battleToken, defense, 100, -120*depthX, -60);
+				if(!_criticalFlag)	drawDark(battleToken, defense, 100, -90*direction, -60);
+				else					drawDark(battleToken, defense, 100, -120*direction, -60);
 			}
 		}
 		// The two waits together give 1.6 s before all effects are destroyed.
@@ -504,13 +504,13 @@ public partial class BattleTokenData {
 	public static void attackPoisonMagic(List<BattleToken> battleToken,int _attribute,bool _deadFlag , bool _missFlag, bool _criticalFlag, bool _guardFlag, int _abnormalStateId)
 	{
 		// 敵の攻撃時はX座標を反転する
-		float depthX = 1.0f;
-		float shrinkX = 1.0f;
+		float direction = 1.0f;
+		float effectDirection = 1.0f;
 		if (_attribute == BattleUnitObject.ATTRIBUTE_ALLY) {
 			// ATTRIBUTE_ALLYと等しいならそのままでOK
 		} else if (_attribute == BattleUnitObject.ATTRIBUTE_ENEMY) {
-			depthX = -1f;
-			shrinkX = -1f;
+			direction = -1f;
+			effectDirection = -1f;
 		}
 
 		// 攻撃者 防御側
@@ -552,7 +552,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.backgroundSpeed(0));// BGスクロール停止
 		battleToken.Add(BattleToken.unitActive(attack, false));		// 攻撃ユニット非表示
 		battleToken.Add(BattleToken.unitActive(defense, true));		// 防御ユニット表示
-		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*depthX, defenseY_2));	// 防御ユニットを画面外に配置
+		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*direction, defenseY_2));	// 防御ユニットを画面外に配置
 		battleToken.Add(BattleToken.animePlay(0, defense, true));		// 防御ユニットポーズ0
 		
 		// シーンライト切り替え
@@ -615,7 +615,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.drawGuard(defense));
 				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
-				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*depthX, 0.3f));	// 衝撃のため前進
+				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{
@@ -657,7 +657,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.drawGuard(defense));
 				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
-				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*depthX, 0.3f));	// 衝撃のため前進
+				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{
@@ -693,20 +693,20 @@ public partial class BattleTokenData {
 			if(_abnormalStateId == DefineData.ABNORMAL_STATE_POISON)			// 毒状態
 			{
 				battleToken.Add(BattleToken.waitTime(0.3f));
-				if(!_criticalFlag)	drawPoison(battleToken, defense, 100, -90*depthX, -60);
-				else				drawPoison(battleToken, defense, 100, -120*depthX, -60);
+				if(!_criticalFlag)	drawPoison(battleToken, defense, 100, -90*direction, -60);
+				else				drawPoison(battleToken, defense, 100, -120*direction, -60);
 			}
 			else if(_abnormalStateId == DefineData.ABNORMAL_STATE_STAN)		// スタン状態
 			{
 				battleToken.Add(BattleToken.waitTime(0.3f));
-				if(!_criticalFlag)	drawStan(battleToken, defense, 100, -90*depthX, -60);
-				else					drawStan(battleToken, defense, 100, -120*depthX, -60);
+				if(!_criticalFlag)	drawStan(battleToken, defense, 100, -90*direction, -60);
+				else					drawStan(battleToken, defense, 100, -120*direction, -60);
 			}
 			else if(_abnormalStateId == DefineData.ABNORMAL_STATE_DARK)		// エスナ(目眩状態)
 			{
 				battleToken.Add(BattleToken.waitTime(0.3f));
-				if(!_criticalFlag)	drawDark(battleToken, defense, 100, -90*depthX, -60);
-				else					drawDark(battleToken, defense, 100, -120*depthX, -60);
+				if(!_criticalFlag)	drawDark(battleToken, defense, 100, -90*direction, -60);
+				else					drawDark(battleToken, defense, 100, -120*direction, -60);
 			}
 		}
 		battleToken.Add(BattleToken.waitTime(0.8f));
