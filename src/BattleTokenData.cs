@@ -35,32 +35,32 @@ public partial class BattleTokenData {
 		// attribute of 1 gives a target of 0.
 		int _target = 1 - _attribute;		//! 攻撃属性と違う数字ならば、攻撃対象のキャラクター。
 		
-		float _unitX1 = attackUnitX;
-		float _unitY1 = attackUnitY;
-		float _unitX2 = defenseUnitX;
-		float _unitY2 = defenseUnitY;
+		float _attackX = attackUnitX;
+		float _attackY = attackUnitY;
+		float _defenseX = defenseUnitX;
+		float _defenseY = defenseUnitY;
 		
-		float _unitX3 = attackUnitX_2;
-		float _unitY3 = attackUnitY_2;
-		float _unitX4 = defenseUnitX_2;
-		float _unitY4 = defenseUnitY_2;
+		float _attackX2 = attackUnitX_2;
+		float _attackY2 = attackUnitY_2;
+		float _defenseX2 = defenseUnitX_2;
+		float _defenseY2 = defenseUnitY_2;
 		
-		// For an enemy attack the attack and defense coordinates swap roles, so _unitX1 is always
+		// For an enemy attack the attack and defense coordinates swap roles, so _attackX is always
 		// the left-side slot and the direction ratio mirrors it to the right.
 		if( _attribute == BattleUnitObject.ATTRIBUTE_ENEMY ) {	//! 敵の攻撃ならばシーンチェンジを考慮して座標を反転
-			_unitX1 = defenseUnitX;
-			_unitY1 = defenseUnitY;
-			_unitX2 = attackUnitX;
-			_unitY2 = attackUnitY;
+			_attackX = defenseUnitX;
+			_attackY = defenseUnitY;
+			_defenseX = attackUnitX;
+			_defenseY = attackUnitY;
 			
-			_unitX3 = defenseUnitX_2;
-			_unitY3 = defenseUnitY_2;
-			_unitX4 = attackUnitX_2;
-			_unitY4 = attackUnitY_2;
+			_attackX2 = defenseUnitX_2;
+			_attackY2 = defenseUnitY_2;
+			_defenseX2 = attackUnitX_2;
+			_defenseY2 = attackUnitY_2;
 		}
 		
 		//! 攻撃者関連
-		battleToken.Add( BattleToken.unitMove_1( _source , _unitX1*_directionRatio , 1f ) );		//! 攻撃位置まで移動させる
+		battleToken.Add( BattleToken.unitMove_1( _source , _attackX*_directionRatio , 1f ) );		//! 攻撃位置まで移動させる
 		battleToken.Add( BattleToken.waitTime( 2f ) );
 		
 		//! シーンチェンジやるかどうかフラグ
@@ -90,7 +90,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, _directionRatio, -_directionRatio, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 			// The charge advance is 40 units for a normal shot and 80 for a critical one, applied
 			// from the attack slot and mirrored by direction.
-			battleToken.Add(BattleToken.unitMove_1( _source , (_unitX1 + 40f) * _directionRatio , 0.5f ) );		//! チャージで前進
+			battleToken.Add(BattleToken.unitMove_1( _source , (_attackX + 40f) * _directionRatio , 0.5f ) );		//! チャージで前進
 		} else {
 			battleToken.Add(BattleToken.screenFadeOn(true, 0));
 			battleToken.Add(BattleToken.animePlay(3, _source, true));
@@ -113,7 +113,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.effectMove_2(21, -2000f * _directionRatio));
 			}
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, _directionRatio, -_directionRatio, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-			battleToken.Add(BattleToken.unitMove_1( _source , (_unitX1 + 80f) * _directionRatio , 0.5f ) );		//! チャージで前進
+			battleToken.Add(BattleToken.unitMove_1( _source , (_attackX + 80f) * _directionRatio , 0.5f ) );		//! チャージで前進
 		}
 		
 		// The attacker is frozen on its last frame before sceneChangeOut so it does not move while
@@ -141,9 +141,9 @@ public partial class BattleTokenData {
 		
 		//! 移動先キャラを活性化させておく
 		battleToken.Add( BattleToken.unitActive( _target , true ) );
-		// The target appears at the mirrored defense slot, so an ally attack with _unitX4 of 200
+		// The target appears at the mirrored defense slot, so an ally attack with _defenseX2 of 200
 		// places it at -200.
-		battleToken.Add( BattleToken.unitPositionXY( _target , -_unitX4 * _directionRatio2 , _unitY4 ) );
+		battleToken.Add( BattleToken.unitPositionXY( _target , -_defenseX2 * _directionRatio2 , _defenseY2 ) );
 		battleToken.Add( BattleToken.animePlay( 0 , _target , true ) );
 		
 		if( !_isChangeBgFlag ) {
@@ -184,11 +184,11 @@ public partial class BattleTokenData {
 			if( !_criticalFlag ) {																						//! 通常のダメージモーション
 				// The hit point sits 40 units short of the defender slot on the attacker's side,
 				// mirrored by the direction ratio.
-				BattleTokenData.hitEffect_1( battleToken , _source , 30 , _attackWeaponEffectId , -(_unitX2-40f) * _directionRatio , -67f , 10f , false );	//! 敵にビームが当たるエフェクト
+				BattleTokenData.hitEffect_1( battleToken , _source , 30 , _attackWeaponEffectId , -(_defenseX-40f) * _directionRatio , -67f , 10f , false );	//! 敵にビームが当たるエフェクト
 				effectSe( battleToken , _attackWeaponEffectId , _guardFlag , SoundManager.SE_IMPACT_NORMAL , -_directionRatio * 0.8f , -_directionRatio , 0.7f , 0f );
 			}
 			else {																										//! クリティカルダメージモーション
-				BattleTokenData.hitEffect_2( battleToken , _source , 30 , _attackWeaponEffectId , -(_unitX2-40f) * _directionRatio , -67f , 10f , false );	//! 敵にビームが当たるエフェクト
+				BattleTokenData.hitEffect_2( battleToken , _source , 30 , _attackWeaponEffectId , -(_defenseX-40f) * _directionRatio , -67f , 10f , false );	//! 敵にビームが当たるエフェクト
 				effectSe( battleToken , _attackWeaponEffectId , _guardFlag , SoundManager.SE_IMPACT_CRITICAL , -_directionRatio * 0.8f , -_directionRatio , 0.7f , 0f );
 			}
 			
@@ -205,7 +205,7 @@ public partial class BattleTokenData {
 				battleToken.Add( BattleToken.effectCreate( _target, 12, 1000, 0f*_directionRatio, -50f, 1f, false, 1f, 2 ) );	//! ガードエフェクト生成
 				// A guard pushes the target back 40 units from its placed position instead of
 				// using the blow used for damage.
-				battleToken.Add( BattleToken.unitMove_1( _target , (-_unitX4 - 40f) * _directionRatio , 0.2f ) );					//! こっちはガードのお知らせで下がらせる
+				battleToken.Add( BattleToken.unitMove_1( _target , (-_defenseX2 - 40f) * _directionRatio , 0.2f ) );					//! こっちはガードのお知らせで下がらせる
 			}
 			else {
 				battleToken.Add( BattleToken.animePlay( 8 , _target , true ) );
