@@ -303,7 +303,7 @@ public partial class BattleTokenData
     /// 斬撃(武器の属性別)
     ///<param name="_angle">そのままトークンのパラメータに設定。振る角度
     /// 
-    public static void zangekiClaw_1(List<BattleToken> battleToken,
+    public static void zangekiClaw(List<BattleToken> battleToken,
                                 float _angle
                                 ,int _attackWeaponEffectId)
     {
@@ -342,12 +342,12 @@ public partial class BattleTokenData
     /// 
     /// 大砲ビーム(武器の属性別)
     /// 
-    public static void gunBeam_1(List<BattleToken> battleToken,
+    public static void gunBeam(List<BattleToken> battleToken,
                                 int _attackAttribute, int _targetId,
                                 int _attackWeaponEffectId,float _x, float _y, float _time, bool _backFlag)
     {
-        // gunBeam_1 and gunBeam_2 pick the same effect for every element. They differ in the last
-        // argument (1.0f against 2.0f) and in the fallback effect (6 against 5).
+        // gunBeam and gunBeamCritical pick the same effect for every element. They differ in the
+        // last argument (1.0f against 2.0f) and in the fallback effect (6 against 5).
         if(_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON)
         {
             battleToken.Add(BattleToken.effectCreate(_attackAttribute, 37 , _targetId, _x, _y, _time, _backFlag ,1.0f ));
@@ -378,7 +378,7 @@ public partial class BattleTokenData
         }
     }
 
-    public static void gunBeam_2(List<BattleToken> battleToken,
+    public static void gunBeamCritical(List<BattleToken> battleToken,
                                 int _attackAttribute, int _targetId,
                                 int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag)
     {
@@ -418,7 +418,7 @@ public partial class BattleTokenData
     /// 
     /// ヒットエフェクト(武器の属性別)
     /// 
-    public static void hitEffect_1(List<BattleToken> battleToken
+    public static void hitEffect(List<BattleToken> battleToken
                                 , int _attackAttribute, int _targetId
                                 , int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag)
     {
@@ -458,12 +458,12 @@ public partial class BattleTokenData
     /// 
     /// ヒットエフェクト(武器の属性別)
     /// 
-    public static void hitEffect_2(List<BattleToken> battleToken,
+    public static void hitEffectCritical(List<BattleToken> battleToken,
                                 int _attackAttribute, int _targetId,
                                 int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag)
     {
 
-        // This is the deeper variant of hitEffect_1. Each element has its own depth and height
+        // This is the deeper variant of hitEffect. Each element has its own depth and height
         // shift: thunder +80, fire +50, light -80 at depth -350, dark +20, and the fallback at
         // depth -250.
         if(_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON)
@@ -500,7 +500,7 @@ public partial class BattleTokenData
     /// 
     /// 大砲-ヒットエフェクト(武器の属性別)
     /// 
-    public static void zangekiEffect_1(List<BattleToken> battleToken,
+    public static void zangekiEffect(List<BattleToken> battleToken,
                                 int _attackAttribute, int _targetId,
                                 int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag)
     {
@@ -541,7 +541,7 @@ public partial class BattleTokenData
                                 int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag)
     {
 
-        // For every element, this method queues exactly the same tokens as roguHitEffect_1. Only
+        // For every element, this method queues exactly the same tokens as rogueHitEffect. Only
         // the fallback differs from the other hit helpers: effect 20, 20 units lower, at depth
         // -100.
         if(_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON)
@@ -577,7 +577,7 @@ public partial class BattleTokenData
     /// 
     /// マッスルスパート(見切りと同じ)
     /// 
-    public static void roguHitEffect_1(List<BattleToken> battleToken,
+    public static void rogueHitEffect(List<BattleToken> battleToken,
                                   int _attackAttribute, int _targetId,
                                   int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag)
     {
@@ -612,7 +612,4 @@ public partial class BattleTokenData
             battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 20 , _targetId, _x, _y  - 20, -100,_time,1f));//ハーピー用の身がわりスキル
         }
     }
-    // 攻撃の種類を問わない呼び方（通常版）
-    public static void gunBeam(List<BattleToken> battleToken, int _attackAttribute, int _targetId, int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag) { gunBeam_1(battleToken, _attackAttribute, _targetId, _attackWeaponEffectId, _x, _y, _time, _backFlag); }
-    public static void hitEffect(List<BattleToken> battleToken, int _attackAttribute, int _targetId, int _attackWeaponEffectId, float _x, float _y, float _time, bool _backFlag) { hitEffect_1(battleToken, _attackAttribute, _targetId, _attackWeaponEffectId, _x, _y, _time, _backFlag); }
 }

@@ -62,11 +62,11 @@ public partial class BattleTokenData
 			// sits one unit higher in both cases.
 			if (_baseClassId == 1080)
 			{
-				BattleTokenData.gunBeam_1(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -67f, 10f, false);
+				BattleTokenData.gunBeam(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -67f, 10f, false);
 			}
 			else
 			{
-				BattleTokenData.gunBeam_1(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -50f, 10f, false);
+				BattleTokenData.gunBeam(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -50f, 10f, false);
 			}
 			battleToken.Add(BattleToken.effectMove_2(20, -2000f * direction));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, direction, -direction, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
@@ -85,11 +85,11 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.waitAnime(attacker));
 			if (_baseClassId == 1080)
 			{
-				BattleTokenData.gunBeam_2(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -66f, 10f, false);
+				BattleTokenData.gunBeamCritical(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -66f, 10f, false);
 			}
 			else
 			{
-				BattleTokenData.gunBeam_2(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -49f, 10f, false);
+				BattleTokenData.gunBeamCritical(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -49f, 10f, false);
 			}
 			battleToken.Add(BattleToken.effectMove_2(20, -2000f * direction));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, direction, -direction, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
@@ -109,7 +109,7 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.animePlay(0, defender, true));
 		// Effect 20 survives the scene change. It is placed at 467 on the attacker's side and
 		// stopped, then fired again at 103. Its id must match the one passed to
-		// gunBeam_1/gunBeam_2.
+		// gunBeam/gunBeamCritical.
 		battleToken.Add(BattleToken.effectPositionX(20, 467f * direction));
 		battleToken.Add(BattleToken.effectMove_2(20, 0f));
 		battleToken.Add(BattleToken.sceneChangeIn(attacker));
@@ -139,11 +139,11 @@ public partial class BattleTokenData
 			}
 			if (!_criticalFlag)
 			{
-				BattleTokenData.hitEffect_1(battleToken, attacker, 30, _attackWeaponEffectId, -defenderX * direction, -67f, 10f, false);
+				BattleTokenData.hitEffect(battleToken, attacker, 30, _attackWeaponEffectId, -defenderX * direction, -67f, 10f, false);
 			}
 			else
 			{
-				BattleTokenData.hitEffect_2(battleToken, attacker, 30, _attackWeaponEffectId, -defenderX * direction, -67f, 10f, false);
+				BattleTokenData.hitEffectCritical(battleToken, attacker, 30, _attackWeaponEffectId, -defenderX * direction, -67f, 10f, false);
 			}
 			// The beam is destroyed only on a hit. On a miss it is left to effectDestroyAll at the
 			// end.
@@ -319,7 +319,7 @@ public partial class BattleTokenData
 		else
 		{
 			battleToken.Add(BattleToken.screenShake(20f, 0.3f, 4));
-			BattleTokenData.roguHitEffect_1(battleToken, attacker, 30, _attackWeaponEffectId, 0f * side, attackerY + 20f, 2f, false);
+			BattleTokenData.rogueHitEffect(battleToken, attacker, 30, _attackWeaponEffectId, 0f * side, attackerY + 20f, 2f, false);
 			if (_guardFlag)
 			{
 				battleToken.Add(BattleToken.animePlay(24, defender, true));
@@ -365,7 +365,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.screenShake(40f, 0.3f, 4));
 				// The second hit uses effect id 31 and sits 10 units higher than the first (Y+30
 				// against Y+20).
-				BattleTokenData.roguHitEffect_1(battleToken, attacker, 31, _attackWeaponEffectId, 0f * side, attackerY + 30f, 2f, false);
+				BattleTokenData.rogueHitEffect(battleToken, attacker, 31, _attackWeaponEffectId, 0f * side, attackerY + 30f, 2f, false);
 				if (_guardFlag)
 				{
 					battleToken.Add(BattleToken.animePlay(24, defender, true));

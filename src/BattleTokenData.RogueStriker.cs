@@ -104,7 +104,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.unitPositionXY(attackAttribute, 100.0f*direction, attackUnitY));
 			battleToken.Add(BattleToken.waitEffect());
 			battleToken.Add(BattleToken.effectZangekiFadeOut());
-			zangekiEffect_1(battleToken, attackAttribute, 30, _attackWeaponEffectId, 0.0f*direction2, attackUnitY+50.0f, 2.0f, false);
+			zangekiEffect(battleToken, attackAttribute, 30, _attackWeaponEffectId, 0.0f*direction2, attackUnitY+50.0f, 2.0f, false);
 			effectSe(battleToken, _attackWeaponEffectId, _guardFlag);
 			battleToken.Add(BattleToken.screenShake(20.0f, 0.3f, 4));
 
@@ -169,7 +169,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.vibrationStart(0.5f));
 				battleToken.Add(BattleToken.waitEffect());
 				battleToken.Add(BattleToken.effectZangekiFadeOut());
-				roguHitEffect_1(battleToken, attackAttribute, 31, _attackWeaponEffectId, -60.0f*direction2, attackUnitY+50.0f, 2.0f, false);
+				rogueHitEffect(battleToken, attackAttribute, 31, _attackWeaponEffectId, -60.0f*direction2, attackUnitY+50.0f, 2.0f, false);
 				effectSe(battleToken, _attackWeaponEffectId, _guardFlag);
 				battleToken.Add(BattleToken.screenShake(27.0f, 0.4f, 5));
 

@@ -178,7 +178,7 @@ public partial class BattleTokenData
             battleToken.Add(BattleToken.effectZangekiFadeOut());
             // The slash hit effect uses sorting number 30. The critical follow-up uses 31, so the
             // second hit draws above the first.
-            zangekiEffect_1(battleToken, _offensiveSide, 30, _attackWeaponEffectId, 0 * mirrorReverse2, (_attackUnitY + 30), 2f, false);
+            zangekiEffect(battleToken, _offensiveSide, 30, _attackWeaponEffectId, 0 * mirrorReverse2, (_attackUnitY + 30), 2f, false);
             battleToken.Add(BattleToken.waitTime(0.05f)); //Wait
             effectSe(battleToken, _attackWeaponEffectId, _guardFlag);
 
@@ -237,7 +237,7 @@ public partial class BattleTokenData
                 battleToken.Add(BattleToken.vibrationStart(0.5f));
                 battleToken.Add(BattleToken.waitEffect());
                 battleToken.Add(BattleToken.effectZangekiFadeOut());
-                zangekiEffect_1(battleToken, _offensiveSide, 31, _attackWeaponEffectId, -60 * mirrorReverse2, (_attackUnitY + 30), 2f, false);
+                zangekiEffect(battleToken, _offensiveSide, 31, _attackWeaponEffectId, -60 * mirrorReverse2, (_attackUnitY + 30), 2f, false);
                 battleToken.Add(BattleToken.waitTime(0.05f)); //Wait
                 effectSe(battleToken, _attackWeaponEffectId, _guardFlag);
 

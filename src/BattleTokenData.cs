@@ -80,10 +80,10 @@ public partial class BattleTokenData {
 			if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON) {
 				// A poison shot spawns the beam at the unit's origin and moves it at 1500 instead
 				// of 2000, and crosses the changed scene at 1500 instead of 2500.
-				BattleTokenData.gunBeam_1( battleToken , _source , 21 , _attackWeaponEffectId , -0f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
+				BattleTokenData.gunBeam( battleToken , _source , 21 , _attackWeaponEffectId , -0f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
 				battleToken.Add(BattleToken.effectMove_2(21, -1500f * _directionRatio));
 			} else {
-				BattleTokenData.gunBeam_1( battleToken , _source , 21 , _attackWeaponEffectId , -133f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
+				BattleTokenData.gunBeam( battleToken , _source , 21 , _attackWeaponEffectId , -133f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
 				battleToken.Add(BattleToken.effectMove_2(21, -2000f * _directionRatio));
 			}
 			
@@ -106,10 +106,10 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.waitAnime(_source));
 			
 			if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON) {
-				BattleTokenData.gunBeam_2( battleToken , _source , 21 , _attackWeaponEffectId , -0f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
+				BattleTokenData.gunBeamCritical( battleToken , _source , 21 , _attackWeaponEffectId , -0f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
 				battleToken.Add(BattleToken.effectMove_2(21, -1500f * _directionRatio));
 			} else {
-				BattleTokenData.gunBeam_2( battleToken , _source , 21 , _attackWeaponEffectId , -133f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
+				BattleTokenData.gunBeamCritical( battleToken , _source , 21 , _attackWeaponEffectId , -133f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
 				battleToken.Add(BattleToken.effectMove_2(21, -2000f * _directionRatio));
 			}
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, _directionRatio, -_directionRatio, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
@@ -184,11 +184,11 @@ public partial class BattleTokenData {
 			if( !_criticalFlag ) {																						//! 通常のダメージモーション
 				// The hit point sits 40 units short of the defender slot on the attacker's side,
 				// mirrored by the direction ratio.
-				BattleTokenData.hitEffect_1( battleToken , _source , 30 , _attackWeaponEffectId , -(_defenseX-40f) * _directionRatio , -67f , 10f , false );	//! 敵にビームが当たるエフェクト
+				BattleTokenData.hitEffect( battleToken , _source , 30 , _attackWeaponEffectId , -(_defenseX-40f) * _directionRatio , -67f , 10f , false );	//! 敵にビームが当たるエフェクト
 				effectSe( battleToken , _attackWeaponEffectId , _guardFlag , SoundManager.SE_IMPACT_NORMAL , -_directionRatio * 0.8f , -_directionRatio , 0.7f , 0f );
 			}
 			else {																										//! クリティカルダメージモーション
-				BattleTokenData.hitEffect_2( battleToken , _source , 30 , _attackWeaponEffectId , -(_defenseX-40f) * _directionRatio , -67f , 10f , false );	//! 敵にビームが当たるエフェクト
+				BattleTokenData.hitEffectCritical( battleToken , _source , 30 , _attackWeaponEffectId , -(_defenseX-40f) * _directionRatio , -67f , 10f , false );	//! 敵にビームが当たるエフェクト
 				effectSe( battleToken , _attackWeaponEffectId , _guardFlag , SoundManager.SE_IMPACT_CRITICAL , -_directionRatio * 0.8f , -_directionRatio , 0.7f , 0f );
 			}
 			
