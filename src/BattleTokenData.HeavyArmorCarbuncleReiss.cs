@@ -60,7 +60,7 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.waitAnime(attacker));
 			// Base class 1080 fires from 17 units lower (-67 instead of -50). The critical beam
 			// sits one unit higher in both cases.
-			if (_baseClassId == 1080)
+			if (_baseClassId == BattleManager.CLASS_HEAVY_ARMOR_2)
 			{
 				BattleTokenData.gunBeam(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -67f, 10f, false);
 			}
@@ -83,7 +83,7 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.waitAnime(attacker));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE_CHARGE_2, 0f, 0f, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 			battleToken.Add(BattleToken.waitAnime(attacker));
-			if (_baseClassId == 1080)
+			if (_baseClassId == BattleManager.CLASS_HEAVY_ARMOR_2)
 			{
 				BattleTokenData.gunBeamCritical(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -66f, 10f, false);
 			}
