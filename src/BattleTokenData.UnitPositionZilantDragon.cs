@@ -64,7 +64,7 @@ public partial class BattleTokenData
 
         // When the enemy attacks, the attack and defense coordinates swap. The _attack* values
         // then always hold the attacker's own position, whichever side it is on.
-        if (_attribute == (int)BattleUnitObject.ATTRIBUTE_ENEMY)
+        if (_attribute == BattleUnitObject.ATTRIBUTE_ENEMY)
         {
             _attackUnitX = defenseUnitX;
             _attackUnitY = defenseUnitY;
@@ -380,7 +380,7 @@ public partial class BattleTokenData
         float _defenseUnitY2 = defenseUnitY_2;
 
         // Swaps the coordinates so the _attack* values hold the attacker's own side.
-        if (_attribute == (int)BattleUnitObject.ATTRIBUTE_ENEMY)
+        if (_attribute == BattleUnitObject.ATTRIBUTE_ENEMY)
         {
             _attackUnitX = defenseUnitX;
             _attackUnitY = defenseUnitY;
