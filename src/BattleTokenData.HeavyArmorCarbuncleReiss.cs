@@ -108,7 +108,7 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenderX2 * side, defenderY2));
 		battleToken.Add(BattleToken.animePlay(0, defender, true));
 		// Effect 20 survives the scene change. It is placed at 467 on the attacker's side and
-		// stopped, then fired again at 103. Its id must match the one passed to
+		// stopped, then fired again at -2500. Its id must match the one passed to
 		// gunBeam/gunBeamCritical.
 		battleToken.Add(BattleToken.effectPositionX(20, 467f * direction));
 		battleToken.Add(BattleToken.effectMove_2(20, 0f));
@@ -275,7 +275,7 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.waitAnime(attacker));
 		battleToken.Add(BattleToken.playSe(SoundManager.SE_HEAVYARMOR_BATTLEWALK, direction, direction * -0.6f, 0.6f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 		battleToken.Add(BattleToken.animePlay(13, attacker, true));
-		// The background scrolls while the attacker walks out and is stopped at 253, after the
+		// The background scrolls while the attacker walks out and is stopped after the
 		// scene change.
 		battleToken.Add(BattleToken.backgroundSpeed(4f * direction));
 		battleToken.Add(BattleToken.waitTime(0.6f));
@@ -286,7 +286,7 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.changeBg());
 		battleToken.Add(BattleToken.backgroundSpeed(0f));
 		// Stops the off-screen run. Unlike the gun scene, the attacker is not deactivated; it is
-		// repositioned at 262.
+		// repositioned at 120.
 		battleToken.Add(BattleToken.unitMove_2(attacker, 0f * direction));
 		battleToken.Add(BattleToken.unitActive(defender, true));
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenderX2 * side, defenderY2));
@@ -294,7 +294,7 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.sceneChangeIn(attacker));
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defender));
-		// The shadow stays hidden during the close-range part and is restored at 404, after the
+		// The shadow stays hidden during the close-range part and is restored at the end, after the
 		// attacker is moved back.
 		battleToken.Add(BattleToken.setActiveShadow(attacker, false));
 		battleToken.Add(BattleToken.unitPositionXY(attacker, 120f * direction, attackerY));
@@ -324,7 +324,7 @@ public partial class BattleTokenData
 			{
 				battleToken.Add(BattleToken.animePlay(24, defender, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-				// On a critical, the guard text is drawn on the second hit (325) instead, so it
+				// On a critical, the guard text is drawn on the second hit instead, so it
 				// appears once.
 				if (!_criticalFlag)
 				{
@@ -354,7 +354,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.hpGauge(defender, 0.5f));
 				battleToken.Add(BattleToken.waitAnime(attacker));
 				battleToken.Add(BattleToken.animePlay(3, attacker, true));
-				// The fade turned on here is turned off at 399 only when _criticalFlag is set.
+				// The fade turned on here is turned off near the end only when _criticalFlag is set.
 				// Both must change together.
 				battleToken.Add(BattleToken.screenFadeOn(true, 0));
 				battleToken.Add(BattleToken.waitAnime(attacker));
