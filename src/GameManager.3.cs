@@ -3374,16 +3374,16 @@ public partial class GameManager : MonoBehaviour
 				else if (0 <= uniqueLoseCharaSetId)
 				{
 					string str = GlobalData.Get().stageData.strList[uniqueLoseNameSetId];
-					uiBattleDeadWindow.open_2(uniqueLoseCharaSetId, str, text);
+					uiBattleDeadWindow.open(uniqueLoseCharaSetId, str, text);
 				}
 				else
 				{
-					uiBattleDeadWindow.open_2(text);
+					uiBattleDeadWindow.open(text);
 				}
 			}
 			else if (0 <= gameOverSayId)
 			{
-				uiBattleDeadWindow.open_2(gameOverSayId);
+				uiBattleDeadWindow.open(gameOverSayId);
 			}
 			fade.fadeIn();
 		}

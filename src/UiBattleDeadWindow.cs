@@ -16,11 +16,11 @@ public class UiBattleDeadWindow : MonoBehaviour
 	// 倒れたユニットの一言
 	public void open(UnitObject _unit)
 	{
-		open_2(_unit.getParamCharaId(), _unit.getParamName(), _unit.getParamName() + "は倒れた");
+		open(_unit.getParamCharaId(), _unit.getParamName(), _unit.getParamName() + "は倒れた");
 	}
 
 	// 顔（キャラセットID）、名前、セリフ
-	public void open_2(int _charaSetId, string _name, string _text)
+	public void open(int _charaSetId, string _name, string _text)
 	{
 		gameObject.SetActive(true);
 		transform.Find("face").GetComponent<UISprite>().spriteName = "face_" + _charaSetId;
@@ -29,16 +29,16 @@ public class UiBattleDeadWindow : MonoBehaviour
 		finishFlag = false;
 	}
 
-	public void open_2(string _text)
+	public void open(string _text)
 	{
-		open_2(-1, string.Empty, _text);
+		open(-1, string.Empty, _text);
 	}
 
 	// 決まったセリフ（_sayId: ゲームオーバーの種類、gameOverSayData の id）
-	public void open_2(int _sayId)
+	public void open(int _sayId)
 	{
 		string[] say = AssetBundleManager.instance.LoadMstDataRows("gameOverSayData.txt").Find(_values => int.Parse(_values[0]) == _sayId);
-		open_2(-1, string.Empty, say != null ? say[1] : string.Empty);
+		open(-1, string.Empty, say != null ? say[1] : string.Empty);
 	}
 
 	public bool checkFinish()
