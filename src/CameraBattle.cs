@@ -11,7 +11,7 @@ public class CameraBattle : MonoBehaviour
 		transform.localScale = Vector3.one;
 	}
 
-	public void setClipHeight_2(float _height)
+	public void setClipHeight(float _height)
 	{
 		Util.set_scale(gameObject, transform.localScale.x, _height / BattleWindow.WINDOW_HEIGHT);
 	}

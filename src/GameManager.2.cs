@@ -1233,8 +1233,8 @@ public partial class GameManager : MonoBehaviour
 			// 戦闘ウインドウ開いてる最中
 			battleWindowOpenHeight = battleWindow.windowHeight();
 
-			cameraBattle.setClipHeight_2(battleWindowOpenHeight);
-			cameraBattleEffect3D.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattle.setClipHeight(battleWindowOpenHeight);
+			cameraBattleEffect3D.setClipHeight(battleWindowOpenHeight);
 
 			if(battleWindow.endOpen() == true)
 			{
@@ -1531,8 +1531,8 @@ public partial class GameManager : MonoBehaviour
 			{
 				battleWindowOpenHeight -= BATTLE_WINDOW_OPEN_SPEED * Time.deltaTime / BATTLE_WINDOW_OPEN_TIME * GlobalData.Get().gameSpeed;
 
-				cameraBattle.setClipHeight_2(battleWindowOpenHeight);
-				cameraBattleEffect3D.setClipHeight_2(battleWindowOpenHeight);
+				cameraBattle.setClipHeight(battleWindowOpenHeight);
+				cameraBattleEffect3D.setClipHeight(battleWindowOpenHeight);
 
 				waitTime = WaitTimeObject.startTime(0.2f / GlobalData.Get().gameSpeed);
 			}
@@ -1546,8 +1546,8 @@ public partial class GameManager : MonoBehaviour
 			else
 			{
 				// The clip is forced to 0 because the last step can go below zero.
-				cameraBattle.setClipHeight_2(0.0f);
-				cameraBattleEffect3D.setClipHeight_2(0.0f);
+				cameraBattle.setClipHeight(0.0f);
+				cameraBattleEffect3D.setClipHeight(0.0f);
 
 				// 戦闘発生時トリガーイベント調査
 				if(battleTriggerEventList != null && battleHealFlag == false)
@@ -2672,13 +2672,13 @@ public partial class GameManager : MonoBehaviour
 
 			if(battleWindowOpenHeight < BATTLE_WINDOW_OPEN_HEIGHT - 1)
 			{
-				cameraBattle.setClipHeight_2(battleWindowOpenHeight);
+				cameraBattle.setClipHeight(battleWindowOpenHeight);
 				advManager.setBarHeight(battleWindowOpenHeight + 4);
 			}
 			else
 			{
 				battleWindowOpenHeight = BATTLE_WINDOW_OPEN_HEIGHT;
-				cameraBattle.setClipHeight_2(battleWindowOpenHeight);
+				cameraBattle.setClipHeight(battleWindowOpenHeight);
 				advManager.setBarHeight(battleWindowOpenHeight+4);
 				setState(STATE_EVENT_ADV);
 			}
@@ -2708,13 +2708,13 @@ public partial class GameManager : MonoBehaviour
 			battleWindowOpenHeight = Mathf.Lerp(battleWindowOpenHeight,0.0f, ADV_WINDOW_OPEN_SPEED * Time.deltaTime * GlobalData.Get().gameSpeed);
 			if(1.0f < battleWindowOpenHeight)
 			{
-				cameraBattle.setClipHeight_2(battleWindowOpenHeight);
+				cameraBattle.setClipHeight(battleWindowOpenHeight);
 				advManager.setBarHeight(battleWindowOpenHeight);
 			}
 			else
 			{
 				battleWindowOpenHeight=0.0f;
-				cameraBattle.setClipHeight_2(battleWindowOpenHeight);
+				cameraBattle.setClipHeight(battleWindowOpenHeight);
 				advManager.setBarHeight(battleWindowOpenHeight);
 
 				advManager.setBarFadeOut();

@@ -2722,9 +2722,9 @@ public partial class GameManager : MonoBehaviour
 			}
 			battleWindowOpenHeight = 0f;
 			cameraBattle.clearClipScale();
-			cameraBattle.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattle.setClipHeight(battleWindowOpenHeight);
 			cameraBattleEffect3D.clearClipScale();
-			cameraBattleEffect3D.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattleEffect3D.setClipHeight(battleWindowOpenHeight);
 			if (actionUnit.attribute == UnitObject.ATTRIBUTE_ALLY)
 			{
 				battleWindow.setAttributePlate(actionUnit.attribute, attackTargetUnit.attribute);
@@ -4068,9 +4068,9 @@ public partial class GameManager : MonoBehaviour
 		{
 			battleWindowOpenHeight = 0f;
 			cameraBattle.clearClipScale();
-			cameraBattle.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattle.setClipHeight(battleWindowOpenHeight);
 			cameraBattleEffect3D.clearClipScale();
-			cameraBattleEffect3D.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattleEffect3D.setClipHeight(battleWindowOpenHeight);
 			advManager.setActive(true, !duringFadeFlag);
 			// A non-negative advId loads a scripted scene. Skip is hidden on a story stage's first
 			// sortie. A negative id plays the generated persuasion script, with skip and history
