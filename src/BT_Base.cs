@@ -3,7 +3,7 @@
 /// </summary>
 public class BT_Base
 {
-	public string type;			// 種類（BattleTokenの生成メソッド名）
+	public string type;			// 種類（BattleTokenの生成メソッド名。移動は時間指定と速度指定で分ける）
 	public int unit;			// 対象ユニット（BattleUnitObject.ATTRIBUTE_*）またはエフェクトID
 	public int id;				// アニメID、SE ID、エフェクト種類など
 	public bool flag;

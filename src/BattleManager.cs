@@ -723,10 +723,10 @@ public class BattleManager : MonoBehaviour
 		case "unitScaleReverse":
 			unit.reverseScale();
 			break;
-		case "unitMove_1":
+		case "unitMoveTime":
 			unit.moveX(p[0], p[1]);
 			break;
-		case "unitMove_2":
+		case "unitMoveSpeed":
 			unit.setSpeed(p[0]);
 			break;
 		case "unitJump":
@@ -759,13 +759,13 @@ public class BattleManager : MonoBehaviour
 				t.localPosition = new Vector3(p[0], t.localPosition.y, t.localPosition.z);
 			}
 			break;
-		case "effectMove_2":
+		case "effectMoveSpeed":
 			if (effectList.ContainsKey(_token.unit))
 			{
 				effectList[_token.unit].speed = p[0];
 			}
 			break;
-		case "effectMove_1":
+		case "effectMoveTime":
 			if (effectList.ContainsKey(_token.unit))
 			{
 				Effect effect = effectList[_token.unit];

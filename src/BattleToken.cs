@@ -77,11 +77,9 @@ public class BattleToken : BT_Base
 	public static BattleToken unitPositionXY(int _unit, float _x, float _y) { return Create("unitPositionXY", _unit, 0, false, _x, _y); }
 	public static BattleToken unitScaleReverse(int _unit) { return Create("unitScaleReverse", _unit, 0, false); }
 	// 時間をかけて_xへ移動
-	public static BattleToken unitMove(int _unit, float _x, float _time) { return unitMove_1(_unit, _x, _time); }
-	public static BattleToken unitMove_1(int _unit, float _x, float _time) { return Create("unitMove_1", _unit, 0, false, _x, _time); }
+	public static BattleToken unitMove(int _unit, float _x, float _time) { return Create("unitMoveTime", _unit, 0, false, _x, _time); }
 	// 毎秒_speedで移動し続ける（0で止まる）
-	public static BattleToken unitMove(int _unit, float _speed) { return unitMove_2(_unit, _speed); }
-	public static BattleToken unitMove_2(int _unit, float _speed) { return Create("unitMove_2", _unit, 0, false, _speed); }
+	public static BattleToken unitMove(int _unit, float _speed) { return Create("unitMoveSpeed", _unit, 0, false, _speed); }
 	public static BattleToken unitJump(int _unit, float _height, float _time) { return Create("unitJump", _unit, 0, false, _height, _time); }
 	public static BattleToken unitLanding(int _unit, float _time) { return Create("unitLanding", _unit, 0, false, 0f, _time); }
 	public static BattleToken unitGlide(int _unit, float _time, float _x, float _y, float _speed) { return Create("unitGlide", _unit, 0, false, _time, _x, _y, _speed); }
@@ -101,10 +99,9 @@ public class BattleToken : BT_Base
 	public static BattleToken effectActive(int _id, bool _active) { return Create("effectActive", _id, 0, _active); }
 	public static BattleToken effectPositionX(int _id, float _x) { return Create("effectPositionX", _id, 0, false, _x); }
 	// 毎秒_speedで移動し続ける
-	public static BattleToken effectMove(int _id, float _speed) { return effectMove_2(_id, _speed); }
-	public static BattleToken effectMove_2(int _id, float _speed) { return Create("effectMove_2", _id, 0, false, _speed); }
+	public static BattleToken effectMove(int _id, float _speed) { return Create("effectMoveSpeed", _id, 0, false, _speed); }
 	// 時間をかけて_x, _yへ移動
-	public static BattleToken effectMove_1(int _id, float _x, float _y, float _time) { return Create("effectMove_1", _id, 0, false, _x, _y, _time); }
+	public static BattleToken effectMove(int _id, float _x, float _y, float _time) { return Create("effectMoveTime", _id, 0, false, _x, _y, _time); }
 	public static BattleToken effectDestroy(int _id) { return Create("effectDestroy", _id, 0, false); }
 	public static BattleToken effectDestroyAll() { return Create("effectDestroyAll", 0, 0, false); }
 	public static BattleToken effectZangeki(float _angle, int _type) { return Create("effectZangeki", 0, _type, false, _angle); }

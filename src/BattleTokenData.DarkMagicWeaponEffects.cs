@@ -155,7 +155,7 @@ public partial class BattleTokenData
                 // The guard slide ends 40 units further out than the warp position. With
                 // _defenseUnitX_2 = 300, an ally attacker warps the defender to -300 and slides it
                 // to -340. An enemy attacker gives 300 and 340.
-                battleToken.Add(BattleToken.unitMove_1(_defender, (- _defenseUnitX_2 -40) * _rev, 0.2f));
+                battleToken.Add(BattleToken.unitMove(_defender, (- _defenseUnitX_2 -40) * _rev, 0.2f));
             }
             else
             {
@@ -192,7 +192,7 @@ public partial class BattleTokenData
                 battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
                 battleToken.Add(BattleToken.drawGuard(_defender));
                 battleToken.Add(BattleToken.effectCreate(_defender, 12, 1000, 0 * _rev, -50 ,1));
-                battleToken.Add(BattleToken.unitMove_1(_defender, (- _defenseUnitX_2 -40) * _rev, 0.2f));
+                battleToken.Add(BattleToken.unitMove(_defender, (- _defenseUnitX_2 -40) * _rev, 0.2f));
             }
             else
             {

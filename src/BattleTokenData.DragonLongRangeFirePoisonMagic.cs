@@ -57,7 +57,7 @@ public partial class BattleTokenData {
 		}
 		
 		// 待機
-		battleToken.Add(BattleToken.unitMove_1(attack, attackX *direction, 1f));	// 手前に移動
+		battleToken.Add(BattleToken.unitMove(attack, attackX *direction, 1f));	// 手前に移動
 		battleToken.Add(BattleToken.waitTime(1f));
 		
 		// 黒画面
@@ -76,14 +76,14 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.waitAnime(attack));
 		// The 150 offset is added before mirroring. With attackX = 100 the unit moves to 250 for
 		// an ally and to -250 for an enemy.
-		battleToken.Add(BattleToken.unitMove_1(attack, (attackX+150f)*direction, 2f));	// 後ろに突っ込む
+		battleToken.Add(BattleToken.unitMove(attack, (attackX+150f)*direction, 2f));	// 後ろに突っ込む
 		battleToken.Add(BattleToken.playSe(SoundManager.SE_DRAGONFIRE,0.9f*direction,-0.6f*direction,0.5f,0.2f));
-		// Effect slot 20 is also the target of effectMove_1 on the next line, so the two values
+		// Effect slot 20 is also the target of effectMove on the next line, so the two values
 		// must stay equal or the flame will not move.
 		battleToken.Add(BattleToken.effectCreate(attack, 66, 20, -178*direction, 165, 1.0f, false, 1.0f, 2));	// 龍の炎
 		// For an ally attack this sends the flame to x = -506*3 = -1518. For an enemy attack it
 		// goes to +1518.
-		battleToken.Add(BattleToken.effectMove_1(20, -506*3*direction, 725, 3f));	// 龍の炎が突っ込む
+		battleToken.Add(BattleToken.effectMove(20, -506*3*direction, 725, 3f));	// 龍の炎が突っ込む
 		battleToken.Add(BattleToken.screenShake(30.0f, 0.7f, 12));
 		battleToken.Add(BattleToken.waitTime(0.7f));
 
@@ -150,7 +150,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 			// Moves 40 beyond the start position on the defender's side. With defenseX_2 = 300 and
 			// an ally attacker the target is -340.
-			battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
+			battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 		}
 		else
 		{
@@ -396,7 +396,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
 				// A guarded critical pushes 60 in 0.2 s, against 40 in 0.3 s on a normal guard.
-				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-60)*direction, 0.2f));	// 衝撃のため前進
+				battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-60)*direction, 0.2f));	// 衝撃のため前進
 			}
 			else
 			{
@@ -437,7 +437,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.drawGuard(defense));
 				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
-				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
+				battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{
@@ -615,7 +615,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.drawGuard(defense));
 				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
-				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
+				battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{
@@ -657,7 +657,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.drawGuard(defense));
 				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
-				battleToken.Add(BattleToken.unitMove_1(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
+				battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{

@@ -47,7 +47,7 @@ public partial class BattleTokenData
 			defenderX2 = BattleTokenData.attackUnitX_2;
 			defenderY2 = BattleTokenData.attackUnitY_2;
 		}
-		battleToken.Add(BattleToken.unitMove_1(attacker, attackerX * direction, 1f));
+		battleToken.Add(BattleToken.unitMove(attacker, attackerX * direction, 1f));
 		battleToken.Add(BattleToken.waitTime(2f));
 		if (!_criticalFlag)
 		{
@@ -68,11 +68,11 @@ public partial class BattleTokenData
 			{
 				BattleTokenData.gunBeam(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -50f, 10f, false);
 			}
-			battleToken.Add(BattleToken.effectMove_2(20, -2000f * direction));
+			battleToken.Add(BattleToken.effectMove(20, -2000f * direction));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, direction, -direction, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 			// Recoil pushes the attacker 40 units past its start, for example x 300 becomes 340
 			// for an ally. On a critical it moves 80 units.
-			battleToken.Add(BattleToken.unitMove_1(attacker, (attackerX + 40f) * direction, 0.5f));
+			battleToken.Add(BattleToken.unitMove(attacker, (attackerX + 40f) * direction, 0.5f));
 		}
 		else
 		{
@@ -91,9 +91,9 @@ public partial class BattleTokenData
 			{
 				BattleTokenData.gunBeamCritical(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -49f, 10f, false);
 			}
-			battleToken.Add(BattleToken.effectMove_2(20, -2000f * direction));
+			battleToken.Add(BattleToken.effectMove(20, -2000f * direction));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, direction, -direction, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-			battleToken.Add(BattleToken.unitMove_1(attacker, (attackerX + 80f) * direction, 0.5f));
+			battleToken.Add(BattleToken.unitMove(attacker, (attackerX + 80f) * direction, 0.5f));
 		}
 		// The attacker and defender are swapped and the background is changed only after
 		// sceneChangeOut's effect has finished. Doing it earlier would show the swap on screen.
@@ -111,12 +111,12 @@ public partial class BattleTokenData
 		// stopped, then fired again at -2500. Its id must match the one passed to
 		// gunBeam/gunBeamCritical.
 		battleToken.Add(BattleToken.effectPositionX(20, 467f * direction));
-		battleToken.Add(BattleToken.effectMove_2(20, 0f));
+		battleToken.Add(BattleToken.effectMove(20, 0f));
 		battleToken.Add(BattleToken.sceneChangeIn(attacker));
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defender));
 		battleToken.Add(BattleToken.waitTime(0.5f));
-		battleToken.Add(BattleToken.effectMove_2(20, -2500f * direction));
+		battleToken.Add(BattleToken.effectMove(20, -2500f * direction));
 		if (_missFlag)
 		{
 			battleToken.Add(BattleToken.waitTime(0.15f));
@@ -157,7 +157,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				battleToken.Add(BattleToken.drawGuard(defender));
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenderX2 - 40f) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 40f) * direction, 0.2f));
 			}
 			else
 			{
@@ -269,7 +269,7 @@ public partial class BattleTokenData
 			defenderX2 = BattleTokenData.attackUnitX_2;
 			defenderY2 = BattleTokenData.attackUnitY_2;
 		}
-		battleToken.Add(BattleToken.unitMove_1(attacker, attackerX * direction, 1f));
+		battleToken.Add(BattleToken.unitMove(attacker, attackerX * direction, 1f));
 		battleToken.Add(BattleToken.waitTime(1f));
 		battleToken.Add(BattleToken.animePlay(17, attacker, true));
 		battleToken.Add(BattleToken.waitAnime(attacker));
@@ -279,7 +279,7 @@ public partial class BattleTokenData
 		// scene change.
 		battleToken.Add(BattleToken.backgroundSpeed(4f * direction));
 		battleToken.Add(BattleToken.waitTime(0.6f));
-		battleToken.Add(BattleToken.unitMove_2(attacker, -1200f * direction));
+		battleToken.Add(BattleToken.unitMove(attacker, -1200f * direction));
 		battleToken.Add(BattleToken.waitTime(0.8f));
 		battleToken.Add(BattleToken.sceneChangeOut(attacker));
 		battleToken.Add(BattleToken.waitEffect());
@@ -287,7 +287,7 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.backgroundSpeed(0f));
 		// Stops the off-screen run. Unlike the gun scene, the attacker is not deactivated; it is
 		// repositioned at 120.
-		battleToken.Add(BattleToken.unitMove_2(attacker, 0f * direction));
+		battleToken.Add(BattleToken.unitMove(attacker, 0f * direction));
 		battleToken.Add(BattleToken.unitActive(defender, true));
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenderX2 * side, defenderY2));
 		battleToken.Add(BattleToken.animePlay(0, defender, true));
@@ -302,10 +302,10 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.waitAnime(attacker));
 		// The attacker dashes at -1000 until the animation ends, stops, then settles 60 units from
 		// centre.
-		battleToken.Add(BattleToken.unitMove_2(attacker, -1000f * direction));
+		battleToken.Add(BattleToken.unitMove(attacker, -1000f * direction));
 		battleToken.Add(BattleToken.waitAnime(attacker));
-		battleToken.Add(BattleToken.unitMove_2(attacker, 0f * direction));
-		battleToken.Add(BattleToken.unitMove_1(attacker, 60f * direction, 0.6f));
+		battleToken.Add(BattleToken.unitMove(attacker, 0f * direction));
+		battleToken.Add(BattleToken.unitMove(attacker, 60f * direction, 0.6f));
 		if (_missFlag)
 		{
 			battleToken.Add(BattleToken.drawMiss(defender));
@@ -331,7 +331,7 @@ public partial class BattleTokenData
 					battleToken.Add(BattleToken.drawGuard(defender));
 				}
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenderX2 - 40f) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 40f) * direction, 0.2f));
 				battleToken.Add(BattleToken.waitTime(0.5f));
 				battleToken.Add(BattleToken.animePlay(0, defender, true));
 			}
@@ -358,10 +358,10 @@ public partial class BattleTokenData
 				// Both must change together.
 				battleToken.Add(BattleToken.screenFadeOn(true, 0));
 				battleToken.Add(BattleToken.waitAnime(attacker));
-				battleToken.Add(BattleToken.unitMove_2(attacker, -1000f * direction));
+				battleToken.Add(BattleToken.unitMove(attacker, -1000f * direction));
 				battleToken.Add(BattleToken.waitAnime(attacker));
-				battleToken.Add(BattleToken.unitMove_2(attacker, 0f * direction));
-				battleToken.Add(BattleToken.unitMove_1(attacker, 60f * direction, 0.6f));
+				battleToken.Add(BattleToken.unitMove(attacker, 0f * direction));
+				battleToken.Add(BattleToken.unitMove(attacker, 60f * direction, 0.6f));
 				battleToken.Add(BattleToken.screenShake(40f, 0.3f, 4));
 				// The second hit uses effect id 31 and sits 10 units higher than the first (Y+30
 				// against Y+20).
@@ -374,7 +374,7 @@ public partial class BattleTokenData
 					battleToken.Add(BattleToken.effectCreate(defender, 12, 1001, -40f * direction, -50f, 1f, false, 1f, 2));
 					// The second guard pushes the defender 80 units back, against 40 for the first
 					// guard.
-					battleToken.Add(BattleToken.unitMove_1(defender, (-defenderX2 - 80f) * direction, 0.2f));
+					battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 80f) * direction, 0.2f));
 					battleToken.Add(BattleToken.hpGauge(defender, 0.5f));
 					battleToken.Add(BattleToken.waitTime(0.4f));
 					battleToken.Add(BattleToken.animePlay(0, defender, true));
@@ -497,7 +497,7 @@ public partial class BattleTokenData
 			defenderX2 = BattleTokenData.attackUnitX_2;
 			defenderY2 = BattleTokenData.attackUnitY_2;
 		}
-		battleToken.Add(BattleToken.unitMove_1(attacker, attackerX * direction, 1f));
+		battleToken.Add(BattleToken.unitMove(attacker, attackerX * direction, 1f));
 		battleToken.Add(BattleToken.waitTime(1.4f));
 		// The looping cast sound starts before the critical branch, so both outcomes hear it. In
 		// attackReiss it starts inside each branch.
@@ -566,7 +566,7 @@ public partial class BattleTokenData
 			defenderX2 = BattleTokenData.attackUnitX_2;
 			defenderY2 = BattleTokenData.attackUnitY_2;
 		}
-		battleToken.Add(BattleToken.unitMove_1(attacker, attackerX * direction, 1f));
+		battleToken.Add(BattleToken.unitMove(attacker, attackerX * direction, 1f));
 		battleToken.Add(BattleToken.waitTime(2f));
 		battleToken.Add(BattleToken.animePlay(23, attacker, true));
 		battleToken.Add(BattleToken.waitAnime(attacker));

@@ -118,7 +118,7 @@ public partial class BattleTokenData
 				// The guard push-back target is 40 beyond the start position, on the defender's
 				// own side. With defenseUnitX_2 = 150 an ally attack moves the defender from -150
 				// to -190, and the mirrored enemy case moves it from +150 to +190.
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenseUnitX_2 - 40) * direction, 0.3f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 40) * direction, 0.3f));
 			} else {
 				//critical
 				battleToken.Add(BattleToken.drawCritical(defender));
@@ -152,7 +152,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.drawGuard(defender));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenseUnitX_2 - 40) * direction, 0.3f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 40) * direction, 0.3f));
 
 			} else {
 				//ディフェンス
@@ -322,7 +322,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				// Each guarded critical hit pushes the defender further from its start: 44 here,
 				// then 94 and 144 on the later hits, which is 50 more per hit.
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenseUnitX_2 - 44) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 44) * direction, 0.2f));
 			} else {
 				//ディフェンス
 				battleToken.Add(BattleToken.animePlay(8, defender, true));
@@ -358,7 +358,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.animePlay(24, defender, true));
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1001, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト2
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenseUnitX_2 - 94) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 94) * direction, 0.2f));
 			} else {
 				//ディフェンス
 				battleToken.Add(BattleToken.animePlay(8, defender, true));
@@ -389,7 +389,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.drawGuard(defender));
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1002, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト3
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenseUnitX_2 - 144) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 144) * direction, 0.2f));
 				battleToken.Add(BattleToken.hpGauge(defender, 1.0f));
 			} else {
 				//critical
@@ -429,7 +429,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
 				// The thunder normal guard moves in 0.2 s, faster than the 0.3 s used by the ice
 				// and light normal guards.
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenseUnitX_2 - 40) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 40) * direction, 0.2f));
 
 			} else {
 				//ディフェンス
@@ -595,7 +595,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
 				// A guarded light critical is pushed back 60 instead of the 40 of a normal guard,
 				// and over 0.2 s instead of 0.3 s.
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenseUnitX_2 - 60) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 60) * direction, 0.2f));
 			} else {
 				//ディフェンス
 				battleToken.Add(BattleToken.animePlay(8, defender, true));
@@ -626,7 +626,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				battleToken.Add(BattleToken.drawGuard(defender));
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenseUnitX_2 - 40) * direction, 0.3f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 40) * direction, 0.3f));
 			} else {
 				//ディフェンス
 				battleToken.Add(BattleToken.animePlay(8, defender, true));

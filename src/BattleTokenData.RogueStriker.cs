@@ -38,20 +38,20 @@ public partial class BattleTokenData {
 			defenseUnitY_2 = BattleTokenData.attackUnitY_2;
 		}
 
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, attackUnitX*direction, 1.0f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, attackUnitX*direction, 1.0f));
 
 		battleToken.Add(BattleToken.waitTime(1.4f));
 
 		battleToken.Add(BattleToken.animePlay(19, attackAttribute, true));
 		battleToken.Add(BattleToken.unitBlow(attackAttribute, 100.0f, 0.2f, 1, 0.0f, false));
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, 60.0f*direction, 0.6f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, 60.0f*direction, 0.6f));
 
 		battleToken.Add(BattleToken.waitTime(0.3f));
 
 		battleToken.Add(BattleToken.animePlay(13, attackAttribute, true));
 		battleToken.Add(BattleToken.playSe(SoundManager.SE_FAST_RUN, direction, direction*-0.6f, 0.8f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 		battleToken.Add(BattleToken.backgroundSpeed(5.0f*direction));
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, -500.0f*direction, 0.5f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, -500.0f*direction, 0.5f));
 
 		battleToken.Add(BattleToken.waitTime(0.8f));
 
@@ -59,7 +59,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.changeBg());
 		battleToken.Add(BattleToken.backgroundSpeed(0.0f));
-		battleToken.Add(BattleToken.unitMove_2(attackAttribute, 0.0f*direction));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 		battleToken.Add(BattleToken.unitPositionXY(attackAttribute, 400.0f*direction, attackUnitY));
 		battleToken.Add(BattleToken.unitActive(defenseAttribute, true));
 		// The defender is placed at -defenseUnitX_2 * direction2, on the opposite side of the
@@ -70,7 +70,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defenseAttribute));
 
-		battleToken.Add(BattleToken.unitMove_2(attackAttribute, -1600.0f*direction));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, -1600.0f*direction));
 		battleToken.Add(BattleToken.animePlay(1, attackAttribute, true));
 		// The target is mirrored (100 for ally, -100 for enemy), and the wait mode also changes
 		// with the side (1 for ally, 2 for enemy). Flipping only one of them would break the
@@ -82,7 +82,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.waitUnitMove(attackAttribute, 2, 100f*direction));
 		}
 
-		battleToken.Add(BattleToken.unitMove_2(attackAttribute, 0.0f*direction));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 
 		// 攻撃モーション
 		if(_missFlag) {
@@ -90,7 +90,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 			battleToken.Add(BattleToken.animePlay(24, defenseAttribute, true));
 			battleToken.Add(BattleToken.waitAnime(attackAttribute));
-			battleToken.Add(BattleToken.unitMove_2(attackAttribute, 0.0f*direction));
+			battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 			battleToken.Add(BattleToken.waitAnime(attackAttribute));
 		}
 		else {
@@ -118,12 +118,12 @@ public partial class BattleTokenData {
 					battleToken.Add(BattleToken.drawGuard(defenseAttribute));
 				}
 				battleToken.Add(BattleToken.effectCreate(defenseAttribute, 12, 1000, 0.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
-				battleToken.Add(BattleToken.unitMove_1(defenseAttribute, (-defenseUnitX_2-40.0f)*direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defenseAttribute, (-defenseUnitX_2-40.0f)*direction, 0.2f));
 			}
 			else {
 				battleToken.Add(BattleToken.animePlay(8, defenseAttribute, true));
 				// The defeat flag goes to unitBlow here. A guarded hit never passes it, because
-				// the guard branch uses unitMove_1 instead of unitBlow.
+				// the guard branch uses unitMove instead of unitBlow.
 				battleToken.Add(BattleToken.unitBlow(defenseAttribute, 100.0f, 0.3f, 1, 30.0f, _deadFlag));
 			}
 
@@ -146,9 +146,9 @@ public partial class BattleTokenData {
 				// The screen fade turned on here is turned off again only at the end of this
 				// critical branch. Any new exit added in between has to turn it off too.
 				battleToken.Add(BattleToken.screenFadeOn(true, 0));
-				battleToken.Add(BattleToken.unitMove_2(attackAttribute, 400.0f*direction));
+				battleToken.Add(BattleToken.unitMove(attackAttribute, 400.0f*direction));
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
-				battleToken.Add(BattleToken.unitMove_2(attackAttribute, 0.0f*direction));
+				battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
 				// animePause and animeResume pair up around the flash. The 0.6 s wait between them
 				// is how long the attacker holds still.
@@ -158,7 +158,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.waitTime(0.6f));
 				battleToken.Add(BattleToken.animeResume(attackAttribute));
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
-				battleToken.Add(BattleToken.unitMove_1(attackAttribute, -260.0f*direction, 0.6f));
+				battleToken.Add(BattleToken.unitMove(attackAttribute, -260.0f*direction, 0.6f));
 				if(!_guardFlag) {
 					battleToken.Add(BattleToken.playSe(SoundManager.SE_COMMANDER_CRITICAL, direction*0.7f, -direction, 0.6f, 0.0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				}
@@ -181,7 +181,7 @@ public partial class BattleTokenData {
 					battleToken.Add(BattleToken.effectCreate(defenseAttribute, 12, 1001, -40.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
 					// A guarded critical pushes the defender 80 back instead of 40, so it ends up
 					// further out than after the first hit.
-					battleToken.Add(BattleToken.unitMove_1(defenseAttribute, (-defenseUnitX_2-80.0f)*direction, 0.2f));
+					battleToken.Add(BattleToken.unitMove(defenseAttribute, (-defenseUnitX_2-80.0f)*direction, 0.2f));
 				}
 				else {
 					battleToken.Add(BattleToken.drawCritical(defenseAttribute));
@@ -204,7 +204,7 @@ public partial class BattleTokenData {
 		// The retreat and jump run for every outcome (miss, normal or critical). Each branch above
 		// must leave the attacker ready to play animation 19.
 		battleToken.Add(BattleToken.animePlay(19, attackAttribute, true));
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, 600.0f*direction, 0.8f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, 600.0f*direction, 0.8f));
 		battleToken.Add(BattleToken.unitJump(attackAttribute, 260.0f, 0.2f));
 
 		// Both branches wait the same 0.4 s here. The split only decides whether the idle reset
@@ -288,7 +288,7 @@ public partial class BattleTokenData {
 			defenseUnitY_2 = BattleTokenData.attackUnitY_2;
 		}
 
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, attackUnitX*direction, 1.0f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, attackUnitX*direction, 1.0f));
 		battleToken.Add(BattleToken.waitTime(1.0f));
 		battleToken.Add(BattleToken.animePlay(23, attackAttribute, true));
 		battleToken.Add(BattleToken.waitTime(0.2f));
@@ -297,7 +297,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.animePlay(13, attackAttribute, true));
 		battleToken.Add(BattleToken.playSe(SoundManager.SE_FAST_RUN, direction, direction*-0.6f, 0.8f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 		battleToken.Add(BattleToken.backgroundSpeed(5.0f*direction));
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, -500.0f*direction, 0.5f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, -500.0f*direction, 0.5f));
 
 		battleToken.Add(BattleToken.waitTime(0.8f));
 
@@ -305,7 +305,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.changeBg());
 		battleToken.Add(BattleToken.backgroundSpeed(0.0f));
-		battleToken.Add(BattleToken.unitMove_2(attackAttribute, 0.0f*direction));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 		battleToken.Add(BattleToken.unitPositionXY(attackAttribute, 400.0f*direction, attackUnitY));
 		battleToken.Add(BattleToken.unitActive(defenseAttribute, true));
 		battleToken.Add(BattleToken.unitPositionXY(defenseAttribute, -defenseUnitX_2*direction2, defenseUnitY_2));
@@ -314,7 +314,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defenseAttribute));
 
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, 100.0f*direction, 0.2f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, 100.0f*direction, 0.2f));
 		// The third argument is true only on a hit with no weapon effect.
 		battleToken.Add(BattleToken.animePlay(1, attackAttribute, (!_missFlag &&  _attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_NON)));
 
@@ -322,13 +322,13 @@ public partial class BattleTokenData {
 
 		// The attacker steps back 80 before the outcome is shown. Both the miss path and the
 		// normal-hit path return it to 0 after waiting for the animation.
-		battleToken.Add(BattleToken.unitMove_2(attackAttribute, -80.0f*direction));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, -80.0f*direction));
 		if(_missFlag) {
 			battleToken.Add(BattleToken.drawMiss(defenseAttribute));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 			battleToken.Add(BattleToken.animePlay(24, defenseAttribute, true));
 			battleToken.Add(BattleToken.waitAnime(attackAttribute));
-			battleToken.Add(BattleToken.unitMove_2(attackAttribute, 0.0f*direction));
+			battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 			battleToken.Add(BattleToken.waitAnime(attackAttribute));
 		}
 		else {
@@ -341,7 +341,7 @@ public partial class BattleTokenData {
 					battleToken.Add(BattleToken.drawGuard(defenseAttribute));
 				}
 				battleToken.Add(BattleToken.effectCreate(defenseAttribute, 12, 1000, 0.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
-				battleToken.Add(BattleToken.unitMove_1(defenseAttribute, (-defenseUnitX_2-40.0f)*direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defenseAttribute, (-defenseUnitX_2-40.0f)*direction, 0.2f));
 				// Five guard sounds, 0.1 s apart, match the five-count blow the unguarded path
 				// passes to unitBlow over 0.9 s.
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
@@ -370,7 +370,7 @@ public partial class BattleTokenData {
 				}
 
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
-				battleToken.Add(BattleToken.unitMove_2(attackAttribute, 0.0f*direction));
+				battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
 			}
 			else {
@@ -379,17 +379,17 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.hpGauge(defenseAttribute, 0.5f));
 
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
-				battleToken.Add(BattleToken.unitMove_2(attackAttribute, 0.0f*direction));
+				battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
 				battleToken.Add(BattleToken.animePlay(3, attackAttribute, true));
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
 				battleToken.Add(BattleToken.screenFadeOn(true, 0));
-				battleToken.Add(BattleToken.unitMove_1(attackAttribute, 200.0f*direction, 0.5f));
+				battleToken.Add(BattleToken.unitMove(attackAttribute, 200.0f*direction, 0.5f));
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
 				battleToken.Add(BattleToken.effectCreate(attackAttribute, 0, 50, 240.0f*direction2, attackUnitY+30.0f, 2.0f, false, 1.0f, 2));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_PIKAN, direction*0.8f, direction*0.8f, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				battleToken.Add(BattleToken.waitAnime(attackAttribute));
-				battleToken.Add(BattleToken.unitMove_1(attackAttribute, -400.0f*direction, 0.3f));
+				battleToken.Add(BattleToken.unitMove(attackAttribute, -400.0f*direction, 0.3f));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_PUNCH_S, direction*0.7f, -direction, 0.6f, 0.0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				// The follow-up punch's slash is placed at -90 * direction, after the attacker has
 				// moved 400 back.
@@ -408,7 +408,7 @@ public partial class BattleTokenData {
 					battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 					battleToken.Add(BattleToken.drawGuard(defenseAttribute));
 					battleToken.Add(BattleToken.effectCreate(defenseAttribute, 12, 1001, -40.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
-					battleToken.Add(BattleToken.unitMove_1(defenseAttribute, (-defenseUnitX_2-80.0f)*direction, 0.2f));
+					battleToken.Add(BattleToken.unitMove(defenseAttribute, (-defenseUnitX_2-80.0f)*direction, 0.2f));
 				}
 				else {
 					battleToken.Add(BattleToken.drawCritical(defenseAttribute));
@@ -429,7 +429,7 @@ public partial class BattleTokenData {
 		}
 
 		battleToken.Add(BattleToken.animePlay(19, attackAttribute, true));
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, 600.0f*direction, 0.8f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, 600.0f*direction, 0.8f));
 		battleToken.Add(BattleToken.unitJump(attackAttribute, 260.0f, 0.2f));
 
 		if(_deadFlag) {
@@ -503,7 +503,7 @@ public partial class BattleTokenData {
 			attackUnitY = BattleTokenData.defenseUnitY;
 		}
 
-		battleToken.Add(BattleToken.unitMove_1(attackAttribute, attackUnitX*direction, 1.0f));
+		battleToken.Add(BattleToken.unitMove(attackAttribute, attackUnitX*direction, 1.0f));
 		battleToken.Add(BattleToken.waitTime(2.0f));
 		// LOOP_BACK pans the charge sound from the attacker's side toward the other side, with
 		// direction keeping it mirrored.

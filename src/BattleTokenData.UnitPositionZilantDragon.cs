@@ -80,7 +80,7 @@ public partial class BattleTokenData
         battleToken.Add(BattleToken.backgroundSpeed(0));//スクロールストップ
         battleToken.Add(BattleToken.cameraMove(1f, 0, 0, 7f));//カメラ位置移動
         //攻撃開始位置
-        battleToken.Add(BattleToken.unitMove_1(_offensiveSide, 0, 1f));//ユニット移動
+        battleToken.Add(BattleToken.unitMove(_offensiveSide, 0, 1f));//ユニット移動
         battleToken.Add(BattleToken.waitTime(1.8f)); //Wait
         battleToken.Add(BattleToken.setActiveShadow(_offensiveSide, false));//影のアクティブ、非アクティブ
 
@@ -130,7 +130,7 @@ public partial class BattleTokenData
         battleToken.Add(BattleToken.backgroundSpeed(0));
 
         battleToken.Add(BattleToken.unitPositionH(_offensiveSide, 0));//ユニットの位置移動
-        battleToken.Add(BattleToken.unitMove_2(_offensiveSide, 0 * mirrorReverse));//ユニット移動
+        battleToken.Add(BattleToken.unitMove(_offensiveSide, 0 * mirrorReverse));//ユニット移動
         // Places the defender at its own position, mirrored to the opposite side of the attacker,
         // before the scene-change-in reveals it.
         battleToken.Add(BattleToken.unitPositionXY(_defenseSide, -_defenseUnitX2 * mirrorReverse2, _defenseUnitY2));//ユニット位置指定
@@ -194,7 +194,7 @@ public partial class BattleTokenData
                                     (_defenseSide, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0 * mirrorReverse, -50, 1f, false));//エフェクト生成
                 // A guarded first hit pushes the defender back 40 past its base position. A
                 // guarded critical follow-up pushes it back 80.
-                battleToken.Add(BattleToken.unitMove_1(_defenseSide, (-_defenseUnitX2 - 40) * mirrorReverse, 0.2f)); //ユニット移動
+                battleToken.Add(BattleToken.unitMove(_defenseSide, (-_defenseUnitX2 - 40) * mirrorReverse, 0.2f)); //ユニット移動
                 battleToken.Add(BattleToken.waitTime(0.3f));
                 battleToken.Add(BattleToken.animePlay
                                     (DefineData.ANIME_ID_WAIT, _defenseSide, true));//アニメーション再生
@@ -252,7 +252,7 @@ public partial class BattleTokenData
                     battleToken.Add(BattleToken.drawGuard(_defenseSide));
                     battleToken.Add(BattleToken.effectCreate(_defenseSide, DefineData.EFFECT_TYPE_GUARD
                         , DefineData.EFFECT_SORTING_NUMBER + 1, (-40) * mirrorReverse, -50, 1f, false));//エフェクト生成
-                    battleToken.Add(BattleToken.unitMove_1(_defenseSide, (-_defenseUnitX2 - 80) * mirrorReverse, 0.2f)); //ユニット移動
+                    battleToken.Add(BattleToken.unitMove(_defenseSide, (-_defenseUnitX2 - 80) * mirrorReverse, 0.2f)); //ユニット移動
 
                     battleToken.Add(BattleToken.waitTime(0.3f));
                     battleToken.Add(BattleToken.animePlay
@@ -284,7 +284,7 @@ public partial class BattleTokenData
             battleToken.Add(BattleToken.unitScaleReverse(_offensiveSide));
             battleToken.Add(BattleToken.unitPositionH(_offensiveSide, (_attackUnitY + 300)));//ユニットの位置移動
             battleToken.Add(BattleToken.unitPositionX(_offensiveSide, -500 * mirrorReverse));//ユニットの位置移動
-            battleToken.Add(BattleToken.unitMove_2(_offensiveSide, 1000 * mirrorReverse));//ユニット移動
+            battleToken.Add(BattleToken.unitMove(_offensiveSide, 1000 * mirrorReverse));//ユニット移動
         }
         // Defeat takes priority: a defeated defender shows no status effect.
         if (_deadFlag)
@@ -346,7 +346,7 @@ public partial class BattleTokenData
         }
         battleToken.Add(BattleToken.waitTime(1f)); //Wait
         battleToken.Add(BattleToken.unitPositionH(_offensiveSide, 0));//ユニットの位置移動
-        battleToken.Add(BattleToken.unitMove_2(_offensiveSide, 0 * mirrorReverse));//ユニット移動
+        battleToken.Add(BattleToken.unitMove(_offensiveSide, 0 * mirrorReverse));//ユニット移動
         if (!_criticalFlag)
         {
             battleToken.Add(BattleToken.unitScaleReverse(_offensiveSide));
@@ -391,7 +391,7 @@ public partial class BattleTokenData
             _defenseUnitX2 = attackUnitX_2;
             _defenseUnitY2 = attackUnitY_2;
         }
-        battleToken.Add(BattleToken.unitMove_1(_offensiveSide, _attackUnitX * mirrorReverse, 1f));//ユニット移動
+        battleToken.Add(BattleToken.unitMove(_offensiveSide, _attackUnitX * mirrorReverse, 1f));//ユニット移動
         battleToken.Add(BattleToken.waitTime(1)); //Wait
         // The fade argument depends on the weapon effect. Fire and any unlisted effect use 5, ice
         // uses 6, and every other listed effect uses 0.
@@ -448,10 +448,10 @@ public partial class BattleTokenData
             {
                 dragonBreath(battleToken, _offensiveSide, 20, _attackWeaponEffectId, -285 * mirrorReverse, -40, 10, true);
             }
-            battleToken.Add(BattleToken.unitMove_1(_offensiveSide, (_attackUnitX + 120) * mirrorReverse, 2f));//ユニット移動
+            battleToken.Add(BattleToken.unitMove(_offensiveSide, (_attackUnitX + 120) * mirrorReverse, 2f));//ユニット移動
             battleToken.Add(BattleToken.playSe(SoundManager.SE_DRAGONFIRE, mirrorReverse * 0.9f, -mirrorReverse * 0.6f, 0.5f, 0.2f));
             battleToken.Add(BattleToken.screenShake(4, 1.6f, 75));//画面シェイク
-            battleToken.Add(BattleToken.effectMove_2(20, -1000 * mirrorReverse));
+            battleToken.Add(BattleToken.effectMove(20, -1000 * mirrorReverse));
         }
         else
         {
@@ -488,8 +488,8 @@ public partial class BattleTokenData
                 dragonBreath(battleToken, _offensiveSide, 20, _attackWeaponEffectId, -350 * mirrorReverse, -15, 10, true);
             }
             battleToken.Add(BattleToken.playSe(SoundManager.SE_DRAGONFIRE, mirrorReverse * 0.9f, -mirrorReverse * 0.6f, 0.5f, 0.2f));
-            battleToken.Add(BattleToken.effectMove_2(20, -1000 * mirrorReverse));
-            battleToken.Add(BattleToken.unitMove_1(_offensiveSide, (_attackUnitX + 40) * mirrorReverse, 2f));//ユニット移動
+            battleToken.Add(BattleToken.effectMove(20, -1000 * mirrorReverse));
+            battleToken.Add(BattleToken.unitMove(_offensiveSide, (_attackUnitX + 40) * mirrorReverse, 2f));//ユニット移動
             battleToken.Add(BattleToken.screenShake(4, 1.6f, 75));//画面シェイク
 
             battleToken.Add(BattleToken.waitAnime(_offensiveSide));
@@ -505,15 +505,15 @@ public partial class BattleTokenData
 
             battleToken.Add(BattleToken.playSe(SoundManager.SE_DRAGONFIRE, mirrorReverse * 0.9f, -mirrorReverse * 0.6f, 0.5f, 0.2f));
 
-            battleToken.Add(BattleToken.effectMove_2(21, -1000 * mirrorReverse));
-            battleToken.Add(BattleToken.unitMove_1(_offensiveSide, (_attackUnitX + 120) * mirrorReverse, 2f));//ユニット移動
+            battleToken.Add(BattleToken.effectMove(21, -1000 * mirrorReverse));
+            battleToken.Add(BattleToken.unitMove(_offensiveSide, (_attackUnitX + 120) * mirrorReverse, 2f));//ユニット移動
             battleToken.Add(BattleToken.screenShake(4, 1.6f, 75));//画面シェイク
         }
 
         battleToken.Add(BattleToken.backgroundSpeed(2 * mirrorReverse));
         // Walks the attacker 667 past its own X, so that it leaves the frame before the scene
         // change.
-        battleToken.Add(BattleToken.unitMove_1(_offensiveSide, (_attackUnitX + 667) * mirrorReverse, 2f));//ユニット移動
+        battleToken.Add(BattleToken.unitMove(_offensiveSide, (_attackUnitX + 667) * mirrorReverse, 2f));//ユニット移動
 
         battleToken.Add(BattleToken.waitTime(1)); //Wait
         battleToken.Add(BattleToken.sceneChangeOut(_offensiveSide));//シーン切り替え
@@ -533,17 +533,17 @@ public partial class BattleTokenData
         // The breath effects are re-entered from 460 in the facing direction and stopped, then
         // sent across with a move of -2500.
         battleToken.Add(BattleToken.effectPositionX(20, 460 * mirrorReverse));
-        battleToken.Add(BattleToken.effectMove_2(20, 0));
+        battleToken.Add(BattleToken.effectMove(20, 0));
         if (_criticalFlag)
         {
             battleToken.Add(BattleToken.effectPositionX(21, 460 * mirrorReverse));
-            battleToken.Add(BattleToken.effectMove_2(21, 0));
+            battleToken.Add(BattleToken.effectMove(21, 0));
         }
         battleToken.Add(BattleToken.sceneChangeIn(_offensiveSide));//シーン切り替え
         battleToken.Add(BattleToken.waitEffect());
         battleToken.Add(BattleToken.drawSkillTriggerList(_defenseSide));//スキル名描画
         battleToken.Add(BattleToken.waitTime(0.5f)); //Wait
-        battleToken.Add(BattleToken.effectMove_2(20, -2500 * mirrorReverse));
+        battleToken.Add(BattleToken.effectMove(20, -2500 * mirrorReverse));
 
         if (_missFlag)
         {
@@ -590,7 +590,7 @@ public partial class BattleTokenData
                     battleToken.Add(BattleToken.drawGuard(_defenseSide));
                 }
                 battleToken.Add(BattleToken.effectCreate(_defenseSide, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0 * mirrorReverse, -50, 1f, false));//エフェクト生成
-                battleToken.Add(BattleToken.unitMove_1(_defenseSide, (-_defenseUnitX2 - 40) * mirrorReverse, 0.2f)); //ユニット移動
+                battleToken.Add(BattleToken.unitMove(_defenseSide, (-_defenseUnitX2 - 40) * mirrorReverse, 0.2f)); //ユニット移動
             }
             else
             {
@@ -607,7 +607,7 @@ public partial class BattleTokenData
             {
                 battleToken.Add(BattleToken.waitTime(0.15f)); //Wait
                 
-                battleToken.Add(BattleToken.effectMove_2(21, -2500 * mirrorReverse));
+                battleToken.Add(BattleToken.effectMove(21, -2500 * mirrorReverse));
                 if (0 < mirrorReverse)
                 {
                     // On a critical the wait offset is 50 in the facing direction, to match the
@@ -631,7 +631,7 @@ public partial class BattleTokenData
                     battleToken.Add(BattleToken.drawGuard(_defenseSide));
                     battleToken.Add(BattleToken.effectCreate
                                     (_defenseSide, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER + 1, 0 * mirrorReverse, -50, 1f, false));//エフェクト生成
-                    battleToken.Add(BattleToken.unitMove_1(_defenseSide, (-_defenseUnitX2 - 80) * mirrorReverse, 0.2f)); //ユニット移動
+                    battleToken.Add(BattleToken.unitMove(_defenseSide, (-_defenseUnitX2 - 80) * mirrorReverse, 0.2f)); //ユニット移動
                 }
                 else
                 {

@@ -60,7 +60,7 @@ public partial class BattleTokenData {
 		}
 		
 		//! 攻撃者関連
-		battleToken.Add( BattleToken.unitMove_1( _source , _attackX*_directionRatio , 1f ) );		//! 攻撃位置まで移動させる
+		battleToken.Add( BattleToken.unitMove( _source , _attackX*_directionRatio , 1f ) );		//! 攻撃位置まで移動させる
 		battleToken.Add( BattleToken.waitTime( 2f ) );
 		
 		//! シーンチェンジやるかどうかフラグ
@@ -81,16 +81,16 @@ public partial class BattleTokenData {
 				// A poison shot spawns the beam at the unit's origin and moves it at 1500 instead
 				// of 2000, and crosses the changed scene at 1500 instead of 2500.
 				BattleTokenData.gunBeam( battleToken , _source , 21 , _attackWeaponEffectId , -0f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
-				battleToken.Add(BattleToken.effectMove_2(21, -1500f * _directionRatio));
+				battleToken.Add(BattleToken.effectMove(21, -1500f * _directionRatio));
 			} else {
 				BattleTokenData.gunBeam( battleToken , _source , 21 , _attackWeaponEffectId , -133f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
-				battleToken.Add(BattleToken.effectMove_2(21, -2000f * _directionRatio));
+				battleToken.Add(BattleToken.effectMove(21, -2000f * _directionRatio));
 			}
 			
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, _directionRatio, -_directionRatio, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 			// The charge advance is 40 units for a normal shot and 80 for a critical one, applied
 			// from the attack slot and mirrored by direction.
-			battleToken.Add(BattleToken.unitMove_1( _source , (_attackX + 40f) * _directionRatio , 0.5f ) );		//! チャージで前進
+			battleToken.Add(BattleToken.unitMove( _source , (_attackX + 40f) * _directionRatio , 0.5f ) );		//! チャージで前進
 		} else {
 			battleToken.Add(BattleToken.screenFadeOn(true, 0));
 			battleToken.Add(BattleToken.animePlay(3, _source, true));
@@ -107,13 +107,13 @@ public partial class BattleTokenData {
 			
 			if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON) {
 				BattleTokenData.gunBeamCritical( battleToken , _source , 21 , _attackWeaponEffectId , -0f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
-				battleToken.Add(BattleToken.effectMove_2(21, -1500f * _directionRatio));
+				battleToken.Add(BattleToken.effectMove(21, -1500f * _directionRatio));
 			} else {
 				BattleTokenData.gunBeamCritical( battleToken , _source , 21 , _attackWeaponEffectId , -133f * _directionRatio , -67f , 10f , false );	//! ビームのエフェクト
-				battleToken.Add(BattleToken.effectMove_2(21, -2000f * _directionRatio));
+				battleToken.Add(BattleToken.effectMove(21, -2000f * _directionRatio));
 			}
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, _directionRatio, -_directionRatio, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-			battleToken.Add(BattleToken.unitMove_1( _source , (_attackX + 80f) * _directionRatio , 0.5f ) );		//! チャージで前進
+			battleToken.Add(BattleToken.unitMove( _source , (_attackX + 80f) * _directionRatio , 0.5f ) );		//! チャージで前進
 		}
 		
 		// The attacker is frozen on its last frame before sceneChangeOut so it does not move while
@@ -131,7 +131,7 @@ public partial class BattleTokenData {
 		// before the background swap, so it can re-enter from that side once the scene changes
 		// back.
 		battleToken.Add(BattleToken.effectPositionX(21, 467f * _directionRatio));
-		battleToken.Add(BattleToken.effectMove_2(21, 0f));
+		battleToken.Add(BattleToken.effectMove(21, 0f));
 		
 		battleToken.Add(BattleToken.changeBg());
 		battleToken.Add(BattleToken.backgroundSpeed(0f));
@@ -158,9 +158,9 @@ public partial class BattleTokenData {
 		
 		battleToken.Add( BattleToken.effectActive( 21 , true ) );
 		if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON) {
-			battleToken.Add( BattleToken.effectMove_2( 21 , -1500f * _directionRatio ) );					//! ビームを前進させる
+			battleToken.Add( BattleToken.effectMove( 21 , -1500f * _directionRatio ) );					//! ビームを前進させる
 		} else {
-			battleToken.Add( BattleToken.effectMove_2( 21 , -2500f * _directionRatio ) );					//! ビームを前進させる
+			battleToken.Add( BattleToken.effectMove( 21 , -2500f * _directionRatio ) );					//! ビームを前進させる
 		}
 		
 		//! 回避とヒットエフェクトの処理
@@ -205,7 +205,7 @@ public partial class BattleTokenData {
 				battleToken.Add( BattleToken.effectCreate( _target, 12, 1000, 0f*_directionRatio, -50f, 1f, false, 1f, 2 ) );	//! ガードエフェクト生成
 				// A guard pushes the target back 40 units from its placed position instead of
 				// using the blow used for damage.
-				battleToken.Add( BattleToken.unitMove_1( _target , (-_defenseX2 - 40f) * _directionRatio , 0.2f ) );					//! こっちはガードのお知らせで下がらせる
+				battleToken.Add( BattleToken.unitMove( _target , (-_defenseX2 - 40f) * _directionRatio , 0.2f ) );					//! こっちはガードのお知らせで下がらせる
 			}
 			else {
 				battleToken.Add( BattleToken.animePlay( 8 , _target , true ) );
