@@ -4,22 +4,22 @@ using UnityEngine;
 public partial class BattleTokenData
 {
     //攻撃切り替えを含むエフェクト座標
-    public static void strikerHitEffect_1(List<BattleToken> battleToken, int _attackAttribute, int _targetId, int _attackWeaponEffectId, float _ar, float _x, float _y, float _time, bool _backFlag)
+    public static void strikerHitEffect_1(List<BattleToken> battleToken, int _attackAttribute, int _targetId, int _attackWeaponEffectId, float _direction, float _x, float _y, float _time, bool _backFlag)
     {
         // Each branch queues effects on consecutive ids from _targetId upward, up to _targetId +
-        // 3, so the caller must keep those ids free. X offsets are multiplied by _ar: with _ar =
-        // -1 the first poison burst lands at _x + 17 instead of _x - 17.
+        // 3, so the caller must keep those ids free. X offsets are multiplied by _direction:
+        // with _direction = -1 the first poison burst lands at _x + 17 instead of _x - 17.
         if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_POISON)
         {
             // The three offset poison bursts are separated by waits of 0.06, 0.06 and 0.13 s, so
             // the centred fourth burst starts 0.25 s after the first.
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 30, _targetId, _x - (_ar * 17), _y - 283, 450, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 30, _targetId, _x - (_direction * 17), _y - 283, 450, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_POISON_ECO));
             battleToken.Add(BattleToken.waitTime(0.06f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 30, _targetId + 1, _x - (_ar * 169), _y - 57, 450, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 30, _targetId + 1, _x - (_direction * 169), _y - 57, 450, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_POISON_ECO));
             battleToken.Add(BattleToken.waitTime(0.06f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 30, _targetId + 2, _x + (_ar * 37), _y + 163, 450, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 30, _targetId + 2, _x + (_direction * 37), _y + 163, 450, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_POISON_ECO));
             battleToken.Add(BattleToken.waitTime(0.13f));
             battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 30, _targetId + 3, _x, _y, 0, _time, 1f, 2));
@@ -29,24 +29,24 @@ public partial class BattleTokenData
         {
             // Thunder uses three bursts on ids _targetId to _targetId + 2. Its waits add up to
             // 0.13 + 0.2 = 0.33 s, the same as fire.
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 49, _targetId, _x - (_ar * 56), _y - 164, 100, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 49, _targetId, _x - (_direction * 56), _y - 164, 100, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_THUNDER));
             battleToken.Add(BattleToken.waitTime(0.13f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 49, _targetId + 1, _x + (_ar * 76), _y + 81, 100, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 49, _targetId + 1, _x + (_direction * 76), _y + 81, 100, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_THUNDER));
             battleToken.Add(BattleToken.waitTime(0.2f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 49, _targetId + 2, _x - (_ar * 10), _y, -100, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 49, _targetId + 2, _x - (_direction * 10), _y, -100, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_THUNDER));
         }
         else if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_FIRE)
         {
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 58, _targetId, _x + (_ar * 46), _y - 196, 200, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 58, _targetId, _x + (_direction * 46), _y - 196, 200, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04));
             battleToken.Add(BattleToken.waitTime(0.13f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 58, _targetId + 1, _x - (_ar * 112), _y - 62, 200, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 58, _targetId + 1, _x - (_direction * 112), _y - 62, 200, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04));
             battleToken.Add(BattleToken.waitTime(0.2f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 58, _targetId + 2, _x - (_ar * 19), _y - 82, -200, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 58, _targetId + 2, _x - (_direction * 19), _y - 82, -200, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_MAGIC04));
         }
         else if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_ICE)
@@ -54,29 +54,29 @@ public partial class BattleTokenData
             // Ice and the fallback use effectCreate, which takes _backFlag. The 3D variant takes
             // an extra numeric value instead. The last ice burst uses 0.8 instead of 0.4, and the
             // waits total 0.31 s.
-            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 44, _targetId, _x + (_ar * 69), _y - 64, _time, _backFlag, 0.4f, 2));
+            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 44, _targetId, _x + (_direction * 69), _y - 64, _time, _backFlag, 0.4f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_ICE));
             battleToken.Add(BattleToken.waitTime(0.08f));
-            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 44, _targetId + 1, _x + (_ar * 3), _y - 11, _time, _backFlag, 0.4f, 2));
+            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 44, _targetId + 1, _x + (_direction * 3), _y - 11, _time, _backFlag, 0.4f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_ICE));
             battleToken.Add(BattleToken.waitTime(0.08f));
-            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 44, _targetId + 2, _x + (_ar * 29), _y + 38, _time, _backFlag, 0.4f, 2));
+            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 44, _targetId + 2, _x + (_direction * 29), _y + 38, _time, _backFlag, 0.4f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_ICE));
             battleToken.Add(BattleToken.waitTime(0.15f));
-            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 44, _targetId + 3, _x + (_ar * 20), _y, _time, _backFlag, 0.8f, 2));
+            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 44, _targetId + 3, _x + (_direction * 20), _y, _time, _backFlag, 0.8f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_ICE));
         }
         else if (_attackWeaponEffectId == DefineData.WEAPON_EFFECT_TYPE_LIGHT)
         {
             // Light y values are written as _y - 110 plus an offset. The final burst sits at _y -
             // 110, the same point strikerHitEffect_2 uses for light.
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 87, _targetId, _x + (_ar * 141), _y - 110 + 69, 520, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 87, _targetId, _x + (_direction * 141), _y - 110 + 69, 520, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_LIGHT_FLASH));
             battleToken.Add(BattleToken.waitTime(0.08f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 87, _targetId + 1, _x - (_ar * 67), _y - 110 - 341, 520, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 87, _targetId + 1, _x - (_direction * 67), _y - 110 - 341, 520, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_LIGHT_FLASH));
             battleToken.Add(BattleToken.waitTime(0.08f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 87, _targetId + 2, _x - (_ar * 131), _y - 110 - 208, 520, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 87, _targetId + 2, _x - (_direction * 131), _y - 110 - 208, 520, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_LIGHT_FLASH));
             battleToken.Add(BattleToken.waitTime(0.15f));
             battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 87, _targetId + 3, _x, _y - 110, 100, _time, 1f, 2));
@@ -86,28 +86,28 @@ public partial class BattleTokenData
         {
             // Dark queues four sounds for three effects. The third effect comes 0.3 s after the
             // second, and the waits total 0.45 s.
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 78, _targetId, _x + (_ar * 121), _y - 339, 600, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 78, _targetId, _x + (_direction * 121), _y - 339, 600, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_DARK_ATK));
             battleToken.Add(BattleToken.waitTime(0.15f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 78, _targetId + 1, _x - (_ar * 65), _y - 37, 600, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 78, _targetId + 1, _x - (_direction * 65), _y - 37, 600, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_DARK_ATK));
             battleToken.Add(BattleToken.waitTime(0.15f));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_DARK_ATK));
             battleToken.Add(BattleToken.waitTime(0.15f));
-            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 78, _targetId + 2, _x + (_ar * 32), _y - 30, -100, _time, 1f, 2));
+            battleToken.Add(BattleToken.effectCreate3D(_attackAttribute, 78, _targetId + 2, _x + (_direction * 32), _y - 30, -100, _time, 1f, 2));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_DARK_ATK));
         }
         else
         {
             // This branch handles any id outside the six types. It queues four bursts of effect 17
             // and no sound. The waits total 0.4 s, and the last burst uses 0.9 instead of 0.5.
-            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 17, _targetId, _x + (_ar * 69), _y - 64, _time, _backFlag, 0.5f, 2));
+            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 17, _targetId, _x + (_direction * 69), _y - 64, _time, _backFlag, 0.5f, 2));
             battleToken.Add(BattleToken.waitTime(0.1f));
-            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 17, _targetId + 1, _x + (_ar * 3), _y - 37, _time, _backFlag, 0.5f, 2));
+            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 17, _targetId + 1, _x + (_direction * 3), _y - 37, _time, _backFlag, 0.5f, 2));
             battleToken.Add(BattleToken.waitTime(0.1f));
-            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 17, _targetId + 2, _x + (_ar * 55), _y + 29, _time, _backFlag, 0.5f, 2));
+            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 17, _targetId + 2, _x + (_direction * 55), _y + 29, _time, _backFlag, 0.5f, 2));
             battleToken.Add(BattleToken.waitTime(0.2f));
-            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 17, _targetId + 3, _x + (_ar * 20), _y, _time, _backFlag, 0.9f, 2));
+            battleToken.Add(BattleToken.effectCreate(_attackAttribute, 17, _targetId + 3, _x + (_direction * 20), _y, _time, _backFlag, 0.9f, 2));
         }
     }
 
