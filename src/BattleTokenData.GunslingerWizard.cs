@@ -11,14 +11,14 @@ public partial class BattleTokenData
     {
         //画面の向き設定
         float reverseX = 1.0f;
-        float reverseRotate = 1.0f;
+        float reverseSide = 1.0f;
         if(_attribute == BattleUnitObject.ATTRIBUTE_ALLY)
         {
         }
         else if(_attribute == BattleUnitObject.ATTRIBUTE_ENEMY)
         {
             reverseX = -1.0f;
-            reverseRotate = -1.0f;
+            reverseSide = -1.0f;
         }
 
         //ユニット番号設定
@@ -239,7 +239,7 @@ public partial class BattleTokenData
         battleToken.Add(BattleToken.unitActive(targetUnit, true));
 
         //対象ユニットを移動
-        battleToken.Add(BattleToken.unitPositionXY(targetUnit, -targetBaseX_2 * reverseRotate, targetBaseY_2));
+        battleToken.Add(BattleToken.unitPositionXY(targetUnit, -targetBaseX_2 * reverseSide, targetBaseY_2));
         battleToken.Add(BattleToken.animePlay(0, targetUnit, true));
 
         // A poison attack lifts the fade before the transition back in. Every other attack keeps
@@ -724,14 +724,14 @@ public partial class BattleTokenData
         float reverseX = 1.0f;
         // This uses the same direction setup and position swap as attackGunslinger. Both must be
         // kept in line with each other.
-        float reverseRotate = 1.0f;
+        float reverseSide = 1.0f;
         if(_attribute == BattleUnitObject.ATTRIBUTE_ALLY)
         {
         }
         else if(_attribute == BattleUnitObject.ATTRIBUTE_ENEMY)
         {
             reverseX = -1.0f;
-            reverseRotate = -1.0f;
+            reverseSide = -1.0f;
         }
 
         //ユニット番号設定
