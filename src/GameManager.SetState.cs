@@ -2722,9 +2722,9 @@ public partial class GameManager : MonoBehaviour
 			}
 			battleWindowOpenHeight = 0f;
 			cameraBattle.clearClipScale();
-			cameraBattle.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattle.setClipHeight(battleWindowOpenHeight);
 			cameraBattleEffect3D.clearClipScale();
-			cameraBattleEffect3D.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattleEffect3D.setClipHeight(battleWindowOpenHeight);
 			if (actionUnit.attribute == UnitObject.ATTRIBUTE_ALLY)
 			{
 				battleWindow.setAttributePlate(actionUnit.attribute, attackTargetUnit.attribute);
@@ -3374,16 +3374,16 @@ public partial class GameManager : MonoBehaviour
 				else if (0 <= uniqueLoseCharaSetId)
 				{
 					string str = GlobalData.Get().stageData.strList[uniqueLoseNameSetId];
-					uiBattleDeadWindow.open_2(uniqueLoseCharaSetId, str, text);
+					uiBattleDeadWindow.open(uniqueLoseCharaSetId, str, text);
 				}
 				else
 				{
-					uiBattleDeadWindow.open_2(text);
+					uiBattleDeadWindow.open(text);
 				}
 			}
 			else if (0 <= gameOverSayId)
 			{
-				uiBattleDeadWindow.open_2(gameOverSayId);
+				uiBattleDeadWindow.open(gameOverSayId);
 			}
 			fade.fadeIn();
 		}
@@ -4068,9 +4068,9 @@ public partial class GameManager : MonoBehaviour
 		{
 			battleWindowOpenHeight = 0f;
 			cameraBattle.clearClipScale();
-			cameraBattle.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattle.setClipHeight(battleWindowOpenHeight);
 			cameraBattleEffect3D.clearClipScale();
-			cameraBattleEffect3D.setClipHeight_2(battleWindowOpenHeight);
+			cameraBattleEffect3D.setClipHeight(battleWindowOpenHeight);
 			advManager.setActive(true, !duringFadeFlag);
 			// A non-negative advId loads a scripted scene. Skip is hidden on a story stage's first
 			// sortie. A negative id plays the generated persuasion script, with skip and history

@@ -47,7 +47,7 @@ public partial class BattleTokenData
 			defenderX2 = BattleTokenData.attackUnitX_2;
 			defenderY2 = BattleTokenData.attackUnitY_2;
 		}
-		battleToken.Add(BattleToken.unitMove_1(attacker, attackerX * direction, 1f));
+		battleToken.Add(BattleToken.unitMove(attacker, attackerX * direction, 1f));
 		battleToken.Add(BattleToken.waitTime(2f));
 		if (!_criticalFlag)
 		{
@@ -60,19 +60,19 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.waitAnime(attacker));
 			// Base class 1080 fires from 17 units lower (-67 instead of -50). The critical beam
 			// sits one unit higher in both cases.
-			if (_baseClassId == 1080)
+			if (_baseClassId == BattleManager.CLASS_HEAVY_ARMOR_2)
 			{
-				BattleTokenData.gunBeam_1(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -67f, 10f, false);
+				BattleTokenData.gunBeam(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -67f, 10f, false);
 			}
 			else
 			{
-				BattleTokenData.gunBeam_1(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -50f, 10f, false);
+				BattleTokenData.gunBeam(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -50f, 10f, false);
 			}
-			battleToken.Add(BattleToken.effectMove_2(20, -2000f * direction));
+			battleToken.Add(BattleToken.effectMove(20, -2000f * direction));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, direction, -direction, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 			// Recoil pushes the attacker 40 units past its start, for example x 300 becomes 340
 			// for an ally. On a critical it moves 80 units.
-			battleToken.Add(BattleToken.unitMove_1(attacker, (attackerX + 40f) * direction, 0.5f));
+			battleToken.Add(BattleToken.unitMove(attacker, (attackerX + 40f) * direction, 0.5f));
 		}
 		else
 		{
@@ -83,17 +83,17 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.waitAnime(attacker));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE_CHARGE_2, 0f, 0f, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 			battleToken.Add(BattleToken.waitAnime(attacker));
-			if (_baseClassId == 1080)
+			if (_baseClassId == BattleManager.CLASS_HEAVY_ARMOR_2)
 			{
-				BattleTokenData.gunBeam_2(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -66f, 10f, false);
+				BattleTokenData.gunBeamCritical(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -66f, 10f, false);
 			}
 			else
 			{
-				BattleTokenData.gunBeam_2(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -49f, 10f, false);
+				BattleTokenData.gunBeamCritical(battleToken, attacker, 20, _attackWeaponEffectId, -133f * direction, -49f, 10f, false);
 			}
-			battleToken.Add(BattleToken.effectMove_2(20, -2000f * direction));
+			battleToken.Add(BattleToken.effectMove(20, -2000f * direction));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_ATTACK_RIFLE, direction, -direction, 0.25f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-			battleToken.Add(BattleToken.unitMove_1(attacker, (attackerX + 80f) * direction, 0.5f));
+			battleToken.Add(BattleToken.unitMove(attacker, (attackerX + 80f) * direction, 0.5f));
 		}
 		// The attacker and defender are swapped and the background is changed only after
 		// sceneChangeOut's effect has finished. Doing it earlier would show the swap on screen.
@@ -108,15 +108,15 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenderX2 * side, defenderY2));
 		battleToken.Add(BattleToken.animePlay(0, defender, true));
 		// Effect 20 survives the scene change. It is placed at 467 on the attacker's side and
-		// stopped, then fired again at 103. Its id must match the one passed to
-		// gunBeam_1/gunBeam_2.
+		// stopped, then fired again at -2500. Its id must match the one passed to
+		// gunBeam/gunBeamCritical.
 		battleToken.Add(BattleToken.effectPositionX(20, 467f * direction));
-		battleToken.Add(BattleToken.effectMove_2(20, 0f));
+		battleToken.Add(BattleToken.effectMove(20, 0f));
 		battleToken.Add(BattleToken.sceneChangeIn(attacker));
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defender));
 		battleToken.Add(BattleToken.waitTime(0.5f));
-		battleToken.Add(BattleToken.effectMove_2(20, -2500f * direction));
+		battleToken.Add(BattleToken.effectMove(20, -2500f * direction));
 		if (_missFlag)
 		{
 			battleToken.Add(BattleToken.waitTime(0.15f));
@@ -139,11 +139,11 @@ public partial class BattleTokenData
 			}
 			if (!_criticalFlag)
 			{
-				BattleTokenData.hitEffect_1(battleToken, attacker, 30, _attackWeaponEffectId, -defenderX * direction, -67f, 10f, false);
+				BattleTokenData.hitEffect(battleToken, attacker, 30, _attackWeaponEffectId, -defenderX * direction, -67f, 10f, false);
 			}
 			else
 			{
-				BattleTokenData.hitEffect_2(battleToken, attacker, 30, _attackWeaponEffectId, -defenderX * direction, -67f, 10f, false);
+				BattleTokenData.hitEffectCritical(battleToken, attacker, 30, _attackWeaponEffectId, -defenderX * direction, -67f, 10f, false);
 			}
 			// The beam is destroyed only on a hit. On a miss it is left to effectDestroyAll at the
 			// end.
@@ -157,7 +157,7 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				battleToken.Add(BattleToken.drawGuard(defender));
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenderX2 - 40f) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 40f) * direction, 0.2f));
 			}
 			else
 			{
@@ -269,32 +269,32 @@ public partial class BattleTokenData
 			defenderX2 = BattleTokenData.attackUnitX_2;
 			defenderY2 = BattleTokenData.attackUnitY_2;
 		}
-		battleToken.Add(BattleToken.unitMove_1(attacker, attackerX * direction, 1f));
+		battleToken.Add(BattleToken.unitMove(attacker, attackerX * direction, 1f));
 		battleToken.Add(BattleToken.waitTime(1f));
 		battleToken.Add(BattleToken.animePlay(17, attacker, true));
 		battleToken.Add(BattleToken.waitAnime(attacker));
 		battleToken.Add(BattleToken.playSe(SoundManager.SE_HEAVYARMOR_BATTLEWALK, direction, direction * -0.6f, 0.6f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 		battleToken.Add(BattleToken.animePlay(13, attacker, true));
-		// The background scrolls while the attacker walks out and is stopped at 253, after the
+		// The background scrolls while the attacker walks out and is stopped after the
 		// scene change.
 		battleToken.Add(BattleToken.backgroundSpeed(4f * direction));
 		battleToken.Add(BattleToken.waitTime(0.6f));
-		battleToken.Add(BattleToken.unitMove_2(attacker, -1200f * direction));
+		battleToken.Add(BattleToken.unitMove(attacker, -1200f * direction));
 		battleToken.Add(BattleToken.waitTime(0.8f));
 		battleToken.Add(BattleToken.sceneChangeOut(attacker));
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.changeBg());
 		battleToken.Add(BattleToken.backgroundSpeed(0f));
 		// Stops the off-screen run. Unlike the gun scene, the attacker is not deactivated; it is
-		// repositioned at 262.
-		battleToken.Add(BattleToken.unitMove_2(attacker, 0f * direction));
+		// repositioned at 120.
+		battleToken.Add(BattleToken.unitMove(attacker, 0f * direction));
 		battleToken.Add(BattleToken.unitActive(defender, true));
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenderX2 * side, defenderY2));
 		battleToken.Add(BattleToken.animePlay(0, defender, true));
 		battleToken.Add(BattleToken.sceneChangeIn(attacker));
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defender));
-		// The shadow stays hidden during the close-range part and is restored at 404, after the
+		// The shadow stays hidden during the close-range part and is restored at the end, after the
 		// attacker is moved back.
 		battleToken.Add(BattleToken.setActiveShadow(attacker, false));
 		battleToken.Add(BattleToken.unitPositionXY(attacker, 120f * direction, attackerY));
@@ -302,10 +302,10 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.waitAnime(attacker));
 		// The attacker dashes at -1000 until the animation ends, stops, then settles 60 units from
 		// centre.
-		battleToken.Add(BattleToken.unitMove_2(attacker, -1000f * direction));
+		battleToken.Add(BattleToken.unitMove(attacker, -1000f * direction));
 		battleToken.Add(BattleToken.waitAnime(attacker));
-		battleToken.Add(BattleToken.unitMove_2(attacker, 0f * direction));
-		battleToken.Add(BattleToken.unitMove_1(attacker, 60f * direction, 0.6f));
+		battleToken.Add(BattleToken.unitMove(attacker, 0f * direction));
+		battleToken.Add(BattleToken.unitMove(attacker, 60f * direction, 0.6f));
 		if (_missFlag)
 		{
 			battleToken.Add(BattleToken.drawMiss(defender));
@@ -319,19 +319,19 @@ public partial class BattleTokenData
 		else
 		{
 			battleToken.Add(BattleToken.screenShake(20f, 0.3f, 4));
-			BattleTokenData.roguHitEffect_1(battleToken, attacker, 30, _attackWeaponEffectId, 0f * side, attackerY + 20f, 2f, false);
+			BattleTokenData.rogueHitEffect(battleToken, attacker, 30, _attackWeaponEffectId, 0f * side, attackerY + 20f, 2f, false);
 			if (_guardFlag)
 			{
 				battleToken.Add(BattleToken.animePlay(24, defender, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-				// On a critical, the guard text is drawn on the second hit (325) instead, so it
+				// On a critical, the guard text is drawn on the second hit instead, so it
 				// appears once.
 				if (!_criticalFlag)
 				{
 					battleToken.Add(BattleToken.drawGuard(defender));
 				}
 				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));
-				battleToken.Add(BattleToken.unitMove_1(defender, (-defenderX2 - 40f) * direction, 0.2f));
+				battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 40f) * direction, 0.2f));
 				battleToken.Add(BattleToken.waitTime(0.5f));
 				battleToken.Add(BattleToken.animePlay(0, defender, true));
 			}
@@ -354,18 +354,18 @@ public partial class BattleTokenData
 				battleToken.Add(BattleToken.hpGauge(defender, 0.5f));
 				battleToken.Add(BattleToken.waitAnime(attacker));
 				battleToken.Add(BattleToken.animePlay(3, attacker, true));
-				// The fade turned on here is turned off at 399 only when _criticalFlag is set.
+				// The fade turned on here is turned off near the end only when _criticalFlag is set.
 				// Both must change together.
 				battleToken.Add(BattleToken.screenFadeOn(true, 0));
 				battleToken.Add(BattleToken.waitAnime(attacker));
-				battleToken.Add(BattleToken.unitMove_2(attacker, -1000f * direction));
+				battleToken.Add(BattleToken.unitMove(attacker, -1000f * direction));
 				battleToken.Add(BattleToken.waitAnime(attacker));
-				battleToken.Add(BattleToken.unitMove_2(attacker, 0f * direction));
-				battleToken.Add(BattleToken.unitMove_1(attacker, 60f * direction, 0.6f));
+				battleToken.Add(BattleToken.unitMove(attacker, 0f * direction));
+				battleToken.Add(BattleToken.unitMove(attacker, 60f * direction, 0.6f));
 				battleToken.Add(BattleToken.screenShake(40f, 0.3f, 4));
 				// The second hit uses effect id 31 and sits 10 units higher than the first (Y+30
 				// against Y+20).
-				BattleTokenData.roguHitEffect_1(battleToken, attacker, 31, _attackWeaponEffectId, 0f * side, attackerY + 30f, 2f, false);
+				BattleTokenData.rogueHitEffect(battleToken, attacker, 31, _attackWeaponEffectId, 0f * side, attackerY + 30f, 2f, false);
 				if (_guardFlag)
 				{
 					battleToken.Add(BattleToken.animePlay(24, defender, true));
@@ -374,7 +374,7 @@ public partial class BattleTokenData
 					battleToken.Add(BattleToken.effectCreate(defender, 12, 1001, -40f * direction, -50f, 1f, false, 1f, 2));
 					// The second guard pushes the defender 80 units back, against 40 for the first
 					// guard.
-					battleToken.Add(BattleToken.unitMove_1(defender, (-defenderX2 - 80f) * direction, 0.2f));
+					battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 80f) * direction, 0.2f));
 					battleToken.Add(BattleToken.hpGauge(defender, 0.5f));
 					battleToken.Add(BattleToken.waitTime(0.4f));
 					battleToken.Add(BattleToken.animePlay(0, defender, true));
@@ -497,7 +497,7 @@ public partial class BattleTokenData
 			defenderX2 = BattleTokenData.attackUnitX_2;
 			defenderY2 = BattleTokenData.attackUnitY_2;
 		}
-		battleToken.Add(BattleToken.unitMove_1(attacker, attackerX * direction, 1f));
+		battleToken.Add(BattleToken.unitMove(attacker, attackerX * direction, 1f));
 		battleToken.Add(BattleToken.waitTime(1.4f));
 		// The looping cast sound starts before the critical branch, so both outcomes hear it. In
 		// attackReiss it starts inside each branch.
@@ -566,7 +566,7 @@ public partial class BattleTokenData
 			defenderX2 = BattleTokenData.attackUnitX_2;
 			defenderY2 = BattleTokenData.attackUnitY_2;
 		}
-		battleToken.Add(BattleToken.unitMove_1(attacker, attackerX * direction, 1f));
+		battleToken.Add(BattleToken.unitMove(attacker, attackerX * direction, 1f));
 		battleToken.Add(BattleToken.waitTime(2f));
 		battleToken.Add(BattleToken.animePlay(23, attacker, true));
 		battleToken.Add(BattleToken.waitAnime(attacker));
