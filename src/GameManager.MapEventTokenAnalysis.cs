@@ -148,13 +148,13 @@ public partial class GameManager : MonoBehaviour
 			case	7:
 				// Id 0 marks a deployment area set by this token. Token 180 adds areas with
 				// explicit ids.
-				AllyUnitInitPos	aitp = new AllyUnitInitPos();
-				aitp.id = 0;
-				aitp.x = _at[1];
-				aitp.y = _at[2];
-				aitp.w = _at[3];
-				aitp.h = _at[4];
-				allyUnitInitPosList.Add( aitp );
+				AllyUnitInitPos	initArea = new AllyUnitInitPos();
+				initArea.id = 0;
+				initArea.x = _at[1];
+				initArea.y = _at[2];
+				initArea.w = _at[3];
+				initArea.h = _at[4];
+				allyUnitInitPosList.Add( initArea );
 				break;
 			//----------
 			//	出撃開始（初期配置）
@@ -197,8 +197,8 @@ public partial class GameManager : MonoBehaviour
 									unitList[no].setMap( map );
 									unitList[no].gameObject.SetActive( true );
 									//	アクティブアクションアイコン作成
-									UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( unitList[no], 0 );
-									unitList[no].setUiActiveBattleIcon( uabi );
+									UiActiveBattleIcon	battleIcon = uiActiveBattleWindow.createIcon( unitList[no], 0 );
+									unitList[no].setUiActiveBattleIcon( battleIcon );
 									//	次のユニットへ
 									no++;
 								}
@@ -230,8 +230,8 @@ public partial class GameManager : MonoBehaviour
 									unitList[no].setMap( map );
 									unitList[no].gameObject.SetActive( true );
 									//	アクティブアクションアイコン作成
-									UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( unitList[no], 0 );
-									unitList[no].setUiActiveBattleIcon( uabi );
+									UiActiveBattleIcon	battleIcon = uiActiveBattleWindow.createIcon( unitList[no], 0 );
+									unitList[no].setUiActiveBattleIcon( battleIcon );
 									//	次のユニットへ
 									no++;
 								}
@@ -351,19 +351,19 @@ public partial class GameManager : MonoBehaviour
 			case	15:
 				// Respawn area. The first respawn happens on firstTurn, and rebornCounter starts
 				// at zero. An id of -1 means no unit has been spawned from it yet.
-				RebornEnemyData	red = new RebornEnemyData();
-				red.x = _at[1];
-				red.y = _at[2];
-				red.w = _at[3];
-				red.h = _at[4];
-				red.groupId = _at[5];
-				red.firstTurn = _at[6];
-				red.rebornTurn = _at[7];
-				red.loop = _at[8];
-				red.rebornCounter = 0;
-				red.nextReborn = red.firstTurn;
-				red.id = -1;
-				rebornEnemyList.Add( red );
+				RebornEnemyData	rebornData = new RebornEnemyData();
+				rebornData.x = _at[1];
+				rebornData.y = _at[2];
+				rebornData.w = _at[3];
+				rebornData.h = _at[4];
+				rebornData.groupId = _at[5];
+				rebornData.firstTurn = _at[6];
+				rebornData.rebornTurn = _at[7];
+				rebornData.loop = _at[8];
+				rebornData.rebornCounter = 0;
+				rebornData.nextReborn = rebornData.firstTurn;
+				rebornData.id = -1;
+				rebornEnemyList.Add( rebornData );
 				break;
 			//----------
 			//	指定ユニットを基準に攻撃指示
@@ -430,7 +430,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 				}
-				UnitObject	uobj = null;
+				UnitObject	addUnit = null;
 				if( registerFlag == true ){
 					//	属性判定
 					int	atrId = 0;
@@ -467,49 +467,49 @@ public partial class GameManager : MonoBehaviour
 					// A preloaded object stored under this key is reused; otherwise a new object
 					// is created on the given chip.
 					if( loadUnitList.ContainsKey( "M"+(mapEventTokenIndex-1) ) == true ){
-						uobj = loadUnitList[ "M"+(mapEventTokenIndex-1) ];
+						addUnit = loadUnitList[ "M"+(mapEventTokenIndex-1) ];
 					}else{
-						uobj = UnitObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
+						addUnit = UnitObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
 					}
 					// Init calls run in this order whether the object was reused or newly created,
 					// so a reused object is fully reset.
-					uobj.InitAttribute( atrId );
-					uobj.InitSet( unitData, 1 );
-					uobj.InitObject();
-					uobj.InitData();
-					uobj.initMapChip( map, map[_at[1]][_at[2]] );
-					uobj.gameObject.SetActive( true );
+					addUnit.InitAttribute( atrId );
+					addUnit.InitSet( unitData, 1 );
+					addUnit.InitObject();
+					addUnit.InitData();
+					addUnit.initMapChip( map, map[_at[1]][_at[2]] );
+					addUnit.gameObject.SetActive( true );
 					//	攻撃可能範囲判定
-					uobj.updateAttackRange();
+					addUnit.updateAttackRange();
 					//	AIオート設定
-					uobj.autoFlag = autoF;
+					addUnit.autoFlag = autoF;
 					// Only ally units grow and count as party members.
 					if( atrId == UnitObject.ATTRIBUTE_ALLY ){
-						uobj.growFlag = true;
-						uobj.fellowFlag = true;
+						addUnit.growFlag = true;
+						addUnit.fellowFlag = true;
 					}
 					if( mapEventSkipFlag == false ){
 						//	演出
 						if( _at[5] == 1 ){
-							uobj.setState( UnitObject.STATE_SET_EFFECT );
+							addUnit.setState( UnitObject.STATE_SET_EFFECT );
 						}else if( _at[5] == 2 ){
-							uobj.setState( UnitObject.STATE_SET_EFFECT_2 );
+							addUnit.setState( UnitObject.STATE_SET_EFFECT_2 );
 						}
 					}
 					//	マップユニットID登録
-					uobj.setMapUnitId( _at[4] );
+					addUnit.setMapUnitId( _at[4] );
 					//	パートナーの経験値分配
-					uobj.payExp = _at[8];
+					addUnit.payExp = _at[8];
 					//	アクションアイコン生成
-					UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( uobj, 0 );
-					uobj.setUiActiveBattleIcon( uabi );
+					UiActiveBattleIcon	battleIcon = uiActiveBattleWindow.createIcon( addUnit, 0 );
+					addUnit.setUiActiveBattleIcon( battleIcon );
 					//	出撃待機ユニット
-					uobj.setAppearWaitFlag( true );
+					addUnit.setAppearWaitFlag( true );
 					mapEventNewUnit = true;
 					//	ユニットリストに登録
-					unitList.Add( uobj );
+					unitList.Add( addUnit );
 					//	家チェック
-					setHouseObject( uobj );
+					setHouseObject( addUnit );
 				}
 				//	スキル＆略式パラメータ更新
 				updataUnitSkillParam( false );
@@ -518,7 +518,7 @@ public partial class GameManager : MonoBehaviour
 			//	ユニットを変更対象選択に配置
 			//----------
 			case	21:
-				UnitObject	origin = null;
+				UnitObject	spawnUnit = null;
 				// Spawns with probability _at[5]. The group may produce no unit id (negative), in
 				// which case nothing is created.
 				if( Util.successCheck( _at[5] ) == true ){
@@ -527,21 +527,21 @@ public partial class GameManager : MonoBehaviour
 						// The spawn cell is picked at random inside the area
 						// _at[1],_at[2],_at[3],_at[4].
 						Vector2	spawnPosition = getUnitRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-						origin = createStageDataUnitObject( unitId, (int)spawnPosition.x, (int)spawnPosition.y );
-						origin.setAppearWaitFlag( true );
+						spawnUnit = createStageDataUnitObject( unitId, (int)spawnPosition.x, (int)spawnPosition.y );
+						spawnUnit.setAppearWaitFlag( true );
 						mapEventNewUnit = true;
 						if( mapEventSkipFlag == false ){
 							//	演出
 							if( _at[8] == 1 ){
-								origin.setState( UnitObject.STATE_SET_EFFECT );
+								spawnUnit.setState( UnitObject.STATE_SET_EFFECT );
 							}else if( _at[8] == 2 ){
-								origin.setState( UnitObject.STATE_SET_EFFECT_2 );
+								spawnUnit.setState( UnitObject.STATE_SET_EFFECT_2 );
 							}
 						}
 						//	マップユニットID登録
-						origin.setMapUnitId( _at[7] );
+						spawnUnit.setMapUnitId( _at[7] );
 						//	ユニットリストに登録
-						unitList.Add( origin );
+						unitList.Add( spawnUnit );
 						//	スキル＆略式パラメータ更新
 						updataUnitSkillParam( false );
 					}
@@ -593,45 +593,45 @@ public partial class GameManager : MonoBehaviour
 						mapEventTargetUnitObject.getNowMapChip().getRouteObject(0).search( mapEventTargetUnitObject, 999, 0, 0, mapEventTargetUnitObject.attribute, true );
 						
 						//	移動先マップ座標
-						int	lpmx = _at[1];
-						int	lpmy = _at[2];
-						bool	lsmf = false;
+						int	moveX = _at[1];
+						int	moveY = _at[2];
+						bool	moveResult = false;
 						// Destinations outside the map are recorded as an off-screen target. The
 						// unit is then clamped to the nearest edge, for example x=-3 becomes 0 and
 						// x=width+2 becomes width-1.
-						if( lpmx < 0 || lpmy < 0 || map.Count <= lpmx || map[0].Count <= lpmy ){
+						if( moveX < 0 || moveY < 0 || map.Count <= moveX || map[0].Count <= moveY ){
 							//	マップ外
-							mapEventTargetUnitObject.addMapOffScreenPosition( lpmx, lpmy );
+							mapEventTargetUnitObject.addMapOffScreenPosition( moveX, moveY );
 							//	存在可能な位置に置く
-							if( lpmx < 0 ){
-								lpmx = 0;
-							}else if( map.Count <= lpmx ){
-								lpmx = map.Count-1;
+							if( moveX < 0 ){
+								moveX = 0;
+							}else if( map.Count <= moveX ){
+								moveX = map.Count-1;
 							}
-							if( lpmy < 0 ){
-								lpmy = 0;
-							}else if( map[0].Count <= lpmy ){
-								lpmy = map[0].Count-1;
+							if( moveY < 0 ){
+								moveY = 0;
+							}else if( map[0].Count <= moveY ){
+								moveY = map[0].Count-1;
 							}
 							//	マップ移動（ワープ）
-							mapChipMove( mapEventTargetUnitObject, lpmx, lpmy );
+							mapChipMove( mapEventTargetUnitObject, moveX, moveY );
 							//	ＨＰゲージ再配置
 							mapEventTargetUnitObject.deleteMoveEndMapChip();
 						}else{
 							//	移動可能判定
-							if( map[lpmx][lpmy].getUnitObject() != null || map[lpmx][lpmy].getRouteObject(0).movePower <= 0 ){
+							if( map[moveX][moveY].getUnitObject() != null || map[moveX][moveY].getRouteObject(0).movePower <= 0 ){
 								//	移動先を絞り込み
-								MapChipObject	mapChipObject = serchSpaceMapChip( lpmx, lpmy, mapEventTargetUnitObject.getParamMoveType() );
+								MapChipObject	mapChipObject = serchSpaceMapChip( moveX, moveY, mapEventTargetUnitObject.getParamMoveType() );
 								if( mapChipObject != null ){
 									//	マップ移動
-									lsmf = mapChipMove( mapEventTargetUnitObject, mapChipObject.posX, mapChipObject.posY );
+									moveResult = mapChipMove( mapEventTargetUnitObject, mapChipObject.posX, mapChipObject.posY );
 									//	マップチップに移動
-									lpmx = mapChipObject.posX;
-									lpmy = mapChipObject.posY;
+									moveX = mapChipObject.posX;
+									moveY = mapChipObject.posY;
 								}
 							}else{
 								//	マップ移動
-								lsmf = mapChipMove( mapEventTargetUnitObject, lpmx, lpmy );
+								moveResult = mapChipMove( mapEventTargetUnitObject, moveX, moveY );
 							}
 						}
 						//	移動モーション
@@ -757,23 +757,23 @@ public partial class GameManager : MonoBehaviour
 				// unit.
 				if( _at[1] >= 9999 || _at[1] < 0 ){
 					//	全体
-					int	nid = _at[4]-1;
+					int	eventAdvId = _at[4]-1;
 					// On a successful _at[3] chance roll, event _at[4] is used; otherwise _at[5]
 					// is used. Both are 1-based.
 					if( Util.successCheck( _at[3] ) == false ){
-						nid = _at[5]-1;
+						eventAdvId = _at[5]-1;
 					}
 					for( int i=0; i<unitList.Count; i++ ){
-						unitList[i].setTalkEvent( _at[1], _at[2], nid );
+						unitList[i].setTalkEvent( _at[1], _at[2], eventAdvId );
 					}
 				}else{
 					UnitObject	unit = getUnitObjectTargetUnitId( _at[1] );
 					if( unit != null ){
-						int	nid = _at[4]-1;
+						int	eventAdvId = _at[4]-1;
 						if( Util.successCheck( _at[3] ) == false ){
-							nid = _at[5]-1;
+							eventAdvId = _at[5]-1;
 						}
-						unit.setTalkEvent( _at[1], _at[2], nid );
+						unit.setTalkEvent( _at[1], _at[2], eventAdvId );
 					}
 				}
 				break;
@@ -1102,9 +1102,9 @@ public partial class GameManager : MonoBehaviour
 					// loop.
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attributeColorId == UnitObject.ATTRIBUTE_ALLY && unitList[i].checkDead() == false ){
-							UnitObject	cra = unitList[i];
-							unitList.Remove( cra );
-							cra.destroyAll();
+							UnitObject	removeUnit = unitList[i];
+							unitList.Remove( removeUnit );
+							removeUnit.destroyAll();
 						}
 					}
 				}else{
@@ -1113,9 +1113,9 @@ public partial class GameManager : MonoBehaviour
 							if( 41 <= stageData.dataVersion ){
 								//	退却演出
 								if( _at[1] == 0 ){
-									UnitObject	crac = unitList[i];
-									unitList.Remove( crac );
-									crac.destroyAll();
+									UnitObject	removeUnit = unitList[i];
+									unitList.Remove( removeUnit );
+									removeUnit.destroyAll();
 								}else if( _at[1] == 1 ){
 									unitList[i].setState( UnitObject.STATE_RETREAT );
 								}else{
@@ -1147,15 +1147,15 @@ public partial class GameManager : MonoBehaviour
 						}
 						//	退却演出
 						if( mapEventSkipFlag == true ){
-							UnitObject	cra = unitList[i];
-							unitList.Remove( cra );
-							cra.destroyAll();
+							UnitObject	removeUnit = unitList[i];
+							unitList.Remove( removeUnit );
+							removeUnit.destroyAll();
 						}else{
 							if( 41 <= stageData.dataVersion ){
 								if( _at[1] == 0 ){
-									UnitObject	crac = unitList[i];
-									unitList.Remove( crac );
-									crac.destroyAll();
+									UnitObject	removeUnit = unitList[i];
+									unitList.Remove( removeUnit );
+									removeUnit.destroyAll();
 								}else if( _at[1] == 1 ){
 									unitList[i].setState( UnitObject.STATE_RETREAT );
 								}else{
@@ -1175,9 +1175,9 @@ public partial class GameManager : MonoBehaviour
 				if( mapEventSkipFlag == true ){
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attribute == UnitObject.ATTRIBUTE_ENEMY && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
-							UnitObject	cra = unitList[i];
-							unitList.Remove( cra );
-							cra.destroyAll();
+							UnitObject	removeUnit = unitList[i];
+							unitList.Remove( removeUnit );
+							removeUnit.destroyAll();
 						}
 					}
 				}else{
@@ -1186,9 +1186,9 @@ public partial class GameManager : MonoBehaviour
 							//	退却演出
 							if( 41 <= stageData.dataVersion ){
 								if( _at[1] == 0 ){
-									UnitObject	crac = unitList[i];
-									unitList.Remove( crac );
-									crac.destroyAll();
+									UnitObject	removeUnit = unitList[i];
+									unitList.Remove( removeUnit );
+									removeUnit.destroyAll();
 								}else if( _at[1] == 1 ){
 									unitList[i].setState( UnitObject.STATE_RETREAT );
 								}else{
@@ -1627,10 +1627,10 @@ public partial class GameManager : MonoBehaviour
 					//	名前と発言を取得
 					int	row = 1;
 					int	serch = 0;
-					string	strn = GlobalData.Get().stageData.strList[_at[1]];
+					string	messageText = GlobalData.Get().stageData.strList[_at[1]];
 					//	文章の長さを取得
 					while( true ){
-						serch = strn.IndexOf( "\n", serch+1 );
+						serch = messageText.IndexOf( "\n", serch+1 );
 						if( serch < 0 ){
 							break;
 						}
@@ -1640,7 +1640,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 					//	イベント開始
-					messageWindow = MessageWindow.CreateObject( GlobalData.Get().uiPanel.gameObject, strn, MessageWindow.getHeight( row ), false );
+					messageWindow = MessageWindow.CreateObject( GlobalData.Get().uiPanel.gameObject, messageText, MessageWindow.getHeight( row ), false );
 					messageWindow.setY( _at[2] );
 					//	メッセージの終了待ち
 					setState( STATE_WAIT_MESSAGE );
@@ -2578,13 +2578,13 @@ public partial class GameManager : MonoBehaviour
 			//	出撃場所を複数指定
 			//----------
 			case	180:
-				AllyUnitInitPos	aitp_2 = new AllyUnitInitPos();
-				aitp_2.id = _at[1];
-				aitp_2.x = _at[2];
-				aitp_2.y = _at[3];
-				aitp_2.w = _at[4];
-				aitp_2.h = _at[5];
-				allyUnitInitPosList.Add( aitp_2 );
+				AllyUnitInitPos	idInitArea = new AllyUnitInitPos();
+				idInitArea.id = _at[1];
+				idInitArea.x = _at[2];
+				idInitArea.y = _at[3];
+				idInitArea.w = _at[4];
+				idInitArea.h = _at[5];
+				allyUnitInitPosList.Add( idInitArea );
 				break;
 			//----------
 			//	対戦ステージ出撃準備完了
@@ -2977,10 +2977,10 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	209:
 				//	対象
-				UnitObject	persuasionUnit_2 = getMapUnitIdObject( _at[1] );
-				if( persuasionUnit_2 != null ){
+				UnitObject	persuadedByUnit = getMapUnitIdObject( _at[1] );
+				if( persuadedByUnit != null ){
 					// Arguments are reordered, and the two adventure ids are converted to 0-based.
-					persuasionUnit_2.setPersuasionEventParcentUnit( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
+					persuadedByUnit.setPersuasionEventParcentUnit( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
 				}
 				break;
 			//----------
@@ -2989,24 +2989,24 @@ public partial class GameManager : MonoBehaviour
 			case	210:
 				// All growing units are lifted off the map first, so no unit blocks another unit's
 				// start cell.
-				for( int yld=0; yld<unitList.Count; yld++ ){
-					if( unitList[yld].growFlag == true ){
+				for( int i=0; i<unitList.Count; i++ ){
+					if( unitList[i].growFlag == true ){
 						//	一旦消す
-						unitList[yld].deleteUnitObject();
+						unitList[i].deleteUnitObject();
 					}
 				}
-				for( int yl=0; yl<unitList.Count; yl++ ){
+				for( int i=0; i<unitList.Count; i++ ){
 					//	味方だけ処理
-					if( unitList[yl].growFlag == true ){
+					if( unitList[i].growFlag == true ){
 						//	配置場所
-						int	ax = unitList[yl].initX;
-						int	ay = unitList[yl].initY;
+						int	ax = unitList[i].initX;
+						int	ay = unitList[i].initY;
 						//	移動可能判定
 						if( map[ax][ay].getUnitObject() == null && map[ax][ay].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
 							//	配置
-							unitList[yl].setNowMapChip( map[ax][ay] );
-							map[ax][ay].setUnitObject( unitList[yl] );
-							unitList[yl].setXY( map[ax][ay].x, map[ax][ay].y );
+							unitList[i].setNowMapChip( map[ax][ay] );
+							map[ax][ay].setUnitObject( unitList[i] );
+							unitList[i].setXY( map[ax][ay].x, map[ax][ay].y );
 						}
 					}
 				}
@@ -3021,11 +3021,11 @@ public partial class GameManager : MonoBehaviour
 				int	x2 = _at[3];
 				int	y2 = _at[4];
 				//	ユニットを消す
-				for( int yl=0; yl<unitList.Count; yl++ ){
+				for( int i=0; i<unitList.Count; i++ ){
 					//	味方だけ処理
-					if( unitList[yl].growFlag == true ){
+					if( unitList[i].growFlag == true ){
 						//	一旦消す
-						unitList[yl].deleteUnitObject();
+						unitList[i].deleteUnitObject();
 					}
 				}
 				//	設置
@@ -3033,9 +3033,9 @@ public partial class GameManager : MonoBehaviour
 				int	sx = 0;
 				int	sy = 0;
 				
-				for( int yl=0; yl<unitList.Count; yl++ ){
+				for( int i=0; i<unitList.Count; i++ ){
 					//	味方だけ処理
-					if( unitList[yl].growFlag == true ){
+					if( unitList[i].growFlag == true ){
 						//	配置場所
 						sx = x1+placeCount%x2;
 						// Fills the area row by row with width x2. For example, x1=4, x2=3 and
@@ -3044,9 +3044,9 @@ public partial class GameManager : MonoBehaviour
 						//	移動可能判定
 						if( map[sx][sy].getUnitObject() == null && map[sx][sy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
 							//	配置
-							unitList[yl].setNowMapChip( map[sx][sy] );
-							map[sx][sy].setUnitObject( unitList[yl] );
-							unitList[yl].setXY( map[sx][sy].x, map[sx][sy].y );
+							unitList[i].setNowMapChip( map[sx][sy] );
+							map[sx][sy].setUnitObject( unitList[i] );
+							unitList[i].setXY( map[sx][sy].x, map[sx][sy].y );
 						}
 						
 						//	カウンタ加算
