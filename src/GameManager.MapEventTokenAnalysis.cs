@@ -804,21 +804,21 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	29:
 				//	戦闘開始時の位置を記録
-				EventMapChipData	emcd = new EventMapChipData();
-				emcd.x = _at[1];
-				emcd.y = _at[2];
-				emcd.w = _at[3];
-				emcd.h = _at[4];
-				emcd.mapChipCallAdvEventId = _at[5]-1;
-				eventMapChipDataList.Add( emcd );
+				EventMapChipData	callAdvArea = new EventMapChipData();
+				callAdvArea.x = _at[1];
+				callAdvArea.y = _at[2];
+				callAdvArea.w = _at[3];
+				callAdvArea.h = _at[4];
+				callAdvArea.mapChipCallAdvEventId = _at[5]-1;
+				eventMapChipDataList.Add( callAdvArea );
 				//	設置エリアにIDを登録
-				for( int oni=0; oni<_at[3]; oni++ ){
-					for( int onj=0; onj<_at[4]; onj++ ){
+				for( int offsetX=0; offsetX<_at[3]; offsetX++ ){
+					for( int offsetY=0; offsetY<_at[4]; offsetY++ ){
 						// No bounds check is made. The area x..x+w-1, y..y+h-1 must lie inside the
 						// map.
-						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
-						iem.setMapChipCallAdvEventId( _at[5]-1 );
-						eventMapChipList.Add( iem );
+						MapChipObject	eventChip = map[_at[1]+offsetX][_at[2]+offsetY];
+						eventChip.setMapChipCallAdvEventId( _at[5]-1 );
+						eventMapChipList.Add( eventChip );
 					}
 				}
 				break;
@@ -827,21 +827,21 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	30:
 				//	戦闘開始時の位置を記録
-				EventMapChipData	emcd_2 = new EventMapChipData();
-				emcd_2.x = _at[1];
-				emcd_2.y = _at[2];
-				emcd_2.w = _at[3];
-				emcd_2.h = _at[4];
-				emcd_2.mapChipAdvEventId = _at[5]-1;
-				emcd_2.mapChipAdvUnitId = _at[6];
-				eventMapChipDataList.Add( emcd_2 );
+				EventMapChipData	advArea = new EventMapChipData();
+				advArea.x = _at[1];
+				advArea.y = _at[2];
+				advArea.w = _at[3];
+				advArea.h = _at[4];
+				advArea.mapChipAdvEventId = _at[5]-1;
+				advArea.mapChipAdvUnitId = _at[6];
+				eventMapChipDataList.Add( advArea );
 				//	設置エリアにIDを登録
-				for( int oni=0; oni<_at[3]; oni++ ){
-					for( int onj=0; onj<_at[4]; onj++ ){
-						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
-						iem.mapChipAdvEventId = _at[5]-1;
-						iem.mapChipAdvUnitId = _at[6];
-						eventMapChipList.Add( iem );
+				for( int offsetX=0; offsetX<_at[3]; offsetX++ ){
+					for( int offsetY=0; offsetY<_at[4]; offsetY++ ){
+						MapChipObject	eventChip = map[_at[1]+offsetX][_at[2]+offsetY];
+						eventChip.mapChipAdvEventId = _at[5]-1;
+						eventChip.mapChipAdvUnitId = _at[6];
+						eventMapChipList.Add( eventChip );
 					}
 				}
 				break;
@@ -891,27 +891,27 @@ public partial class GameManager : MonoBehaviour
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
 						//	何も無いチップを探す
-						List<Vector2>	spos = new List<Vector2>();
+						List<Vector2>	freePositions = new List<Vector2>();
 						// Candidates are chips that hold an existing placeholder object (type
 						// 42) or are empty and walkable for normal movement.
 						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
 							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
 								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == 42 ){
-									Vector2	mtp = new Vector2( aix, aiy );
-									spos.Add( mtp );
+									Vector2	freePosition = new Vector2( aix, aiy );
+									freePositions.Add( freePosition );
 								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
-									Vector2	mtp = new Vector2( aix, aiy );
-									spos.Add( mtp );
+									Vector2	freePosition = new Vector2( aix, aiy );
+									freePositions.Add( freePosition );
 								}
 							}
 						}
 						//	抽選
-						int	sposl = -1;
+						int	pickIndex = -1;
 						// If there are no candidates, nothing is spawned.
-						if( 0 < spos.Count ){
-							sposl = GlobalData.Get().getRandom( 0, spos.Count );
+						if( 0 < freePositions.Count ){
+							pickIndex = GlobalData.Get().getRandom( 0, freePositions.Count );
 						}
-						if( 0 <= sposl ){
+						if( 0 <= pickIndex ){
 							//	オブジェクト種類決定
 							int	chestObjectType = 3;
 							// Chest types 0 and 2 use object type 3, and all others use 4.
@@ -921,7 +921,7 @@ public partial class GameManager : MonoBehaviour
 								chestObjectType = 4;
 							}
 							//	処理
-							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
+							MapChipObject	mapChipObject = map[(int)freePositions[pickIndex].x][(int)freePositions[pickIndex].y];
 							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, chestObjectType, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[8];
@@ -953,26 +953,26 @@ public partial class GameManager : MonoBehaviour
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
 						//	何も無いチップを探す
-						List<Vector2>	spos = new List<Vector2>();
+						List<Vector2>	freePositions = new List<Vector2>();
 						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
 							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
 								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == 42 ){
-									Vector2	mtp = new Vector2( aix, aiy );
-									spos.Add( mtp );
+									Vector2	freePosition = new Vector2( aix, aiy );
+									freePositions.Add( freePosition );
 								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
-									Vector2	mtp = new Vector2( aix, aiy );
-									spos.Add( mtp );
+									Vector2	freePosition = new Vector2( aix, aiy );
+									freePositions.Add( freePosition );
 								}
 							}
 						}
 						//	抽選
-						int	sposl = -1;
-						if( 0 < spos.Count ){
-							sposl = GlobalData.Get().getRandom( 0, spos.Count );
+						int	pickIndex = -1;
+						if( 0 < freePositions.Count ){
+							pickIndex = GlobalData.Get().getRandom( 0, freePositions.Count );
 						}
-						if( 0 <= sposl ){
+						if( 0 <= pickIndex ){
 							//	処理
-							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
+							MapChipObject	mapChipObject = map[(int)freePositions[pickIndex].x][(int)freePositions[pickIndex].y];
 							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 5, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[7];
@@ -1243,13 +1243,13 @@ public partial class GameManager : MonoBehaviour
 				if( winConditionsArrive == null ){
 					winConditionsArrive = new List<ConditionsArriveData>();
 				}
-				ConditionsArriveData	ctad;
-				ctad.x = _at[1];
-				ctad.y = _at[2];
-				ctad.w = _at[3];
-				ctad.h = _at[4];
-				ctad.id = _at[5];
-				winConditionsArrive.Add( ctad );
+				ConditionsArriveData	winArea;
+				winArea.x = _at[1];
+				winArea.y = _at[2];
+				winArea.w = _at[3];
+				winArea.h = _at[4];
+				winArea.id = _at[5];
+				winConditionsArrive.Add( winArea );
 				break;
 			//----------
 			//	勝利条件（段階判定）
@@ -1278,13 +1278,13 @@ public partial class GameManager : MonoBehaviour
 				if( loseConditionsArrive == null ){
 					loseConditionsArrive = new List<ConditionsArriveData>();
 				}
-				ConditionsArriveData	ctad_2;
-				ctad_2.x = _at[1];
-				ctad_2.y = _at[2];
-				ctad_2.w = _at[3];
-				ctad_2.h = _at[4];
-				ctad_2.id = _at[5];
-				loseConditionsArrive.Add( ctad_2 );
+				ConditionsArriveData	loseArea;
+				loseArea.x = _at[1];
+				loseArea.y = _at[2];
+				loseArea.w = _at[3];
+				loseArea.h = _at[4];
+				loseArea.id = _at[5];
+				loseConditionsArrive.Add( loseArea );
 				break;
 			//----------
 			//	敗北条件（ターン）
@@ -1705,22 +1705,22 @@ public partial class GameManager : MonoBehaviour
 			//	マップチップにトリガーイベント登録
 			//----------
 			case	87:
-				EventMapChipData	emcd_TriggerEvent = new EventMapChipData();
-				emcd_TriggerEvent.x = _at[1];
-				emcd_TriggerEvent.y = _at[2];
-				emcd_TriggerEvent.w = _at[3];
-				emcd_TriggerEvent.h = _at[4];
-				emcd_TriggerEvent.mapChipTriggerEventUnitId_1 = _at[5];
-				emcd_TriggerEvent.mapChipTriggerEventId_1 = _at[6];
-				eventMapChipDataList.Add( emcd_TriggerEvent );
+				EventMapChipData	firstTriggerArea = new EventMapChipData();
+				firstTriggerArea.x = _at[1];
+				firstTriggerArea.y = _at[2];
+				firstTriggerArea.w = _at[3];
+				firstTriggerArea.h = _at[4];
+				firstTriggerArea.mapChipTriggerEventUnitId_1 = _at[5];
+				firstTriggerArea.mapChipTriggerEventId_1 = _at[6];
+				eventMapChipDataList.Add( firstTriggerArea );
 				//	設置エリアにIDを登録
-				for( int oni=0; oni<_at[3]; oni++ ){
-					for( int onj=0; onj<_at[4]; onj++ ){
+				for( int offsetX=0; offsetX<_at[3]; offsetX++ ){
+					for( int offsetY=0; offsetY<_at[4]; offsetY++ ){
 						// No bounds check is made. The whole w by h area must lie inside the map.
-						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
-						iem.mapChipTriggerEventId_1 = _at[6];
-						iem.mapChipTriggerEventUnitId_1 = _at[5];
-						eventMapChipList.Add( iem );
+						MapChipObject	eventChip = map[_at[1]+offsetX][_at[2]+offsetY];
+						eventChip.mapChipTriggerEventId_1 = _at[6];
+						eventChip.mapChipTriggerEventUnitId_1 = _at[5];
+						eventMapChipList.Add( eventChip );
 					}
 				}
 				break;
@@ -1728,21 +1728,21 @@ public partial class GameManager : MonoBehaviour
 			//	マップチップにトリガーイベント登録（２）
 			//----------
 			case	88:
-				EventMapChipData	emcd_TriggerEvent_2 = new EventMapChipData();
-				emcd_TriggerEvent_2.x = _at[1];
-				emcd_TriggerEvent_2.y = _at[2];
-				emcd_TriggerEvent_2.w = _at[3];
-				emcd_TriggerEvent_2.h = _at[4];
-				emcd_TriggerEvent_2.mapChipTriggerEventUnitId_2 = _at[5];
-				emcd_TriggerEvent_2.mapChipTriggerEventId_2 = _at[6];
-				eventMapChipDataList.Add( emcd_TriggerEvent_2 );
+				EventMapChipData	secondTriggerArea = new EventMapChipData();
+				secondTriggerArea.x = _at[1];
+				secondTriggerArea.y = _at[2];
+				secondTriggerArea.w = _at[3];
+				secondTriggerArea.h = _at[4];
+				secondTriggerArea.mapChipTriggerEventUnitId_2 = _at[5];
+				secondTriggerArea.mapChipTriggerEventId_2 = _at[6];
+				eventMapChipDataList.Add( secondTriggerArea );
 				//	設置エリアにIDを登録
-				for( int oni=0; oni<_at[3]; oni++ ){
-					for( int onj=0; onj<_at[4]; onj++ ){
-						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
-						iem.mapChipTriggerEventId_2 = _at[6];
-						iem.mapChipTriggerEventUnitId_2 = _at[5];
-						eventMapChipList.Add( iem );
+				for( int offsetX=0; offsetX<_at[3]; offsetX++ ){
+					for( int offsetY=0; offsetY<_at[4]; offsetY++ ){
+						MapChipObject	eventChip = map[_at[1]+offsetX][_at[2]+offsetY];
+						eventChip.mapChipTriggerEventId_2 = _at[6];
+						eventChip.mapChipTriggerEventUnitId_2 = _at[5];
+						eventMapChipList.Add( eventChip );
 					}
 				}
 				break;
@@ -1753,11 +1753,11 @@ public partial class GameManager : MonoBehaviour
 				if( deadTriggerEventList == null ){
 					deadTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	tued = default( triggerUnitEventData );
-				tued.state = 0;
-				tued.unitId = _at[1];
-				tued.eventId = _at[2];
-				deadTriggerEventList.Add( tued );
+				triggerUnitEventData	deadTrigger = default( triggerUnitEventData );
+				deadTrigger.state = 0;
+				deadTrigger.unitId = _at[1];
+				deadTrigger.eventId = _at[2];
+				deadTriggerEventList.Add( deadTrigger );
 				break;
 			//----------
 			//	ユニットの移動終了後のアドベンチャー
@@ -1803,10 +1803,10 @@ public partial class GameManager : MonoBehaviour
 				if( openChestTriggerEventList == null ){
 					openChestTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	tues = default( triggerUnitEventData );
-				tues.unitId = _at[1];
-				tues.eventId = _at[2];
-				openChestTriggerEventList.Add( tues );
+				triggerUnitEventData	chestTrigger = default( triggerUnitEventData );
+				chestTrigger.unitId = _at[1];
+				chestTrigger.eventId = _at[2];
+				openChestTriggerEventList.Add( chestTrigger );
 				break;
 			//----------
 			//	戦闘後のトリガーイベント
@@ -1815,13 +1815,13 @@ public partial class GameManager : MonoBehaviour
 				if( battleTriggerEventList == null ){
 					battleTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	tuei = default( triggerUnitEventData );
-				tuei.unitId = _at[1];
-				tuei.eventId = _at[2];
+				triggerUnitEventData	battleTrigger = default( triggerUnitEventData );
+				battleTrigger.unitId = _at[1];
+				battleTrigger.eventId = _at[2];
 				// mapId 0 marks an after-battle trigger, and 1 marks one after a map attack
 				// effect.
-				tuei.mapId = 0;
-				battleTriggerEventList.Add( tuei );
+				battleTrigger.mapId = 0;
+				battleTriggerEventList.Add( battleTrigger );
 				break;
 			//----------
 			//	マップ攻撃演出の終了後のトリガーイベント
@@ -1830,11 +1830,11 @@ public partial class GameManager : MonoBehaviour
 				if( battleTriggerEventList == null ){
 					battleTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	teniu = default( triggerUnitEventData );
-				teniu.unitId = _at[1];
-				teniu.eventId = _at[2];
-				teniu.mapId = 1;
-				battleTriggerEventList.Add( teniu );
+				triggerUnitEventData	mapAttackTrigger = default( triggerUnitEventData );
+				mapAttackTrigger.unitId = _at[1];
+				mapAttackTrigger.eventId = _at[2];
+				mapAttackTrigger.mapId = 1;
+				battleTriggerEventList.Add( mapAttackTrigger );
 				break;
 			//----------
 			//	ユニットポップ
@@ -2036,11 +2036,11 @@ public partial class GameManager : MonoBehaviour
 				if( openChestTriggerEventList == null ){
 					openChestTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	octsc_4 = default( triggerUnitEventData );
-				octsc_4.unitId = _at[1];
-				octsc_4.mapId = _at[2];
-				octsc_4.eventId = _at[3];
-				openChestTriggerEventList.Add( octsc_4 );
+				triggerUnitEventData	chestMapTrigger = default( triggerUnitEventData );
+				chestMapTrigger.unitId = _at[1];
+				chestMapTrigger.mapId = _at[2];
+				chestMapTrigger.eventId = _at[3];
+				openChestTriggerEventList.Add( chestMapTrigger );
 				break;
 			//----------
 			//	HP割合によるトリガーイベント
@@ -2256,11 +2256,11 @@ public partial class GameManager : MonoBehaviour
 					}
 				}
 				if( updateFlag == false ){
-					mapChipDamageData	mcdd = new mapChipDamageData();
-					mcdd.mapChipId = _at[1];
-					mcdd.damageType = _at[2];
-					mcdd.damageValue = _at[3];
-					mapChipDamageDataList.Add( mcdd );
+					mapChipDamageData	damageData = new mapChipDamageData();
+					damageData.mapChipId = _at[1];
+					damageData.damageType = _at[2];
+					damageData.damageValue = _at[3];
+					mapChipDamageDataList.Add( damageData );
 				}
 				break;
 			//----------
@@ -2285,11 +2285,11 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 					if( rangeUpdateFlag == false ){
-						mapChipDamageData	mcdd = new mapChipDamageData();
-						mcdd.mapChipId = chipId;
-						mcdd.damageType = _at[3];
-						mcdd.damageValue = _at[4];
-						mapChipDamageDataList.Add( mcdd );
+						mapChipDamageData	damageData = new mapChipDamageData();
+						damageData.mapChipId = chipId;
+						damageData.damageType = _at[3];
+						damageData.damageValue = _at[4];
+						mapChipDamageDataList.Add( damageData );
 					}
 				}
 				break;
@@ -2298,14 +2298,14 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	155:
 				//	範囲
-				mapWarpArea	mwaa = new mapWarpArea();
-				mwaa.id = _at[1];
-				mwaa.a_posX = _at[2];
-				mwaa.a_posY = _at[3];
-				mwaa.b_posX = _at[4];
-				mwaa.b_posY = _at[5];
-				mwaa.warpType = _at[6];
-				mapWarpAreaList.Add( mwaa );
+				mapWarpArea	warpArea = new mapWarpArea();
+				warpArea.id = _at[1];
+				warpArea.a_posX = _at[2];
+				warpArea.a_posY = _at[3];
+				warpArea.b_posX = _at[4];
+				warpArea.b_posY = _at[5];
+				warpArea.warpType = _at[6];
+				mapWarpAreaList.Add( warpArea );
 				break;
 			//----------
 			//	ワープエリア削除
@@ -2325,11 +2325,11 @@ public partial class GameManager : MonoBehaviour
 			//	TRIGGER_ID
 			//----------
 			case	157:
-				mapWarpCounterTriggerData	mwacd = new mapWarpCounterTriggerData();
-				mwacd.id = _at[1];
-				mwacd.counter = _at[2];
-				mwacd.triggerId = _at[3];
-				mapWarpCounterTriggerDataList.Add( mwacd );
+				mapWarpCounterTriggerData	warpCounterTrigger = new mapWarpCounterTriggerData();
+				warpCounterTrigger.id = _at[1];
+				warpCounterTrigger.counter = _at[2];
+				warpCounterTrigger.triggerId = _at[3];
+				mapWarpCounterTriggerDataList.Add( warpCounterTrigger );
 				break;
 			//----------
 			//	味方ユニットを読み込んだ時に発動
@@ -2540,13 +2540,13 @@ public partial class GameManager : MonoBehaviour
 				//	迂回路の再設定
 				addChip.createRouteObject( map );
 				//	保存用に記録
-				MapChipAddHistoryData	mcah = new MapChipAddHistoryData();
+				MapChipAddHistoryData	addHistory = new MapChipAddHistoryData();
 				// Recorded so the change can be saved and replayed. Token 179 records mapChipId -1
 				// for a removal.
-				mcah.x = _at[1];
-				mcah.y = _at[2];
-				mcah.mapChipId = _at[3];
-				mapChipAddHistoryDataList.Add( mcah );
+				addHistory.x = _at[1];
+				addHistory.y = _at[2];
+				addHistory.mapChipId = _at[3];
+				mapChipAddHistoryDataList.Add( addHistory );
 				break;
 			//----------
 			//	マップチップ削除
@@ -2568,11 +2568,11 @@ public partial class GameManager : MonoBehaviour
 				//	迂回路の再設定
 				deleteChip.createRouteObject( map );
 				//	保存用に記録
-				MapChipAddHistoryData	mcah_2 = new MapChipAddHistoryData();
-				mcah_2.x = _at[1];
-				mcah_2.y = _at[2];
-				mcah_2.mapChipId = -1;
-				mapChipAddHistoryDataList.Add( mcah_2 );
+				MapChipAddHistoryData	deleteHistory = new MapChipAddHistoryData();
+				deleteHistory.x = _at[1];
+				deleteHistory.y = _at[2];
+				deleteHistory.mapChipId = -1;
+				mapChipAddHistoryDataList.Add( deleteHistory );
 				break;
 			//----------
 			//	出撃場所を複数指定
@@ -2627,12 +2627,12 @@ public partial class GameManager : MonoBehaviour
 					if( rankingObject.rankingNextStageData == null ){
 						rankingObject.rankingNextStageData = new List<MapObject.RankingNextStageData>();
 					}
-					MapObject.RankingNextStageData	rnsd = new MapObject.RankingNextStageData();
-					rnsd.lotValue = _at[2];
-					rnsd.stageId = GlobalData.Get().stageData.strList[_at[3]];
-					rnsd.addLevel = _at[4];
+					MapObject.RankingNextStageData	nextStageData = new MapObject.RankingNextStageData();
+					nextStageData.lotValue = _at[2];
+					nextStageData.stageId = GlobalData.Get().stageData.strList[_at[3]];
+					nextStageData.addLevel = _at[4];
 					//	記録
-					rankingObject.rankingNextStageData.Add( rnsd );
+					rankingObject.rankingNextStageData.Add( nextStageData );
 				}
 				break;
 			//----------
@@ -3283,14 +3283,14 @@ public partial class GameManager : MonoBehaviour
 				if( deadTriggerEventList == null ){
 					deadTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	tued_2 = default( triggerUnitEventData );
+				triggerUnitEventData	deadMapTrigger = default( triggerUnitEventData );
 				// State 1 with a map id, unlike token 89, which
 				// uses state 0 and no map id.
-				tued_2.state = 1;
-				tued_2.unitId = _at[1];
-				tued_2.eventId = _at[2];
-				tued_2.mapId = _at[3];
-				deadTriggerEventList.Add( tued_2 );
+				deadMapTrigger.state = 1;
+				deadMapTrigger.unitId = _at[1];
+				deadMapTrigger.eventId = _at[2];
+				deadMapTrigger.mapId = _at[3];
+				deadTriggerEventList.Add( deadMapTrigger );
 				break;
 			//----------
 			//	BGアニメ削除
