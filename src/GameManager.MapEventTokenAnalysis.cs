@@ -2416,58 +2416,58 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	168:
 				//	オブジェクト種類決定
-				Vector2	trtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-				TrapObject	rdto = new TrapObject();
-				rdto.trapType = TrapObject.TRAP_TYPE_EXPLOSION;
-				rdto.mapId = _at[5];
-				rdto.onType = _at[6];
-				rdto.explosionDamage = _at[7];
-				map[(int)trtp.x][(int)trtp.y].setTrapObject( rdto );
-				trapObjectList.Add( rdto );
+				Vector2	explosionPosition = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	explosionTrap = new TrapObject();
+				explosionTrap.trapType = TrapObject.TRAP_TYPE_EXPLOSION;
+				explosionTrap.mapId = _at[5];
+				explosionTrap.onType = _at[6];
+				explosionTrap.explosionDamage = _at[7];
+				map[(int)explosionPosition.x][(int)explosionPosition.y].setTrapObject( explosionTrap );
+				trapObjectList.Add( explosionTrap );
 				break;
 			//----------
 			//	毒罠
 			//----------
 			case	169:
 				//	オブジェクト種類決定
-				Vector2	ctrtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-				TrapObject	crrto = new TrapObject();
-				crrto.trapType = TrapObject.TRAP_TYPE_POISON;
-				crrto.mapId = _at[5];
-				crrto.onType = _at[6];
-				crrto.poisonDamage = _at[7];
-				crrto.poisonTurn = _at[8];
-				map[(int)ctrtp.x][(int)ctrtp.y].setTrapObject( crrto );
-				trapObjectList.Add( crrto );
+				Vector2	poisonPosition = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	poisonTrap = new TrapObject();
+				poisonTrap.trapType = TrapObject.TRAP_TYPE_POISON;
+				poisonTrap.mapId = _at[5];
+				poisonTrap.onType = _at[6];
+				poisonTrap.poisonDamage = _at[7];
+				poisonTrap.poisonTurn = _at[8];
+				map[(int)poisonPosition.x][(int)poisonPosition.y].setTrapObject( poisonTrap );
+				trapObjectList.Add( poisonTrap );
 				break;
 			//----------
 			//	ステータスダウン
 			//----------
 			case	170:
 				//	オブジェクト種類決定
-				Vector2	tttp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-				TrapObject	rrflto = new TrapObject();
-				rrflto.trapType = TrapObject.TRAP_TYPE_DARK;
-				rrflto.mapId = _at[5];
-				rrflto.onType = _at[6];
-				rrflto.darkDownHit = _at[7];
-				rrflto.darkTurn = _at[8];
-				map[(int)tttp.x][(int)tttp.y].setTrapObject( rrflto );
-				trapObjectList.Add( rrflto );
+				Vector2	darkPosition = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	darkTrap = new TrapObject();
+				darkTrap.trapType = TrapObject.TRAP_TYPE_DARK;
+				darkTrap.mapId = _at[5];
+				darkTrap.onType = _at[6];
+				darkTrap.darkDownHit = _at[7];
+				darkTrap.darkTurn = _at[8];
+				map[(int)darkPosition.x][(int)darkPosition.y].setTrapObject( darkTrap );
+				trapObjectList.Add( darkTrap );
 				break;
 			//----------
 			//	スタン罠
 			//----------
 			case	171:
 				//	オブジェクト種類決定
-				Vector2	trt = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-				TrapObject	trnr = new TrapObject();
-				trnr.trapType = TrapObject.TRAP_TYPE_STAN;
-				trnr.mapId = _at[5];
-				trnr.onType = _at[6];
-				trnr.stanTurn = _at[7];
-				map[(int)trt.x][(int)trt.y].setTrapObject( trnr );
-				trapObjectList.Add( trnr );
+				Vector2	stanPosition = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	stanTrap = new TrapObject();
+				stanTrap.trapType = TrapObject.TRAP_TYPE_STAN;
+				stanTrap.mapId = _at[5];
+				stanTrap.onType = _at[6];
+				stanTrap.stanTurn = _at[7];
+				map[(int)stanPosition.x][(int)stanPosition.y].setTrapObject( stanTrap );
+				trapObjectList.Add( stanTrap );
 				break;
 			//----------
 			//	トリガーイベント登録
@@ -2791,15 +2791,15 @@ public partial class GameManager : MonoBehaviour
 			//	雪罠が置ける範囲設定
 			//----------
 			case	199:
-				MapChipData	zfcmcd = MapChipData.Instance;
-				MapData	zfmsd = MapData.Get();
+				MapChipData	snowAreaChipData = MapChipData.Instance;
+				MapData	snowAreaMapData = MapData.Get();
 				// Only runs for map images that support snow objects.
-				if( zfcmcd.checkSnowObject( stageData.mapChipImageId ) == true ){
+				if( snowAreaChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
 					//	フィールド内だけ処理
 					for( int lfx=0; lfx<map.Count; lfx++ ){
 						for( int lfy=0; lfy<map[lfx].Count; lfy++ ){
 							//	雪チップなら
-							if( zfcmcd.checkSnowId( map[lfx][lfy].getMapChipLastId() ) == true ){
+							if( snowAreaChipData.checkSnowId( map[lfx][lfy].getMapChipLastId() ) == true ){
 								//	オブジェクトがあるなら
 								if( map[lfx][lfy].getMapObject() != null ){
 									if( map[lfx][lfy].getMapObject().getTypeId() != 42 ){
@@ -2833,12 +2833,12 @@ public partial class GameManager : MonoBehaviour
 			//	雪が降っている状態にする
 			//----------
 			case	201:
-				MapChipData	zfcmcd_2 = MapChipData.Instance;
-				MapData	zfmsd_2 = MapData.Get();
-				if( zfcmcd_2.checkSnowObject( stageData.mapChipImageId ) == true ){
+				MapChipData	snowfallChipData = MapChipData.Instance;
+				MapData	snowfallMapData = MapData.Get();
+				if( snowfallChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
 					//	カメラ外を復活させる為データ操作
-					for( int lfx=GlobalData.Get().cameraMoveArea_x; lfx<zfmsd_2.mapChipNumber_w-GlobalData.Get().cameraMoveArea_w; lfx++ ){
-						for( int lfy=GlobalData.Get().cameraMoveArea_y; lfy<zfmsd_2.mapChipNumber_h-GlobalData.Get().cameraMoveArea_h; lfy++ ){
+					for( int lfx=GlobalData.Get().cameraMoveArea_x; lfx<snowfallMapData.mapChipNumber_w-GlobalData.Get().cameraMoveArea_w; lfx++ ){
+						for( int lfy=GlobalData.Get().cameraMoveArea_y; lfy<snowfallMapData.mapChipNumber_h-GlobalData.Get().cameraMoveArea_h; lfy++ ){
 							//	復活可能
 							if( map[lfx][lfy].onSnowFlag == true ){
 								//	対象座標に何も無いなら
@@ -2879,11 +2879,11 @@ public partial class GameManager : MonoBehaviour
 			//	ありとあらゆるチップの上に置かれた罠を取り除く（シーン終了時に呼んで雪罠だけにする）
 			//----------
 			case	200:
-				MapChipData	zfcmcd_3 = MapChipData.Instance;
-				MapData	zfmsd_3 = MapData.Get();
-				if( zfcmcd_3.checkSnowObject( stageData.mapChipImageId ) == true ){
-					for( int lfx=0; lfx<zfmsd_3.mapChipNumber_w; lfx++ ){
-						for( int lfy=0; lfy<zfmsd_3.mapChipNumber_h; lfy++ ){
+				MapChipData	clearChipData = MapChipData.Instance;
+				MapData	clearMapData = MapData.Get();
+				if( clearChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
+					for( int lfx=0; lfx<clearMapData.mapChipNumber_w; lfx++ ){
+						for( int lfy=0; lfy<clearMapData.mapChipNumber_h; lfy++ ){
 							//	罠を消す
 							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == 42 ){
 								//	仮のオブジェクトを削除
