@@ -2796,26 +2796,26 @@ public partial class GameManager : MonoBehaviour
 				// Only runs for map images that support snow objects.
 				if( snowAreaChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
 					//	フィールド内だけ処理
-					for( int lfx=0; lfx<map.Count; lfx++ ){
-						for( int lfy=0; lfy<map[lfx].Count; lfy++ ){
+					for( int x=0; x<map.Count; x++ ){
+						for( int y=0; y<map[x].Count; y++ ){
 							//	雪チップなら
-							if( snowAreaChipData.checkSnowId( map[lfx][lfy].getMapChipLastId() ) == true ){
+							if( snowAreaChipData.checkSnowId( map[x][y].getMapChipLastId() ) == true ){
 								//	オブジェクトがあるなら
-								if( map[lfx][lfy].getMapObject() != null ){
-									if( map[lfx][lfy].getMapObject().getTypeId() != 42 ){
+								if( map[x][y].getMapObject() != null ){
+									if( map[x][y].getMapObject().getTypeId() != 42 ){
 										//	雪を除去して通行可へ
-										map[lfx][lfy].OnSnowMapChip();
+										map[x][y].OnSnowMapChip();
 									}
-								}else if( map[lfx][lfy].getUnitObject() != null ){
+								}else if( map[x][y].getUnitObject() != null ){
 									// Units up to MOVE_TYPE_WEIGHT clear the snow they stand on.
 									// Heavier types leave it.
-									if( map[lfx][lfy].getUnitObject().getParamMoveType() <= DefineData.MOVE_TYPE_WEIGHT ){
+									if( map[x][y].getUnitObject().getParamMoveType() <= DefineData.MOVE_TYPE_WEIGHT ){
 										//	雪を除去して通行可へ
-										map[lfx][lfy].OnSnowMapChip();
+										map[x][y].OnSnowMapChip();
 									}
 								}else{
 									//	エフェクトもUnitもないので復活（罠を置ける場所にする為）
-									MapChipObject	snowChip = map[lfx][lfy];
+									MapChipObject	snowChip = map[x][y];
 									// Empty snow chips get a placeholder object of type
 									// 42, which marks them as places where traps can go.
 									MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
@@ -2837,23 +2837,23 @@ public partial class GameManager : MonoBehaviour
 				MapData	snowfallMapData = MapData.Get();
 				if( snowfallChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
 					//	カメラ外を復活させる為データ操作
-					for( int lfx=GlobalData.Get().cameraMoveArea_x; lfx<snowfallMapData.mapChipNumber_w-GlobalData.Get().cameraMoveArea_w; lfx++ ){
-						for( int lfy=GlobalData.Get().cameraMoveArea_y; lfy<snowfallMapData.mapChipNumber_h-GlobalData.Get().cameraMoveArea_h; lfy++ ){
+					for( int x=GlobalData.Get().cameraMoveArea_x; x<snowfallMapData.mapChipNumber_w-GlobalData.Get().cameraMoveArea_w; x++ ){
+						for( int y=GlobalData.Get().cameraMoveArea_y; y<snowfallMapData.mapChipNumber_h-GlobalData.Get().cameraMoveArea_h; y++ ){
 							//	復活可能
-							if( map[lfx][lfy].onSnowFlag == true ){
+							if( map[x][y].onSnowFlag == true ){
 								//	対象座標に何も無いなら
 								bool	rebornFlag = true;
 								//	他が居る
-								if( map[lfx][lfy].getMapObject() != null ){
-									if( map[lfx][lfy].getMapObject().typeId == 42 ){
+								if( map[x][y].getMapObject() != null ){
+									if( map[x][y].getMapObject().typeId == 42 ){
 										//	仮のオブジェクトを削除
-										mapObjectList.Remove( map[lfx][lfy].getMapObject() );
-										map[lfx][lfy].getMapObject().delete();
+										mapObjectList.Remove( map[x][y].getMapObject() );
+										map[x][y].getMapObject().delete();
 									}else{
 										rebornFlag = false;
 									}
 								}
-								if( map[lfx][lfy].getUnitObject() != null ){
+								if( map[x][y].getUnitObject() != null ){
 									rebornFlag = false;
 								}
 								//	復活
@@ -2861,9 +2861,9 @@ public partial class GameManager : MonoBehaviour
 									// A chip is only restored when nothing but a placeholder
 									// stands on it. The old placeholder is replaced by a fresh
 									// one.
-									map[lfx][lfy].RebornSnowMapChip( true );
+									map[x][y].RebornSnowMapChip( true );
 									//	罠を置けるオブジェクトを配置
-									MapChipObject	snowChip = map[lfx][lfy];
+									MapChipObject	snowChip = map[x][y];
 									MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
 									placeholderObject.setMapChipObject( snowChip );
 									placeholderObject.setMapObject();
@@ -2882,13 +2882,13 @@ public partial class GameManager : MonoBehaviour
 				MapChipData	clearChipData = MapChipData.Instance;
 				MapData	clearMapData = MapData.Get();
 				if( clearChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
-					for( int lfx=0; lfx<clearMapData.mapChipNumber_w; lfx++ ){
-						for( int lfy=0; lfy<clearMapData.mapChipNumber_h; lfy++ ){
+					for( int x=0; x<clearMapData.mapChipNumber_w; x++ ){
+						for( int y=0; y<clearMapData.mapChipNumber_h; y++ ){
 							//	罠を消す
-							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == 42 ){
+							if( map[x][y].getMapObject() != null && map[x][y].getMapObject().typeId == 42 ){
 								//	仮のオブジェクトを削除
-								mapObjectList.Remove( map[lfx][lfy].getMapObject() );
-								map[lfx][lfy].getMapObject().delete();
+								mapObjectList.Remove( map[x][y].getMapObject() );
+								map[x][y].getMapObject().delete();
 							}
 						}
 					}
@@ -3063,13 +3063,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	212:
 				//	エリア内のオブジェクトのみ処理
-				for( int lfx=_at[1]; lfx<_at[1]+_at[3]; lfx++ ){
-					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
+				for( int x=_at[1]; x<_at[1]+_at[3]; x++ ){
+					for( int y=_at[2]; y<_at[2]+_at[4]; y++ ){
 						//	罠
-						if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().getTypeId() == 42 ){
+						if( map[x][y].getMapObject() != null && map[x][y].getMapObject().getTypeId() == 42 ){
 							//	罠を消す
-							deleteMapObject( map[lfx][lfy].getMapObject() );
-							map[lfx][lfy].OnSnowMapChip();
+							deleteMapObject( map[x][y].getMapObject() );
+							map[x][y].OnSnowMapChip();
 						}
 					}
 				}
@@ -3123,30 +3123,30 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	218:
 				//	範囲
-				for( int lfx=_at[1]; lfx<_at[1]+_at[3]; lfx++ ){
-					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
+				for( int x=_at[1]; x<_at[1]+_at[3]; x++ ){
+					for( int y=_at[2]; y<_at[2]+_at[4]; y++ ){
 						//	雪チップなら
-						if( map[lfx][lfy].onSnowFlag == true ){
+						if( map[x][y].onSnowFlag == true ){
 							bool	rebornFlag = true;
 							//	他が居る
-							if( map[lfx][lfy].getMapObject() != null ){
-								if( map[lfx][lfy].getMapObject().typeId == 42 ){
+							if( map[x][y].getMapObject() != null ){
+								if( map[x][y].getMapObject().typeId == 42 ){
 									//	仮のオブジェクトを削除
-									mapObjectList.Remove( map[lfx][lfy].getMapObject() );
-									map[lfx][lfy].getMapObject().delete();
+									mapObjectList.Remove( map[x][y].getMapObject() );
+									map[x][y].getMapObject().delete();
 								}else{
 									rebornFlag = false;
 								}
 							}
 							// A unit that affects terrain keeps the chip from being restored.
 							// Other units do not.
-							if( map[lfx][lfy].getUnitObject() != null && map[lfx][lfy].getUnitObject().checkImpactTerainEffect() == true ){
+							if( map[x][y].getUnitObject() != null && map[x][y].getUnitObject().checkImpactTerainEffect() == true ){
 								rebornFlag = false;
 							}
 							if( rebornFlag == true ){
-								map[lfx][lfy].RebornSnowMapChip( true );
+								map[x][y].RebornSnowMapChip( true );
 								//	罠を置けるオブジェクトを配置
-								MapChipObject	snowChip = map[lfx][lfy];
+								MapChipObject	snowChip = map[x][y];
 								MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
 								placeholderObject.setMapChipObject( snowChip );
 								placeholderObject.setMapObject();
