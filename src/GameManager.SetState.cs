@@ -2539,34 +2539,34 @@ public partial class GameManager : MonoBehaviour
 					// passed as fractions of max HP.
 					if (attackAttribute == UnitObject.ATTRIBUTE_OTHER)
 					{
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)defenseDamage1 / (float)attackUnit.getParamHpMax(), (float)defenseDamage2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)attackDamage1 / (float)defenseUnit.getParamHpMax(), (float)attackDamage2 / (float)defenseUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackDrain1 / (float)attackUnit.getParamHpMax(), (float)attackDrain2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseDrain1 / (float)defenseUnit.getParamHpMax(), (float)defenseDrain2 / (float)defenseUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)defenseDamage1 / attackUnit.getParamHpMax(), (float)defenseDamage2 / attackUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)attackDamage1 / defenseUnit.getParamHpMax(), (float)attackDamage2 / defenseUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackDrain1 / attackUnit.getParamHpMax(), (float)attackDrain2 / attackUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseDrain1 / defenseUnit.getParamHpMax(), (float)defenseDrain2 / defenseUnit.getParamHpMax());
 						battleManager.setData(BattleUnitObject.ATTRIBUTE_ENEMY, attackEnable, counterEnable);
 					}
 					else if (defenseAttribute == UnitObject.ATTRIBUTE_OTHER)
 					{
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)defenseDamage1 / (float)attackUnit.getParamHpMax(), (float)defenseDamage2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)attackDamage1 / (float)defenseUnit.getParamHpMax(), (float)attackDamage2 / (float)defenseUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackDrain1 / (float)attackUnit.getParamHpMax(), (float)attackDrain2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseDrain1 / (float)defenseUnit.getParamHpMax(), (float)defenseDrain2 / (float)defenseUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)defenseDamage1 / attackUnit.getParamHpMax(), (float)defenseDamage2 / attackUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)attackDamage1 / defenseUnit.getParamHpMax(), (float)attackDamage2 / defenseUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackDrain1 / attackUnit.getParamHpMax(), (float)attackDrain2 / attackUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseDrain1 / defenseUnit.getParamHpMax(), (float)defenseDrain2 / defenseUnit.getParamHpMax());
 						battleManager.setData(BattleUnitObject.ATTRIBUTE_ALLY, attackEnable, counterEnable);
 					}
 					else if (attackAttribute == UnitObject.ATTRIBUTE_ALLY)
 					{
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)defenseDamage1 / (float)attackUnit.getParamHpMax(), (float)defenseDamage2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)attackDamage1 / (float)defenseUnit.getParamHpMax(), (float)attackDamage2 / (float)defenseUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackDrain1 / (float)attackUnit.getParamHpMax(), (float)attackDrain2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseDrain1 / (float)defenseUnit.getParamHpMax(), (float)defenseDrain2 / (float)defenseUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)defenseDamage1 / attackUnit.getParamHpMax(), (float)defenseDamage2 / attackUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)attackDamage1 / defenseUnit.getParamHpMax(), (float)attackDamage2 / defenseUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackDrain1 / attackUnit.getParamHpMax(), (float)attackDrain2 / attackUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseDrain1 / defenseUnit.getParamHpMax(), (float)defenseDrain2 / defenseUnit.getParamHpMax());
 						battleManager.setData(BattleUnitObject.ATTRIBUTE_ALLY, attackEnable, counterEnable);
 					}
 					else if (attackAttribute == UnitObject.ATTRIBUTE_ENEMY)
 					{
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)defenseDamage1 / (float)attackUnit.getParamHpMax(), (float)defenseDamage2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)attackDamage1 / (float)defenseUnit.getParamHpMax(), (float)attackDamage2 / (float)defenseUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackDrain1 / (float)attackUnit.getParamHpMax(), (float)attackDrain2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseDrain1 / (float)defenseUnit.getParamHpMax(), (float)defenseDrain2 / (float)defenseUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)defenseDamage1 / attackUnit.getParamHpMax(), (float)defenseDamage2 / attackUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)attackDamage1 / defenseUnit.getParamHpMax(), (float)attackDamage2 / defenseUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackDrain1 / attackUnit.getParamHpMax(), (float)attackDrain2 / attackUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseDrain1 / defenseUnit.getParamHpMax(), (float)defenseDrain2 / defenseUnit.getParamHpMax());
 						battleManager.setData(BattleUnitObject.ATTRIBUTE_ENEMY, attackEnable, counterEnable);
 					}
 					if (UserSystemData.Get().battleAnimeSkipFlag == 0 || eventBattleFlag)
@@ -2620,14 +2620,14 @@ public partial class GameManager : MonoBehaviour
 						{
 							itemResultValue += itemResultValue * healUpSkill.param[1] / 100;
 						}
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)damageAttack / (float)attackUnit.getParamHpMax(), 0f);
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)itemResultValue / (float)defenseUnit.getParamHpMax(), 0f);
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)damageAttack / attackUnit.getParamHpMax(), 0f);
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)itemResultValue / defenseUnit.getParamHpMax(), 0f);
 					}
 					else
 					{
 						itemResultValue = 0;
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)damageAttack / (float)attackUnit.getParamHpMax(), 0f);
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), 0f, 0f);
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)damageAttack / attackUnit.getParamHpMax(), 0f);
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), 0f, 0f);
 					}
 					List<SkillMasterData.Data> skillBattleTriggerHealList = attackUnit.getSkillBattleTriggerHealList();
 					for (int i = 0; i < skillBattleTriggerHealList.Count; i++)
@@ -4238,15 +4238,15 @@ public partial class GameManager : MonoBehaviour
 				shortDrawDefense = 0;
 				if (eventAttackAttribute == BattleUnitObject.ATTRIBUTE_ALLY)
 				{
-					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)eventBattleEnemyDamage / 100f, 0f);
-					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)eventBattleAllyDamage / 100f, 0f);
+					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), eventBattleEnemyDamage / 100f, 0f);
+					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), eventBattleAllyDamage / 100f, 0f);
 					battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, 0f, 0f);
 					battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, 0f, 0f);
 				}
 				else if (eventAttackAttribute == BattleUnitObject.ATTRIBUTE_ENEMY)
 				{
-					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)eventBattleEnemyDamage / 100f, 0f);
-					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)eventBattleAllyDamage / 100f, 0f);
+					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), eventBattleEnemyDamage / 100f, 0f);
+					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), eventBattleAllyDamage / 100f, 0f);
 					battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, 0f, 0f);
 					battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, 0f, 0f);
 				}
@@ -4277,8 +4277,8 @@ public partial class GameManager : MonoBehaviour
 			}
 			else
 			{
-				battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)eventBattleAllyDamage / 100f, 0f);
-				battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)eventBattleEnemyDamage / 100f, 0f);
+				battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), eventBattleAllyDamage / 100f, 0f);
+				battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), eventBattleEnemyDamage / 100f, 0f);
 				battleManager.setBackgroundImage(attackUnit.getNowMapChip().getBattleBgId(), defenseUnit.getNowMapChip().getBattleBgId());
 				battleManager.setDataHeal(attackUnit.attribute);
 				battleManager.setAttackData(attackUnit.getParamClassId(), attackUnit.getParamCharaId());
