@@ -3970,7 +3970,7 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if (state == STATE_STAGE_CLEAR_REWARD_CONNECT)
 		{
-			connectObject = ConnectObject.createObject(base.gameObject, 3, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_SAVE, null, loadingObject, false);
 		}
 		else if (state == STATE_STAGE_CLEAR_REWARD_LOAD)
 		{
@@ -4670,7 +4670,7 @@ public partial class GameManager : MonoBehaviour
 				ConnectObject.record_2 = 0;
 			}
 			ConnectObject.exec_item_use_turn_num = ConnectObject.record_2;
-			connectObject = ConnectObject.createObject(base.gameObject, 5, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAGE_CLEAR, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_STAGE_CLEAR_2 || state == STATE_CONNECT_STAGE_CLEAR_3)
 		{
@@ -4683,7 +4683,7 @@ public partial class GameManager : MonoBehaviour
 			ConnectObject.record_2 = clearTurn;
 			ConnectObject.record_3 = 0;
 			ConnectObject.exec_item_use_turn_num = clearTurn;
-			connectObject = ConnectObject.createObject(base.gameObject, 5, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAGE_CLEAR, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_CONTINUE)
 		{
@@ -4692,13 +4692,13 @@ public partial class GameManager : MonoBehaviour
 			ConnectObject.exec_item_use_item = 2;
 			ConnectObject.exec_item_use_turn_num = turn;
 			ConnectObject.exec_item_use_dead_unit_id = deadUnit.getParamUnitId();
-			connectObject = ConnectObject.createObject(base.gameObject, 6, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_ITEM_USE_GOLD, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_PERSUATION_GOLD_USE)
 		{
 			ConnectObject.exec_persuade_target_unit_id = persuasionUnit.getParamUnitId();
 			ConnectObject.exec_persuade_price_id = uiPersuasionWindow.persuationMoney;
-			connectObject = ConnectObject.createObject(base.gameObject, 40, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_PERSUADE, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_ACT_PAY)
 		{
@@ -4720,7 +4720,7 @@ public partial class GameManager : MonoBehaviour
 					ConnectObject.exec_stamina_action = 1;
 					ConnectObject.exec_stamina_value = 1;
 				}
-				connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, false);
+				connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING, null, null, false);
 			}
 			else
 			{
@@ -4741,14 +4741,14 @@ public partial class GameManager : MonoBehaviour
 					ConnectObject.exec_stamina_action = 1;
 					ConnectObject.exec_stamina_value = 1;
 				}
-				connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, true);
+				connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING, null, null, true);
 			}
 		}
 		else if (state == STATE_CONNECT_ACT_RECOVERY)
 		{
 			ConnectObject.exec_gold_value = usedCoinCounter;
 			ConnectObject.exec_item_use_item = 1;
-			connectObject = ConnectObject.createObject(base.gameObject, 6, fade, null, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_ITEM_USE_GOLD, fade, null, false);
 		}
 		else if (state == STATE_CONNECT_ACT_PAY_SCENE_END)
 		{
@@ -4761,7 +4761,7 @@ public partial class GameManager : MonoBehaviour
 				ConnectObject.exec_stamina_action = 1;
 				ConnectObject.exec_stamina_value = 1;
 			}
-			connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, true);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING, null, null, true);
 		}
 		else if (state == STATE_ACT_NOT_ENOUGH)
 		{
@@ -4822,7 +4822,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			ConnectObject.exec_stamina_action = 11;
 			ConnectObject.exec_stamina_value = payActPost;
-			connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING, null, null, false);
 		}
 		else if (state == STATE_RESUME_CONNECT_RETRY)
 		{
@@ -4949,7 +4949,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			UserLegionData.Get().addTempItemSave();
 			UserLegionData.Get().Save(false);
-			connectObject = ConnectObject.createObject(base.gameObject, 3, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_SAVE, null, loadingObject, false);
 		}
 		else if (state == STATE_WAIT_LOAD_CONTINUE)
 		{
