@@ -17,7 +17,7 @@ public partial class GameManager : MonoBehaviour
 		winConditionsTarget = null;
 		winConditionsArrive = null;
 		loseConditionsTarget = null;
-		loseConditionsTarget_2 = null;
+		loseConditionsTargetUnitId = null;
 		loseConditionsArrive = null;
 		winConditionText = null;
 		loseConditionText = null;
@@ -149,13 +149,13 @@ public partial class GameManager : MonoBehaviour
 				}
 			}
 		}
-		if(loseConditionsTarget_2 != null)
+		if(loseConditionsTargetUnitId != null)
 		{
 			for(int i = 0;i < unitList.Count;i++)
 			{
-				for(int j = 0;j < loseConditionsTarget_2.Count;j++)
+				for(int j = 0;j < loseConditionsTargetUnitId.Count;j++)
 				{
-					if(unitList[i].getParamHpNow() <= 0 && unitList[i].checkUnitId(loseConditionsTarget_2[j]) == true)
+					if(unitList[i].getParamHpNow() <= 0 && unitList[i].checkUnitId(loseConditionsTargetUnitId[j]) == true)
 					{
 						return true;
 					}

@@ -315,10 +315,10 @@ public partial class GameManager : UnityEngine.MonoBehaviour
 			}
 		}
 		//敗北条件:ターゲットユニット
-		if (loseConditionsTarget_2 != null){
-			_JSONObject.AddField("loseConTC2", loseConditionsTarget_2.Count);
-			for (i = 0; i < loseConditionsTarget_2.Count; i++){
-				_JSONObject.AddField("loseConT2_" + i, loseConditionsTarget_2[i]);
+		if (loseConditionsTargetUnitId != null){
+			_JSONObject.AddField("loseConTC2", loseConditionsTargetUnitId.Count);
+			for (i = 0; i < loseConditionsTargetUnitId.Count; i++){
+				_JSONObject.AddField("loseConT2_" + i, loseConditionsTargetUnitId[i]);
 			}
 		}
 		

@@ -1667,10 +1667,10 @@ public partial class GameManager : MonoBehaviour
 			//	敗北条件を加える
 			//----------
 			case	84:
-				if( loseConditionsTarget_2 == null ){
-					loseConditionsTarget_2 = new List<int>();
+				if( loseConditionsTargetUnitId == null ){
+					loseConditionsTargetUnitId = new List<int>();
 				}
-				loseConditionsTarget_2.Add( _at[1] );
+				loseConditionsTargetUnitId.Add( _at[1] );
 				break;
 			//----------
 			//	トリガー系イベント実行

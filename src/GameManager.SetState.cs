@@ -4543,11 +4543,11 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 				}
-				if (loseConditionsTarget_2 != null && 0 < loseConditionsTarget_2.Count)
+				if (loseConditionsTargetUnitId != null && 0 < loseConditionsTargetUnitId.Count)
 				{
-					for (int i = 0; i < loseConditionsTarget_2.Count; i++)
+					for (int i = 0; i < loseConditionsTargetUnitId.Count; i++)
 					{
-						string name2 = UnitMasterData.Get(loseConditionsTarget_2[i]).name;
+						string name2 = UnitMasterData.Get(loseConditionsTargetUnitId[i]).name;
 						uiVictoryCondition.addLoseText("・" + name2 + "が倒れる");
 						defaultLoseFlag = false;
 					}

@@ -1630,7 +1630,7 @@ public partial class GameManager : MonoBehaviour
 			if(messageWindow.checkFinish() == true)
 			{
 				// The loss is checked against map unit ids in loseConditionsTarget and unit ids in
-				// loseConditionsTarget_2.
+				// loseConditionsTargetUnitId.
 				bool tmpLoseConditionsTargetFlag = false;
 
 				if(loseConditionsTarget != null)
@@ -1645,11 +1645,11 @@ public partial class GameManager : MonoBehaviour
 					}
 				}
 
-				if(loseConditionsTarget_2 != null)
+				if(loseConditionsTargetUnitId != null)
 				{
-					for(int i = 0;i < loseConditionsTarget_2.Count;i++)
+					for(int i = 0;i < loseConditionsTargetUnitId.Count;i++)
 					{
-						if(deadUnit.checkUnitId(loseConditionsTarget_2[i]) == true)
+						if(deadUnit.checkUnitId(loseConditionsTargetUnitId[i]) == true)
 						{
 							tmpLoseConditionsTargetFlag = true;
 							break;

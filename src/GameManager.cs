@@ -589,7 +589,7 @@ public partial class GameManager : MonoBehaviour
 	List<int> setSortieConditionList;
 	List<int> winConditionsTarget;
 	List<int> loseConditionsTarget;
-	List<int> loseConditionsTarget_2;
+	List<int> loseConditionsTargetUnitId;
 
 	/// <summary>
 	/// Turn limits start at -1, meaning no limit. A limit of 0 would be a real value.
