@@ -110,13 +110,13 @@ public partial class GameManager : MonoBehaviour
 	private void setMapMove(int _x, int _y, float _time, float _delay = 0f)
 	{
 		Vector2 tmpPos = getMapPosition(_x, _y);
-		setMapMove_2(tmpPos.x, tmpPos.y, _time, _delay);
+		setMapMovePosition(tmpPos.x, tmpPos.y, _time, _delay);
 	}
 
 	/// <summary>
 	/// Scrolls the map panel to the position (_x, _y), such as one saved before.
 	/// </summary>
-	private void setMapMove_2(float _x, float _y, float _time, float _delay = 0f)
+	private void setMapMovePosition(float _x, float _y, float _time, float _delay = 0f)
 	{
 		stopMapMove();
 		mapMoveFlag = true;
@@ -165,7 +165,7 @@ public partial class GameManager : MonoBehaviour
 	/// <summary>
 	/// The turn order: faster units first; equal speed keeps the order they had.
 	/// </summary>
-	private void unitListSort_1()
+	private void unitListSortSpeed()
 	{
 		List<UnitObject> tmpBefore = new List<UnitObject>(unitList);
 		unitListComparison = (a, b) => (a.getParamSpeed() != b.getParamSpeed()) ? b.getParamSpeed() - a.getParamSpeed() : tmpBefore.IndexOf(a) - tmpBefore.IndexOf(b);
@@ -176,7 +176,7 @@ public partial class GameManager : MonoBehaviour
 	/// Within a turn: the units that have acted come first, the rest keep the order they have now
 	/// (an order change or a unit brought in mid-turn).
 	/// </summary>
-	private void unitListSort_2()
+	private void unitListSortActed()
 	{
 		List<UnitObject> tmpBefore = new List<UnitObject>(unitList);
 		unitListComparison = (a, b) => (a.doFlag != b.doFlag) ? (a.doFlag ? -1 : 1) : tmpBefore.IndexOf(a) - tmpBefore.IndexOf(b);

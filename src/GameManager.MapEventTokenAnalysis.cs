@@ -119,7 +119,7 @@ public partial class GameManager : MonoBehaviour
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	マップ移動処理
-					setMapMove_2( cameraSavePositionX, cameraSavePositionY, _at[1]/10.0f/GlobalData.Get().gameSpeed );
+					setMapMovePosition( cameraSavePositionX, cameraSavePositionY, _at[1]/10.0f/GlobalData.Get().gameSpeed );
 					//	状態変更
 					setState( STATE_EVENT_MAP_MOVE_CAMERA );
 					//	イベントトークンｎ回実行スキップ

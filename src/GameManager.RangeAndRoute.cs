@@ -30,7 +30,7 @@ public partial class GameManager : MonoBehaviour {
     /// Clears only route and range data and keeps highlights and colliders. areaDrawUnit uses it to
     /// leave enemy areas visible while dropping their search data.
     /// </summary>
-    public void offFlashMapChipAll_2()
+    public void clearSearchMapChipAll()
     {
         for ( int x = GlobalData.Get().mapMovePossible_x; x < GlobalData.Get().mapMovePossible_w; x++ )
         {
@@ -796,7 +796,7 @@ public partial class GameManager : MonoBehaviour {
                 }
             }
         }
-        offFlashMapChipAll_2();
+        clearSearchMapChipAll();
     }
     
     /// <summary>

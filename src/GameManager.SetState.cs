@@ -1015,7 +1015,7 @@ public partial class GameManager : MonoBehaviour
 			// activeIndex steps back one so the order change puts the current slot up for its next
 			// pick.
 			activeIndex--;
-			unitListSort_2();
+			unitListSortActed();
 			uiActiveBattleWindow.setIconState();
 			waitTime = WaitTimeObject.startTime(0.3f / GlobalData.Get().gameSpeed);
 		}
@@ -3766,7 +3766,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			if (waitAnimationBackX != 0)
 			{
-				setMapMove_2(waitAnimationBackX, waitAnimationBackY, 1f, 0f);
+				setMapMovePosition(waitAnimationBackX, waitAnimationBackY, 1f, 0f);
 				waitAnimationBackX = 0;
 				waitAnimationBackY = 0;
 			}
@@ -3782,7 +3782,7 @@ public partial class GameManager : MonoBehaviour
 			uiActiveBattleWindow.open();
 			dragArea.setState(0);
 			stageClearWindow.setActive(0);
-			unitListSort_1();
+			unitListSortSpeed();
 			updataUnitSkillParam(true);
 			if (GlobalData.Get().soundManager != null)
 			{
@@ -4132,7 +4132,7 @@ public partial class GameManager : MonoBehaviour
 			popUnitObject.setHpGaugeDraw(true);
 			UiActiveBattleIcon uiActiveBattleIcon = uiActiveBattleWindow.createIcon(popUnitObject, 2);
 			popUnitObject.setUiActiveBattleIcon(uiActiveBattleIcon);
-			unitListSort_1();
+			unitListSortSpeed();
 			if (sortieOverFlag)
 			{
 				uiActiveBattleWindow.setIconState();
@@ -4144,7 +4144,7 @@ public partial class GameManager : MonoBehaviour
 			popUnitObject.setHpGaugeDraw(true);
 			UiActiveBattleIcon uiActiveBattleIcon2 = uiActiveBattleWindow.createIcon(popUnitObject, 0);
 			popUnitObject.setUiActiveBattleIcon(uiActiveBattleIcon2);
-			unitListSort_2();
+			unitListSortActed();
 			popUnitObject.setAppearWaitFlag(true);
 			popUnitObject.setState(UnitObject.STATE_RESURRECTION_EFFECT);
 		}

@@ -154,7 +154,7 @@ public partial class GameManager : MonoBehaviour
 			{
 				// Units are reordered at each turn start, before the active icons and resurrection
 				// counters are processed.
-				unitListSort_1();
+				unitListSortSpeed();
 
 				uiActiveBattleWindow.turnStart();// ターン開始時に耐久度が変化する部分で動くもの
 				uiActiveBattleWindow.setIconState();

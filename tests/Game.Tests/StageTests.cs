@@ -76,7 +76,7 @@ public class StageTests : StageTestScene
 		List<UnitObject> units = Field<List<UnitObject>>("unitList");
 		units.Reverse();
 		List<UnitObject> expected = units.OrderByDescending(u => u.getParamSpeed()).ToList();
-		typeof(GameManager).GetMethod("unitListSort_1", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, null);
+		typeof(GameManager).GetMethod("unitListSortSpeed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, null);
 		Assert.Equal(expected, units);
 		Assert.True(units[0].getParamSpeed() > units[units.Count - 1].getParamSpeed());
 	}
