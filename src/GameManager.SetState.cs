@@ -1639,10 +1639,10 @@ public partial class GameManager : MonoBehaviour
 			else
 			{
 				actionUnit.setState(UnitObject.STATE_WALK);
-				MapChipObject mapChipMoveEnd2 = actionUnit.getMapChipMoveEnd();
-				if (mapChipMoveEnd2 != null)
+				MapChipObject mapChipMoveEnd = actionUnit.getMapChipMoveEnd();
+				if (mapChipMoveEnd != null)
 				{
-					setMapMove(mapChipMoveEnd2.posX, mapChipMoveEnd2.posY, 2f, 0f);
+					setMapMove(mapChipMoveEnd.posX, mapChipMoveEnd.posY, 2f, 0f);
 				}
 			}
 		}
@@ -1712,14 +1712,14 @@ public partial class GameManager : MonoBehaviour
 			// For farther targets it is placed two rows from the target.
 			if (mapChipDistance <= 3)
 			{
-				MapChipObject nowMapChip = actionUnit.getNowMapChip();
-				MapChipObject nowMapChip2 = attackTargetUnit.getNowMapChip();
-				setMapMove((nowMapChip.posX + nowMapChip2.posX) / 2, (nowMapChip.posY + nowMapChip2.posY) / 2 + 1, 1f, 0f);
+				MapChipObject actionChip = actionUnit.getNowMapChip();
+				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+				setMapMove((actionChip.posX + targetChip.posX) / 2, (actionChip.posY + targetChip.posY) / 2 + 1, 1f, 0f);
 			}
 			else
 			{
-				MapChipObject nowMapChip3 = attackTargetUnit.getNowMapChip();
-				setMapMove(nowMapChip3.posX, nowMapChip3.posY + 2, 1f, 0f);
+				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+				setMapMove(targetChip.posX, targetChip.posY + 2, 1f, 0f);
 			}
 			actionUnit.setMapChipFlash(3, 0f);
 			attackTargetUnit.setMapChipFlash(1, 0f);
@@ -1770,14 +1770,14 @@ public partial class GameManager : MonoBehaviour
 			int mapChipDistance3 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
 			if (mapChipDistance3 <= 3)
 			{
-				MapChipObject nowMapChip4 = actionUnit.getNowMapChip();
-				MapChipObject nowMapChip5 = attackTargetUnit.getNowMapChip();
-				setMapMove((nowMapChip4.posX + nowMapChip5.posX) / 2, (nowMapChip4.posY + nowMapChip5.posY) / 2 + 1, 1f, 0f);
+				MapChipObject actionChip = actionUnit.getNowMapChip();
+				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+				setMapMove((actionChip.posX + targetChip.posX) / 2, (actionChip.posY + targetChip.posY) / 2 + 1, 1f, 0f);
 			}
 			else
 			{
-				MapChipObject nowMapChip6 = attackTargetUnit.getNowMapChip();
-				setMapMove(nowMapChip6.posX, nowMapChip6.posY + 2, 1f, 0f);
+				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+				setMapMove(targetChip.posX, targetChip.posY + 2, 1f, 0f);
 			}
 			actionUnit.setMapChipFlash(3, 0f);
 			attackTargetUnit.setMapChipFlash(1, 0f);
@@ -1835,8 +1835,8 @@ public partial class GameManager : MonoBehaviour
 		else if (state == STATE_UNIT_CANE_SELECT)
 		{
 			dragArea.setState(0);
-			MapChipObject nowMapChip7 = attackTargetUnit.getNowMapChip();
-			setMapMove(nowMapChip7.posX, nowMapChip7.posY + 2, 1f, 0f);
+			MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+			setMapMove(targetChip.posX, targetChip.posY + 2, 1f, 0f);
 			actionUnit.setMapChipFlash(3, 0f);
 			attackTargetUnit.setMapChipFlash(2, 0f);
 			int mapChipDistance5 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
@@ -1898,8 +1898,8 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if (state == STATE_NPC_BATTLE_WAIT)
 		{
-			MapChipObject nowMapChip8 = attackTargetUnit.getNowMapChip();
-			setMapMove(nowMapChip8.posX, nowMapChip8.posY, 1f, 0f);
+			MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+			setMapMove(targetChip.posX, targetChip.posY, 1f, 0f);
 			actionUnit.setMapChipFlash(1, 0f);
 			if (battleHealFlag)
 			{
@@ -3403,8 +3403,8 @@ public partial class GameManager : MonoBehaviour
 			{
 				if (actionUnit.attribute == UnitObject.ATTRIBUTE_ALLY)
 				{
-					MapChipObject nowMapChip9 = actionUnit.getNowMapChip();
-					checkAiWaitReleaseArea(nowMapChip9.posX, nowMapChip9.posY);
+					MapChipObject actionChip = actionUnit.getNowMapChip();
+					checkAiWaitReleaseArea(actionChip.posX, actionChip.posY);
 				}
 				if (!actionUnit.checkDead())
 				{
@@ -4305,8 +4305,8 @@ public partial class GameManager : MonoBehaviour
 				persuasionPercent = 100;
 			}
 			uiPersuasionWindow.open(actionUnit, persuasionUnit, persuasionPercent, 0);
-			MapChipObject nowMapChip10 = actionUnit.getNowMapChip();
-			setMapMove(nowMapChip10.posX, nowMapChip10.posY + 2, 1f, 0f);
+			MapChipObject actionChip = actionUnit.getNowMapChip();
+			setMapMove(actionChip.posX, actionChip.posY + 2, 1f, 0f);
 			actionUnit.setMapChipFlash(3, 0f);
 			persuasionUnit.setMapChipFlash(1, 0f);
 			if (actionUnit.getNowMapChip().posX < persuasionUnit.getNowMapChip().posX)
@@ -4399,16 +4399,16 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < winConditionsTarget.Count; i++)
 					{
-						UnitObject mapUnitIdObject = getMapUnitIdObject(winConditionsTarget[i]);
-						if (mapUnitIdObject != null)
+						UnitObject winTargetUnit = getMapUnitIdObject(winConditionsTarget[i]);
+						if (winTargetUnit != null)
 						{
-							if (mapUnitIdObject.checkObject())
+							if (winTargetUnit.checkObject())
 							{
-								uiVictoryCondition.addWinText("・" + mapUnitIdObject.getParamName() + "を壊す");
+								uiVictoryCondition.addWinText("・" + winTargetUnit.getParamName() + "を壊す");
 							}
 							else
 							{
-								uiVictoryCondition.addWinText("・" + mapUnitIdObject.getParamName() + "を倒す");
+								uiVictoryCondition.addWinText("・" + winTargetUnit.getParamName() + "を倒す");
 							}
 						}
 					}
@@ -4418,17 +4418,17 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < winConditionsArrive.Count; i++)
 					{
-						ConditionsArriveData conditionsArriveData = winConditionsArrive[i];
+						ConditionsArriveData winArriveData = winConditionsArrive[i];
 						// A negative id or 999 means any ally may reach the win panel.
-						if (conditionsArriveData.id < 0 || conditionsArriveData.id == 999)
+						if (winArriveData.id < 0 || winArriveData.id == 999)
 						{
 							uiVictoryCondition.addWinText("・味方が勝利パネルに到達する");
 							continue;
 						}
-						UnitObject mapUnitIdObject2 = getMapUnitIdObject(winConditionsArrive[i].id);
-						if (mapUnitIdObject2 != null)
+						UnitObject winArriveUnit = getMapUnitIdObject(winConditionsArrive[i].id);
+						if (winArriveUnit != null)
 						{
-							uiVictoryCondition.addWinText("・" + mapUnitIdObject2.getParamName() + "が勝利パネルに到達する");
+							uiVictoryCondition.addWinText("・" + winArriveUnit.getParamName() + "が勝利パネルに到達する");
 						}
 					}
 					defaultWinFlag = false;
@@ -4472,16 +4472,16 @@ public partial class GameManager : MonoBehaviour
 				if (0 <= winConditionTalkTargetMapUnitId)
 				{
 					string talkText = null;
-					UnitObject mapUnitIdObject3 = getMapUnitIdObject(winConditionTalkTargetMapUnitId);
-					if (mapUnitIdObject3 != null)
+					UnitObject talkPartnerUnit = getMapUnitIdObject(winConditionTalkTargetMapUnitId);
+					if (talkPartnerUnit != null)
 					{
 						if (0 <= winConditionTalkUnitId)
 						{
-							talkText = "・" + UnitMasterData.Get(winConditionTalkUnitId).name + "と" + mapUnitIdObject3.getParamName() + "が会話する";
+							talkText = "・" + UnitMasterData.Get(winConditionTalkUnitId).name + "と" + talkPartnerUnit.getParamName() + "が会話する";
 						}
 						else
 						{
-							talkText = "・" + mapUnitIdObject3.getParamName() + "と会話する";
+							talkText = "・" + talkPartnerUnit.getParamName() + "と会話する";
 						}
 						uiVictoryCondition.addWinText(talkText);
 						defaultWinFlag = false;
@@ -4529,16 +4529,16 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < loseConditionsTarget.Count; i++)
 					{
-						UnitObject mapUnitIdObject4 = getMapUnitIdObject(loseConditionsTarget[i]);
-						if (mapUnitIdObject4 != null)
+						UnitObject loseTargetUnit = getMapUnitIdObject(loseConditionsTarget[i]);
+						if (loseTargetUnit != null)
 						{
-							if (mapUnitIdObject4.checkObject())
+							if (loseTargetUnit.checkObject())
 							{
-								uiVictoryCondition.addLoseText("・" + mapUnitIdObject4.getParamName() + "が壊される");
+								uiVictoryCondition.addLoseText("・" + loseTargetUnit.getParamName() + "が壊される");
 							}
 							else
 							{
-								uiVictoryCondition.addLoseText("・" + mapUnitIdObject4.getParamName() + "が倒れる");
+								uiVictoryCondition.addLoseText("・" + loseTargetUnit.getParamName() + "が倒れる");
 							}
 						}
 					}
@@ -4547,8 +4547,8 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < loseConditionsTargetUnitId.Count; i++)
 					{
-						string name2 = UnitMasterData.Get(loseConditionsTargetUnitId[i]).name;
-						uiVictoryCondition.addLoseText("・" + name2 + "が倒れる");
+						string loseUnitName = UnitMasterData.Get(loseConditionsTargetUnitId[i]).name;
+						uiVictoryCondition.addLoseText("・" + loseUnitName + "が倒れる");
 						defaultLoseFlag = false;
 					}
 				}
@@ -4556,17 +4556,17 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < loseConditionsArrive.Count; i++)
 					{
-						ConditionsArriveData conditionsArriveData2 = loseConditionsArrive[i];
+						ConditionsArriveData loseArriveData = loseConditionsArrive[i];
 						// A negative id or 1000 means any enemy may reach the lose panel.
-						if (conditionsArriveData2.id < 0 || conditionsArriveData2.id == 1000)
+						if (loseArriveData.id < 0 || loseArriveData.id == 1000)
 						{
 							uiVictoryCondition.addLoseText("・敵が敗北パネルに到達する");
 							continue;
 						}
-						UnitObject mapUnitIdObject5 = getMapUnitIdObject(loseConditionsArrive[i].id);
-						if (mapUnitIdObject5 != null)
+						UnitObject loseArriveUnit = getMapUnitIdObject(loseConditionsArrive[i].id);
+						if (loseArriveUnit != null)
 						{
-							uiVictoryCondition.addLoseText("・" + mapUnitIdObject5.getParamName() + "が敗北パネルに到達する");
+							uiVictoryCondition.addLoseText("・" + loseArriveUnit.getParamName() + "が敗北パネルに到達する");
 						}
 					}
 				}
