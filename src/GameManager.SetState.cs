@@ -2580,10 +2580,10 @@ public partial class GameManager : MonoBehaviour
 					{
 						battleManager.setAttributeColor(1);
 					}
-					WeaponMasterData.Data equipWeapon = attackUnit.getEquipWeapon();
-					WeaponMasterData.Data equipWeapon2 = defenseUnit.getEquipWeapon();
-					battleManager.setDataWeapon(equipWeapon.weaponType, equipWeapon2.weaponType, equipWeapon.imageId, equipWeapon2.imageId);
-					battleManager.setDataWeaponEffect(equipWeapon.effectId, equipWeapon2.effectId);
+					WeaponMasterData.Data attackWeapon = attackUnit.getEquipWeapon();
+					WeaponMasterData.Data defenseWeapon = defenseUnit.getEquipWeapon();
+					battleManager.setDataWeapon(attackWeapon.weaponType, defenseWeapon.weaponType, attackWeapon.imageId, defenseWeapon.imageId);
+					battleManager.setDataWeaponEffect(attackWeapon.effectId, defenseWeapon.effectId);
 					battleManager.setDataDead(defenseDead1, attackDead1, defenseDead2, attackDead2);
 					battleManager.setDataMiss(attackMiss1, defenseMiss1, attackMiss2, defenseMiss2);
 					battleManager.setDataCritical(attackCritical1, defenseCritical1, attackCritical2, defenseCritical2);
@@ -2975,8 +2975,8 @@ public partial class GameManager : MonoBehaviour
 							if (!battleManager.getSkipFlag() || attackUnit.checkLevelUp(attackExp))
 							{
 								uiBattleResultWindow.setActive(attackUnit, attackExp, 0, false);
-								Vector3 localPosition2 = uiActWindow.transform.localPosition;
-								if (localPosition2.y < 465f)
+								Vector3 localPosition = uiActWindow.transform.localPosition;
+								if (localPosition.y < 465f)
 								{
 									uiActWindow.setActiveText(false);
 								}
@@ -3072,8 +3072,8 @@ public partial class GameManager : MonoBehaviour
 						if (!battleManager.getSkipFlag() || defenseUnit.checkLevelUp(defenseExp))
 						{
 							uiBattleResultWindow.setActive(defenseUnit, defenseExp, 0, false);
-							Vector3 localPosition3 = uiActWindow.transform.localPosition;
-							if (localPosition3.y < 465f)
+							Vector3 localPosition = uiActWindow.transform.localPosition;
+							if (localPosition.y < 465f)
 							{
 								uiActWindow.setActiveText(false);
 							}
@@ -3093,8 +3093,8 @@ public partial class GameManager : MonoBehaviour
 				if (!battleManager.getSkipFlag() || expLearningUnit.checkLevelUp(expLearningValue))
 				{
 					uiBattleResultWindow.setActive(expLearningUnit, expLearningValue, 0, true);
-					Vector3 localPosition4 = uiActWindow.transform.localPosition;
-					if (localPosition4.y < 465f)
+					Vector3 localPosition = uiActWindow.transform.localPosition;
+					if (localPosition.y < 465f)
 					{
 						uiActWindow.setActiveText(false);
 					}
@@ -3864,41 +3864,41 @@ public partial class GameManager : MonoBehaviour
 			{
 				for (int i = 0; i < UserLegionData.Get().chapterRewardList.Count; i++)
 				{
-					int type2 = UserLegionData.Get().chapterRewardList[i].type;
-					int id2 = UserLegionData.Get().chapterRewardList[i].id;
-					int rewardNumber2 = UserLegionData.Get().chapterRewardList[i].number;
-					if (type2 == 1 || type2 == 2 || type2 == 8)
+					int type = UserLegionData.Get().chapterRewardList[i].type;
+					int id = UserLegionData.Get().chapterRewardList[i].id;
+					int rewardNumber = UserLegionData.Get().chapterRewardList[i].number;
+					if (type == 1 || type == 2 || type == 8)
 					{
 						for (int j = 0; j < UserLegionData.Get().chapterRewardList[i].number; j++)
 						{
-							UserLegionData.Get().addTempItemData(type2, id2);
-							UserLegionData.Get().logAddGetItem(12, type2, id2, null);
+							UserLegionData.Get().addTempItemData(type, id);
+							UserLegionData.Get().logAddGetItem(12, type, id, null);
 						}
 						storageFlag = true;
 					}
-					else if (type2 == 3)
+					else if (type == 3)
 					{
-						UserLegionData.Get().getMoneyHand(rewardNumber2);
-						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
+						UserLegionData.Get().getMoneyHand(rewardNumber);
+						UserLegionData.Get().logAddGetItem(12, type, rewardNumber, null);
 					}
-					else if (type2 == 4)
+					else if (type == 4)
 					{
-						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type, rewardNumber, null);
 					}
-					else if (type2 == 5)
+					else if (type == 5)
 					{
-						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type, rewardNumber, null);
 					}
-					else if (type2 == 6)
+					else if (type == 6)
 					{
-						UnitData unitData2 = new UnitData();
-						unitData2.createUnitData(id2);
-						UserLegionData.Get().addNewUnitData(unitData2, true);
-						UserLegionData.Get().logAddGetItem(12, type2, id2, null);
+						UnitData unitData = new UnitData();
+						unitData.createUnitData(id);
+						UserLegionData.Get().addNewUnitData(unitData, true);
+						UserLegionData.Get().logAddGetItem(12, type, id, null);
 					}
-					else if (type2 == 9)
+					else if (type == 9)
 					{
-						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type, rewardNumber, null);
 					}
 					chapter_reward_flag = true;
 				}
@@ -3995,9 +3995,9 @@ public partial class GameManager : MonoBehaviour
 				bool specialItemFlag = false;
 				for (int i = 0; i < UserLegionData.Get().chapterRewardList.Count; i++)
 				{
-					int type3 = UserLegionData.Get().chapterRewardList[i].type;
-					int id3 = UserLegionData.Get().chapterRewardList[i].id;
-					if (UiStageClearRewardWindow.checkSpecialItem(type3, id3))
+					int type = UserLegionData.Get().chapterRewardList[i].type;
+					int id = UserLegionData.Get().chapterRewardList[i].id;
+					if (UiStageClearRewardWindow.checkSpecialItem(type, id))
 					{
 						specialItemFlag = true;
 						break;
@@ -4142,8 +4142,8 @@ public partial class GameManager : MonoBehaviour
 		else if (state == STATE_EVENT_UNIT_RESURRECTION_WAIT_2)
 		{
 			popUnitObject.setHpGaugeDraw(true);
-			UiActiveBattleIcon uiActiveBattleIcon2 = uiActiveBattleWindow.createIcon(popUnitObject, 0);
-			popUnitObject.setUiActiveBattleIcon(uiActiveBattleIcon2);
+			UiActiveBattleIcon uiActiveBattleIcon = uiActiveBattleWindow.createIcon(popUnitObject, 0);
+			popUnitObject.setUiActiveBattleIcon(uiActiveBattleIcon);
 			unitListSortActed();
 			popUnitObject.setAppearWaitFlag(true);
 			popUnitObject.setState(UnitObject.STATE_RESURRECTION_EFFECT);
@@ -4265,10 +4265,10 @@ public partial class GameManager : MonoBehaviour
 				{
 					battleManager.setAttributeColor(2);
 				}
-				WeaponMasterData.Data equipWeapon3 = attackUnit.getEquipWeapon();
-				WeaponMasterData.Data equipWeapon4 = defenseUnit.getEquipWeapon();
-				battleManager.setDataWeapon(equipWeapon3.weaponType, equipWeapon4.weaponType, equipWeapon3.imageId, equipWeapon4.imageId);
-				battleManager.setDataWeaponEffect(equipWeapon3.effectId, equipWeapon4.effectId);
+				WeaponMasterData.Data attackWeapon = attackUnit.getEquipWeapon();
+				WeaponMasterData.Data defenseWeapon = defenseUnit.getEquipWeapon();
+				battleManager.setDataWeapon(attackWeapon.weaponType, defenseWeapon.weaponType, attackWeapon.imageId, defenseWeapon.imageId);
+				battleManager.setDataWeaponEffect(attackWeapon.effectId, defenseWeapon.effectId);
 				battleManager.setDataDead(eventDefenseDead1, eventAttackDead1, eventDefenseDead2, eventAttackDead2);
 				battleManager.setDataMiss(eventAttackMiss1, eventDefenseMiss1, eventAttackMiss2, eventDefenseMiss2);
 				battleManager.setDataCritical(eventAttackCritical1, eventDefenseCritical1, eventAttackCritical2, eventDefenseCritical2);
