@@ -2244,13 +2244,13 @@ public partial class GameManager : MonoBehaviour
 				bool	updateFlag = false;
 				// Every entry for this chip id is updated. A damage value of 0 or less removes the
 				// entry. Only when no entry matched is a new one added.
-				for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
-					if( mapChipDamageDataList[vdl].mapChipId == _at[1] ){
+				for( int damageIndex=mapChipDamageDataList.Count-1; 0<=damageIndex; damageIndex-- ){
+					if( mapChipDamageDataList[damageIndex].mapChipId == _at[1] ){
 						if( _at[3] <= 0 ){
-							mapChipDamageDataList.RemoveAt( vdl );
+							mapChipDamageDataList.RemoveAt( damageIndex );
 						}else{
-							mapChipDamageDataList[vdl].damageType = _at[2];
-							mapChipDamageDataList[vdl].damageValue = _at[3];
+							mapChipDamageDataList[damageIndex].damageType = _at[2];
+							mapChipDamageDataList[damageIndex].damageValue = _at[3];
 						}
 						updateFlag = true;
 					}
@@ -2273,13 +2273,13 @@ public partial class GameManager : MonoBehaviour
 				// example, 3..5 updates three ids.
 				for( int chipId=_at[1]; chipId<=_at[2]; chipId++ ){
 					rangeUpdateFlag = false;
-					for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
-						if( mapChipDamageDataList[vdl].mapChipId == chipId ){
+					for( int damageIndex=mapChipDamageDataList.Count-1; 0<=damageIndex; damageIndex-- ){
+						if( mapChipDamageDataList[damageIndex].mapChipId == chipId ){
 							if( _at[4] <= 0 ){
-								mapChipDamageDataList.RemoveAt( vdl );
+								mapChipDamageDataList.RemoveAt( damageIndex );
 							}else{
-								mapChipDamageDataList[vdl].damageType = _at[3];
-								mapChipDamageDataList[vdl].damageValue = _at[4];
+								mapChipDamageDataList[damageIndex].damageType = _at[3];
+								mapChipDamageDataList[damageIndex].damageValue = _at[4];
 							}
 							rangeUpdateFlag = true;
 						}
@@ -2313,9 +2313,9 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	156:
 				// Iterates backwards so that removing entries does not skip any.
-				for( int loc=mapWarpAreaList.Count-1; 0<=loc; loc-- ){
-					if( mapWarpAreaList[loc].id == _at[1] ){
-						mapWarpAreaList.Remove( mapWarpAreaList[loc] );
+				for( int warpIndex=mapWarpAreaList.Count-1; 0<=warpIndex; warpIndex-- ){
+					if( mapWarpAreaList[warpIndex].id == _at[1] ){
+						mapWarpAreaList.Remove( mapWarpAreaList[warpIndex] );
 					}
 				}
 				break;
@@ -2480,11 +2480,11 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	173:
 				if( trapObjectList != null ){
-					for( int tg=0; tg<trapObjectList.Count; tg++ ){
+					for( int trapIndex=0; trapIndex<trapObjectList.Count; trapIndex++ ){
 						// Every trap with a matching map id gets the trigger, so several traps can
 						// share one event.
-						if( trapObjectList[tg].mapId == _at[1] ){
-							trapObjectList[tg].triggerEventId = _at[2];
+						if( trapObjectList[trapIndex].mapId == _at[1] ){
+							trapObjectList[trapIndex].triggerEventId = _at[2];
 						}
 					}
 				}
