@@ -3936,8 +3936,8 @@ public partial class GameManager : MonoBehaviour
 			}
 			else if (GlobalData.Get().selectQuestTypeId == 1)
 			{
-				QuestSubMasterData.SectionData sectionData2 = QuestSubMasterData.Get.GetSectionData(GlobalData.Get().selectStageId);
-				QuestPlayData.QuestSubSectionSaveData subSection = QuestPlayData.Get.GetSubSection(sectionData2.id);
+				QuestSubMasterData.SectionData sectionData = QuestSubMasterData.Get.GetSectionData(GlobalData.Get().selectStageId);
+				QuestPlayData.QuestSubSectionSaveData subSection = QuestPlayData.Get.GetSubSection(sectionData.id);
 				personalBest = subSection.clearTurnPersonalBest;
 				worldBest = subSection.clearTurnWorldBest;
 				if (personalBest == 0 || clearTurn < personalBest)
