@@ -226,11 +226,11 @@ public partial class GameManager : MonoBehaviour
 					{
 						// A negative id means the group has no unit to spawn, and the entry is
 						// left for a later turn.
-						int tmpPop = getStageGroupUnitId(rebornEnemyList[j].groupId);
-						if(0 <= tmpPop)
+						int tmpPopUnitId = getStageGroupUnitId(rebornEnemyList[j].groupId);
+						if(0 <= tmpPopUnitId)
 						{
 							int tmpMoveType = DefineData.MOVE_TYPE_NORMAL;
-							List<Vector2> tmpSpList = new List<Vector2>();
+							List<Vector2> tmpPositionList = new List<Vector2>();
 
 							// Candidate cells are the free, walkable cells in the rectangle
 							// x..x+w-1 by y..y+h-1; for example x=3, w=2, y=5, h=1 checks (3,5)
@@ -241,7 +241,7 @@ public partial class GameManager : MonoBehaviour
 								{
 									if(map[i][k].getUnitObject() == null &&  map[i][k].checkMoveCost(tmpMoveType) == true)
 									{
-										tmpSpList.Add(new Vector2(i,k));
+										tmpPositionList.Add(new Vector2(i,k));
 									}
 								}
 							}
@@ -249,13 +249,13 @@ public partial class GameManager : MonoBehaviour
 							int tmpIndex = 0;
 							// With no free cell nothing spawns, but doFlag is already set, so the
 							// entry waits until the next turn.
-							if(0 <= tmpPop && 0 < tmpSpList.Count)
+							if(0 <= tmpPopUnitId && 0 < tmpPositionList.Count)
 							{
 								// The random index is drawn over the candidate count, so any index
 								// from the list can be chosen.
-								tmpIndex = GlobalData.Get().getRandom(0,tmpSpList.Count);
+								tmpIndex = GlobalData.Get().getRandom(0,tmpPositionList.Count);
 
-								UnitObject tmpPopUnitObject = createStageDataUnitObject(tmpPop,(int)tmpSpList[tmpIndex].x,(int)tmpSpList[tmpIndex].y);
+								UnitObject tmpPopUnitObject = createStageDataUnitObject(tmpPopUnitId,(int)tmpPositionList[tmpIndex].x,(int)tmpPositionList[tmpIndex].y);
 								mapEventNewUnit = true;
 
 								// The new unit starts invisible, plays the set effect after one
@@ -474,10 +474,10 @@ public partial class GameManager : MonoBehaviour
 		{
 			// Events scheduled for this turn run before the survive-turns countdown; the state
 			// re-enters itself until no scheduled event remains.
-			TriggerEventWaitTurn tmpEv = getTriggerEventWaitTurn(turn);
-			if(tmpEv != null)
+			TriggerEventWaitTurn tmpWaitTurn = getTriggerEventWaitTurn(turn);
+			if(tmpWaitTurn != null)
 			{
-				triggerEventId = tmpEv.triggerEventId;
+				triggerEventId = tmpWaitTurn.triggerEventId;
 				setBackState(STATE_TRIGGER_EVENT_END);
 				// exeTriggerEvent advances triggerEventId; the loop leaves only once an event
 				// needs frames to finish, and the back state then becomes STATE_TRIGGER_EVENT if
