@@ -1767,8 +1767,8 @@ public partial class GameManager : MonoBehaviour
 		else if (state == STATE_UNIT_COUNTER_SELECT)
 		{
 			actionUnit.setNonMoveSkill(false);
-			int mapChipDistance3 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
-			if (mapChipDistance3 <= 3)
+			int mapChipDistance = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
+			if (mapChipDistance <= 3)
 			{
 				MapChipObject actionChip = actionUnit.getNowMapChip();
 				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
@@ -1783,7 +1783,7 @@ public partial class GameManager : MonoBehaviour
 			attackTargetUnit.setMapChipFlash(1, 0f);
 			actionUnit.attackFlag = true;
 			attackTargetUnit.attackFlag = true;
-			int mapChipDistance4 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
+			int mapChipDistance2 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
 			if (attackTargetUnit.stanFlag)
 			{
 				attackTargetUnit.attackFlag = false;
@@ -1800,10 +1800,10 @@ public partial class GameManager : MonoBehaviour
 				// to the window.
 				for (int widthIndex = 0; widthIndex < actionUnit.sizeWidth; widthIndex++)
 				{
-					if (attackTargetUnit.checkAttackRange(mapChipDistance4 + widthIndex))
+					if (attackTargetUnit.checkAttackRange(mapChipDistance2 + widthIndex))
 					{
 						attackTargetUnit.attackFlag = true;
-						mapChipDistance4 += widthIndex;
+						mapChipDistance2 += widthIndex;
 						break;
 					}
 				}
@@ -1816,7 +1816,7 @@ public partial class GameManager : MonoBehaviour
 			{
 				uiWeaponChangeWindow.setAutoFlag(false);
 			}
-			uiWeaponChangeWindow.open(attackTargetUnit, actionUnit, mapChipDistance4, true);
+			uiWeaponChangeWindow.open(attackTargetUnit, actionUnit, mapChipDistance2, true);
 			if (actionUnit.getNowMapChip().posX < attackTargetUnit.getNowMapChip().posX)
 			{
 				actionUnit.setDirectionRight();
@@ -1839,24 +1839,24 @@ public partial class GameManager : MonoBehaviour
 			setMapMove(targetChip.posX, targetChip.posY + 2, 1f, 0f);
 			actionUnit.setMapChipFlash(3, 0f);
 			attackTargetUnit.setMapChipFlash(2, 0f);
-			int mapChipDistance5 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
+			int mapChipDistance = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
 			// The cane window mode follows what is being cured: HP heal, poison, stun, or
 			// otherwise the default.
 			if (itemResultType == DefineData.ITEM_RESULT_USE_HEAL_1)
 			{
-				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance5, 0);
+				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance, 0);
 			}
 			else if (attackTargetUnit.poisonFlag)
 			{
-				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance5, 1);
+				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance, 1);
 			}
 			else if (attackTargetUnit.stanFlag)
 			{
-				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance5, 2);
+				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance, 2);
 			}
 			else
 			{
-				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance5, 3);
+				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance, 3);
 			}
 			if (actionUnit.getNowMapChip().posX < attackTargetUnit.getNowMapChip().posX)
 			{
@@ -1921,12 +1921,12 @@ public partial class GameManager : MonoBehaviour
 			}
 			if (!battleHealFlag)
 			{
-				int mapChipDistance6 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
+				int mapChipDistance = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
 				int weaponNumber = 0;
 				// A stunned unit gets no usable weapon, so it cannot strike in this NPC fight.
 				if (!actionUnit.stanFlag)
 				{
-					weaponNumber = actionUnit.getAttackPossibleWeaponNumber(mapChipDistance6, mapChipDistance6);
+					weaponNumber = actionUnit.getAttackPossibleWeaponNumber(mapChipDistance, mapChipDistance);
 				}
 				if (0 < weaponNumber)
 				{
@@ -1939,7 +1939,7 @@ public partial class GameManager : MonoBehaviour
 				weaponNumber = 0;
 				if (!attackTargetUnit.stanFlag)
 				{
-					weaponNumber = attackTargetUnit.getAttackPossibleWeaponNumber(mapChipDistance6, mapChipDistance6);
+					weaponNumber = attackTargetUnit.getAttackPossibleWeaponNumber(mapChipDistance, mapChipDistance);
 				}
 				if (0 < weaponNumber)
 				{
