@@ -378,7 +378,7 @@ public partial class GameManager : MonoBehaviour {
             }
         }
 
-        List<MapChipObject>    retMapChip    = new List<MapChipObject>();
+        List<MapChipObject>    pendingMapChipList    = new List<MapChipObject>();
         MapChipObject            tmpMapChip    = null;
 
         // The walk only queues tiles where the path turns, plus its final stop. Straight runs
@@ -406,13 +406,13 @@ public partial class GameManager : MonoBehaviour {
             // ユニットが居なくて移動可能ならば
             if(cursor.getUnitObject()==null)
             {
-                if(0<retMapChip.Count)
+                if(0<pendingMapChipList.Count)
                 {
-                    for( int i = 0; i < retMapChip.Count; i++ )
+                    for( int i = 0; i < pendingMapChipList.Count; i++ )
                     {
-                        _targetUnit.addNextMapChip(retMapChip[i]);
+                        _targetUnit.addNextMapChip(pendingMapChipList[i]);
                     }
-                    retMapChip.Clear();
+                    pendingMapChipList.Clear();
                 }
                 tmpMapChip = cursor;
             }
@@ -438,7 +438,7 @@ public partial class GameManager : MonoBehaviour {
                 {
                     if ( cursor.getUnitObject() != null )
                     {
-                        retMapChip.Add( cursor );
+                        pendingMapChipList.Add( cursor );
                     }
                     else
                     {
@@ -456,7 +456,7 @@ public partial class GameManager : MonoBehaviour {
                 {
                     if ( cursor.getUnitObject() != null )
                     {
-                        retMapChip.Add( cursor );
+                        pendingMapChipList.Add( cursor );
                     }
                     else
                     {
@@ -492,13 +492,13 @@ public partial class GameManager : MonoBehaviour {
                 else
                 {
                     endFlag = true;
-                    if ( 0 < retMapChip.Count )
+                    if ( 0 < pendingMapChipList.Count )
                     {
-                        for( int i = 0; i < retMapChip.Count; i++ )
+                        for( int i = 0; i < pendingMapChipList.Count; i++ )
                         {
-                            _targetUnit.addNextMapChip(retMapChip[i]);
+                            _targetUnit.addNextMapChip(pendingMapChipList[i]);
                         }
-                        retMapChip.Clear();
+                        pendingMapChipList.Clear();
                     }
                     _targetUnit.addNextMapChip( cursor );
                 }
@@ -510,13 +510,13 @@ public partial class GameManager : MonoBehaviour {
                 // マップチップをつなげる
                 if ( bef.getUnitObject() == null )
                 {
-                    if ( 0 < retMapChip.Count )
+                    if ( 0 < pendingMapChipList.Count )
                     {
-                        for( int i = 0; i < retMapChip.Count; i++ )
+                        for( int i = 0; i < pendingMapChipList.Count; i++ )
                         {
-                            _targetUnit.addNextMapChip( retMapChip[i] );
+                            _targetUnit.addNextMapChip( pendingMapChipList[i] );
                         }
-                        retMapChip.Clear();
+                        pendingMapChipList.Clear();
                     }
                     _targetUnit.addNextMapChip( bef );
                 }
@@ -530,10 +530,10 @@ public partial class GameManager : MonoBehaviour {
         }
         mapChipList.Clear();
 
-        MapChipObject    gole    = _targetUnit.getMoveEndMapChip();
+        MapChipObject    moveEndChip    = _targetUnit.getMoveEndMapChip();
         // Success means the unit's queued path ends exactly on the goal, which is the anchor if
         // one was chosen. A null end, meaning nothing was queued, counts as failure.
-        if ( null == gole || gole.posX != goalX || gole.posY != goalY )
+        if ( null == moveEndChip || moveEndChip.posX != goalX || moveEndChip.posY != goalY )
         {
             rtnFlag    = false;
         }
