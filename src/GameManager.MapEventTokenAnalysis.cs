@@ -119,7 +119,7 @@ public partial class GameManager : MonoBehaviour
 				if( mapEventSkipFlag == true ){
 				}else{
 					//	マップ移動処理
-					setMapMove_2( cameraSavePositionX, cameraSavePositionY, _at[1]/10.0f/GlobalData.Get().gameSpeed );
+					setMapMovePosition( cameraSavePositionX, cameraSavePositionY, _at[1]/10.0f/GlobalData.Get().gameSpeed );
 					//	状態変更
 					setState( STATE_EVENT_MAP_MOVE_CAMERA );
 					//	イベントトークンｎ回実行スキップ
@@ -148,13 +148,13 @@ public partial class GameManager : MonoBehaviour
 			case	7:
 				// Id 0 marks a deployment area set by this token. Token 180 adds areas with
 				// explicit ids.
-				AllyUnitInitPos	aitp = new AllyUnitInitPos();
-				aitp.id = 0;
-				aitp.x = _at[1];
-				aitp.y = _at[2];
-				aitp.w = _at[3];
-				aitp.h = _at[4];
-				allyUnitInitPosList.Add( aitp );
+				AllyUnitInitPos	initArea = new AllyUnitInitPos();
+				initArea.id = 0;
+				initArea.x = _at[1];
+				initArea.y = _at[2];
+				initArea.w = _at[3];
+				initArea.h = _at[4];
+				allyUnitInitPosList.Add( initArea );
 				break;
 			//----------
 			//	出撃開始（初期配置）
@@ -197,8 +197,8 @@ public partial class GameManager : MonoBehaviour
 									unitList[no].setMap( map );
 									unitList[no].gameObject.SetActive( true );
 									//	アクティブアクションアイコン作成
-									UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( unitList[no], 0 );
-									unitList[no].setUiActiveBattleIcon( uabi );
+									UiActiveBattleIcon	battleIcon = uiActiveBattleWindow.createIcon( unitList[no], 0 );
+									unitList[no].setUiActiveBattleIcon( battleIcon );
 									//	次のユニットへ
 									no++;
 								}
@@ -230,8 +230,8 @@ public partial class GameManager : MonoBehaviour
 									unitList[no].setMap( map );
 									unitList[no].gameObject.SetActive( true );
 									//	アクティブアクションアイコン作成
-									UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( unitList[no], 0 );
-									unitList[no].setUiActiveBattleIcon( uabi );
+									UiActiveBattleIcon	battleIcon = uiActiveBattleWindow.createIcon( unitList[no], 0 );
+									unitList[no].setUiActiveBattleIcon( battleIcon );
 									//	次のユニットへ
 									no++;
 								}
@@ -351,19 +351,19 @@ public partial class GameManager : MonoBehaviour
 			case	15:
 				// Respawn area. The first respawn happens on firstTurn, and rebornCounter starts
 				// at zero. An id of -1 means no unit has been spawned from it yet.
-				RebornEnemyData	red = new RebornEnemyData();
-				red.x = _at[1];
-				red.y = _at[2];
-				red.w = _at[3];
-				red.h = _at[4];
-				red.groupId = _at[5];
-				red.firstTurn = _at[6];
-				red.rebornTurn = _at[7];
-				red.loop = _at[8];
-				red.rebornCounter = 0;
-				red.nextReborn = red.firstTurn;
-				red.id = -1;
-				rebornEnemyList.Add( red );
+				RebornEnemyData	rebornData = new RebornEnemyData();
+				rebornData.x = _at[1];
+				rebornData.y = _at[2];
+				rebornData.w = _at[3];
+				rebornData.h = _at[4];
+				rebornData.groupId = _at[5];
+				rebornData.firstTurn = _at[6];
+				rebornData.rebornTurn = _at[7];
+				rebornData.loop = _at[8];
+				rebornData.rebornCounter = 0;
+				rebornData.nextReborn = rebornData.firstTurn;
+				rebornData.id = -1;
+				rebornEnemyList.Add( rebornData );
 				break;
 			//----------
 			//	指定ユニットを基準に攻撃指示
@@ -430,7 +430,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 				}
-				UnitObject	uobj = null;
+				UnitObject	addUnit = null;
 				if( registerFlag == true ){
 					//	属性判定
 					int	atrId = 0;
@@ -467,49 +467,49 @@ public partial class GameManager : MonoBehaviour
 					// A preloaded object stored under this key is reused; otherwise a new object
 					// is created on the given chip.
 					if( loadUnitList.ContainsKey( "M"+(mapEventTokenIndex-1) ) == true ){
-						uobj = loadUnitList[ "M"+(mapEventTokenIndex-1) ];
+						addUnit = loadUnitList[ "M"+(mapEventTokenIndex-1) ];
 					}else{
-						uobj = UnitObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
+						addUnit = UnitObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, unitData, atrId, map[_at[1]][_at[2]], map, 1 );
 					}
 					// Init calls run in this order whether the object was reused or newly created,
 					// so a reused object is fully reset.
-					uobj.InitAttribute( atrId );
-					uobj.InitSet( unitData, 1 );
-					uobj.InitObject();
-					uobj.InitData();
-					uobj.initMapChip( map, map[_at[1]][_at[2]] );
-					uobj.gameObject.SetActive( true );
+					addUnit.InitAttribute( atrId );
+					addUnit.InitSet( unitData, 1 );
+					addUnit.InitObject();
+					addUnit.InitData();
+					addUnit.initMapChip( map, map[_at[1]][_at[2]] );
+					addUnit.gameObject.SetActive( true );
 					//	攻撃可能範囲判定
-					uobj.updateAttackRange();
+					addUnit.updateAttackRange();
 					//	AIオート設定
-					uobj.autoFlag = autoF;
+					addUnit.autoFlag = autoF;
 					// Only ally units grow and count as party members.
 					if( atrId == UnitObject.ATTRIBUTE_ALLY ){
-						uobj.growFlag = true;
-						uobj.fellowFlag = true;
+						addUnit.growFlag = true;
+						addUnit.fellowFlag = true;
 					}
 					if( mapEventSkipFlag == false ){
 						//	演出
 						if( _at[5] == 1 ){
-							uobj.setState( UnitObject.STATE_SET_EFFECT );
+							addUnit.setState( UnitObject.STATE_SET_EFFECT );
 						}else if( _at[5] == 2 ){
-							uobj.setState( UnitObject.STATE_SET_EFFECT_2 );
+							addUnit.setState( UnitObject.STATE_SET_EFFECT_2 );
 						}
 					}
 					//	マップユニットID登録
-					uobj.setMapUnitId( _at[4] );
+					addUnit.setMapUnitId( _at[4] );
 					//	パートナーの経験値分配
-					uobj.payExp = _at[8];
+					addUnit.payExp = _at[8];
 					//	アクションアイコン生成
-					UiActiveBattleIcon	uabi = uiActiveBattleWindow.createIcon( uobj, 0 );
-					uobj.setUiActiveBattleIcon( uabi );
+					UiActiveBattleIcon	battleIcon = uiActiveBattleWindow.createIcon( addUnit, 0 );
+					addUnit.setUiActiveBattleIcon( battleIcon );
 					//	出撃待機ユニット
-					uobj.setAppearWaitFlag( true );
+					addUnit.setAppearWaitFlag( true );
 					mapEventNewUnit = true;
 					//	ユニットリストに登録
-					unitList.Add( uobj );
+					unitList.Add( addUnit );
 					//	家チェック
-					setHouseObject( uobj );
+					setHouseObject( addUnit );
 				}
 				//	スキル＆略式パラメータ更新
 				updataUnitSkillParam( false );
@@ -518,7 +518,7 @@ public partial class GameManager : MonoBehaviour
 			//	ユニットを変更対象選択に配置
 			//----------
 			case	21:
-				UnitObject	origin = null;
+				UnitObject	spawnUnit = null;
 				// Spawns with probability _at[5]. The group may produce no unit id (negative), in
 				// which case nothing is created.
 				if( Util.successCheck( _at[5] ) == true ){
@@ -527,21 +527,21 @@ public partial class GameManager : MonoBehaviour
 						// The spawn cell is picked at random inside the area
 						// _at[1],_at[2],_at[3],_at[4].
 						Vector2	spawnPosition = getUnitRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-						origin = createStageDataUnitObject( unitId, (int)spawnPosition.x, (int)spawnPosition.y );
-						origin.setAppearWaitFlag( true );
+						spawnUnit = createStageDataUnitObject( unitId, (int)spawnPosition.x, (int)spawnPosition.y );
+						spawnUnit.setAppearWaitFlag( true );
 						mapEventNewUnit = true;
 						if( mapEventSkipFlag == false ){
 							//	演出
 							if( _at[8] == 1 ){
-								origin.setState( UnitObject.STATE_SET_EFFECT );
+								spawnUnit.setState( UnitObject.STATE_SET_EFFECT );
 							}else if( _at[8] == 2 ){
-								origin.setState( UnitObject.STATE_SET_EFFECT_2 );
+								spawnUnit.setState( UnitObject.STATE_SET_EFFECT_2 );
 							}
 						}
 						//	マップユニットID登録
-						origin.setMapUnitId( _at[7] );
+						spawnUnit.setMapUnitId( _at[7] );
 						//	ユニットリストに登録
-						unitList.Add( origin );
+						unitList.Add( spawnUnit );
 						//	スキル＆略式パラメータ更新
 						updataUnitSkillParam( false );
 					}
@@ -593,45 +593,45 @@ public partial class GameManager : MonoBehaviour
 						mapEventTargetUnitObject.getNowMapChip().getRouteObject(0).search( mapEventTargetUnitObject, 999, 0, 0, mapEventTargetUnitObject.attribute, true );
 						
 						//	移動先マップ座標
-						int	lpmx = _at[1];
-						int	lpmy = _at[2];
-						bool	lsmf = false;
+						int	moveX = _at[1];
+						int	moveY = _at[2];
+						bool	moveResult = false;
 						// Destinations outside the map are recorded as an off-screen target. The
 						// unit is then clamped to the nearest edge, for example x=-3 becomes 0 and
 						// x=width+2 becomes width-1.
-						if( lpmx < 0 || lpmy < 0 || map.Count <= lpmx || map[0].Count <= lpmy ){
+						if( moveX < 0 || moveY < 0 || map.Count <= moveX || map[0].Count <= moveY ){
 							//	マップ外
-							mapEventTargetUnitObject.addMapOffScreenPosition( lpmx, lpmy );
+							mapEventTargetUnitObject.addMapOffScreenPosition( moveX, moveY );
 							//	存在可能な位置に置く
-							if( lpmx < 0 ){
-								lpmx = 0;
-							}else if( map.Count <= lpmx ){
-								lpmx = map.Count-1;
+							if( moveX < 0 ){
+								moveX = 0;
+							}else if( map.Count <= moveX ){
+								moveX = map.Count-1;
 							}
-							if( lpmy < 0 ){
-								lpmy = 0;
-							}else if( map[0].Count <= lpmy ){
-								lpmy = map[0].Count-1;
+							if( moveY < 0 ){
+								moveY = 0;
+							}else if( map[0].Count <= moveY ){
+								moveY = map[0].Count-1;
 							}
 							//	マップ移動（ワープ）
-							mapChipMove( mapEventTargetUnitObject, lpmx, lpmy );
+							mapChipMove( mapEventTargetUnitObject, moveX, moveY );
 							//	ＨＰゲージ再配置
 							mapEventTargetUnitObject.deleteMoveEndMapChip();
 						}else{
 							//	移動可能判定
-							if( map[lpmx][lpmy].getUnitObject() != null || map[lpmx][lpmy].getRouteObject(0).movePower <= 0 ){
+							if( map[moveX][moveY].getUnitObject() != null || map[moveX][moveY].getRouteObject(0).movePower <= 0 ){
 								//	移動先を絞り込み
-								MapChipObject	mapChipObject = serchSpaceMapChip( lpmx, lpmy, mapEventTargetUnitObject.getParamMoveType() );
+								MapChipObject	mapChipObject = serchSpaceMapChip( moveX, moveY, mapEventTargetUnitObject.getParamMoveType() );
 								if( mapChipObject != null ){
 									//	マップ移動
-									lsmf = mapChipMove( mapEventTargetUnitObject, mapChipObject.posX, mapChipObject.posY );
+									moveResult = mapChipMove( mapEventTargetUnitObject, mapChipObject.posX, mapChipObject.posY );
 									//	マップチップに移動
-									lpmx = mapChipObject.posX;
-									lpmy = mapChipObject.posY;
+									moveX = mapChipObject.posX;
+									moveY = mapChipObject.posY;
 								}
 							}else{
 								//	マップ移動
-								lsmf = mapChipMove( mapEventTargetUnitObject, lpmx, lpmy );
+								moveResult = mapChipMove( mapEventTargetUnitObject, moveX, moveY );
 							}
 						}
 						//	移動モーション
@@ -757,23 +757,23 @@ public partial class GameManager : MonoBehaviour
 				// unit.
 				if( _at[1] >= 9999 || _at[1] < 0 ){
 					//	全体
-					int	nid = _at[4]-1;
+					int	eventAdvId = _at[4]-1;
 					// On a successful _at[3] chance roll, event _at[4] is used; otherwise _at[5]
 					// is used. Both are 1-based.
 					if( Util.successCheck( _at[3] ) == false ){
-						nid = _at[5]-1;
+						eventAdvId = _at[5]-1;
 					}
 					for( int i=0; i<unitList.Count; i++ ){
-						unitList[i].setTalkEvent( _at[1], _at[2], nid );
+						unitList[i].setTalkEvent( _at[1], _at[2], eventAdvId );
 					}
 				}else{
 					UnitObject	unit = getUnitObjectTargetUnitId( _at[1] );
 					if( unit != null ){
-						int	nid = _at[4]-1;
+						int	eventAdvId = _at[4]-1;
 						if( Util.successCheck( _at[3] ) == false ){
-							nid = _at[5]-1;
+							eventAdvId = _at[5]-1;
 						}
-						unit.setTalkEvent( _at[1], _at[2], nid );
+						unit.setTalkEvent( _at[1], _at[2], eventAdvId );
 					}
 				}
 				break;
@@ -804,21 +804,21 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	29:
 				//	戦闘開始時の位置を記録
-				EventMapChipData	emcd = new EventMapChipData();
-				emcd.x = _at[1];
-				emcd.y = _at[2];
-				emcd.w = _at[3];
-				emcd.h = _at[4];
-				emcd.mapChipCallAdvEventId = _at[5]-1;
-				eventMapChipDataList.Add( emcd );
+				EventMapChipData	callAdvArea = new EventMapChipData();
+				callAdvArea.x = _at[1];
+				callAdvArea.y = _at[2];
+				callAdvArea.w = _at[3];
+				callAdvArea.h = _at[4];
+				callAdvArea.mapChipCallAdvEventId = _at[5]-1;
+				eventMapChipDataList.Add( callAdvArea );
 				//	設置エリアにIDを登録
-				for( int oni=0; oni<_at[3]; oni++ ){
-					for( int onj=0; onj<_at[4]; onj++ ){
+				for( int offsetX=0; offsetX<_at[3]; offsetX++ ){
+					for( int offsetY=0; offsetY<_at[4]; offsetY++ ){
 						// No bounds check is made. The area x..x+w-1, y..y+h-1 must lie inside the
 						// map.
-						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
-						iem.setMapChipCallAdvEventId( _at[5]-1 );
-						eventMapChipList.Add( iem );
+						MapChipObject	eventChip = map[_at[1]+offsetX][_at[2]+offsetY];
+						eventChip.setMapChipCallAdvEventId( _at[5]-1 );
+						eventMapChipList.Add( eventChip );
 					}
 				}
 				break;
@@ -827,21 +827,21 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	30:
 				//	戦闘開始時の位置を記録
-				EventMapChipData	emcd_2 = new EventMapChipData();
-				emcd_2.x = _at[1];
-				emcd_2.y = _at[2];
-				emcd_2.w = _at[3];
-				emcd_2.h = _at[4];
-				emcd_2.mapChipAdvEventId = _at[5]-1;
-				emcd_2.mapChipAdvUnitId = _at[6];
-				eventMapChipDataList.Add( emcd_2 );
+				EventMapChipData	advArea = new EventMapChipData();
+				advArea.x = _at[1];
+				advArea.y = _at[2];
+				advArea.w = _at[3];
+				advArea.h = _at[4];
+				advArea.mapChipAdvEventId = _at[5]-1;
+				advArea.mapChipAdvUnitId = _at[6];
+				eventMapChipDataList.Add( advArea );
 				//	設置エリアにIDを登録
-				for( int oni=0; oni<_at[3]; oni++ ){
-					for( int onj=0; onj<_at[4]; onj++ ){
-						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
-						iem.mapChipAdvEventId = _at[5]-1;
-						iem.mapChipAdvUnitId = _at[6];
-						eventMapChipList.Add( iem );
+				for( int offsetX=0; offsetX<_at[3]; offsetX++ ){
+					for( int offsetY=0; offsetY<_at[4]; offsetY++ ){
+						MapChipObject	eventChip = map[_at[1]+offsetX][_at[2]+offsetY];
+						eventChip.mapChipAdvEventId = _at[5]-1;
+						eventChip.mapChipAdvUnitId = _at[6];
+						eventMapChipList.Add( eventChip );
 					}
 				}
 				break;
@@ -891,27 +891,27 @@ public partial class GameManager : MonoBehaviour
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
 						//	何も無いチップを探す
-						List<Vector2>	spos = new List<Vector2>();
+						List<Vector2>	freePositions = new List<Vector2>();
 						// Candidates are chips that hold an existing placeholder object (type
 						// 42) or are empty and walkable for normal movement.
 						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
 							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
 								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == 42 ){
-									Vector2	mtp = new Vector2( aix, aiy );
-									spos.Add( mtp );
+									Vector2	freePosition = new Vector2( aix, aiy );
+									freePositions.Add( freePosition );
 								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
-									Vector2	mtp = new Vector2( aix, aiy );
-									spos.Add( mtp );
+									Vector2	freePosition = new Vector2( aix, aiy );
+									freePositions.Add( freePosition );
 								}
 							}
 						}
 						//	抽選
-						int	sposl = -1;
+						int	pickIndex = -1;
 						// If there are no candidates, nothing is spawned.
-						if( 0 < spos.Count ){
-							sposl = GlobalData.Get().getRandom( 0, spos.Count );
+						if( 0 < freePositions.Count ){
+							pickIndex = GlobalData.Get().getRandom( 0, freePositions.Count );
 						}
-						if( 0 <= sposl ){
+						if( 0 <= pickIndex ){
 							//	オブジェクト種類決定
 							int	chestObjectType = 3;
 							// Chest types 0 and 2 use object type 3, and all others use 4.
@@ -921,7 +921,7 @@ public partial class GameManager : MonoBehaviour
 								chestObjectType = 4;
 							}
 							//	処理
-							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
+							MapChipObject	mapChipObject = map[(int)freePositions[pickIndex].x][(int)freePositions[pickIndex].y];
 							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, chestObjectType, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[8];
@@ -953,26 +953,26 @@ public partial class GameManager : MonoBehaviour
 					//	確率判定
 					if( Util.successCheck( _at[5] ) == true ){
 						//	何も無いチップを探す
-						List<Vector2>	spos = new List<Vector2>();
+						List<Vector2>	freePositions = new List<Vector2>();
 						for( int aix=_at[1]; aix<_at[1]+_at[3]; aix++ ){
 							for( int aiy=_at[2]; aiy<_at[2]+_at[4]; aiy++ ){
 								if( map[aix][aiy].getMapObject() != null && map[aix][aiy].getMapObject().typeId == 42 ){
-									Vector2	mtp = new Vector2( aix, aiy );
-									spos.Add( mtp );
+									Vector2	freePosition = new Vector2( aix, aiy );
+									freePositions.Add( freePosition );
 								}else if( map[aix][aiy].getUnitObject() == null && map[aix][aiy].getMapObject() == null && map[aix][aiy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
-									Vector2	mtp = new Vector2( aix, aiy );
-									spos.Add( mtp );
+									Vector2	freePosition = new Vector2( aix, aiy );
+									freePositions.Add( freePosition );
 								}
 							}
 						}
 						//	抽選
-						int	sposl = -1;
-						if( 0 < spos.Count ){
-							sposl = GlobalData.Get().getRandom( 0, spos.Count );
+						int	pickIndex = -1;
+						if( 0 < freePositions.Count ){
+							pickIndex = GlobalData.Get().getRandom( 0, freePositions.Count );
 						}
-						if( 0 <= sposl ){
+						if( 0 <= pickIndex ){
 							//	処理
-							MapChipObject	mapChipObject = map[(int)spos[sposl].x][(int)spos[sposl].y];
+							MapChipObject	mapChipObject = map[(int)freePositions[pickIndex].x][(int)freePositions[pickIndex].y];
 							MapObject	newObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 5, mapChipObject.x, mapChipObject.y, map );
 							//	マップオブジェクトID
 							newObject.mapObjectId = _at[7];
@@ -1102,9 +1102,9 @@ public partial class GameManager : MonoBehaviour
 					// loop.
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attributeColorId == UnitObject.ATTRIBUTE_ALLY && unitList[i].checkDead() == false ){
-							UnitObject	cra = unitList[i];
-							unitList.Remove( cra );
-							cra.destroyAll();
+							UnitObject	removeUnit = unitList[i];
+							unitList.Remove( removeUnit );
+							removeUnit.destroyAll();
 						}
 					}
 				}else{
@@ -1113,9 +1113,9 @@ public partial class GameManager : MonoBehaviour
 							if( 41 <= stageData.dataVersion ){
 								//	退却演出
 								if( _at[1] == 0 ){
-									UnitObject	crac = unitList[i];
-									unitList.Remove( crac );
-									crac.destroyAll();
+									UnitObject	removeUnit = unitList[i];
+									unitList.Remove( removeUnit );
+									removeUnit.destroyAll();
 								}else if( _at[1] == 1 ){
 									unitList[i].setState( UnitObject.STATE_RETREAT );
 								}else{
@@ -1147,15 +1147,15 @@ public partial class GameManager : MonoBehaviour
 						}
 						//	退却演出
 						if( mapEventSkipFlag == true ){
-							UnitObject	cra = unitList[i];
-							unitList.Remove( cra );
-							cra.destroyAll();
+							UnitObject	removeUnit = unitList[i];
+							unitList.Remove( removeUnit );
+							removeUnit.destroyAll();
 						}else{
 							if( 41 <= stageData.dataVersion ){
 								if( _at[1] == 0 ){
-									UnitObject	crac = unitList[i];
-									unitList.Remove( crac );
-									crac.destroyAll();
+									UnitObject	removeUnit = unitList[i];
+									unitList.Remove( removeUnit );
+									removeUnit.destroyAll();
 								}else if( _at[1] == 1 ){
 									unitList[i].setState( UnitObject.STATE_RETREAT );
 								}else{
@@ -1175,9 +1175,9 @@ public partial class GameManager : MonoBehaviour
 				if( mapEventSkipFlag == true ){
 					for( int i=unitList.Count-1; 0<=i; i-- ){
 						if( unitList[i].attribute == UnitObject.ATTRIBUTE_ENEMY && unitList[i].checkDead() == false && unitList[i].checkObject() == false ){
-							UnitObject	cra = unitList[i];
-							unitList.Remove( cra );
-							cra.destroyAll();
+							UnitObject	removeUnit = unitList[i];
+							unitList.Remove( removeUnit );
+							removeUnit.destroyAll();
 						}
 					}
 				}else{
@@ -1186,9 +1186,9 @@ public partial class GameManager : MonoBehaviour
 							//	退却演出
 							if( 41 <= stageData.dataVersion ){
 								if( _at[1] == 0 ){
-									UnitObject	crac = unitList[i];
-									unitList.Remove( crac );
-									crac.destroyAll();
+									UnitObject	removeUnit = unitList[i];
+									unitList.Remove( removeUnit );
+									removeUnit.destroyAll();
 								}else if( _at[1] == 1 ){
 									unitList[i].setState( UnitObject.STATE_RETREAT );
 								}else{
@@ -1243,13 +1243,13 @@ public partial class GameManager : MonoBehaviour
 				if( winConditionsArrive == null ){
 					winConditionsArrive = new List<ConditionsArriveData>();
 				}
-				ConditionsArriveData	ctad;
-				ctad.x = _at[1];
-				ctad.y = _at[2];
-				ctad.w = _at[3];
-				ctad.h = _at[4];
-				ctad.id = _at[5];
-				winConditionsArrive.Add( ctad );
+				ConditionsArriveData	winArea;
+				winArea.x = _at[1];
+				winArea.y = _at[2];
+				winArea.w = _at[3];
+				winArea.h = _at[4];
+				winArea.id = _at[5];
+				winConditionsArrive.Add( winArea );
 				break;
 			//----------
 			//	勝利条件（段階判定）
@@ -1278,13 +1278,13 @@ public partial class GameManager : MonoBehaviour
 				if( loseConditionsArrive == null ){
 					loseConditionsArrive = new List<ConditionsArriveData>();
 				}
-				ConditionsArriveData	ctad_2;
-				ctad_2.x = _at[1];
-				ctad_2.y = _at[2];
-				ctad_2.w = _at[3];
-				ctad_2.h = _at[4];
-				ctad_2.id = _at[5];
-				loseConditionsArrive.Add( ctad_2 );
+				ConditionsArriveData	loseArea;
+				loseArea.x = _at[1];
+				loseArea.y = _at[2];
+				loseArea.w = _at[3];
+				loseArea.h = _at[4];
+				loseArea.id = _at[5];
+				loseConditionsArrive.Add( loseArea );
 				break;
 			//----------
 			//	敗北条件（ターン）
@@ -1627,10 +1627,10 @@ public partial class GameManager : MonoBehaviour
 					//	名前と発言を取得
 					int	row = 1;
 					int	serch = 0;
-					string	strn = GlobalData.Get().stageData.strList[_at[1]];
+					string	messageText = GlobalData.Get().stageData.strList[_at[1]];
 					//	文章の長さを取得
 					while( true ){
-						serch = strn.IndexOf( "\n", serch+1 );
+						serch = messageText.IndexOf( "\n", serch+1 );
 						if( serch < 0 ){
 							break;
 						}
@@ -1640,7 +1640,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 					//	イベント開始
-					messageWindow = MessageWindow.CreateObject( GlobalData.Get().uiPanel.gameObject, strn, MessageWindow.getHeight( row ), false );
+					messageWindow = MessageWindow.CreateObject( GlobalData.Get().uiPanel.gameObject, messageText, MessageWindow.getHeight( row ), false );
 					messageWindow.setY( _at[2] );
 					//	メッセージの終了待ち
 					setState( STATE_WAIT_MESSAGE );
@@ -1667,10 +1667,10 @@ public partial class GameManager : MonoBehaviour
 			//	敗北条件を加える
 			//----------
 			case	84:
-				if( loseConditionsTarget_2 == null ){
-					loseConditionsTarget_2 = new List<int>();
+				if( loseConditionsTargetUnitId == null ){
+					loseConditionsTargetUnitId = new List<int>();
 				}
-				loseConditionsTarget_2.Add( _at[1] );
+				loseConditionsTargetUnitId.Add( _at[1] );
 				break;
 			//----------
 			//	トリガー系イベント実行
@@ -1705,22 +1705,22 @@ public partial class GameManager : MonoBehaviour
 			//	マップチップにトリガーイベント登録
 			//----------
 			case	87:
-				EventMapChipData	emcd_TriggerEvent = new EventMapChipData();
-				emcd_TriggerEvent.x = _at[1];
-				emcd_TriggerEvent.y = _at[2];
-				emcd_TriggerEvent.w = _at[3];
-				emcd_TriggerEvent.h = _at[4];
-				emcd_TriggerEvent.mapChipTriggerEventUnitId_1 = _at[5];
-				emcd_TriggerEvent.mapChipTriggerEventId_1 = _at[6];
-				eventMapChipDataList.Add( emcd_TriggerEvent );
+				EventMapChipData	firstTriggerArea = new EventMapChipData();
+				firstTriggerArea.x = _at[1];
+				firstTriggerArea.y = _at[2];
+				firstTriggerArea.w = _at[3];
+				firstTriggerArea.h = _at[4];
+				firstTriggerArea.mapChipTriggerEventUnitId_1 = _at[5];
+				firstTriggerArea.mapChipTriggerEventId_1 = _at[6];
+				eventMapChipDataList.Add( firstTriggerArea );
 				//	設置エリアにIDを登録
-				for( int oni=0; oni<_at[3]; oni++ ){
-					for( int onj=0; onj<_at[4]; onj++ ){
+				for( int offsetX=0; offsetX<_at[3]; offsetX++ ){
+					for( int offsetY=0; offsetY<_at[4]; offsetY++ ){
 						// No bounds check is made. The whole w by h area must lie inside the map.
-						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
-						iem.mapChipTriggerEventId_1 = _at[6];
-						iem.mapChipTriggerEventUnitId_1 = _at[5];
-						eventMapChipList.Add( iem );
+						MapChipObject	eventChip = map[_at[1]+offsetX][_at[2]+offsetY];
+						eventChip.mapChipTriggerEventId_1 = _at[6];
+						eventChip.mapChipTriggerEventUnitId_1 = _at[5];
+						eventMapChipList.Add( eventChip );
 					}
 				}
 				break;
@@ -1728,21 +1728,21 @@ public partial class GameManager : MonoBehaviour
 			//	マップチップにトリガーイベント登録（２）
 			//----------
 			case	88:
-				EventMapChipData	emcd_TriggerEvent_2 = new EventMapChipData();
-				emcd_TriggerEvent_2.x = _at[1];
-				emcd_TriggerEvent_2.y = _at[2];
-				emcd_TriggerEvent_2.w = _at[3];
-				emcd_TriggerEvent_2.h = _at[4];
-				emcd_TriggerEvent_2.mapChipTriggerEventUnitId_2 = _at[5];
-				emcd_TriggerEvent_2.mapChipTriggerEventId_2 = _at[6];
-				eventMapChipDataList.Add( emcd_TriggerEvent_2 );
+				EventMapChipData	secondTriggerArea = new EventMapChipData();
+				secondTriggerArea.x = _at[1];
+				secondTriggerArea.y = _at[2];
+				secondTriggerArea.w = _at[3];
+				secondTriggerArea.h = _at[4];
+				secondTriggerArea.mapChipTriggerEventUnitId_2 = _at[5];
+				secondTriggerArea.mapChipTriggerEventId_2 = _at[6];
+				eventMapChipDataList.Add( secondTriggerArea );
 				//	設置エリアにIDを登録
-				for( int oni=0; oni<_at[3]; oni++ ){
-					for( int onj=0; onj<_at[4]; onj++ ){
-						MapChipObject	iem = map[_at[1]+oni][_at[2]+onj];
-						iem.mapChipTriggerEventId_2 = _at[6];
-						iem.mapChipTriggerEventUnitId_2 = _at[5];
-						eventMapChipList.Add( iem );
+				for( int offsetX=0; offsetX<_at[3]; offsetX++ ){
+					for( int offsetY=0; offsetY<_at[4]; offsetY++ ){
+						MapChipObject	eventChip = map[_at[1]+offsetX][_at[2]+offsetY];
+						eventChip.mapChipTriggerEventId_2 = _at[6];
+						eventChip.mapChipTriggerEventUnitId_2 = _at[5];
+						eventMapChipList.Add( eventChip );
 					}
 				}
 				break;
@@ -1753,11 +1753,11 @@ public partial class GameManager : MonoBehaviour
 				if( deadTriggerEventList == null ){
 					deadTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	tued = default( triggerUnitEventData );
-				tued.state = 0;
-				tued.unitId = _at[1];
-				tued.eventId = _at[2];
-				deadTriggerEventList.Add( tued );
+				triggerUnitEventData	deadTrigger = default( triggerUnitEventData );
+				deadTrigger.state = 0;
+				deadTrigger.unitId = _at[1];
+				deadTrigger.eventId = _at[2];
+				deadTriggerEventList.Add( deadTrigger );
 				break;
 			//----------
 			//	ユニットの移動終了後のアドベンチャー
@@ -1803,10 +1803,10 @@ public partial class GameManager : MonoBehaviour
 				if( openChestTriggerEventList == null ){
 					openChestTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	tues = default( triggerUnitEventData );
-				tues.unitId = _at[1];
-				tues.eventId = _at[2];
-				openChestTriggerEventList.Add( tues );
+				triggerUnitEventData	chestTrigger = default( triggerUnitEventData );
+				chestTrigger.unitId = _at[1];
+				chestTrigger.eventId = _at[2];
+				openChestTriggerEventList.Add( chestTrigger );
 				break;
 			//----------
 			//	戦闘後のトリガーイベント
@@ -1815,13 +1815,13 @@ public partial class GameManager : MonoBehaviour
 				if( battleTriggerEventList == null ){
 					battleTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	tuei = default( triggerUnitEventData );
-				tuei.unitId = _at[1];
-				tuei.eventId = _at[2];
+				triggerUnitEventData	battleTrigger = default( triggerUnitEventData );
+				battleTrigger.unitId = _at[1];
+				battleTrigger.eventId = _at[2];
 				// mapId 0 marks an after-battle trigger, and 1 marks one after a map attack
 				// effect.
-				tuei.mapId = 0;
-				battleTriggerEventList.Add( tuei );
+				battleTrigger.mapId = 0;
+				battleTriggerEventList.Add( battleTrigger );
 				break;
 			//----------
 			//	マップ攻撃演出の終了後のトリガーイベント
@@ -1830,11 +1830,11 @@ public partial class GameManager : MonoBehaviour
 				if( battleTriggerEventList == null ){
 					battleTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	teniu = default( triggerUnitEventData );
-				teniu.unitId = _at[1];
-				teniu.eventId = _at[2];
-				teniu.mapId = 1;
-				battleTriggerEventList.Add( teniu );
+				triggerUnitEventData	mapAttackTrigger = default( triggerUnitEventData );
+				mapAttackTrigger.unitId = _at[1];
+				mapAttackTrigger.eventId = _at[2];
+				mapAttackTrigger.mapId = 1;
+				battleTriggerEventList.Add( mapAttackTrigger );
 				break;
 			//----------
 			//	ユニットポップ
@@ -2036,11 +2036,11 @@ public partial class GameManager : MonoBehaviour
 				if( openChestTriggerEventList == null ){
 					openChestTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	octsc_4 = default( triggerUnitEventData );
-				octsc_4.unitId = _at[1];
-				octsc_4.mapId = _at[2];
-				octsc_4.eventId = _at[3];
-				openChestTriggerEventList.Add( octsc_4 );
+				triggerUnitEventData	chestMapTrigger = default( triggerUnitEventData );
+				chestMapTrigger.unitId = _at[1];
+				chestMapTrigger.mapId = _at[2];
+				chestMapTrigger.eventId = _at[3];
+				openChestTriggerEventList.Add( chestMapTrigger );
 				break;
 			//----------
 			//	HP割合によるトリガーイベント
@@ -2244,23 +2244,23 @@ public partial class GameManager : MonoBehaviour
 				bool	updateFlag = false;
 				// Every entry for this chip id is updated. A damage value of 0 or less removes the
 				// entry. Only when no entry matched is a new one added.
-				for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
-					if( mapChipDamageDataList[vdl].mapChipId == _at[1] ){
+				for( int damageIndex=mapChipDamageDataList.Count-1; 0<=damageIndex; damageIndex-- ){
+					if( mapChipDamageDataList[damageIndex].mapChipId == _at[1] ){
 						if( _at[3] <= 0 ){
-							mapChipDamageDataList.RemoveAt( vdl );
+							mapChipDamageDataList.RemoveAt( damageIndex );
 						}else{
-							mapChipDamageDataList[vdl].damageType = _at[2];
-							mapChipDamageDataList[vdl].damageValue = _at[3];
+							mapChipDamageDataList[damageIndex].damageType = _at[2];
+							mapChipDamageDataList[damageIndex].damageValue = _at[3];
 						}
 						updateFlag = true;
 					}
 				}
 				if( updateFlag == false ){
-					mapChipDamageData	mcdd = new mapChipDamageData();
-					mcdd.mapChipId = _at[1];
-					mcdd.damageType = _at[2];
-					mcdd.damageValue = _at[3];
-					mapChipDamageDataList.Add( mcdd );
+					mapChipDamageData	damageData = new mapChipDamageData();
+					damageData.mapChipId = _at[1];
+					damageData.damageType = _at[2];
+					damageData.damageValue = _at[3];
+					mapChipDamageDataList.Add( damageData );
 				}
 				break;
 			//----------
@@ -2273,23 +2273,23 @@ public partial class GameManager : MonoBehaviour
 				// example, 3..5 updates three ids.
 				for( int chipId=_at[1]; chipId<=_at[2]; chipId++ ){
 					rangeUpdateFlag = false;
-					for( int vdl=mapChipDamageDataList.Count-1; 0<=vdl; vdl-- ){
-						if( mapChipDamageDataList[vdl].mapChipId == chipId ){
+					for( int damageIndex=mapChipDamageDataList.Count-1; 0<=damageIndex; damageIndex-- ){
+						if( mapChipDamageDataList[damageIndex].mapChipId == chipId ){
 							if( _at[4] <= 0 ){
-								mapChipDamageDataList.RemoveAt( vdl );
+								mapChipDamageDataList.RemoveAt( damageIndex );
 							}else{
-								mapChipDamageDataList[vdl].damageType = _at[3];
-								mapChipDamageDataList[vdl].damageValue = _at[4];
+								mapChipDamageDataList[damageIndex].damageType = _at[3];
+								mapChipDamageDataList[damageIndex].damageValue = _at[4];
 							}
 							rangeUpdateFlag = true;
 						}
 					}
 					if( rangeUpdateFlag == false ){
-						mapChipDamageData	mcdd = new mapChipDamageData();
-						mcdd.mapChipId = chipId;
-						mcdd.damageType = _at[3];
-						mcdd.damageValue = _at[4];
-						mapChipDamageDataList.Add( mcdd );
+						mapChipDamageData	damageData = new mapChipDamageData();
+						damageData.mapChipId = chipId;
+						damageData.damageType = _at[3];
+						damageData.damageValue = _at[4];
+						mapChipDamageDataList.Add( damageData );
 					}
 				}
 				break;
@@ -2298,14 +2298,14 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	155:
 				//	範囲
-				mapWarpArea	mwaa = new mapWarpArea();
-				mwaa.id = _at[1];
-				mwaa.a_posX = _at[2];
-				mwaa.a_posY = _at[3];
-				mwaa.b_posX = _at[4];
-				mwaa.b_posY = _at[5];
-				mwaa.warpType = _at[6];
-				mapWarpAreaList.Add( mwaa );
+				mapWarpArea	warpArea = new mapWarpArea();
+				warpArea.id = _at[1];
+				warpArea.a_posX = _at[2];
+				warpArea.a_posY = _at[3];
+				warpArea.b_posX = _at[4];
+				warpArea.b_posY = _at[5];
+				warpArea.warpType = _at[6];
+				mapWarpAreaList.Add( warpArea );
 				break;
 			//----------
 			//	ワープエリア削除
@@ -2313,9 +2313,9 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	156:
 				// Iterates backwards so that removing entries does not skip any.
-				for( int loc=mapWarpAreaList.Count-1; 0<=loc; loc-- ){
-					if( mapWarpAreaList[loc].id == _at[1] ){
-						mapWarpAreaList.Remove( mapWarpAreaList[loc] );
+				for( int warpIndex=mapWarpAreaList.Count-1; 0<=warpIndex; warpIndex-- ){
+					if( mapWarpAreaList[warpIndex].id == _at[1] ){
+						mapWarpAreaList.Remove( mapWarpAreaList[warpIndex] );
 					}
 				}
 				break;
@@ -2325,11 +2325,11 @@ public partial class GameManager : MonoBehaviour
 			//	TRIGGER_ID
 			//----------
 			case	157:
-				mapWarpCounterTriggerData	mwacd = new mapWarpCounterTriggerData();
-				mwacd.id = _at[1];
-				mwacd.counter = _at[2];
-				mwacd.triggerId = _at[3];
-				mapWarpCounterTriggerDataList.Add( mwacd );
+				mapWarpCounterTriggerData	warpCounterTrigger = new mapWarpCounterTriggerData();
+				warpCounterTrigger.id = _at[1];
+				warpCounterTrigger.counter = _at[2];
+				warpCounterTrigger.triggerId = _at[3];
+				mapWarpCounterTriggerDataList.Add( warpCounterTrigger );
 				break;
 			//----------
 			//	味方ユニットを読み込んだ時に発動
@@ -2416,58 +2416,58 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	168:
 				//	オブジェクト種類決定
-				Vector2	trtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-				TrapObject	rdto = new TrapObject();
-				rdto.trapType = TrapObject.TRAP_TYPE_EXPLOSION;
-				rdto.mapId = _at[5];
-				rdto.onType = _at[6];
-				rdto.explosionDamage = _at[7];
-				map[(int)trtp.x][(int)trtp.y].setTrapObject( rdto );
-				trapObjectList.Add( rdto );
+				Vector2	explosionPosition = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	explosionTrap = new TrapObject();
+				explosionTrap.trapType = TrapObject.TRAP_TYPE_EXPLOSION;
+				explosionTrap.mapId = _at[5];
+				explosionTrap.onType = _at[6];
+				explosionTrap.explosionDamage = _at[7];
+				map[(int)explosionPosition.x][(int)explosionPosition.y].setTrapObject( explosionTrap );
+				trapObjectList.Add( explosionTrap );
 				break;
 			//----------
 			//	毒罠
 			//----------
 			case	169:
 				//	オブジェクト種類決定
-				Vector2	ctrtp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-				TrapObject	crrto = new TrapObject();
-				crrto.trapType = TrapObject.TRAP_TYPE_POISON;
-				crrto.mapId = _at[5];
-				crrto.onType = _at[6];
-				crrto.poisonDamage = _at[7];
-				crrto.poisonTurn = _at[8];
-				map[(int)ctrtp.x][(int)ctrtp.y].setTrapObject( crrto );
-				trapObjectList.Add( crrto );
+				Vector2	poisonPosition = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	poisonTrap = new TrapObject();
+				poisonTrap.trapType = TrapObject.TRAP_TYPE_POISON;
+				poisonTrap.mapId = _at[5];
+				poisonTrap.onType = _at[6];
+				poisonTrap.poisonDamage = _at[7];
+				poisonTrap.poisonTurn = _at[8];
+				map[(int)poisonPosition.x][(int)poisonPosition.y].setTrapObject( poisonTrap );
+				trapObjectList.Add( poisonTrap );
 				break;
 			//----------
 			//	ステータスダウン
 			//----------
 			case	170:
 				//	オブジェクト種類決定
-				Vector2	tttp = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-				TrapObject	rrflto = new TrapObject();
-				rrflto.trapType = TrapObject.TRAP_TYPE_DARK;
-				rrflto.mapId = _at[5];
-				rrflto.onType = _at[6];
-				rrflto.darkDownHit = _at[7];
-				rrflto.darkTurn = _at[8];
-				map[(int)tttp.x][(int)tttp.y].setTrapObject( rrflto );
-				trapObjectList.Add( rrflto );
+				Vector2	darkPosition = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	darkTrap = new TrapObject();
+				darkTrap.trapType = TrapObject.TRAP_TYPE_DARK;
+				darkTrap.mapId = _at[5];
+				darkTrap.onType = _at[6];
+				darkTrap.darkDownHit = _at[7];
+				darkTrap.darkTurn = _at[8];
+				map[(int)darkPosition.x][(int)darkPosition.y].setTrapObject( darkTrap );
+				trapObjectList.Add( darkTrap );
 				break;
 			//----------
 			//	スタン罠
 			//----------
 			case	171:
 				//	オブジェクト種類決定
-				Vector2	trt = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
-				TrapObject	trnr = new TrapObject();
-				trnr.trapType = TrapObject.TRAP_TYPE_STAN;
-				trnr.mapId = _at[5];
-				trnr.onType = _at[6];
-				trnr.stanTurn = _at[7];
-				map[(int)trt.x][(int)trt.y].setTrapObject( trnr );
-				trapObjectList.Add( trnr );
+				Vector2	stanPosition = getTrapRandomPosition( _at[1], _at[2], _at[3], _at[4] );
+				TrapObject	stanTrap = new TrapObject();
+				stanTrap.trapType = TrapObject.TRAP_TYPE_STAN;
+				stanTrap.mapId = _at[5];
+				stanTrap.onType = _at[6];
+				stanTrap.stanTurn = _at[7];
+				map[(int)stanPosition.x][(int)stanPosition.y].setTrapObject( stanTrap );
+				trapObjectList.Add( stanTrap );
 				break;
 			//----------
 			//	トリガーイベント登録
@@ -2480,11 +2480,11 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	173:
 				if( trapObjectList != null ){
-					for( int tg=0; tg<trapObjectList.Count; tg++ ){
+					for( int trapIndex=0; trapIndex<trapObjectList.Count; trapIndex++ ){
 						// Every trap with a matching map id gets the trigger, so several traps can
 						// share one event.
-						if( trapObjectList[tg].mapId == _at[1] ){
-							trapObjectList[tg].triggerEventId = _at[2];
+						if( trapObjectList[trapIndex].mapId == _at[1] ){
+							trapObjectList[trapIndex].triggerEventId = _at[2];
 						}
 					}
 				}
@@ -2540,13 +2540,13 @@ public partial class GameManager : MonoBehaviour
 				//	迂回路の再設定
 				addChip.createRouteObject( map );
 				//	保存用に記録
-				MapChipAddHistoryData	mcah = new MapChipAddHistoryData();
+				MapChipAddHistoryData	addHistory = new MapChipAddHistoryData();
 				// Recorded so the change can be saved and replayed. Token 179 records mapChipId -1
 				// for a removal.
-				mcah.x = _at[1];
-				mcah.y = _at[2];
-				mcah.mapChipId = _at[3];
-				mapChipAddHistoryDataList.Add( mcah );
+				addHistory.x = _at[1];
+				addHistory.y = _at[2];
+				addHistory.mapChipId = _at[3];
+				mapChipAddHistoryDataList.Add( addHistory );
 				break;
 			//----------
 			//	マップチップ削除
@@ -2568,23 +2568,23 @@ public partial class GameManager : MonoBehaviour
 				//	迂回路の再設定
 				deleteChip.createRouteObject( map );
 				//	保存用に記録
-				MapChipAddHistoryData	mcah_2 = new MapChipAddHistoryData();
-				mcah_2.x = _at[1];
-				mcah_2.y = _at[2];
-				mcah_2.mapChipId = -1;
-				mapChipAddHistoryDataList.Add( mcah_2 );
+				MapChipAddHistoryData	deleteHistory = new MapChipAddHistoryData();
+				deleteHistory.x = _at[1];
+				deleteHistory.y = _at[2];
+				deleteHistory.mapChipId = -1;
+				mapChipAddHistoryDataList.Add( deleteHistory );
 				break;
 			//----------
 			//	出撃場所を複数指定
 			//----------
 			case	180:
-				AllyUnitInitPos	aitp_2 = new AllyUnitInitPos();
-				aitp_2.id = _at[1];
-				aitp_2.x = _at[2];
-				aitp_2.y = _at[3];
-				aitp_2.w = _at[4];
-				aitp_2.h = _at[5];
-				allyUnitInitPosList.Add( aitp_2 );
+				AllyUnitInitPos	idInitArea = new AllyUnitInitPos();
+				idInitArea.id = _at[1];
+				idInitArea.x = _at[2];
+				idInitArea.y = _at[3];
+				idInitArea.w = _at[4];
+				idInitArea.h = _at[5];
+				allyUnitInitPosList.Add( idInitArea );
 				break;
 			//----------
 			//	対戦ステージ出撃準備完了
@@ -2627,12 +2627,12 @@ public partial class GameManager : MonoBehaviour
 					if( rankingObject.rankingNextStageData == null ){
 						rankingObject.rankingNextStageData = new List<MapObject.RankingNextStageData>();
 					}
-					MapObject.RankingNextStageData	rnsd = new MapObject.RankingNextStageData();
-					rnsd.lotValue = _at[2];
-					rnsd.stageId = GlobalData.Get().stageData.strList[_at[3]];
-					rnsd.addLevel = _at[4];
+					MapObject.RankingNextStageData	nextStageData = new MapObject.RankingNextStageData();
+					nextStageData.lotValue = _at[2];
+					nextStageData.stageId = GlobalData.Get().stageData.strList[_at[3]];
+					nextStageData.addLevel = _at[4];
 					//	記録
-					rankingObject.rankingNextStageData.Add( rnsd );
+					rankingObject.rankingNextStageData.Add( nextStageData );
 				}
 				break;
 			//----------
@@ -2791,31 +2791,31 @@ public partial class GameManager : MonoBehaviour
 			//	雪罠が置ける範囲設定
 			//----------
 			case	199:
-				MapChipData	zfcmcd = MapChipData.Instance;
-				MapData	zfmsd = MapData.Get();
+				MapChipData	snowAreaChipData = MapChipData.Instance;
+				MapData	snowAreaMapData = MapData.Get();
 				// Only runs for map images that support snow objects.
-				if( zfcmcd.checkSnowObject( stageData.mapChipImageId ) == true ){
+				if( snowAreaChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
 					//	フィールド内だけ処理
-					for( int lfx=0; lfx<map.Count; lfx++ ){
-						for( int lfy=0; lfy<map[lfx].Count; lfy++ ){
+					for( int x=0; x<map.Count; x++ ){
+						for( int y=0; y<map[x].Count; y++ ){
 							//	雪チップなら
-							if( zfcmcd.checkSnowId( map[lfx][lfy].getMapChipLastId() ) == true ){
+							if( snowAreaChipData.checkSnowId( map[x][y].getMapChipLastId() ) == true ){
 								//	オブジェクトがあるなら
-								if( map[lfx][lfy].getMapObject() != null ){
-									if( map[lfx][lfy].getMapObject().getTypeId() != 42 ){
+								if( map[x][y].getMapObject() != null ){
+									if( map[x][y].getMapObject().getTypeId() != 42 ){
 										//	雪を除去して通行可へ
-										map[lfx][lfy].OnSnowMapChip();
+										map[x][y].OnSnowMapChip();
 									}
-								}else if( map[lfx][lfy].getUnitObject() != null ){
+								}else if( map[x][y].getUnitObject() != null ){
 									// Units up to MOVE_TYPE_WEIGHT clear the snow they stand on.
 									// Heavier types leave it.
-									if( map[lfx][lfy].getUnitObject().getParamMoveType() <= DefineData.MOVE_TYPE_WEIGHT ){
+									if( map[x][y].getUnitObject().getParamMoveType() <= DefineData.MOVE_TYPE_WEIGHT ){
 										//	雪を除去して通行可へ
-										map[lfx][lfy].OnSnowMapChip();
+										map[x][y].OnSnowMapChip();
 									}
 								}else{
 									//	エフェクトもUnitもないので復活（罠を置ける場所にする為）
-									MapChipObject	snowChip = map[lfx][lfy];
+									MapChipObject	snowChip = map[x][y];
 									// Empty snow chips get a placeholder object of type
 									// 42, which marks them as places where traps can go.
 									MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
@@ -2833,27 +2833,27 @@ public partial class GameManager : MonoBehaviour
 			//	雪が降っている状態にする
 			//----------
 			case	201:
-				MapChipData	zfcmcd_2 = MapChipData.Instance;
-				MapData	zfmsd_2 = MapData.Get();
-				if( zfcmcd_2.checkSnowObject( stageData.mapChipImageId ) == true ){
+				MapChipData	snowfallChipData = MapChipData.Instance;
+				MapData	snowfallMapData = MapData.Get();
+				if( snowfallChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
 					//	カメラ外を復活させる為データ操作
-					for( int lfx=GlobalData.Get().cameraMoveArea_x; lfx<zfmsd_2.mapChipNumber_w-GlobalData.Get().cameraMoveArea_w; lfx++ ){
-						for( int lfy=GlobalData.Get().cameraMoveArea_y; lfy<zfmsd_2.mapChipNumber_h-GlobalData.Get().cameraMoveArea_h; lfy++ ){
+					for( int x=GlobalData.Get().cameraMoveArea_x; x<snowfallMapData.mapChipNumber_w-GlobalData.Get().cameraMoveArea_w; x++ ){
+						for( int y=GlobalData.Get().cameraMoveArea_y; y<snowfallMapData.mapChipNumber_h-GlobalData.Get().cameraMoveArea_h; y++ ){
 							//	復活可能
-							if( map[lfx][lfy].onSnowFlag == true ){
+							if( map[x][y].onSnowFlag == true ){
 								//	対象座標に何も無いなら
 								bool	rebornFlag = true;
 								//	他が居る
-								if( map[lfx][lfy].getMapObject() != null ){
-									if( map[lfx][lfy].getMapObject().typeId == 42 ){
+								if( map[x][y].getMapObject() != null ){
+									if( map[x][y].getMapObject().typeId == 42 ){
 										//	仮のオブジェクトを削除
-										mapObjectList.Remove( map[lfx][lfy].getMapObject() );
-										map[lfx][lfy].getMapObject().delete();
+										mapObjectList.Remove( map[x][y].getMapObject() );
+										map[x][y].getMapObject().delete();
 									}else{
 										rebornFlag = false;
 									}
 								}
-								if( map[lfx][lfy].getUnitObject() != null ){
+								if( map[x][y].getUnitObject() != null ){
 									rebornFlag = false;
 								}
 								//	復活
@@ -2861,9 +2861,9 @@ public partial class GameManager : MonoBehaviour
 									// A chip is only restored when nothing but a placeholder
 									// stands on it. The old placeholder is replaced by a fresh
 									// one.
-									map[lfx][lfy].RebornSnowMapChip( true );
+									map[x][y].RebornSnowMapChip( true );
 									//	罠を置けるオブジェクトを配置
-									MapChipObject	snowChip = map[lfx][lfy];
+									MapChipObject	snowChip = map[x][y];
 									MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
 									placeholderObject.setMapChipObject( snowChip );
 									placeholderObject.setMapObject();
@@ -2879,16 +2879,16 @@ public partial class GameManager : MonoBehaviour
 			//	ありとあらゆるチップの上に置かれた罠を取り除く（シーン終了時に呼んで雪罠だけにする）
 			//----------
 			case	200:
-				MapChipData	zfcmcd_3 = MapChipData.Instance;
-				MapData	zfmsd_3 = MapData.Get();
-				if( zfcmcd_3.checkSnowObject( stageData.mapChipImageId ) == true ){
-					for( int lfx=0; lfx<zfmsd_3.mapChipNumber_w; lfx++ ){
-						for( int lfy=0; lfy<zfmsd_3.mapChipNumber_h; lfy++ ){
+				MapChipData	clearChipData = MapChipData.Instance;
+				MapData	clearMapData = MapData.Get();
+				if( clearChipData.checkSnowObject( stageData.mapChipImageId ) == true ){
+					for( int x=0; x<clearMapData.mapChipNumber_w; x++ ){
+						for( int y=0; y<clearMapData.mapChipNumber_h; y++ ){
 							//	罠を消す
-							if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().typeId == 42 ){
+							if( map[x][y].getMapObject() != null && map[x][y].getMapObject().typeId == 42 ){
 								//	仮のオブジェクトを削除
-								mapObjectList.Remove( map[lfx][lfy].getMapObject() );
-								map[lfx][lfy].getMapObject().delete();
+								mapObjectList.Remove( map[x][y].getMapObject() );
+								map[x][y].getMapObject().delete();
 							}
 						}
 					}
@@ -2977,10 +2977,10 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	209:
 				//	対象
-				UnitObject	persuasionUnit_2 = getMapUnitIdObject( _at[1] );
-				if( persuasionUnit_2 != null ){
+				UnitObject	persuadedByUnit = getMapUnitIdObject( _at[1] );
+				if( persuadedByUnit != null ){
 					// Arguments are reordered, and the two adventure ids are converted to 0-based.
-					persuasionUnit_2.setPersuasionEventParcentUnit( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
+					persuadedByUnit.setPersuasionEventParcentUnit( _at[3], _at[2], _at[4], _at[5], _at[6]-1, _at[7]-1 );
 				}
 				break;
 			//----------
@@ -2989,24 +2989,24 @@ public partial class GameManager : MonoBehaviour
 			case	210:
 				// All growing units are lifted off the map first, so no unit blocks another unit's
 				// start cell.
-				for( int yld=0; yld<unitList.Count; yld++ ){
-					if( unitList[yld].growFlag == true ){
+				for( int i=0; i<unitList.Count; i++ ){
+					if( unitList[i].growFlag == true ){
 						//	一旦消す
-						unitList[yld].deleteUnitObject();
+						unitList[i].deleteUnitObject();
 					}
 				}
-				for( int yl=0; yl<unitList.Count; yl++ ){
+				for( int i=0; i<unitList.Count; i++ ){
 					//	味方だけ処理
-					if( unitList[yl].growFlag == true ){
+					if( unitList[i].growFlag == true ){
 						//	配置場所
-						int	ax = unitList[yl].initX;
-						int	ay = unitList[yl].initY;
+						int	ax = unitList[i].initX;
+						int	ay = unitList[i].initY;
 						//	移動可能判定
 						if( map[ax][ay].getUnitObject() == null && map[ax][ay].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
 							//	配置
-							unitList[yl].setNowMapChip( map[ax][ay] );
-							map[ax][ay].setUnitObject( unitList[yl] );
-							unitList[yl].setXY( map[ax][ay].x, map[ax][ay].y );
+							unitList[i].setNowMapChip( map[ax][ay] );
+							map[ax][ay].setUnitObject( unitList[i] );
+							unitList[i].setXY( map[ax][ay].x, map[ax][ay].y );
 						}
 					}
 				}
@@ -3021,11 +3021,11 @@ public partial class GameManager : MonoBehaviour
 				int	x2 = _at[3];
 				int	y2 = _at[4];
 				//	ユニットを消す
-				for( int yl=0; yl<unitList.Count; yl++ ){
+				for( int i=0; i<unitList.Count; i++ ){
 					//	味方だけ処理
-					if( unitList[yl].growFlag == true ){
+					if( unitList[i].growFlag == true ){
 						//	一旦消す
-						unitList[yl].deleteUnitObject();
+						unitList[i].deleteUnitObject();
 					}
 				}
 				//	設置
@@ -3033,9 +3033,9 @@ public partial class GameManager : MonoBehaviour
 				int	sx = 0;
 				int	sy = 0;
 				
-				for( int yl=0; yl<unitList.Count; yl++ ){
+				for( int i=0; i<unitList.Count; i++ ){
 					//	味方だけ処理
-					if( unitList[yl].growFlag == true ){
+					if( unitList[i].growFlag == true ){
 						//	配置場所
 						sx = x1+placeCount%x2;
 						// Fills the area row by row with width x2. For example, x1=4, x2=3 and
@@ -3044,9 +3044,9 @@ public partial class GameManager : MonoBehaviour
 						//	移動可能判定
 						if( map[sx][sy].getUnitObject() == null && map[sx][sy].checkMoveCost( DefineData.MOVE_TYPE_NORMAL ) ){
 							//	配置
-							unitList[yl].setNowMapChip( map[sx][sy] );
-							map[sx][sy].setUnitObject( unitList[yl] );
-							unitList[yl].setXY( map[sx][sy].x, map[sx][sy].y );
+							unitList[i].setNowMapChip( map[sx][sy] );
+							map[sx][sy].setUnitObject( unitList[i] );
+							unitList[i].setXY( map[sx][sy].x, map[sx][sy].y );
 						}
 						
 						//	カウンタ加算
@@ -3063,13 +3063,13 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	212:
 				//	エリア内のオブジェクトのみ処理
-				for( int lfx=_at[1]; lfx<_at[1]+_at[3]; lfx++ ){
-					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
+				for( int x=_at[1]; x<_at[1]+_at[3]; x++ ){
+					for( int y=_at[2]; y<_at[2]+_at[4]; y++ ){
 						//	罠
-						if( map[lfx][lfy].getMapObject() != null && map[lfx][lfy].getMapObject().getTypeId() == 42 ){
+						if( map[x][y].getMapObject() != null && map[x][y].getMapObject().getTypeId() == 42 ){
 							//	罠を消す
-							deleteMapObject( map[lfx][lfy].getMapObject() );
-							map[lfx][lfy].OnSnowMapChip();
+							deleteMapObject( map[x][y].getMapObject() );
+							map[x][y].OnSnowMapChip();
 						}
 					}
 				}
@@ -3123,30 +3123,30 @@ public partial class GameManager : MonoBehaviour
 			//----------
 			case	218:
 				//	範囲
-				for( int lfx=_at[1]; lfx<_at[1]+_at[3]; lfx++ ){
-					for( int lfy=_at[2]; lfy<_at[2]+_at[4]; lfy++ ){
+				for( int x=_at[1]; x<_at[1]+_at[3]; x++ ){
+					for( int y=_at[2]; y<_at[2]+_at[4]; y++ ){
 						//	雪チップなら
-						if( map[lfx][lfy].onSnowFlag == true ){
+						if( map[x][y].onSnowFlag == true ){
 							bool	rebornFlag = true;
 							//	他が居る
-							if( map[lfx][lfy].getMapObject() != null ){
-								if( map[lfx][lfy].getMapObject().typeId == 42 ){
+							if( map[x][y].getMapObject() != null ){
+								if( map[x][y].getMapObject().typeId == 42 ){
 									//	仮のオブジェクトを削除
-									mapObjectList.Remove( map[lfx][lfy].getMapObject() );
-									map[lfx][lfy].getMapObject().delete();
+									mapObjectList.Remove( map[x][y].getMapObject() );
+									map[x][y].getMapObject().delete();
 								}else{
 									rebornFlag = false;
 								}
 							}
 							// A unit that affects terrain keeps the chip from being restored.
 							// Other units do not.
-							if( map[lfx][lfy].getUnitObject() != null && map[lfx][lfy].getUnitObject().checkImpactTerainEffect() == true ){
+							if( map[x][y].getUnitObject() != null && map[x][y].getUnitObject().checkImpactTerainEffect() == true ){
 								rebornFlag = false;
 							}
 							if( rebornFlag == true ){
-								map[lfx][lfy].RebornSnowMapChip( true );
+								map[x][y].RebornSnowMapChip( true );
 								//	罠を置けるオブジェクトを配置
-								MapChipObject	snowChip = map[lfx][lfy];
+								MapChipObject	snowChip = map[x][y];
 								MapObject	placeholderObject = MapObject.CreateObject( mapLayerPanel[MAP_LAYER_UNIT].gameObject, 42, snowChip.x, snowChip.y, map );
 								placeholderObject.setMapChipObject( snowChip );
 								placeholderObject.setMapObject();
@@ -3283,14 +3283,14 @@ public partial class GameManager : MonoBehaviour
 				if( deadTriggerEventList == null ){
 					deadTriggerEventList = new List<triggerUnitEventData>();
 				}
-				triggerUnitEventData	tued_2 = default( triggerUnitEventData );
+				triggerUnitEventData	deadMapTrigger = default( triggerUnitEventData );
 				// State 1 with a map id, unlike token 89, which
 				// uses state 0 and no map id.
-				tued_2.state = 1;
-				tued_2.unitId = _at[1];
-				tued_2.eventId = _at[2];
-				tued_2.mapId = _at[3];
-				deadTriggerEventList.Add( tued_2 );
+				deadMapTrigger.state = 1;
+				deadMapTrigger.unitId = _at[1];
+				deadMapTrigger.eventId = _at[2];
+				deadMapTrigger.mapId = _at[3];
+				deadTriggerEventList.Add( deadMapTrigger );
 				break;
 			//----------
 			//	BGアニメ削除

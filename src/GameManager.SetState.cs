@@ -1015,7 +1015,7 @@ public partial class GameManager : MonoBehaviour
 			// activeIndex steps back one so the order change puts the current slot up for its next
 			// pick.
 			activeIndex--;
-			unitListSort_2();
+			unitListSortActed();
 			uiActiveBattleWindow.setIconState();
 			waitTime = WaitTimeObject.startTime(0.3f / GlobalData.Get().gameSpeed);
 		}
@@ -1639,10 +1639,10 @@ public partial class GameManager : MonoBehaviour
 			else
 			{
 				actionUnit.setState(UnitObject.STATE_WALK);
-				MapChipObject mapChipMoveEnd2 = actionUnit.getMapChipMoveEnd();
-				if (mapChipMoveEnd2 != null)
+				MapChipObject mapChipMoveEnd = actionUnit.getMapChipMoveEnd();
+				if (mapChipMoveEnd != null)
 				{
-					setMapMove(mapChipMoveEnd2.posX, mapChipMoveEnd2.posY, 2f, 0f);
+					setMapMove(mapChipMoveEnd.posX, mapChipMoveEnd.posY, 2f, 0f);
 				}
 			}
 		}
@@ -1712,14 +1712,14 @@ public partial class GameManager : MonoBehaviour
 			// For farther targets it is placed two rows from the target.
 			if (mapChipDistance <= 3)
 			{
-				MapChipObject nowMapChip = actionUnit.getNowMapChip();
-				MapChipObject nowMapChip2 = attackTargetUnit.getNowMapChip();
-				setMapMove((nowMapChip.posX + nowMapChip2.posX) / 2, (nowMapChip.posY + nowMapChip2.posY) / 2 + 1, 1f, 0f);
+				MapChipObject actionChip = actionUnit.getNowMapChip();
+				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+				setMapMove((actionChip.posX + targetChip.posX) / 2, (actionChip.posY + targetChip.posY) / 2 + 1, 1f, 0f);
 			}
 			else
 			{
-				MapChipObject nowMapChip3 = attackTargetUnit.getNowMapChip();
-				setMapMove(nowMapChip3.posX, nowMapChip3.posY + 2, 1f, 0f);
+				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+				setMapMove(targetChip.posX, targetChip.posY + 2, 1f, 0f);
 			}
 			actionUnit.setMapChipFlash(3, 0f);
 			attackTargetUnit.setMapChipFlash(1, 0f);
@@ -1767,23 +1767,23 @@ public partial class GameManager : MonoBehaviour
 		else if (state == STATE_UNIT_COUNTER_SELECT)
 		{
 			actionUnit.setNonMoveSkill(false);
-			int mapChipDistance3 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
-			if (mapChipDistance3 <= 3)
+			int mapChipDistance = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
+			if (mapChipDistance <= 3)
 			{
-				MapChipObject nowMapChip4 = actionUnit.getNowMapChip();
-				MapChipObject nowMapChip5 = attackTargetUnit.getNowMapChip();
-				setMapMove((nowMapChip4.posX + nowMapChip5.posX) / 2, (nowMapChip4.posY + nowMapChip5.posY) / 2 + 1, 1f, 0f);
+				MapChipObject actionChip = actionUnit.getNowMapChip();
+				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+				setMapMove((actionChip.posX + targetChip.posX) / 2, (actionChip.posY + targetChip.posY) / 2 + 1, 1f, 0f);
 			}
 			else
 			{
-				MapChipObject nowMapChip6 = attackTargetUnit.getNowMapChip();
-				setMapMove(nowMapChip6.posX, nowMapChip6.posY + 2, 1f, 0f);
+				MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+				setMapMove(targetChip.posX, targetChip.posY + 2, 1f, 0f);
 			}
 			actionUnit.setMapChipFlash(3, 0f);
 			attackTargetUnit.setMapChipFlash(1, 0f);
 			actionUnit.attackFlag = true;
 			attackTargetUnit.attackFlag = true;
-			int mapChipDistance4 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
+			int mapChipDistance2 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
 			if (attackTargetUnit.stanFlag)
 			{
 				attackTargetUnit.attackFlag = false;
@@ -1800,10 +1800,10 @@ public partial class GameManager : MonoBehaviour
 				// to the window.
 				for (int widthIndex = 0; widthIndex < actionUnit.sizeWidth; widthIndex++)
 				{
-					if (attackTargetUnit.checkAttackRange(mapChipDistance4 + widthIndex))
+					if (attackTargetUnit.checkAttackRange(mapChipDistance2 + widthIndex))
 					{
 						attackTargetUnit.attackFlag = true;
-						mapChipDistance4 += widthIndex;
+						mapChipDistance2 += widthIndex;
 						break;
 					}
 				}
@@ -1816,7 +1816,7 @@ public partial class GameManager : MonoBehaviour
 			{
 				uiWeaponChangeWindow.setAutoFlag(false);
 			}
-			uiWeaponChangeWindow.open(attackTargetUnit, actionUnit, mapChipDistance4, true);
+			uiWeaponChangeWindow.open(attackTargetUnit, actionUnit, mapChipDistance2, true);
 			if (actionUnit.getNowMapChip().posX < attackTargetUnit.getNowMapChip().posX)
 			{
 				actionUnit.setDirectionRight();
@@ -1835,28 +1835,28 @@ public partial class GameManager : MonoBehaviour
 		else if (state == STATE_UNIT_CANE_SELECT)
 		{
 			dragArea.setState(0);
-			MapChipObject nowMapChip7 = attackTargetUnit.getNowMapChip();
-			setMapMove(nowMapChip7.posX, nowMapChip7.posY + 2, 1f, 0f);
+			MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+			setMapMove(targetChip.posX, targetChip.posY + 2, 1f, 0f);
 			actionUnit.setMapChipFlash(3, 0f);
 			attackTargetUnit.setMapChipFlash(2, 0f);
-			int mapChipDistance5 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
+			int mapChipDistance = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
 			// The cane window mode follows what is being cured: HP heal, poison, stun, or
 			// otherwise the default.
 			if (itemResultType == DefineData.ITEM_RESULT_USE_HEAL_1)
 			{
-				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance5, 0);
+				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance, 0);
 			}
 			else if (attackTargetUnit.poisonFlag)
 			{
-				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance5, 1);
+				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance, 1);
 			}
 			else if (attackTargetUnit.stanFlag)
 			{
-				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance5, 2);
+				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance, 2);
 			}
 			else
 			{
-				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance5, 3);
+				uiCaneChangeWindow.open(actionUnit, attackTargetUnit, mapChipDistance, 3);
 			}
 			if (actionUnit.getNowMapChip().posX < attackTargetUnit.getNowMapChip().posX)
 			{
@@ -1898,8 +1898,8 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if (state == STATE_NPC_BATTLE_WAIT)
 		{
-			MapChipObject nowMapChip8 = attackTargetUnit.getNowMapChip();
-			setMapMove(nowMapChip8.posX, nowMapChip8.posY, 1f, 0f);
+			MapChipObject targetChip = attackTargetUnit.getNowMapChip();
+			setMapMove(targetChip.posX, targetChip.posY, 1f, 0f);
 			actionUnit.setMapChipFlash(1, 0f);
 			if (battleHealFlag)
 			{
@@ -1921,12 +1921,12 @@ public partial class GameManager : MonoBehaviour
 			}
 			if (!battleHealFlag)
 			{
-				int mapChipDistance6 = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
+				int mapChipDistance = MapUtil.getMapChipDistance(actionUnit, attackTargetUnit);
 				int weaponNumber = 0;
 				// A stunned unit gets no usable weapon, so it cannot strike in this NPC fight.
 				if (!actionUnit.stanFlag)
 				{
-					weaponNumber = actionUnit.getAttackPossibleWeaponNumber(mapChipDistance6, mapChipDistance6);
+					weaponNumber = actionUnit.getAttackPossibleWeaponNumber(mapChipDistance, mapChipDistance);
 				}
 				if (0 < weaponNumber)
 				{
@@ -1939,7 +1939,7 @@ public partial class GameManager : MonoBehaviour
 				weaponNumber = 0;
 				if (!attackTargetUnit.stanFlag)
 				{
-					weaponNumber = attackTargetUnit.getAttackPossibleWeaponNumber(mapChipDistance6, mapChipDistance6);
+					weaponNumber = attackTargetUnit.getAttackPossibleWeaponNumber(mapChipDistance, mapChipDistance);
 				}
 				if (0 < weaponNumber)
 				{
@@ -2539,34 +2539,34 @@ public partial class GameManager : MonoBehaviour
 					// passed as fractions of max HP.
 					if (attackAttribute == UnitObject.ATTRIBUTE_OTHER)
 					{
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)defenseDamage1 / (float)attackUnit.getParamHpMax(), (float)defenseDamage2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)attackDamage1 / (float)defenseUnit.getParamHpMax(), (float)attackDamage2 / (float)defenseUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackDrain1 / (float)attackUnit.getParamHpMax(), (float)attackDrain2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseDrain1 / (float)defenseUnit.getParamHpMax(), (float)defenseDrain2 / (float)defenseUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)defenseDamage1 / attackUnit.getParamHpMax(), (float)defenseDamage2 / attackUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)attackDamage1 / defenseUnit.getParamHpMax(), (float)attackDamage2 / defenseUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackDrain1 / attackUnit.getParamHpMax(), (float)attackDrain2 / attackUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseDrain1 / defenseUnit.getParamHpMax(), (float)defenseDrain2 / defenseUnit.getParamHpMax());
 						battleManager.setData(BattleUnitObject.ATTRIBUTE_ENEMY, attackEnable, counterEnable);
 					}
 					else if (defenseAttribute == UnitObject.ATTRIBUTE_OTHER)
 					{
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)defenseDamage1 / (float)attackUnit.getParamHpMax(), (float)defenseDamage2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)attackDamage1 / (float)defenseUnit.getParamHpMax(), (float)attackDamage2 / (float)defenseUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackDrain1 / (float)attackUnit.getParamHpMax(), (float)attackDrain2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseDrain1 / (float)defenseUnit.getParamHpMax(), (float)defenseDrain2 / (float)defenseUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)defenseDamage1 / attackUnit.getParamHpMax(), (float)defenseDamage2 / attackUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)attackDamage1 / defenseUnit.getParamHpMax(), (float)attackDamage2 / defenseUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackDrain1 / attackUnit.getParamHpMax(), (float)attackDrain2 / attackUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseDrain1 / defenseUnit.getParamHpMax(), (float)defenseDrain2 / defenseUnit.getParamHpMax());
 						battleManager.setData(BattleUnitObject.ATTRIBUTE_ALLY, attackEnable, counterEnable);
 					}
 					else if (attackAttribute == UnitObject.ATTRIBUTE_ALLY)
 					{
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)defenseDamage1 / (float)attackUnit.getParamHpMax(), (float)defenseDamage2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)attackDamage1 / (float)defenseUnit.getParamHpMax(), (float)attackDamage2 / (float)defenseUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackDrain1 / (float)attackUnit.getParamHpMax(), (float)attackDrain2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseDrain1 / (float)defenseUnit.getParamHpMax(), (float)defenseDrain2 / (float)defenseUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)defenseDamage1 / attackUnit.getParamHpMax(), (float)defenseDamage2 / attackUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)attackDamage1 / defenseUnit.getParamHpMax(), (float)attackDamage2 / defenseUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackDrain1 / attackUnit.getParamHpMax(), (float)attackDrain2 / attackUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseDrain1 / defenseUnit.getParamHpMax(), (float)defenseDrain2 / defenseUnit.getParamHpMax());
 						battleManager.setData(BattleUnitObject.ATTRIBUTE_ALLY, attackEnable, counterEnable);
 					}
 					else if (attackAttribute == UnitObject.ATTRIBUTE_ENEMY)
 					{
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)defenseDamage1 / (float)attackUnit.getParamHpMax(), (float)defenseDamage2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)attackDamage1 / (float)defenseUnit.getParamHpMax(), (float)attackDamage2 / (float)defenseUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackDrain1 / (float)attackUnit.getParamHpMax(), (float)attackDrain2 / (float)attackUnit.getParamHpMax());
-						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseDrain1 / (float)defenseUnit.getParamHpMax(), (float)defenseDrain2 / (float)defenseUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)defenseDamage1 / attackUnit.getParamHpMax(), (float)defenseDamage2 / attackUnit.getParamHpMax());
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)attackDamage1 / defenseUnit.getParamHpMax(), (float)attackDamage2 / defenseUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackDrain1 / attackUnit.getParamHpMax(), (float)attackDrain2 / attackUnit.getParamHpMax());
+						battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseDrain1 / defenseUnit.getParamHpMax(), (float)defenseDrain2 / defenseUnit.getParamHpMax());
 						battleManager.setData(BattleUnitObject.ATTRIBUTE_ENEMY, attackEnable, counterEnable);
 					}
 					if (UserSystemData.Get().battleAnimeSkipFlag == 0 || eventBattleFlag)
@@ -2580,10 +2580,10 @@ public partial class GameManager : MonoBehaviour
 					{
 						battleManager.setAttributeColor(1);
 					}
-					WeaponMasterData.Data equipWeapon = attackUnit.getEquipWeapon();
-					WeaponMasterData.Data equipWeapon2 = defenseUnit.getEquipWeapon();
-					battleManager.setDataWeapon(equipWeapon.weaponType, equipWeapon2.weaponType, equipWeapon.imageId, equipWeapon2.imageId);
-					battleManager.setDataWeaponEffect(equipWeapon.effectId, equipWeapon2.effectId);
+					WeaponMasterData.Data attackWeapon = attackUnit.getEquipWeapon();
+					WeaponMasterData.Data defenseWeapon = defenseUnit.getEquipWeapon();
+					battleManager.setDataWeapon(attackWeapon.weaponType, defenseWeapon.weaponType, attackWeapon.imageId, defenseWeapon.imageId);
+					battleManager.setDataWeaponEffect(attackWeapon.effectId, defenseWeapon.effectId);
 					battleManager.setDataDead(defenseDead1, attackDead1, defenseDead2, attackDead2);
 					battleManager.setDataMiss(attackMiss1, defenseMiss1, attackMiss2, defenseMiss2);
 					battleManager.setDataCritical(attackCritical1, defenseCritical1, attackCritical2, defenseCritical2);
@@ -2620,14 +2620,14 @@ public partial class GameManager : MonoBehaviour
 						{
 							itemResultValue += itemResultValue * healUpSkill.param[1] / 100;
 						}
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)damageAttack / (float)attackUnit.getParamHpMax(), 0f);
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)itemResultValue / (float)defenseUnit.getParamHpMax(), 0f);
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)damageAttack / attackUnit.getParamHpMax(), 0f);
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), (float)itemResultValue / defenseUnit.getParamHpMax(), 0f);
 					}
 					else
 					{
 						itemResultValue = 0;
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)damageAttack / (float)attackUnit.getParamHpMax(), 0f);
-						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), 0f, 0f);
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), (float)damageAttack / attackUnit.getParamHpMax(), 0f);
+						battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), 0f, 0f);
 					}
 					List<SkillMasterData.Data> skillBattleTriggerHealList = attackUnit.getSkillBattleTriggerHealList();
 					for (int i = 0; i < skillBattleTriggerHealList.Count; i++)
@@ -2975,8 +2975,8 @@ public partial class GameManager : MonoBehaviour
 							if (!battleManager.getSkipFlag() || attackUnit.checkLevelUp(attackExp))
 							{
 								uiBattleResultWindow.setActive(attackUnit, attackExp, 0, false);
-								Vector3 localPosition2 = uiActWindow.transform.localPosition;
-								if (localPosition2.y < 465f)
+								Vector3 localPosition = uiActWindow.transform.localPosition;
+								if (localPosition.y < 465f)
 								{
 									uiActWindow.setActiveText(false);
 								}
@@ -3072,8 +3072,8 @@ public partial class GameManager : MonoBehaviour
 						if (!battleManager.getSkipFlag() || defenseUnit.checkLevelUp(defenseExp))
 						{
 							uiBattleResultWindow.setActive(defenseUnit, defenseExp, 0, false);
-							Vector3 localPosition3 = uiActWindow.transform.localPosition;
-							if (localPosition3.y < 465f)
+							Vector3 localPosition = uiActWindow.transform.localPosition;
+							if (localPosition.y < 465f)
 							{
 								uiActWindow.setActiveText(false);
 							}
@@ -3093,8 +3093,8 @@ public partial class GameManager : MonoBehaviour
 				if (!battleManager.getSkipFlag() || expLearningUnit.checkLevelUp(expLearningValue))
 				{
 					uiBattleResultWindow.setActive(expLearningUnit, expLearningValue, 0, true);
-					Vector3 localPosition4 = uiActWindow.transform.localPosition;
-					if (localPosition4.y < 465f)
+					Vector3 localPosition = uiActWindow.transform.localPosition;
+					if (localPosition.y < 465f)
 					{
 						uiActWindow.setActiveText(false);
 					}
@@ -3403,8 +3403,8 @@ public partial class GameManager : MonoBehaviour
 			{
 				if (actionUnit.attribute == UnitObject.ATTRIBUTE_ALLY)
 				{
-					MapChipObject nowMapChip9 = actionUnit.getNowMapChip();
-					checkAiWaitReleaseArea(nowMapChip9.posX, nowMapChip9.posY);
+					MapChipObject actionChip = actionUnit.getNowMapChip();
+					checkAiWaitReleaseArea(actionChip.posX, actionChip.posY);
 				}
 				if (!actionUnit.checkDead())
 				{
@@ -3766,7 +3766,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			if (waitAnimationBackX != 0)
 			{
-				setMapMove_2(waitAnimationBackX, waitAnimationBackY, 1f, 0f);
+				setMapMovePosition(waitAnimationBackX, waitAnimationBackY, 1f, 0f);
 				waitAnimationBackX = 0;
 				waitAnimationBackY = 0;
 			}
@@ -3782,7 +3782,7 @@ public partial class GameManager : MonoBehaviour
 			uiActiveBattleWindow.open();
 			dragArea.setState(0);
 			stageClearWindow.setActive(0);
-			unitListSort_1();
+			unitListSortSpeed();
 			updataUnitSkillParam(true);
 			if (GlobalData.Get().soundManager != null)
 			{
@@ -3864,41 +3864,41 @@ public partial class GameManager : MonoBehaviour
 			{
 				for (int i = 0; i < UserLegionData.Get().chapterRewardList.Count; i++)
 				{
-					int type2 = UserLegionData.Get().chapterRewardList[i].type;
-					int id2 = UserLegionData.Get().chapterRewardList[i].id;
-					int rewardNumber2 = UserLegionData.Get().chapterRewardList[i].number;
-					if (type2 == 1 || type2 == 2 || type2 == 8)
+					int type = UserLegionData.Get().chapterRewardList[i].type;
+					int id = UserLegionData.Get().chapterRewardList[i].id;
+					int rewardNumber = UserLegionData.Get().chapterRewardList[i].number;
+					if (type == 1 || type == 2 || type == 8)
 					{
 						for (int j = 0; j < UserLegionData.Get().chapterRewardList[i].number; j++)
 						{
-							UserLegionData.Get().addTempItemData(type2, id2);
-							UserLegionData.Get().logAddGetItem(12, type2, id2, null);
+							UserLegionData.Get().addTempItemData(type, id);
+							UserLegionData.Get().logAddGetItem(12, type, id, null);
 						}
 						storageFlag = true;
 					}
-					else if (type2 == 3)
+					else if (type == 3)
 					{
-						UserLegionData.Get().getMoneyHand(rewardNumber2);
-						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
+						UserLegionData.Get().getMoneyHand(rewardNumber);
+						UserLegionData.Get().logAddGetItem(12, type, rewardNumber, null);
 					}
-					else if (type2 == 4)
+					else if (type == 4)
 					{
-						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type, rewardNumber, null);
 					}
-					else if (type2 == 5)
+					else if (type == 5)
 					{
-						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type, rewardNumber, null);
 					}
-					else if (type2 == 6)
+					else if (type == 6)
 					{
-						UnitData unitData2 = new UnitData();
-						unitData2.createUnitData(id2);
-						UserLegionData.Get().addNewUnitData(unitData2, true);
-						UserLegionData.Get().logAddGetItem(12, type2, id2, null);
+						UnitData unitData = new UnitData();
+						unitData.createUnitData(id);
+						UserLegionData.Get().addNewUnitData(unitData, true);
+						UserLegionData.Get().logAddGetItem(12, type, id, null);
 					}
-					else if (type2 == 9)
+					else if (type == 9)
 					{
-						UserLegionData.Get().logAddGetItem(12, type2, rewardNumber2, null);
+						UserLegionData.Get().logAddGetItem(12, type, rewardNumber, null);
 					}
 					chapter_reward_flag = true;
 				}
@@ -3936,8 +3936,8 @@ public partial class GameManager : MonoBehaviour
 			}
 			else if (GlobalData.Get().selectQuestTypeId == 1)
 			{
-				QuestSubMasterData.SectionData sectionData2 = QuestSubMasterData.Get.GetSectionData(GlobalData.Get().selectStageId);
-				QuestPlayData.QuestSubSectionSaveData subSection = QuestPlayData.Get.GetSubSection(sectionData2.id);
+				QuestSubMasterData.SectionData sectionData = QuestSubMasterData.Get.GetSectionData(GlobalData.Get().selectStageId);
+				QuestPlayData.QuestSubSectionSaveData subSection = QuestPlayData.Get.GetSubSection(sectionData.id);
 				personalBest = subSection.clearTurnPersonalBest;
 				worldBest = subSection.clearTurnWorldBest;
 				if (personalBest == 0 || clearTurn < personalBest)
@@ -3970,7 +3970,7 @@ public partial class GameManager : MonoBehaviour
 		}
 		else if (state == STATE_STAGE_CLEAR_REWARD_CONNECT)
 		{
-			connectObject = ConnectObject.createObject(base.gameObject, 3, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_SAVE, null, loadingObject, false);
 		}
 		else if (state == STATE_STAGE_CLEAR_REWARD_LOAD)
 		{
@@ -3995,9 +3995,9 @@ public partial class GameManager : MonoBehaviour
 				bool specialItemFlag = false;
 				for (int i = 0; i < UserLegionData.Get().chapterRewardList.Count; i++)
 				{
-					int type3 = UserLegionData.Get().chapterRewardList[i].type;
-					int id3 = UserLegionData.Get().chapterRewardList[i].id;
-					if (UiStageClearRewardWindow.checkSpecialItem(type3, id3))
+					int type = UserLegionData.Get().chapterRewardList[i].type;
+					int id = UserLegionData.Get().chapterRewardList[i].id;
+					if (UiStageClearRewardWindow.checkSpecialItem(type, id))
 					{
 						specialItemFlag = true;
 						break;
@@ -4132,7 +4132,7 @@ public partial class GameManager : MonoBehaviour
 			popUnitObject.setHpGaugeDraw(true);
 			UiActiveBattleIcon uiActiveBattleIcon = uiActiveBattleWindow.createIcon(popUnitObject, 2);
 			popUnitObject.setUiActiveBattleIcon(uiActiveBattleIcon);
-			unitListSort_1();
+			unitListSortSpeed();
 			if (sortieOverFlag)
 			{
 				uiActiveBattleWindow.setIconState();
@@ -4142,9 +4142,9 @@ public partial class GameManager : MonoBehaviour
 		else if (state == STATE_EVENT_UNIT_RESURRECTION_WAIT_2)
 		{
 			popUnitObject.setHpGaugeDraw(true);
-			UiActiveBattleIcon uiActiveBattleIcon2 = uiActiveBattleWindow.createIcon(popUnitObject, 0);
-			popUnitObject.setUiActiveBattleIcon(uiActiveBattleIcon2);
-			unitListSort_2();
+			UiActiveBattleIcon uiActiveBattleIcon = uiActiveBattleWindow.createIcon(popUnitObject, 0);
+			popUnitObject.setUiActiveBattleIcon(uiActiveBattleIcon);
+			unitListSortActed();
 			popUnitObject.setAppearWaitFlag(true);
 			popUnitObject.setState(UnitObject.STATE_RESURRECTION_EFFECT);
 		}
@@ -4238,15 +4238,15 @@ public partial class GameManager : MonoBehaviour
 				shortDrawDefense = 0;
 				if (eventAttackAttribute == BattleUnitObject.ATTRIBUTE_ALLY)
 				{
-					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)eventBattleEnemyDamage / 100f, 0f);
-					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)eventBattleAllyDamage / 100f, 0f);
+					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), eventBattleEnemyDamage / 100f, 0f);
+					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), eventBattleAllyDamage / 100f, 0f);
 					battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, 0f, 0f);
 					battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, 0f, 0f);
 				}
 				else if (eventAttackAttribute == BattleUnitObject.ATTRIBUTE_ENEMY)
 				{
-					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)eventBattleEnemyDamage / 100f, 0f);
-					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)eventBattleAllyDamage / 100f, 0f);
+					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ENEMY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), eventBattleEnemyDamage / 100f, 0f);
+					battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), eventBattleAllyDamage / 100f, 0f);
 					battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ENEMY, 0f, 0f);
 					battleManager.setHpDrain(BattleUnitObject.ATTRIBUTE_ALLY, 0f, 0f);
 				}
@@ -4265,10 +4265,10 @@ public partial class GameManager : MonoBehaviour
 				{
 					battleManager.setAttributeColor(2);
 				}
-				WeaponMasterData.Data equipWeapon3 = attackUnit.getEquipWeapon();
-				WeaponMasterData.Data equipWeapon4 = defenseUnit.getEquipWeapon();
-				battleManager.setDataWeapon(equipWeapon3.weaponType, equipWeapon4.weaponType, equipWeapon3.imageId, equipWeapon4.imageId);
-				battleManager.setDataWeaponEffect(equipWeapon3.effectId, equipWeapon4.effectId);
+				WeaponMasterData.Data attackWeapon = attackUnit.getEquipWeapon();
+				WeaponMasterData.Data defenseWeapon = defenseUnit.getEquipWeapon();
+				battleManager.setDataWeapon(attackWeapon.weaponType, defenseWeapon.weaponType, attackWeapon.imageId, defenseWeapon.imageId);
+				battleManager.setDataWeaponEffect(attackWeapon.effectId, defenseWeapon.effectId);
 				battleManager.setDataDead(eventDefenseDead1, eventAttackDead1, eventDefenseDead2, eventAttackDead2);
 				battleManager.setDataMiss(eventAttackMiss1, eventDefenseMiss1, eventAttackMiss2, eventDefenseMiss2);
 				battleManager.setDataCritical(eventAttackCritical1, eventDefenseCritical1, eventAttackCritical2, eventDefenseCritical2);
@@ -4277,8 +4277,8 @@ public partial class GameManager : MonoBehaviour
 			}
 			else
 			{
-				battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / (float)attackUnit.getParamHpMax(), (float)eventBattleAllyDamage / 100f, 0f);
-				battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / (float)defenseUnit.getParamHpMax(), (float)eventBattleEnemyDamage / 100f, 0f);
+				battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY, (float)attackUnit.hpNow / attackUnit.getParamHpMax(), eventBattleAllyDamage / 100f, 0f);
+				battleManager.setHpDamage(BattleUnitObject.ATTRIBUTE_ALLY_HEAL, (float)defenseUnit.hpNow / defenseUnit.getParamHpMax(), eventBattleEnemyDamage / 100f, 0f);
 				battleManager.setBackgroundImage(attackUnit.getNowMapChip().getBattleBgId(), defenseUnit.getNowMapChip().getBattleBgId());
 				battleManager.setDataHeal(attackUnit.attribute);
 				battleManager.setAttackData(attackUnit.getParamClassId(), attackUnit.getParamCharaId());
@@ -4305,8 +4305,8 @@ public partial class GameManager : MonoBehaviour
 				persuasionPercent = 100;
 			}
 			uiPersuasionWindow.open(actionUnit, persuasionUnit, persuasionPercent, 0);
-			MapChipObject nowMapChip10 = actionUnit.getNowMapChip();
-			setMapMove(nowMapChip10.posX, nowMapChip10.posY + 2, 1f, 0f);
+			MapChipObject actionChip = actionUnit.getNowMapChip();
+			setMapMove(actionChip.posX, actionChip.posY + 2, 1f, 0f);
 			actionUnit.setMapChipFlash(3, 0f);
 			persuasionUnit.setMapChipFlash(1, 0f);
 			if (actionUnit.getNowMapChip().posX < persuasionUnit.getNowMapChip().posX)
@@ -4399,16 +4399,16 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < winConditionsTarget.Count; i++)
 					{
-						UnitObject mapUnitIdObject = getMapUnitIdObject(winConditionsTarget[i]);
-						if (mapUnitIdObject != null)
+						UnitObject winTargetUnit = getMapUnitIdObject(winConditionsTarget[i]);
+						if (winTargetUnit != null)
 						{
-							if (mapUnitIdObject.checkObject())
+							if (winTargetUnit.checkObject())
 							{
-								uiVictoryCondition.addWinText("・" + mapUnitIdObject.getParamName() + "を壊す");
+								uiVictoryCondition.addWinText("・" + winTargetUnit.getParamName() + "を壊す");
 							}
 							else
 							{
-								uiVictoryCondition.addWinText("・" + mapUnitIdObject.getParamName() + "を倒す");
+								uiVictoryCondition.addWinText("・" + winTargetUnit.getParamName() + "を倒す");
 							}
 						}
 					}
@@ -4418,17 +4418,17 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < winConditionsArrive.Count; i++)
 					{
-						ConditionsArriveData conditionsArriveData = winConditionsArrive[i];
+						ConditionsArriveData winArriveData = winConditionsArrive[i];
 						// A negative id or 999 means any ally may reach the win panel.
-						if (conditionsArriveData.id < 0 || conditionsArriveData.id == 999)
+						if (winArriveData.id < 0 || winArriveData.id == 999)
 						{
 							uiVictoryCondition.addWinText("・味方が勝利パネルに到達する");
 							continue;
 						}
-						UnitObject mapUnitIdObject2 = getMapUnitIdObject(winConditionsArrive[i].id);
-						if (mapUnitIdObject2 != null)
+						UnitObject winArriveUnit = getMapUnitIdObject(winConditionsArrive[i].id);
+						if (winArriveUnit != null)
 						{
-							uiVictoryCondition.addWinText("・" + mapUnitIdObject2.getParamName() + "が勝利パネルに到達する");
+							uiVictoryCondition.addWinText("・" + winArriveUnit.getParamName() + "が勝利パネルに到達する");
 						}
 					}
 					defaultWinFlag = false;
@@ -4472,16 +4472,16 @@ public partial class GameManager : MonoBehaviour
 				if (0 <= winConditionTalkTargetMapUnitId)
 				{
 					string talkText = null;
-					UnitObject mapUnitIdObject3 = getMapUnitIdObject(winConditionTalkTargetMapUnitId);
-					if (mapUnitIdObject3 != null)
+					UnitObject talkPartnerUnit = getMapUnitIdObject(winConditionTalkTargetMapUnitId);
+					if (talkPartnerUnit != null)
 					{
 						if (0 <= winConditionTalkUnitId)
 						{
-							talkText = "・" + UnitMasterData.Get(winConditionTalkUnitId).name + "と" + mapUnitIdObject3.getParamName() + "が会話する";
+							talkText = "・" + UnitMasterData.Get(winConditionTalkUnitId).name + "と" + talkPartnerUnit.getParamName() + "が会話する";
 						}
 						else
 						{
-							talkText = "・" + mapUnitIdObject3.getParamName() + "と会話する";
+							talkText = "・" + talkPartnerUnit.getParamName() + "と会話する";
 						}
 						uiVictoryCondition.addWinText(talkText);
 						defaultWinFlag = false;
@@ -4529,26 +4529,26 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < loseConditionsTarget.Count; i++)
 					{
-						UnitObject mapUnitIdObject4 = getMapUnitIdObject(loseConditionsTarget[i]);
-						if (mapUnitIdObject4 != null)
+						UnitObject loseTargetUnit = getMapUnitIdObject(loseConditionsTarget[i]);
+						if (loseTargetUnit != null)
 						{
-							if (mapUnitIdObject4.checkObject())
+							if (loseTargetUnit.checkObject())
 							{
-								uiVictoryCondition.addLoseText("・" + mapUnitIdObject4.getParamName() + "が壊される");
+								uiVictoryCondition.addLoseText("・" + loseTargetUnit.getParamName() + "が壊される");
 							}
 							else
 							{
-								uiVictoryCondition.addLoseText("・" + mapUnitIdObject4.getParamName() + "が倒れる");
+								uiVictoryCondition.addLoseText("・" + loseTargetUnit.getParamName() + "が倒れる");
 							}
 						}
 					}
 				}
-				if (loseConditionsTarget_2 != null && 0 < loseConditionsTarget_2.Count)
+				if (loseConditionsTargetUnitId != null && 0 < loseConditionsTargetUnitId.Count)
 				{
-					for (int i = 0; i < loseConditionsTarget_2.Count; i++)
+					for (int i = 0; i < loseConditionsTargetUnitId.Count; i++)
 					{
-						string name2 = UnitMasterData.Get(loseConditionsTarget_2[i]).name;
-						uiVictoryCondition.addLoseText("・" + name2 + "が倒れる");
+						string loseUnitName = UnitMasterData.Get(loseConditionsTargetUnitId[i]).name;
+						uiVictoryCondition.addLoseText("・" + loseUnitName + "が倒れる");
 						defaultLoseFlag = false;
 					}
 				}
@@ -4556,17 +4556,17 @@ public partial class GameManager : MonoBehaviour
 				{
 					for (int i = 0; i < loseConditionsArrive.Count; i++)
 					{
-						ConditionsArriveData conditionsArriveData2 = loseConditionsArrive[i];
+						ConditionsArriveData loseArriveData = loseConditionsArrive[i];
 						// A negative id or 1000 means any enemy may reach the lose panel.
-						if (conditionsArriveData2.id < 0 || conditionsArriveData2.id == 1000)
+						if (loseArriveData.id < 0 || loseArriveData.id == 1000)
 						{
 							uiVictoryCondition.addLoseText("・敵が敗北パネルに到達する");
 							continue;
 						}
-						UnitObject mapUnitIdObject5 = getMapUnitIdObject(loseConditionsArrive[i].id);
-						if (mapUnitIdObject5 != null)
+						UnitObject loseArriveUnit = getMapUnitIdObject(loseConditionsArrive[i].id);
+						if (loseArriveUnit != null)
 						{
-							uiVictoryCondition.addLoseText("・" + mapUnitIdObject5.getParamName() + "が敗北パネルに到達する");
+							uiVictoryCondition.addLoseText("・" + loseArriveUnit.getParamName() + "が敗北パネルに到達する");
 						}
 					}
 				}
@@ -4670,7 +4670,7 @@ public partial class GameManager : MonoBehaviour
 				ConnectObject.record_2 = 0;
 			}
 			ConnectObject.exec_item_use_turn_num = ConnectObject.record_2;
-			connectObject = ConnectObject.createObject(base.gameObject, 5, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAGE_CLEAR, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_STAGE_CLEAR_2 || state == STATE_CONNECT_STAGE_CLEAR_3)
 		{
@@ -4683,7 +4683,7 @@ public partial class GameManager : MonoBehaviour
 			ConnectObject.record_2 = clearTurn;
 			ConnectObject.record_3 = 0;
 			ConnectObject.exec_item_use_turn_num = clearTurn;
-			connectObject = ConnectObject.createObject(base.gameObject, 5, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAGE_CLEAR, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_CONTINUE)
 		{
@@ -4692,13 +4692,13 @@ public partial class GameManager : MonoBehaviour
 			ConnectObject.exec_item_use_item = 2;
 			ConnectObject.exec_item_use_turn_num = turn;
 			ConnectObject.exec_item_use_dead_unit_id = deadUnit.getParamUnitId();
-			connectObject = ConnectObject.createObject(base.gameObject, 6, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_ITEM_USE_GOLD, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_PERSUATION_GOLD_USE)
 		{
 			ConnectObject.exec_persuade_target_unit_id = persuasionUnit.getParamUnitId();
 			ConnectObject.exec_persuade_price_id = uiPersuasionWindow.persuationMoney;
-			connectObject = ConnectObject.createObject(base.gameObject, 40, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_PERSUADE, null, loadingObject, false);
 		}
 		else if (state == STATE_CONNECT_ACT_PAY)
 		{
@@ -4720,7 +4720,7 @@ public partial class GameManager : MonoBehaviour
 					ConnectObject.exec_stamina_action = 1;
 					ConnectObject.exec_stamina_value = 1;
 				}
-				connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, false);
+				connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING, null, null, false);
 			}
 			else
 			{
@@ -4741,14 +4741,14 @@ public partial class GameManager : MonoBehaviour
 					ConnectObject.exec_stamina_action = 1;
 					ConnectObject.exec_stamina_value = 1;
 				}
-				connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, true);
+				connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING, null, null, true);
 			}
 		}
 		else if (state == STATE_CONNECT_ACT_RECOVERY)
 		{
 			ConnectObject.exec_gold_value = usedCoinCounter;
 			ConnectObject.exec_item_use_item = 1;
-			connectObject = ConnectObject.createObject(base.gameObject, 6, fade, null, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_ITEM_USE_GOLD, fade, null, false);
 		}
 		else if (state == STATE_CONNECT_ACT_PAY_SCENE_END)
 		{
@@ -4761,7 +4761,7 @@ public partial class GameManager : MonoBehaviour
 				ConnectObject.exec_stamina_action = 1;
 				ConnectObject.exec_stamina_value = 1;
 			}
-			connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, true);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING, null, null, true);
 		}
 		else if (state == STATE_ACT_NOT_ENOUGH)
 		{
@@ -4822,7 +4822,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			ConnectObject.exec_stamina_action = 11;
 			ConnectObject.exec_stamina_value = payActPost;
-			connectObject = ConnectObject.createObject(base.gameObject, 7, null, null, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_STAMINA_USE_SETTING, null, null, false);
 		}
 		else if (state == STATE_RESUME_CONNECT_RETRY)
 		{
@@ -4949,7 +4949,7 @@ public partial class GameManager : MonoBehaviour
 		{
 			UserLegionData.Get().addTempItemSave();
 			UserLegionData.Get().Save(false);
-			connectObject = ConnectObject.createObject(base.gameObject, 3, null, loadingObject, false);
+			connectObject = ConnectObject.createObject(base.gameObject, ConnectObject.CONNECT_ID_EXEC_SAVE, null, loadingObject, false);
 		}
 		else if (state == STATE_WAIT_LOAD_CONTINUE)
 		{
