@@ -83,7 +83,7 @@ public partial class BattleTokenData
         battleToken.Add(BattleToken.unitPositionXY(_defender, - _defenseUnitX_2 * _rev_x, _defenseUnitY_2));
 
         //攻撃後側立ち絵表示
-        battleToken.Add(BattleToken.animePlay(0, _defender, true));
+        battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, _defender, true));
 
         //シーン切替
         battleToken.Add(BattleToken.sceneChangeFadeIn(0.3f));
@@ -119,7 +119,7 @@ public partial class BattleTokenData
             battleToken.Add(BattleToken.drawMiss(_defender));
             battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS));
             // A miss uses reaction animation 24, the same one the guard branches use.
-            battleToken.Add(BattleToken.animePlay(24, _defender, true));
+            battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, _defender, true));
         }
         else if(_criticalFlag)
         {
@@ -148,10 +148,10 @@ public partial class BattleTokenData
 
             if(_guardFlag)
             {
-                battleToken.Add(BattleToken.animePlay(24, _defender, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, _defender, true));
                 battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
                 battleToken.Add(BattleToken.drawGuard(_defender));
-                battleToken.Add(BattleToken.effectCreate(_defender, 12, 1000, 0 * _rev, -50 ,1));
+                battleToken.Add(BattleToken.effectCreate(_defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0 * _rev, -50 ,1));
                 // The guard slide ends 40 units further out than the warp position. With
                 // _defenseUnitX_2 = 300, an ally attacker warps the defender to -300 and slides it
                 // to -340. An enemy attacker gives 300 and 340.
@@ -159,7 +159,7 @@ public partial class BattleTokenData
             }
             else
             {
-            	 battleToken.Add(BattleToken.animePlay(8, _defender, true));
+            	 battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, _defender, true));
                 battleToken.Add(BattleToken.drawCritical(_defender));
                 // A critical knock-back uses 140 and 110, where a normal hit uses 133 and 90. The
                 // dead flag is passed through, so the blow itself already knows the hit is fatal.
@@ -188,16 +188,16 @@ public partial class BattleTokenData
             battleToken.Add(BattleToken.waitTime(0.25f));
             if(_guardFlag)
             {
-                battleToken.Add(BattleToken.animePlay(24, _defender, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, _defender, true));
                 battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
                 battleToken.Add(BattleToken.drawGuard(_defender));
-                battleToken.Add(BattleToken.effectCreate(_defender, 12, 1000, 0 * _rev, -50 ,1));
+                battleToken.Add(BattleToken.effectCreate(_defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0 * _rev, -50 ,1));
                 battleToken.Add(BattleToken.unitMove(_defender, (- _defenseUnitX_2 -40) * _rev, 0.2f));
             }
             else
             {
 
-            	 battleToken.Add(BattleToken.animePlay(8, _defender, true));
+            	 battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, _defender, true));
                 battleToken.Add(BattleToken.unitBlow(_defender, 133, 0.5f, 1, 90, _deadFlag));
             }
 
@@ -223,7 +223,7 @@ public partial class BattleTokenData
 			    // animation is restored.
 			    battleToken.Add(BattleToken.waitTime(0.8f));
             }
-            battleToken.Add(BattleToken.animePlay(0, _defender, true));
+            battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, _defender, true));
 
             // Only poison, stun and dark ids are drawn, checked in that order. Any other id,
             // including "no ailment", adds nothing here.

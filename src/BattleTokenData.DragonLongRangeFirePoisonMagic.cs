@@ -102,7 +102,7 @@ public partial class BattleTokenData {
 		// Negated and then mirrored. With defenseX_2 = 300 the defender is placed at -300 for an
 		// ally attack and +300 for an enemy attack.
 		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*direction, defenseY_2));	// 防御ユニットを画面外に配置
-		battleToken.Add(BattleToken.animePlay(0, defense, true));		// 防御ユニットポーズ0
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defense, true));		// 防御ユニットポーズ0
 		
 		// シーンライト切り替え
 		battleToken.Add(BattleToken.sceneChangeIn(attack));
@@ -140,14 +140,14 @@ public partial class BattleTokenData {
 		{
 			battleToken.Add(BattleToken.drawMiss(defense));		// ミス表示
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS));
-			battleToken.Add(BattleToken.animePlay(24, defense, true));			// 防御モーション
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defense, true));			// 防御モーション
 		}
 		else if(_guardFlag)
 		{
-			battleToken.Add(BattleToken.animePlay(24, defense, true));			// 防御モーション
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defense, true));			// 防御モーション
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 			battleToken.Add(BattleToken.drawGuard(defense));		// 防御表示
-			battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
+			battleToken.Add(BattleToken.effectCreate(defense,DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 			// Moves 40 beyond the start position on the defender's side. With defenseX_2 = 300 and
 			// an ally attacker the target is -340.
 			battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
@@ -155,7 +155,7 @@ public partial class BattleTokenData {
 		else
 		{
 			// ダメージ
-			battleToken.Add(BattleToken.animePlay(8, defense, true));		// ダメージモーション
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defense, true));		// ダメージモーション
 			// The blow receives _deadFlag, so a defeated unit is knocked away in the same call
 			// that the death display below follows.
 			battleToken.Add(BattleToken.unitBlow(defense, 133.333333f, 0.35f, 1, 60, _deadFlag));	// 吹き飛ばし argumentFlag 1:ドラゴンがロングレンジで爪で攻撃したように奥にとばす。
@@ -183,7 +183,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.waitTime(0.8f));
 			}
 			// 通常待機モーションに戻す
-			battleToken.Add(BattleToken.animePlay(0, defense, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defense, true));
 
 			// 状態異常のエフェクトを追加
 			if(_abnormalStateId == DefineData.ABNORMAL_STATE_POISON)			// 毒状態
@@ -324,7 +324,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.unitActive(attack,false));		// 攻撃ユニット非表示
 		battleToken.Add(BattleToken.unitActive(defense, true));		// 防御ユニット表示
 		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*direction, defenseY_2));	// 防御ユニットを画面外に配置
-		battleToken.Add(BattleToken.animePlay(0,defense,true));		// 防御ユニットポーズ0
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT,defense,true));		// 防御ユニットポーズ0
 		
 		// シーンライト切り替え
 		battleToken.Add(BattleToken.sceneChangeFadeIn(0.3f));
@@ -357,7 +357,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS));
 
 			// 防御モーション
-			battleToken.Add(BattleToken.animePlay(24, defense, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defense, true));
 		}
 		else if(_criticalFlag)
 		{
@@ -388,12 +388,12 @@ public partial class BattleTokenData {
 			if(_guardFlag)
 			{
 				// 防御モーション
-				battleToken.Add(BattleToken.animePlay(24, defense, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defense, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				
 				// 防御表示
 				battleToken.Add(BattleToken.drawGuard(defense));
-				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
+				battleToken.Add(BattleToken.effectCreate(defense,DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
 				// A guarded critical pushes 60 in 0.2 s, against 40 in 0.3 s on a normal guard.
 				battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-60)*direction, 0.2f));	// 衝撃のため前進
@@ -401,7 +401,7 @@ public partial class BattleTokenData {
 			else
 			{
 				// クリティカル演出
-				battleToken.Add(BattleToken.animePlay(8, defense, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defense, true));
 				// クリティカル表示
 				battleToken.Add(BattleToken.drawCritical(defense));
 				
@@ -430,19 +430,19 @@ public partial class BattleTokenData {
 			if(_guardFlag)
 			{
 				// 防御モーション
-				battleToken.Add(BattleToken.animePlay(24, defense, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defense, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 
 				// 防御表示
 				battleToken.Add(BattleToken.drawGuard(defense));
-				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
+				battleToken.Add(BattleToken.effectCreate(defense,DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
 				battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{
 				// ダメージ
-				battleToken.Add(BattleToken.animePlay(8, defense, true));	// ダメージモーション
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defense, true));	// ダメージモーション
 				battleToken.Add(BattleToken.unitBlow(defense, 133f, 0.5f, 1, 90, _deadFlag));	// 吹き飛ばし argumentFlag 1:ドラゴンがロングレンジで爪で攻撃したように奥にとばす。
 			}
 			battleToken.Add(BattleToken.hpGauge(defense, 1f));
@@ -465,7 +465,7 @@ public partial class BattleTokenData {
 				battleToken.Add(BattleToken.waitTime(0.8f));
 			}
 			// 通常待機モーションに戻す
-			battleToken.Add(BattleToken.animePlay(0, defense, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defense, true));
 			
 			// 状態異常のエフェクトを追加
 			if(_abnormalStateId == DefineData.ABNORMAL_STATE_POISON)			// 毒状態
@@ -553,7 +553,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.unitActive(attack, false));		// 攻撃ユニット非表示
 		battleToken.Add(BattleToken.unitActive(defense, true));		// 防御ユニット表示
 		battleToken.Add(BattleToken.unitPositionXY(defense, -defenseX_2*direction, defenseY_2));	// 防御ユニットを画面外に配置
-		battleToken.Add(BattleToken.animePlay(0, defense, true));		// 防御ユニットポーズ0
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defense, true));		// 防御ユニットポーズ0
 		
 		// シーンライト切り替え
 		battleToken.Add(BattleToken.sceneChangeFadeIn(0.3f));
@@ -583,7 +583,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS));
 
 			// 防御モーション
-			battleToken.Add(BattleToken.animePlay(24, defense, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defense, true));
 		}
 		else if(_criticalFlag)
 		{
@@ -608,19 +608,19 @@ public partial class BattleTokenData {
 			if(_guardFlag)
 			{
 				// 防御モーション
-				battleToken.Add(BattleToken.animePlay(24, defense, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defense, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				
 				// 防御表示
 				battleToken.Add(BattleToken.drawGuard(defense));
-				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
+				battleToken.Add(BattleToken.effectCreate(defense,DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
 				battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{
 				// クリティカル演出
-				battleToken.Add(BattleToken.animePlay(8, defense, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defense, true));
 				
 				// ダメージ処理
 				battleToken.Add(BattleToken.unitBlow(defense, 140f, 0.5f, 1, 110, _deadFlag));
@@ -650,19 +650,19 @@ public partial class BattleTokenData {
 			if(_guardFlag)
 			{
 				// 防御モーション
-				battleToken.Add(BattleToken.animePlay(24, defense, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defense, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 
 				// 防御表示
 				battleToken.Add(BattleToken.drawGuard(defense));
-				battleToken.Add(BattleToken.effectCreate(defense,12, 1000,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
+				battleToken.Add(BattleToken.effectCreate(defense,DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER,0, -50, 1.0f, false, 1.0f, 2));	// 防御演出
 				
 				battleToken.Add(BattleToken.unitMove(defense, (-defenseX_2-40)*direction, 0.3f));	// 衝撃のため前進
 			}
 			else
 			{
 				// ダメージ
-				battleToken.Add(BattleToken.animePlay(8, defense, true));	// ダメージモーション
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defense, true));	// ダメージモーション
 				battleToken.Add(BattleToken.unitBlow(defense, 133f, 0.5f, 1, 90, _deadFlag));	// 吹き飛ばし argumentFlag 1:ドラゴンがロングレンジで爪で攻撃したように奥にとばす。
 			}
 			battleToken.Add(BattleToken.hpGauge(defense, 1f));
@@ -687,7 +687,7 @@ public partial class BattleTokenData {
 			}
 
 			// 通常待機モーションに戻す
-			battleToken.Add(BattleToken.animePlay(0, defense, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defense, true));
 			
 			// 状態異常のエフェクトを追加
 			if(_abnormalStateId == DefineData.ABNORMAL_STATE_POISON)			// 毒状態

@@ -240,7 +240,7 @@ public partial class BattleTokenData
 
         //対象ユニットを移動
         battleToken.Add(BattleToken.unitPositionXY(targetUnit, -targetBaseX_2 * reverseSide, targetBaseY_2));
-        battleToken.Add(BattleToken.animePlay(0, targetUnit, true));
+        battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, targetUnit, true));
 
         // A poison attack lifts the fade before the transition back in. Every other attack keeps
         // the screen dark until the end.
@@ -290,7 +290,7 @@ public partial class BattleTokenData
 
                 battleToken.Add(BattleToken.drawMiss(targetUnit));
                 battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS, -reverseX, -reverseX, 0.0f, 0.0f, SoundManager.PAN_PLAYTYPE.ONCE));
-                battleToken.Add(BattleToken.animePlay(24, targetUnit, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, targetUnit, true));
             }
             //防御
             else if(_guardFlag == true)
@@ -311,7 +311,7 @@ public partial class BattleTokenData
                 hitEffect(battleToken, baseUnit, 44, _attackWeaponEffectId, -targetBaseX_2 * reverseX, -60.0f, 2.0f, false);
 
                 battleToken.Add(BattleToken.waitTime(0.01f));
-                battleToken.Add(BattleToken.animePlay(24, targetUnit, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, targetUnit, true));
 
                 battleToken.Add(BattleToken.effectDestroy(40));
                 // Each guarded shot pushes the target back a further 15: targetBaseX_2 + 15, then
@@ -361,7 +361,7 @@ public partial class BattleTokenData
                 //演出
                 battleToken.Add(BattleToken.drawGuard(targetUnit));
                 // The guard effect uses id 1000, apart from the shot and hit ranges.
-                battleToken.Add(BattleToken.effectCreate(targetUnit, 12, 1000, 0.0f * reverseX, -50.0f, 1.0f, false, 1.0f, 2));
+                battleToken.Add(BattleToken.effectCreate(targetUnit, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0.0f * reverseX, -50.0f, 1.0f, false, 1.0f, 2));
             }
             //命中
             else
@@ -387,7 +387,7 @@ public partial class BattleTokenData
                 battleToken.Add(BattleToken.hpGauge(targetUnit, 0.25f));
                 // The hit pose is replayed only on the first and third hits. The second and fourth
                 // hits only add a blow.
-                battleToken.Add(BattleToken.animePlay(8, targetUnit, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, targetUnit, true));
                 battleToken.Add(BattleToken.unitBlow(targetUnit, 30.0f, 0.2f, 1, 30.0f, false));
 
                 //三発目
@@ -420,7 +420,7 @@ public partial class BattleTokenData
                 battleToken.Add(BattleToken.effectDestroy(42));
                 effectSe(battleToken, _attackWeaponEffectId, _guardFlag, SoundManager.SE_IMPACT, -reverseX * 0.8f, -reverseX, 0.7f, 0.0f);
                 battleToken.Add(BattleToken.hpGauge(targetUnit, 0.25f));
-                battleToken.Add(BattleToken.animePlay(8, targetUnit, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, targetUnit, true));
                 battleToken.Add(BattleToken.unitBlow(targetUnit, 30.0f, 0.2f, 1, 30.0f, false));
 
                 //一発目
@@ -481,14 +481,14 @@ public partial class BattleTokenData
                     if(i == 0)
                     {
                         hitEffect(battleToken, baseUnit, 50, _attackWeaponEffectId, -targetBaseX_2 * reverseX, -60.0f, 2.0f, false);
-                        battleToken.Add(BattleToken.animePlay(24, targetUnit, true));
+                        battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, targetUnit, true));
                     }
 
                     battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -reverseX, -reverseX, 0.0f, 0.0f, SoundManager.PAN_PLAYTYPE.ONCE));
                     battleToken.Add(BattleToken.effectDestroy(40 + i));
                     // Guard effects use ids 1000 + i so they do not clash with each other or with
                     // shot ids 40 to 47.
-                    battleToken.Add(BattleToken.effectCreate(targetUnit, 12, 1000 + i, -20.0f * reverseX * i, -50.0f, 1.0f, false, 1.0f, 2));
+                    battleToken.Add(BattleToken.effectCreate(targetUnit, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER + i, -20.0f * reverseX * i, -50.0f, 1.0f, false, 1.0f, 2));
                     battleToken.Add(BattleToken.unitMove(targetUnit, (-targetBaseX_2 - 40.0f - 20.0f * i) * reverseX, 0.2f));
                 }
 
@@ -513,7 +513,7 @@ public partial class BattleTokenData
                 battleToken.Add(BattleToken.effectDestroy(40));
                 effectSe(battleToken, _attackWeaponEffectId, _guardFlag, SoundManager.SE_IMPACT, -reverseX * 0.8f, -reverseX, 0.7f, 0.0f);
                 battleToken.Add(BattleToken.hpGauge(targetUnit, 0.1f));
-                battleToken.Add(BattleToken.animePlay(8, targetUnit, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, targetUnit, true));
                 battleToken.Add(BattleToken.unitBlow(targetUnit, 30.0f, 0.2f, 1, 30.0f, false));
 
                 if(0.0f < reverseX)
@@ -544,7 +544,7 @@ public partial class BattleTokenData
                 battleToken.Add(BattleToken.effectDestroy(42));
                 effectSe(battleToken, _attackWeaponEffectId, _guardFlag, SoundManager.SE_IMPACT, -reverseX * 0.8f, -reverseX, 0.7f, 0.0f);
                 battleToken.Add(BattleToken.hpGauge(targetUnit, 0.1f));
-                battleToken.Add(BattleToken.animePlay(8, targetUnit, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, targetUnit, true));
                 battleToken.Add(BattleToken.unitBlow(targetUnit, 30.0f, 0.2f, 1, 30.0f, false));
 
                 if(0.0f < reverseX)
@@ -575,7 +575,7 @@ public partial class BattleTokenData
                 battleToken.Add(BattleToken.effectDestroy(44));
                 effectSe(battleToken, _attackWeaponEffectId, _guardFlag, SoundManager.SE_IMPACT, -reverseX * 0.8f, -reverseX, 0.7f, 0.0f);
                 battleToken.Add(BattleToken.hpGauge(targetUnit, 0.1f));
-                battleToken.Add(BattleToken.animePlay(8, targetUnit, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, targetUnit, true));
                 battleToken.Add(BattleToken.unitBlow(targetUnit, 30.0f, 0.2f, 1, 30.0f, false));
 
                 if(0.0f < reverseX)
@@ -606,7 +606,7 @@ public partial class BattleTokenData
                 battleToken.Add(BattleToken.effectDestroy(46));
                 effectSe(battleToken, _attackWeaponEffectId, _guardFlag, SoundManager.SE_IMPACT, -reverseX * 0.8f, -reverseX, 0.7f, 0.0f);
                 battleToken.Add(BattleToken.hpGauge(targetUnit, 0.1f));
-                battleToken.Add(BattleToken.animePlay(8, targetUnit, true));
+                battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, targetUnit, true));
                 battleToken.Add(BattleToken.unitBlow(targetUnit, 30.0f, 0.2f, 1, 30.0f, false));
 
                 if(0.0f < reverseX)
@@ -653,7 +653,7 @@ public partial class BattleTokenData
         {
             battleToken.Add(BattleToken.waitTime(0.2f));
             // A target that survives goes back to animation 0 before any ailment effect is drawn.
-            battleToken.Add(BattleToken.animePlay(0, targetUnit, true));
+            battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, targetUnit, true));
 
             //状態変化あり
             if(_abnormalStateId == DefineData.ABNORMAL_STATE_POISON)

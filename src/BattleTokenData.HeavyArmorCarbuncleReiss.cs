@@ -106,7 +106,7 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.unitActive(attacker, false));
 		battleToken.Add(BattleToken.unitActive(defender, true));
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenderX2 * side, defenderY2));
-		battleToken.Add(BattleToken.animePlay(0, defender, true));
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 		// Effect 20 survives the scene change. It is placed at 467 on the attacker's side and
 		// stopped, then fired again at -2500. Its id must match the one passed to
 		// gunBeam/gunBeamCritical.
@@ -122,7 +122,7 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.waitTime(0.15f));
 			battleToken.Add(BattleToken.drawMiss(defender));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-			battleToken.Add(BattleToken.animePlay(24, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 			battleToken.Add(BattleToken.waitTime(0.4f));
 		}
 		else
@@ -153,15 +153,15 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.hpGauge(defender, 1f));
 			if (_guardFlag)
 			{
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				battleToken.Add(BattleToken.drawGuard(defender));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f * direction, -50f, 1f, false, 1f, 2));
 				battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 40f) * direction, 0.2f));
 			}
 			else
 			{
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				// The gun passes _deadFlag into the blow. The punch passes false and shows death
 				// through drawDead instead.
 				battleToken.Add(BattleToken.unitBlow(defender, 100f, 0.33f, 1, 90f, _deadFlag));
@@ -188,7 +188,7 @@ public partial class BattleTokenData
 				// 0.
 				battleToken.Add(BattleToken.waitTime(0.8f));
 			}
-			battleToken.Add(BattleToken.animePlay(0, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 			// Only _deadFlag gates the ailment display, so it also runs after a miss. The critical
 			// and non-critical calls are identical.
 			if (_abnormalStateId == DefineData.ABNORMAL_STATE_POISON)
@@ -290,7 +290,7 @@ public partial class BattleTokenData
 		battleToken.Add(BattleToken.unitMove(attacker, 0f * direction));
 		battleToken.Add(BattleToken.unitActive(defender, true));
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenderX2 * side, defenderY2));
-		battleToken.Add(BattleToken.animePlay(0, defender, true));
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 		battleToken.Add(BattleToken.sceneChangeIn(attacker));
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defender));
@@ -310,9 +310,9 @@ public partial class BattleTokenData
 		{
 			battleToken.Add(BattleToken.drawMiss(defender));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-			battleToken.Add(BattleToken.animePlay(24, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 			battleToken.Add(BattleToken.waitTime(0.4f));
-			battleToken.Add(BattleToken.animePlay(0, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 			battleToken.Add(BattleToken.waitAnime(attacker));
 			battleToken.Add(BattleToken.animePlay(2, attacker, true));
 		}
@@ -322,7 +322,7 @@ public partial class BattleTokenData
 			BattleTokenData.rogueHitEffect(battleToken, attacker, 30, _attackWeaponEffectId, 0f * side, attackerY + 20f, 2f, false);
 			if (_guardFlag)
 			{
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				// On a critical, the guard text is drawn on the second hit instead, so it
 				// appears once.
@@ -330,14 +330,14 @@ public partial class BattleTokenData
 				{
 					battleToken.Add(BattleToken.drawGuard(defender));
 				}
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f * direction, -50f, 1f, false, 1f, 2));
 				battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 40f) * direction, 0.2f));
 				battleToken.Add(BattleToken.waitTime(0.5f));
-				battleToken.Add(BattleToken.animePlay(0, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 			}
 			else
 			{
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_HEAVYARMOR_PUNCH, -direction * 0.8f, -direction * 0.8f, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				battleToken.Add(BattleToken.unitBlow(defender, 40f, 0.25f, 1, 80f, false));
 				battleToken.Add(BattleToken.waitTime(0.1f));
@@ -368,20 +368,20 @@ public partial class BattleTokenData
 				BattleTokenData.rogueHitEffect(battleToken, attacker, 31, _attackWeaponEffectId, 0f * side, attackerY + 30f, 2f, false);
 				if (_guardFlag)
 				{
-					battleToken.Add(BattleToken.animePlay(24, defender, true));
+					battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 					battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 					battleToken.Add(BattleToken.drawGuard(defender));
-					battleToken.Add(BattleToken.effectCreate(defender, 12, 1001, -40f * direction, -50f, 1f, false, 1f, 2));
+					battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER + 1, -40f * direction, -50f, 1f, false, 1f, 2));
 					// The second guard pushes the defender 80 units back, against 40 for the first
 					// guard.
 					battleToken.Add(BattleToken.unitMove(defender, (-defenderX2 - 80f) * direction, 0.2f));
 					battleToken.Add(BattleToken.hpGauge(defender, 0.5f));
 					battleToken.Add(BattleToken.waitTime(0.4f));
-					battleToken.Add(BattleToken.animePlay(0, defender, true));
+					battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 				}
 				else
 				{
-					battleToken.Add(BattleToken.animePlay(8, defender, true));
+					battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 					battleToken.Add(BattleToken.drawCritical(defender));
 					battleToken.Add(BattleToken.playSe(SoundManager.SE_HEAVYARMOR_PUNCH_CRITICAL, direction * 0.7f, -direction, 0.6f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 					battleToken.Add(BattleToken.unitBlow(defender, 90f, 0.32f, 3, 140f, false));

@@ -60,7 +60,7 @@ public partial class BattleTokenData
 		// places the defender at x = +150.
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenseUnitX_2 * side, defenseUnitY_2));
 
-		battleToken.Add(BattleToken.animePlay(0, defender, true));
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 
 		battleToken.Add(BattleToken.sceneChangeFadeIn(0.3f)); //画面フェード
 		battleToken.Add(BattleToken.waitEffect());
@@ -86,7 +86,7 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.drawMiss(defender));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS));
 			//ディフェンス
-			battleToken.Add(BattleToken.animePlay(24, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 		} else if (_criticalFlag) {
 			//critical
 
@@ -111,10 +111,10 @@ public partial class BattleTokenData
 			//critical吹き飛びとガード
 			if (_guardFlag) {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 				battleToken.Add(BattleToken.drawGuard(defender));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
 				// The guard push-back target is 40 beyond the start position, on the defender's
 				// own side. With defenseUnitX_2 = 150 an ally attack moves the defender from -150
 				// to -190, and the mirrored enemy case moves it from +150 to +190.
@@ -123,7 +123,7 @@ public partial class BattleTokenData
 				//critical
 				battleToken.Add(BattleToken.drawCritical(defender));
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				battleToken.Add(BattleToken.unitBlow(defender, 140f, 0.5f, 1, 110f, _deadFlag));
 			}
 			// A critical passes 1.0 whether it is guarded or not, and only a critical starts
@@ -148,15 +148,15 @@ public partial class BattleTokenData
 
 			if (_guardFlag) {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 				battleToken.Add(BattleToken.drawGuard(defender));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
 				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 40) * direction, 0.3f));
 
 			} else {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				battleToken.Add(BattleToken.unitBlow(defender, 133f, 0.5f, 1, 90f, _deadFlag));
 			}
 			battleToken.Add(BattleToken.hpGauge(defender, 1.0f));
@@ -183,7 +183,7 @@ public partial class BattleTokenData
 			}
 
 			//待機状態に戻す
-			battleToken.Add(BattleToken.animePlay(0, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 
 			// Status marks are drawn only when the defender survives, and only for poison, stun or
 			// darkness; any other id adds nothing. The X offset is mirrored by direction, so -90 becomes
@@ -265,7 +265,7 @@ public partial class BattleTokenData
 
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenseUnitX_2 * side, defenseUnitY_2));
 
-		battleToken.Add(BattleToken.animePlay(0, defender, true));
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 
 		battleToken.Add(BattleToken.sceneChangeFadeIn(0.3f)); //画面フェード
 		battleToken.Add(BattleToken.waitEffect());
@@ -294,7 +294,7 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.drawMiss(defender));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS));
 			//ディフェンス
-			battleToken.Add(BattleToken.animePlay(24, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 
 			// Only the thunder miss adds this 0.5 s after the guard pose.
 			battleToken.Add(BattleToken.waitTime(0.5f));
@@ -317,15 +317,15 @@ public partial class BattleTokenData
 			//critical1打目 吹き飛びとガード
 			if (_guardFlag) {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				// Each guarded critical hit pushes the defender further from its start: 44 here,
 				// then 94 and 144 on the later hits, which is 50 more per hit.
 				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 44) * direction, 0.2f));
 			} else {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				// The first two hits pass false as the last argument, so only the final unguarded
 				// blow passes _deadFlag.
 				battleToken.Add(BattleToken.unitBlow(defender, 33, 0.3f, 1, 50f, false));
@@ -355,13 +355,13 @@ public partial class BattleTokenData
 			//critical2打目 吹き飛びとガード
 			if (_guardFlag) {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1001, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト2
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER + 1, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト2
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 94) * direction, 0.2f));
 			} else {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				battleToken.Add(BattleToken.unitBlow(defender, 33, 0.3f, 1, 50f, false));
 				battleToken.Add(BattleToken.hpGauge(defender, 0.25f));
 			}
@@ -385,9 +385,9 @@ public partial class BattleTokenData
 			//critical4打目 吹き飛びとガード
 			if (_guardFlag) {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 				battleToken.Add(BattleToken.drawGuard(defender));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1002, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト3
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER + 2, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト3
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 144) * direction, 0.2f));
 				battleToken.Add(BattleToken.hpGauge(defender, 1.0f));
@@ -395,7 +395,7 @@ public partial class BattleTokenData
 				//critical
 				battleToken.Add(BattleToken.drawCritical(defender));
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				battleToken.Add(BattleToken.unitBlow(defender, 133, 0.3f, 1, 50f, _deadFlag));
 				battleToken.Add(BattleToken.hpGauge(defender, 0.5f));
 			}
@@ -423,17 +423,17 @@ public partial class BattleTokenData
 
 			if (_guardFlag) {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 				battleToken.Add(BattleToken.drawGuard(defender));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
 				// The thunder normal guard moves in 0.2 s, faster than the 0.3 s used by the ice
 				// and light normal guards.
 				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 40) * direction, 0.2f));
 
 			} else {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				battleToken.Add(BattleToken.unitBlow(defender, 133f, 0.3f, 1, 50f, _deadFlag));
 			}
 			battleToken.Add(BattleToken.hpGauge(defender, 1.0f));
@@ -455,7 +455,7 @@ public partial class BattleTokenData
 			}
 
 			//待機状態に戻す
-			battleToken.Add(BattleToken.animePlay(0, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 
 			// Thunder uses -60 after a normal hit and -165 after a critical, the widest offsets of
 			// the three spells. They follow the three-hit critical, whose guarded push-back
@@ -534,7 +534,7 @@ public partial class BattleTokenData
 
 		battleToken.Add(BattleToken.unitPositionXY(defender, -defenseUnitX_2 * side, defenseUnitY_2));
 
-		battleToken.Add(BattleToken.animePlay(0, defender, true));
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 
 		battleToken.Add(BattleToken.sceneChangeFadeIn(0.3f)); //画面フェード
 
@@ -563,7 +563,7 @@ public partial class BattleTokenData
 			battleToken.Add(BattleToken.drawMiss(defender));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS));
 			//ディフェンス
-			battleToken.Add(BattleToken.animePlay(24, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 		} else if (_criticalFlag) {
 			//critical
 
@@ -589,16 +589,16 @@ public partial class BattleTokenData
 			//critical
 			if (_guardFlag) {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				battleToken.Add(BattleToken.drawGuard(defender));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
 				// A guarded light critical is pushed back 60 instead of the 40 of a normal guard,
 				// and over 0.2 s instead of 0.3 s.
 				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 60) * direction, 0.2f));
 			} else {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				battleToken.Add(BattleToken.drawCritical(defender));
 				battleToken.Add(BattleToken.unitBlow(defender, 140, 0.5f, 1, 110f, _deadFlag));
 			}
@@ -622,14 +622,14 @@ public partial class BattleTokenData
 
 			if (_guardFlag) {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(24, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defender, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD));
 				battleToken.Add(BattleToken.drawGuard(defender));
-				battleToken.Add(BattleToken.effectCreate(defender, 12, 1000, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
+				battleToken.Add(BattleToken.effectCreate(defender, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f * direction, -50f, 1f, false, 1f, 2));//guardエフェクト
 				battleToken.Add(BattleToken.unitMove(defender, (-defenseUnitX_2 - 40) * direction, 0.3f));
 			} else {
 				//ディフェンス
-				battleToken.Add(BattleToken.animePlay(8, defender, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defender, true));
 				battleToken.Add(BattleToken.unitBlow(defender, 133f, 0.5f, 1, 90f, _deadFlag));
 			}
 			battleToken.Add(BattleToken.hpGauge(defender, 1.0f));
@@ -651,7 +651,7 @@ public partial class BattleTokenData
 			}
 
 			//待機状態に戻す
-			battleToken.Add(BattleToken.animePlay(0, defender, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defender, true));
 
 			// Light uses -100 after a normal hit and -120 after a critical.
 			if (_abnormalStateId == DefineData.ABNORMAL_STATE_POISON){

@@ -65,7 +65,7 @@ public partial class BattleTokenData {
 		// The defender is placed at -defenseUnitX_2 * direction2, on the opposite side of the
 		// screen from the attacker.
 		battleToken.Add(BattleToken.unitPositionXY(defenseAttribute, -defenseUnitX_2*direction2, defenseUnitY_2));
-		battleToken.Add(BattleToken.animePlay(0, defenseAttribute, true));
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defenseAttribute, true));
 		battleToken.Add(BattleToken.sceneChangeIn(attackAttribute));
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defenseAttribute));
@@ -88,7 +88,7 @@ public partial class BattleTokenData {
 		if(_missFlag) {
 			battleToken.Add(BattleToken.drawMiss(defenseAttribute));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-			battleToken.Add(BattleToken.animePlay(24, defenseAttribute, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defenseAttribute, true));
 			battleToken.Add(BattleToken.waitAnime(attackAttribute));
 			battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 			battleToken.Add(BattleToken.waitAnime(attackAttribute));
@@ -110,18 +110,18 @@ public partial class BattleTokenData {
 
 			if(_guardFlag) {
 				// ガード
-				battleToken.Add(BattleToken.animePlay(24, defenseAttribute, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defenseAttribute, true));
 				battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 				// On a critical, the guard label is held back because the second, critical hit
 				// draws it (see the guard branch further down). This keeps it from showing twice.
 				if(!_criticalFlag) {
 					battleToken.Add(BattleToken.drawGuard(defenseAttribute));
 				}
-				battleToken.Add(BattleToken.effectCreate(defenseAttribute, 12, 1000, 0.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
+				battleToken.Add(BattleToken.effectCreate(defenseAttribute, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
 				battleToken.Add(BattleToken.unitMove(defenseAttribute, (-defenseUnitX_2-40.0f)*direction, 0.2f));
 			}
 			else {
-				battleToken.Add(BattleToken.animePlay(8, defenseAttribute, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defenseAttribute, true));
 				// The defeat flag goes to unitBlow here. A guarded hit never passes it, because
 				// the guard branch uses unitMove instead of unitBlow.
 				battleToken.Add(BattleToken.unitBlow(defenseAttribute, 100.0f, 0.3f, 1, 30.0f, _deadFlag));
@@ -175,17 +175,17 @@ public partial class BattleTokenData {
 
 				if(_guardFlag) {
 					// ガード
-					battleToken.Add(BattleToken.animePlay(24, defenseAttribute, true));
+					battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defenseAttribute, true));
 					battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 					battleToken.Add(BattleToken.drawGuard(defenseAttribute));
-					battleToken.Add(BattleToken.effectCreate(defenseAttribute, 12, 1001, -40.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
+					battleToken.Add(BattleToken.effectCreate(defenseAttribute, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER + 1, -40.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
 					// A guarded critical pushes the defender 80 back instead of 40, so it ends up
 					// further out than after the first hit.
 					battleToken.Add(BattleToken.unitMove(defenseAttribute, (-defenseUnitX_2-80.0f)*direction, 0.2f));
 				}
 				else {
 					battleToken.Add(BattleToken.drawCritical(defenseAttribute));
-					battleToken.Add(BattleToken.animePlay(8, defenseAttribute, true));
+					battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defenseAttribute, true));
 					battleToken.Add(BattleToken.unitBlow(defenseAttribute, 120.0f, 0.3f, 1, 100.0f, _deadFlag));
 				}
 
@@ -218,7 +218,7 @@ public partial class BattleTokenData {
 			// Only a guarded or missed defender goes back to animation 0. On a hit, the hit pose
 			// is not reset here.
 			if(_guardFlag || _missFlag) {
-				battleToken.Add(BattleToken.animePlay(0, defenseAttribute, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defenseAttribute, true));
 			}
 
 			// Status ailments are drawn only when the defender survives. On a critical the icon
@@ -309,7 +309,7 @@ public partial class BattleTokenData {
 		battleToken.Add(BattleToken.unitPositionXY(attackAttribute, 400.0f*direction, attackUnitY));
 		battleToken.Add(BattleToken.unitActive(defenseAttribute, true));
 		battleToken.Add(BattleToken.unitPositionXY(defenseAttribute, -defenseUnitX_2*direction2, defenseUnitY_2));
-		battleToken.Add(BattleToken.animePlay(0, defenseAttribute, true));
+		battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defenseAttribute, true));
 		battleToken.Add(BattleToken.sceneChangeIn(attackAttribute));
 		battleToken.Add(BattleToken.waitEffect());
 		battleToken.Add(BattleToken.drawSkillTriggerList(defenseAttribute));
@@ -326,7 +326,7 @@ public partial class BattleTokenData {
 		if(_missFlag) {
 			battleToken.Add(BattleToken.drawMiss(defenseAttribute));
 			battleToken.Add(BattleToken.playSe(SoundManager.SE_BATTLE_MISS, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
-			battleToken.Add(BattleToken.animePlay(24, defenseAttribute, true));
+			battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defenseAttribute, true));
 			battleToken.Add(BattleToken.waitAnime(attackAttribute));
 			battleToken.Add(BattleToken.unitMove(attackAttribute, 0.0f*direction));
 			battleToken.Add(BattleToken.waitAnime(attackAttribute));
@@ -336,11 +336,11 @@ public partial class BattleTokenData {
 
 			if(_guardFlag) {
 				// ガード（軽減判定）
-				battleToken.Add(BattleToken.animePlay(24, defenseAttribute, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defenseAttribute, true));
 				if(!_criticalFlag) {
 					battleToken.Add(BattleToken.drawGuard(defenseAttribute));
 				}
-				battleToken.Add(BattleToken.effectCreate(defenseAttribute, 12, 1000, 0.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
+				battleToken.Add(BattleToken.effectCreate(defenseAttribute, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
 				battleToken.Add(BattleToken.unitMove(defenseAttribute, (-defenseUnitX_2-40.0f)*direction, 0.2f));
 				// Five guard sounds, 0.1 s apart, match the five-count blow the unguarded path
 				// passes to unitBlow over 0.9 s.
@@ -358,7 +358,7 @@ public partial class BattleTokenData {
 				// This is a 5-count blow with no defeat flag. Defeat is shown only through
 				// drawDead below or on the critical hit.
 				battleToken.Add(BattleToken.unitBlow(defenseAttribute, 40.0f, 0.9f, 5, 60.0f, false));
-				battleToken.Add(BattleToken.animePlay(8, defenseAttribute, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defenseAttribute, true));
 
 				strikerHitEffect_1(battleToken, attackAttribute, 30, _attackWeaponEffectId, direction, -60.0f*direction2, attackUnitY+50.0f, 2.0f, false);
 			}
@@ -404,15 +404,15 @@ public partial class BattleTokenData {
 
 				if(_guardFlag) {
 					// ガード（軽減判定）
-					battleToken.Add(BattleToken.animePlay(24, defenseAttribute, true));
+					battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE2_SMALL2, defenseAttribute, true));
 					battleToken.Add(BattleToken.playSe(SoundManager.SE_GUARD, -direction, -direction, 0f, 0f, SoundManager.PAN_PLAYTYPE.ONCE));
 					battleToken.Add(BattleToken.drawGuard(defenseAttribute));
-					battleToken.Add(BattleToken.effectCreate(defenseAttribute, 12, 1001, -40.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
+					battleToken.Add(BattleToken.effectCreate(defenseAttribute, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER + 1, -40.0f*direction, -50.0f, 1.0f, false, 1.0f, 2));
 					battleToken.Add(BattleToken.unitMove(defenseAttribute, (-defenseUnitX_2-80.0f)*direction, 0.2f));
 				}
 				else {
 					battleToken.Add(BattleToken.drawCritical(defenseAttribute));
-					battleToken.Add(BattleToken.animePlay(8, defenseAttribute, true));
+					battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_DAMAGE, defenseAttribute, true));
 					battleToken.Add(BattleToken.unitBlow(defenseAttribute, 120.0f, 0.3f, 1, 100.0f, _deadFlag));
 				}
 
@@ -441,7 +441,7 @@ public partial class BattleTokenData {
 			battleToken.Add(BattleToken.waitTime(0.3f));
 
 			if(_guardFlag || _missFlag) {
-				battleToken.Add(BattleToken.animePlay(0, defenseAttribute, true));
+				battleToken.Add(BattleToken.animePlay(DefineData.ANIME_ID_WAIT, defenseAttribute, true));
 			}
 
 			if(_abnormalStateId == DefineData.ABNORMAL_STATE_POISON) {

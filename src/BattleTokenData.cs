@@ -144,7 +144,7 @@ public partial class BattleTokenData {
 		// The target appears at the mirrored defense slot, so an ally attack with _defenseX2 of 200
 		// places it at -200.
 		battleToken.Add( BattleToken.unitPositionXY( _target , -_defenseX2 * _directionRatio2 , _defenseY2 ) );
-		battleToken.Add( BattleToken.animePlay( 0 , _target , true ) );
+		battleToken.Add( BattleToken.animePlay( DefineData.ANIME_ID_WAIT , _target , true ) );
 		
 		if( !_isChangeBgFlag ) {
 			battleToken.Add( BattleToken.screenFadeOn( false , 0 ) );
@@ -168,7 +168,7 @@ public partial class BattleTokenData {
 			battleToken.Add( BattleToken.waitTime( 0.15f ) );
 			battleToken.Add( BattleToken.drawMiss( _target ) );
 			battleToken.Add( BattleToken.playSe( SoundManager.SE_BATTLE_MISS , -_directionRatio , -_directionRatio , 0f , 0f , SoundManager.PAN_PLAYTYPE.ONCE ) );
-			battleToken.Add( BattleToken.animePlay( 24 , _target , true ) );
+			battleToken.Add( BattleToken.animePlay( DefineData.ANIME_ID_DAMAGE2_SMALL2 , _target , true ) );
 		}
 		else {																											//! あたっちゃったよ
 			
@@ -199,16 +199,16 @@ public partial class BattleTokenData {
 			battleToken.Add( BattleToken.hpGauge( _target , 1f ) );													//! 相手HPゲージ減少
 			
 			if( _guardFlag ) {
-				battleToken.Add( BattleToken.animePlay( 24 , _target , true ) );
+				battleToken.Add( BattleToken.animePlay( DefineData.ANIME_ID_DAMAGE2_SMALL2 , _target , true ) );
 				battleToken.Add( BattleToken.playSe( SoundManager.SE_GUARD , -_directionRatio , -_directionRatio , 0f , 0f , SoundManager.PAN_PLAYTYPE.ONCE ) );
 				battleToken.Add( BattleToken.drawGuard( _target ) );																//! ガード表示
-				battleToken.Add( BattleToken.effectCreate( _target, 12, 1000, 0f*_directionRatio, -50f, 1f, false, 1f, 2 ) );	//! ガードエフェクト生成
+				battleToken.Add( BattleToken.effectCreate( _target, DefineData.EFFECT_TYPE_GUARD, DefineData.EFFECT_SORTING_NUMBER, 0f*_directionRatio, -50f, 1f, false, 1f, 2 ) );	//! ガードエフェクト生成
 				// A guard pushes the target back 40 units from its placed position instead of
 				// using the blow used for damage.
 				battleToken.Add( BattleToken.unitMove( _target , (-_defenseX2 - 40f) * _directionRatio , 0.2f ) );					//! こっちはガードのお知らせで下がらせる
 			}
 			else {
-				battleToken.Add( BattleToken.animePlay( 8 , _target , true ) );
+				battleToken.Add( BattleToken.animePlay( DefineData.ANIME_ID_DAMAGE , _target , true ) );
 				battleToken.Add( BattleToken.unitBlow( _target , 100f , 0.33f , 1 , 90f , false ) );										//! 攻撃を受けたのキャラを後退させる
 				if( _criticalFlag ) {
 					battleToken.Add( BattleToken.drawCritical( _target ) );															//! クリティカル表示
@@ -236,7 +236,7 @@ public partial class BattleTokenData {
 			}
 			
 			//! 攻撃を受けたキャラを待機モーションに戻す
-			battleToken.Add( BattleToken.animePlay( 0 , _target , true ) );
+			battleToken.Add( BattleToken.animePlay( DefineData.ANIME_ID_WAIT , _target , true ) );
 			
 			// Only one status is shown per attack; the icon sits 5 units further out on a normal
 			// hit (-95) than on a critical one (-90).
